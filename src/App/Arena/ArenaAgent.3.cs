@@ -1,0 +1,561 @@
+namespace App.Arena;
+using System;
+using com.talrerex.HurricaneXOL.Protocols;
+using com.talrerex.HurricaneXOL.GameLogic;
+using com.talrerex.HurricaneXOL.GameLogic.LevelEvent;
+using com.talrerex.HurricaneXOL.GameLogic.UnitDB;
+using com.talrerex.HurricaneXOL.GameLogic.StageData;
+using com.talrerex.HurricaneXOL.GameLogic.ItemDB;
+using com.talrerex.HurricaneXOL.GameLogic.SupplyDB;
+using Microsoft.Xna.Framework;
+internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameArena {
+	
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	private bool UpdateDroppedSupply(int index) {
+		// S2BMbG4BB5 adds up the frame time, so it measures how long this supply has existed since
+		// its last reset. It must reach 1000 before any player can collect it (see below).
+		EE4w67cEUWtJCpYLF7S.DroppedSupply supply = battle.q1PejmIvGOh[index];
+		supply.S2BMbG4BB5 = (supply.S2BMbG4BB5 + battle.A6XeKkQ0StG());
+		Microsoft.Xna.Framework.Vector3 acceleration = new Microsoft.Xna.Framework.Vector3(0f, 0f, -supply.XtPMmBWblf.Gravity);
+		CombatAi.ActorBody target = default(CombatAi.ActorBody);
+		Microsoft.Xna.Framework.Vector3 step;
+		Microsoft.Xna.Framework.Vector3 freeStep;
+		// A non-negative wRjMycU6CO means the supply is homing on that object. Each frame its
+		// velocity points straight at the target at speed 10, and acceleration is zeroed so
+		// gravity no longer acts. This branch does no wall collision and no floor clamp.
+		if ((supply.wRjMycU6CO >= 0)) {
+			target = null;
+			// If the target can no longer be found, the last velocity is kept with zero
+			// acceleration, so the supply keeps drifting in a straight line.
+			if (battle.yFEej3N14em.GetObjectByID(supply.wRjMycU6CO, ref target)) {
+				supply.XtPMmBWblf = target.Floor;
+				acceleration = (target.ktMekOO23Rm() - supply.mxIMoqlbaW);
+				acceleration.Normalize();
+				supply.GHhMBZbIDV = (acceleration * 10f);
+				acceleration = Microsoft.Xna.Framework.Vector3.Zero;
+			}
+			step = Microsoft.Xna.Framework.Vector3.Zero;
+			// The frame time is scaled by 0.001, so a value of 16 becomes a 0.016 time step.
+			Common.UpdatePos(ref step, ref supply.GHhMBZbIDV, ref acceleration, 0f, (battle.A6XeKkQ0StG() * 0.001f));
+			supply.mxIMoqlbaW += step;
+		}
+		else {
+			freeStep = Microsoft.Xna.Framework.Vector3.Zero;
+			Common.UpdatePos(ref freeStep, ref supply.GHhMBZbIDV, ref acceleration, 0f, (battle.A6XeKkQ0StG() * 0.001f));
+			Microsoft.Xna.Framework.Vector2 planarStep = Microsoft.Xna.Framework.Vector2.Zero;
+			planarStep.X = freeStep.X;
+			planarStep.Y = freeStep.Y;
+			// Only the horizontal part of the step is tested against the platform, using the
+			// supply's radius. Height is handled by the floor clamp below.
+			supply.XtPMmBWblf.CollisionTest(new Microsoft.Xna.Framework.Vector2(supply.mxIMoqlbaW.X, supply.mxIMoqlbaW.Y), ref planarStep, supply.QPPM5yimco.radius);
+			freeStep.X = planarStep.X;
+			freeStep.Y = planarStep.Y;
+			supply.mxIMoqlbaW += freeStep;
+			if ((supply.mxIMoqlbaW.Z < supply.XtPMmBWblf.baseHeight)) {
+				supply.mxIMoqlbaW.Z = supply.XtPMmBWblf.baseHeight;
+				// The supply bounces only while it falls faster than a quarter of gravity, and it
+				// rebounds at half speed. With gravity 20 the threshold is -5, so a Z speed of -12
+				// becomes +6. Slower landings stop all motion so the supply comes to rest.
+				if ((supply.GHhMBZbIDV.Z < (-supply.XtPMmBWblf.Gravity * 0.25f))) {
+					supply.GHhMBZbIDV.Z = (-0.5f * supply.GHhMBZbIDV.Z);
+				}
+				else {
+					supply.GHhMBZbIDV = Microsoft.Xna.Framework.Vector3.Zero;
+				}
+			}
+		}
+		// This countdown is decreased only while positive, so it can end slightly below zero.
+		if ((supply.k8xMNRR8UP > 0)) {
+			supply.k8xMNRR8UP -= ((int)(battle.A6XeKkQ0StG()));
+		}
+		// The supply stays in the list until it is old enough. Returning true keeps it and
+		// returning false removes it.
+		if ((supply.S2BMbG4BB5 < 1000)) {
+			return true;
+		}
+		for (int i = 0; (i < battle.MTlejKsun4l); i++) {
+			Characters.CharacterState character = battle.asHejDcbjok[i];
+			// Once a player has picked up an attracting supply, that player ignores attracting
+			// supplies until pNmemoDf5Yv runs out. It is set to 10 after each pickup.
+			if (((character.pNmemoDf5Yv > 0) 
+						&& (supply.QPPM5yimco.attractRange > 0f))) {
+				continue;
+			}
+			CombatAi.ActorBody body = null;
+			battle.yFEej3N14em.GetObjectByID(character.tKdeTP16NEb, ref body);
+			Microsoft.Xna.Framework.Vector3 flatPosition = supply.mxIMoqlbaW;
+			// The body's height is copied in so that the 1-unit pickup test below measures
+			// distance in the horizontal plane only.
+			flatPosition.Z = body.Position.Z;
+			Microsoft.Xna.Framework.Vector3 offset = (body.Position - flatPosition);
+			if ((offset.Length() <= 1f)) {
+				switch (supply.QPPM5yimco.type) {
+					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Cure:
+						// A refused pickup pops the supply up with Z speed 8 and resets its age to
+						// 0. That makes it uncollectable for another 1000 and keeps it in play.
+						if (body.D6FeQmwYhvP().IsFull) {
+							supply.GHhMBZbIDV.Z = 8f;
+							supply.S2BMbG4BB5 = 0L;
+							supply.k8xMNRR8UP = 1000;
+							return true;
+						}
+						body.cO0eXj2Q10o(com.talrerex.HurricaneXOL.Protocols.SpecialMaterialType.GreenGlow, 0.6f);
+						body.D6FeQmwYhvP().Change(100f);
+						IFwwrH87bj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40654), ref supply.mxIMoqlbaW, 1f, true, true);
+						break;
+					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.GreaterCure:
+						if (body.D6FeQmwYhvP().IsFull) {
+							supply.GHhMBZbIDV.Z = 8f;
+							supply.S2BMbG4BB5 = 0L;
+							supply.k8xMNRR8UP = 1000;
+							return true;
+						}
+						body.cO0eXj2Q10o(com.talrerex.HurricaneXOL.Protocols.SpecialMaterialType.GreenGlow, 1f);
+						body.D6FeQmwYhvP().Change(300f);
+						IFwwrH87bj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40678), ref supply.mxIMoqlbaW, 1f, true, true);
+						break;
+					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Energy:
+						// Energy is granted only below the tank size and while the practice lock
+						// is off. Otherwise the supply is refused the same way as a cure at full
+						// life.
+						if (((character.kQ4emblAkP5 < character.qEHemedssbX.energyTank) 
+									&& !battle.IL9ejNabEQF.practiceCounter.LockChi)) {
+							character.o7MeTHxmQKc(character.S0oemyE2NEY.Max);
+							break;
+						}
+						supply.GHhMBZbIDV.Z = 8f;
+						supply.S2BMbG4BB5 = 0L;
+						supply.k8xMNRR8UP = 1000;
+						return true;
+					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Army:
+						// Only one Army pickup is held at a time. A character that already has
+						// one, or fails the check, gets a refusal.
+						if ((character.meKemS352yP > 0 || !character.tuRemcKRnYA.cWJeTWL6tfn())) {
+							supply.GHhMBZbIDV.Z = 8f;
+							supply.S2BMbG4BB5 = 0L;
+							supply.k8xMNRR8UP = 1000;
+							return true;
+						}
+						character.meKemS352yP++;
+						IFwwrH87bj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40702), ref supply.mxIMoqlbaW, 2f, true, true);
+						break;
+					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Money:
+						character.HrseT7nEqOi(4);
+						lQWHCirQ4M(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40728), ref supply.mxIMoqlbaW);
+						break;
+					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.GreaterMoney:
+						character.HrseT7nEqOi(20);
+						lQWHCirQ4M(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40752), ref supply.mxIMoqlbaW);
+						break;
+					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.SuperMoney:
+						character.HrseT7nEqOi(100);
+						lQWHCirQ4M(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40776), ref supply.mxIMoqlbaW);
+						break;
+					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.ExtraDamage:
+						// With the Clear flag set, a boost becomes a reward of 10 instead of a
+						// battle boost.
+						if ((battle.IL9ejNabEQF.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {
+							ToEw0ky3xQ(10f, body.Follower, supply.mxIMoqlbaW);
+							IFwwrH87bj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40800), ref supply.mxIMoqlbaW, 2f, true, true);
+							break;
+						}
+						body.QOEe50S1djZ.TpFecB9A2Un(body.Position);
+						break;
+					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.ExtraAttackRange:
+						if ((battle.IL9ejNabEQF.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {
+							ToEw0ky3xQ(10f, body.Follower, supply.mxIMoqlbaW);
+							IFwwrH87bj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40826), ref supply.mxIMoqlbaW, 2f, true, true);
+							break;
+						}
+						body.QOEe50S1djZ.mphecboBlpC(body.Position);
+						break;
+					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.ExtraSuckLife:
+						if ((battle.IL9ejNabEQF.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {
+							ToEw0ky3xQ(10f, body.Follower, supply.mxIMoqlbaW);
+							IFwwrH87bj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40852), ref supply.mxIMoqlbaW, 2f, true, true);
+							break;
+						}
+						body.QOEe50S1djZ.cIEecyqsncQ(body.Position);
+						break;
+					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Quake:
+						CombatAi.ActorBody caster = null;
+						battle.yFEej3N14em.GetObjectByID(character.KMVeTrOVmGL, ref caster);
+						CJcwNjAQBy(caster, 50f, 6f, 1000, supply.mxIMoqlbaW, 10f);
+						break;
+					default:
+						// A negative cmtMTmWtSI means no item is attached, so the supply is
+						// consumed with no effect.
+						if ((supply.cmtMTmWtSI >= 0)) {
+							int itemIndex = supply.cmtMTmWtSI;
+							// The upgrade cap rises by one only while it is below the available
+							// level, so repeated pickups stop at the available level.
+							if ((progress.itemsLevelUpgradeMax[itemIndex] < progress.itemsLevelAvailable[itemIndex])) {
+								progress.itemsLevelUpgradeMax[itemIndex]++;
+								// Props are indexed by level minus one, so level 1 reads props[0].
+								int labelIndex = ItemSlots.ItemSlot.ItemDatabase.datas[itemIndex].props[(progress.itemsLevelUpgradeMax[itemIndex] - 1)].labelIndex;
+								PauseArena();
+								bool tutorialMode = false;
+								if (((character.tuRemcKRnYA.UZ6eTQZrScH() && (ItemSlots.ItemSlot.ItemDatabase.datas[itemIndex].itemClass == com.talrerex.HurricaneXOL.GameLogic.ItemDB.ItemClass.Army)))) {
+									tutorialMode = true;
+								}
+								eventHandler.OnShowPauseTip(ItemSlots.ItemSlot.LabelDatabase.datas[labelIndex].unlockTip, tutorialMode);
+								progress.itemAvailable.SetFlag(itemIndex, true);
+								progress.itemNew.SetFlag(itemIndex, true);
+								// Free levels (price 0 or less) count as owned at once.
+								if ((ItemSlots.ItemSlot.ItemDatabase.datas[itemIndex].props[(progress.itemsLevelUpgradeMax[itemIndex] - 1)].price <= 0)) {
+									progress.itemsLevelCurrentOwned[itemIndex] = progress.itemsLevelUpgradeMax[itemIndex];
+								}
+							}
+							// This reads the props of the current cap even when the cap was not
+							// raised.
+							if ((ItemSlots.ItemSlot.ItemDatabase.datas[itemIndex].props[(progress.itemsLevelUpgradeMax[itemIndex] - 1)].dropPriority > 0)) {
+								battle.D3rejrqRqU4++;
+							}
+							IFwwrH87bj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40878), ref supply.mxIMoqlbaW, 2f, true, true);
+						}
+						break;
+				}
+				// Player characters that collect an attracting supply block further attraction for
+				// them for a short time.
+				if ((supply.QPPM5yimco.attractRange > 0f)) {
+					character.pNmemoDf5Yv = 10;
+				}
+				// Collected: the caller removes the supply.
+				return false;
+			}
+			else {
+				// The first body in range becomes the only target, because later checks require
+				// wRjMycU6CO to be negative. Age is set to 1000 so the supply can be collected as
+				// soon as it reaches the body.
+				if ((((supply.QPPM5yimco.attractRange > 0f) 
+							&& ((supply.wRjMycU6CO < 0) 
+							&& (offset.Length() <= supply.QPPM5yimco.attractRange))))) {
+					supply.wRjMycU6CO = body.ID;
+					supply.S2BMbG4BB5 = 1000L;
+					supply.GHhMBZbIDV = Microsoft.Xna.Framework.Vector3.Zero;
+				}
+			}
+		}
+		return true;
+	}
+	
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	private void SpawnInitialUnits(int firstTask) {
+		for (int i = firstTask; (i < battle.IL9ejNabEQF.spawnTasks.Length); i++) {
+			com.talrerex.HurricaneXOL.GameLogic.SpawnTask task = battle.IL9ejNabEQF.spawnTasks[i];
+			if (task.appearAtStart) {
+				int unitCount = task.RemainSpawnUnits();
+				// The count is zeroed so these units are placed only here and never spawn again
+				// from this task.
+				task.remainSpawnNumber = 0;
+				if ((task.startPoints != null)) {
+					for (int j = 0; (j < unitCount); j++) {
+						// Units beyond the listed start points fall back to a random spot in the
+						// region.
+						if ((j >= task.startPoints.Length)) {
+							SpawnUnitAt(task.region.Random(), i);
+						}
+						else {
+							int unitId = SpawnUnitAt(task.startPoints[j].pos, i);
+							CombatAi.ActorBody unit = null;
+							if (battle.yFEej3N14em.GetObjectByID(unitId, ref unit)) {
+								unit.mmdeRQ5m6mt(task.startPoints[j].faceDirect);
+								unit.XSNeWigBF75(task.startPoints[j].defaultSkill, 0, task.startPoints[j].faceDirect, task.startPoints[j].reverse, 0f, null, true);
+							}
+						}
+					}
+				}
+				else if (((task.cols == 0) 
+							|| (task.rows == 0))) {
+					for (int k = 0; (k < unitCount); k++) {
+						SpawnUnitAt(task.region.Random(), i);
+					}
+				}
+				else {
+					int row = 0;
+					int col = 0;
+					// X is split by rows and Y by cols, with each unit placed at a cell centre.
+					// For X from 0 to 10 with rows = 2, the width is 5 and the centres are at 2.5
+					// and 7.5.
+					float cellWidth = ((task.region.max.X - task.region.min.X) / ((float)(task.rows)));
+					float cellHeight = ((task.region.max.Y - task.region.min.Y) / ((float)(task.cols)));
+					for (int l = 0; (l < unitCount); l++) {
+						Microsoft.Xna.Framework.Vector3 position = task.region.min;
+						position.X += (cellWidth * (0.5f + row));
+						position.Y += (cellHeight * (0.5f + col));
+						int gridUnitId = SpawnUnitAt(position, i);
+						CombatAi.ActorBody gridUnit = null;
+						if (battle.yFEej3N14em.GetObjectByID(gridUnitId, ref gridUnit)) {
+							gridUnit.mmdeRQ5m6mt(task.defaultFaceDirect);
+							gridUnit.XSNeWigBF75(task.defaultSkill, 0, task.defaultFaceDirect, false, 0f, null, true);
+						}
+						// Row advances first, so the grid fills along X and then moves to the next
+						// column.
+						row++;
+						if ((row >= task.rows)) {
+							row = 0;
+							col++;
+						}
+					}
+				}
+			}
+		}
+	}
+	
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	private bool CallReinforcements(CombatAi.ActorBody caller) {
+		int count;
+		LjyBIZytTejg36D8POA.ArenaState.SpawnKind kind;
+		count = 0;
+		kind = LjyBIZytTejg36D8POA.ArenaState.SpawnKind.Underling;
+		// A caller without a Follower gets its unit count from Sight, and nothing is charged.
+		if ((caller.Follower == null)) {
+			count = caller.Sight.x2jJpsEDKp(caller.hh4ek0UHPFd());
+			if ((count <= 0)) {
+				return false;
+			}
+		}
+		else {
+			// A follower-owned call needs a charge left and a unit cost the follower's gold
+			// covers. Refusals change nothing.
+			if ((caller.Follower.meKemS352yP == 0)) {
+				return false;
+			}
+			if ((caller.Follower.tuRemcKRnYA.ymJeTNmvQjN == null 
+						|| caller.Follower.tuRemcKRnYA.ymJeTNmvQjN.costCash > progress.gold)) {
+				return false;
+			}
+			if ((caller.Sight.XG7JCqjRv0() <= 0 
+						|| caller.Sight.arbJlNHHRu > 0)) {
+				for (int i = 0; (i < battle.yFEej3N14em.Count); i++) {
+					if ((battle.yFEej3N14em[i].ULNe3kYJpnx == caller.ID)) {
+						battle.yFEej3N14em[i].g0teQQmjAtd(com.talrerex.HurricaneXOL.GameLogic.UnitDB.Order.Retreat);
+					}
+				}
+			}
+			if ((caller.Follower.meKemS352yP > 0)) {
+				caller.Follower.meKemS352yP--;
+			}
+			caller.Sight.iaXJwLZtvF(caller.Follower.tuRemcKRnYA.gcveTTwsOsy());
+			// The cost is deducted only after all the checks above have passed.
+			caller.Follower.HrseT7nEqOi(-caller.Follower.tuRemcKRnYA.ymJeTNmvQjN.costCash);
+			count = caller.Sight.XG7JCqjRv0();
+			kind = LjyBIZytTejg36D8POA.ArenaState.SpawnKind.Reinforcement;
+		}
+		if ((caller.Follower == null)) {
+			SCjwdhk0Fi(caller, com.talrerex.HurricaneXOL.GameLogic.Skill.CallUnderling, 0, false, caller.nRteXKkrV2Q(), 0f, null, false);
+		}
+		caller.CHZeRaCjwHW(com.talrerex.HurricaneXOL.GameLogic.Voice.Call);
+		com.talrerex.HurricaneXOL.Protocols.Region spawnRegion = default(com.talrerex.HurricaneXOL.Protocols.Region);
+		// This builds a square around the caller with half-size eyVek8mTHWl() + 1.5.
+		spawnRegion.min.X = ((caller.Position.X - caller.eyVek8mTHWl()) 
+					- 1.5f);
+		spawnRegion.min.Y = ((caller.Position.Y - caller.eyVek8mTHWl()) 
+					- 1.5f);
+		spawnRegion.max.X = ((caller.Position.X + caller.eyVek8mTHWl()) 
+					+ 1.5f);
+		spawnRegion.max.Y = ((caller.Position.Y + caller.eyVek8mTHWl()) 
+					+ 1.5f);
+		// A caller with no spawn task spawns everything exactly at its own position.
+		if ((caller.EuNe3QlIXxc < 0)) {
+			spawnRegion.min = caller.Position;
+			spawnRegion.max = caller.Position;
+		}
+		else {
+			spawnRegion = battle.IL9ejNabEQF.spawnTasks[caller.EuNe3QlIXxc].region;
+			if ((battle.IL9ejNabEQF.spawnTasks[caller.EuNe3QlIXxc].region.Cross(ref spawnRegion.min, ref spawnRegion.max) == false)) {
+				spawnRegion = battle.IL9ejNabEQF.spawnTasks[caller.EuNe3QlIXxc].region;
+			}
+		}
+		com.talrerex.HurricaneXOL.GameLogic.UnitInside unitInside = null;
+		for (int j = 0; (j < count); j++) {
+			if (caller.Sight.LLZJAP3sPn(ref unitInside)) {
+				// Each unit gets a fresh SideProp so it joins the caller's group.
+				unitInside.sideProp = new com.talrerex.HurricaneXOL.GameLogic.UnitInside.SideProp();
+				unitInside.sideProp.group = caller.rOLe3X8DBeB;
+				CreateUnit(spawnRegion.Random(), -1f, unitInside, caller.EuNe3QlIXxc, caller.ID, kind, true);
+				if ((unitInside.resourceProp.resourceName == com.talrerex.HurricaneXOL.Protocols.GameConstant.Achievement11_Name)) {
+					nhm7tOspp8.AchievmentSystem.Active(10);
+				}
+			}
+		}
+		return true;
+	}
+	
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	private int SpawnUnitAt(Microsoft.Xna.Framework.Vector3 position, int taskIndex) {
+		int formIndex = battle.IL9ejNabEQF.spawnTasks[taskIndex].spawnForm.ChooseId();
+		// A negative form index means nothing was chosen. No unit is made and -1 is returned, so
+		// callers must check ids.
+		if ((formIndex < 0)) {
+			return -1;
+		}
+		return CreateUnit(position, -1f, battle.IL9ejNabEQF.spawnTasks[taskIndex].spawnForm.props[formIndex], taskIndex, -1, LjyBIZytTejg36D8POA.ArenaState.SpawnKind.Normal, true);
+	}
+	
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	private int CreateUnit(Microsoft.Xna.Framework.Vector3 position, float direction, com.talrerex.HurricaneXOL.GameLogic.UnitInside unitInside, int taskIndex, int ownerId, LjyBIZytTejg36D8POA.ArenaState.SpawnKind kind, bool showEffect) {
+		int unitId = battle.kbteDkL2etn(unitInside, position, direction, showEffect, taskIndex, ownerId, kind, eventHandler);
+		if ((unitId < 0)) {
+			return -1;
+		}
+		return unitId;
+	}
+	
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	private bool DuplicateUnit(CombatAi.ActorBody original) {
+		int cloneId;
+		CombatAi.ActorBody clone;
+		// The clone starts at the original's position and direction with no owner, marked as
+		// Duplicate.
+		cloneId = battle.kbteDkL2etn(original.UnitInstance, original.Position, original.RDleQKYooJ6(), original.onbe51xEf1C, -1, -1, LjyBIZytTejg36D8POA.ArenaState.SpawnKind.Duplicate, eventHandler);
+		if ((cloneId < 0)) {
+			return false;
+		}
+		clone = null;
+		if ((battle.yFEej3N14em.GetObjectByID(cloneId, ref clone) == false)) {
+			return false;
+		}
+		battle.lV1eKNqh1cv(ref original.Position, 3f, 0.2f, 0, 500, 800, 200, 2);
+		// The clone copies the original's life and current order.
+		clone.vcoeQo7BxSD(original.D6FeQmwYhvP());
+		clone.g0teQQmjAtd(original.qx7eQXHrDeX());
+		clone.Ef2e33TcOiB = original.ID;
+		float cameraDirection = eventHandler.Camera.Direction;
+		// The two units jump apart at right angles to the camera, at plus and minus pi/2.
+		SCjwdhk0Fi(clone, com.talrerex.HurricaneXOL.GameLogic.Skill.JumpReady, 0, false, (cameraDirection + 1.5707964f), 5f, null, false);
+		SCjwdhk0Fi(original, com.talrerex.HurricaneXOL.GameLogic.Skill.JumpReady, 0, false, (cameraDirection - 1.5707964f), 5f, null, false);
+		original.utie5slOZKk++;
+		// Both units share the raised duplicate count.
+		clone.utie5slOZKk = original.utie5slOZKk;
+		SGltGKQuPcKA1NL5AQ5.GameSession.WJ6NOfFAVr().wx3Nf7CUru();
+		return true;
+	}
+	
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	private void DropLoot(CombatAi.ActorBody body) {
+		// chanceGetItem is a percentage, so 25 becomes a chance of 0.25.
+		if (battle.E3PejyO8mKj.Request((body.UnitInstance.baseProp.chanceGetItem * 0.01f), 0.5f)) {
+			Microsoft.Xna.Framework.Vector3 dropPosition = body.ktMekOO23Rm();
+			com.talrerex.HurricaneXOL.GameLogic.StageData.Platform floor = body.Floor;
+			if ((body.UnitInstance.baseProp.typeGetItem == com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.None)) {
+				DropRandomSupply(dropPosition, floor);
+			}
+			else {
+				// A fixed drop type is created only while battle.ADGeDO9ol5c allows that type.
+				if ((battle.ADGeDO9ol5c(body.UnitInstance.baseProp.typeGetItem) > 0)) {
+					CreateSupply(dropPosition, body.UnitInstance.baseProp.typeGetItem, floor);
+				}
+			}
+		}
+	}
+	
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	private void DropRandomSupply(Microsoft.Xna.Framework.Vector3 position, com.talrerex.HurricaneXOL.GameLogic.StageData.Platform floor) {
+		int totalRate = 0;
+		float averageLife = 0f;
+		int playerCount = 0;
+		// Only players whose bodies exist count toward the average life. With none, nothing drops.
+		for (int i = 0; (i < battle.MTlejKsun4l); i++) {
+			CombatAi.ActorBody player = null;
+			if (battle.yFEej3N14em.GetObjectByID(battle.asHejDcbjok[i].tKdeTP16NEb, ref player)) {
+				playerCount++;
+				averageLife += player.D6FeQmwYhvP().Current;
+			}
+		}
+		if ((playerCount <= 0)) {
+			return;
+		}
+		averageLife /= ((float)(playerCount));
+		for (int j = 0; (j < EE4w67cEUWtJCpYLF7S.DroppedSupply.C7GMk7vjTS.datas.Length); j++) {
+			// Rates are recomputed from the average life on every drop and written back into the
+			// shared table.
+			EE4w67cEUWtJCpYLF7S.DroppedSupply.C7GMk7vjTS.datas[j].rate = battle.NAEeDcoy1l7(EE4w67cEUWtJCpYLF7S.DroppedSupply.C7GMk7vjTS.datas[j], averageLife);
+			totalRate = (totalRate + EE4w67cEUWtJCpYLF7S.DroppedSupply.C7GMk7vjTS.datas[j].rate);
+		}
+		if ((totalRate <= 0)) {
+			return;
+		}
+		// This is a weighted pick. With rates 3, 0, 5 and a roll of 4, entry 0 takes 3 (leaving
+		// 1), entry 1 is skipped, and entry 2 is chosen.
+		int roll = ((int)(Common.Frand(0f, ((float)(totalRate)))));
+		int k = 0;
+		while ((roll >= EE4w67cEUWtJCpYLF7S.DroppedSupply.C7GMk7vjTS.datas[k].rate)) {
+			roll -= EE4w67cEUWtJCpYLF7S.DroppedSupply.C7GMk7vjTS.datas[k].rate;
+			k++;
+		}
+		// The table index is cast straight to SupplyType, so the table order must match the enum.
+		CreateSupply(position, ((com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType)(k)), floor);
+	}
+	
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	private void LaunchSupply(ref Microsoft.Xna.Framework.Vector3 from, ref Microsoft.Xna.Framework.Vector3 to, com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType type, com.talrerex.HurricaneXOL.GameLogic.StageData.Platform floor, int maxCount) {
+		int existing = 0;
+		// No new supply is launched once maxCount supplies of this type exist.
+		for (int i = 0; (i < battle.q1PejmIvGOh.Count); i++) {
+			if ((battle.q1PejmIvGOh[i].QPPM5yimco.type == type)) {
+				existing++;
+			}
+		}
+		if ((existing >= maxCount)) {
+			return;
+		}
+		int supplyId = CreateSupply(from, type, floor);
+		EE4w67cEUWtJCpYLF7S.DroppedSupply supply = null;
+		if ((battle.q1PejmIvGOh.GetObjectByID(supplyId, ref supply) == false)) {
+			return;
+		}
+		// Flight time is the fall from the start height plus any rise and fall from the initial
+		// upward speed. With Z = 5 and gravity 10 the fall part is sqrt(5), about 2.24.
+		float flightTime = ((float)(System.Math.Sqrt(((2f * from.Z) 
+						* (from.Z / floor.Gravity)))));
+		if ((supply.GHhMBZbIDV.Z > 0f)) {
+			flightTime += (2f * (supply.GHhMBZbIDV.Z / floor.Gravity));
+		}
+		// The horizontal speed spreads the distance over the flight time so the supply lands near
+		// the target.
+		supply.GHhMBZbIDV.X = ((to.X - from.X) / flightTime);
+		supply.GHhMBZbIDV.Y = ((to.Y - from.Y) / flightTime);
+		supply.k8xMNRR8UP = 0;
+	}
+	
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	private int CreateSupply(Microsoft.Xna.Framework.Vector3 position, com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType type, com.talrerex.HurricaneXOL.GameLogic.StageData.Platform floor) {
+		return battle.TiMeDTAvQnP(position, type, floor, -1, eventHandler);
+	}
+	
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	private bool UseCarriedItem(Characters.CharacterState character) {
+		CombatAi.ActorBody body;
+		Microsoft.Xna.Framework.Vector3 position;
+		Microsoft.Xna.Framework.Vector3 velocity;
+		if ((character == null)) {
+			return false;
+		}
+		if ((character.aqPemt92xTh == com.talrerex.HurricaneXOL.GameLogic.ItemDB.CarryItemType.None)) {
+			return false;
+		}
+		body = null;
+		if ((battle.yFEej3N14em.GetObjectByID(character.KMVeTrOVmGL, ref body) == false)) {
+			return false;
+		}
+		com.talrerex.HurricaneXOL.GameLogic.ItemDB.CarryItemType itemType = character.aqPemt92xTh;
+		if ((itemType == com.talrerex.HurricaneXOL.GameLogic.ItemDB.CarryItemType.Medicate)) {
+			// At full life the medicine is kept: a sound plays and false is returned.
+			if (body.D6FeQmwYhvP().IsFull) {
+				eventHandler.PlayUISound(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40904));
+				return false;
+			}
+			character.YeBemOoK3FI = 2000;
+			position = body.ktMekOO23Rm();
+			velocity = body.Velocity;
+			// The revive effect starts at the body's velocity plus an upward kick of 5.
+			velocity.Z = (velocity.Z + 5f);
+			ww6wMVqnsG(body, ref position, ref velocity, character.qEHemedssbX.reviveLife, 10.1f);
+		}
+		// Any carried type other than Medicate is simply cleared here.
+		character.aqPemt92xTh = com.talrerex.HurricaneXOL.GameLogic.ItemDB.CarryItemType.None;
+		eventHandler.PlayUISound(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40920));
+		return true;
+	}
+}

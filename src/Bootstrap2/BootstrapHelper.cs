@@ -1,0 +1,11 @@
+namespace Bootstrap2
+{
+	[System.Serializable]
+	internal class BootstrapHelper
+	{
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public BootstrapHelper()
+		{
+		}
+	}
+}

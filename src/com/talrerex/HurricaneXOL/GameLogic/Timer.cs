@@ -1,0 +1,13 @@
+namespace com.talrerex.HurricaneXOL.GameLogic {
+	using System;
+	using System.Runtime.CompilerServices;
+	using System.Xml.Serialization;
+	using Engine.Base;
+
+	[Serializable]
+	public class Timer {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Timer() {
+		}
+	}
+}
