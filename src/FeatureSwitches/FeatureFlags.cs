@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+
+namespace FeatureSwitches
+{
+    /// <summary>
+    /// The obfuscator's runtime: guards ask whether an id is on, and hidden strings are looked up
+    /// by id. Each spelling below is one of the two calls under another name.
+    /// </summary>
+    public static class FeatureFlags
+    {
+        /// <summary>
+        /// The ids that are on, each chosen from what its guard wraps (see shared notes per area).
+        /// </summary>
+        private static readonly HashSet<int> enabledIds = new HashSet<int>
+        {
+            // foundation and network
+            3600,
+        };
+
+        public static bool IsEnabled(int id)
+        {
+            return enabledIds.Contains(id);
+        }
+
+        public static bool IsSet(int id) { return IsEnabled(id); }
+
+        public static bool Check(int id) { return IsEnabled(id); }
+
+        public static bool IsLowerPerformance(int id) { return IsEnabled(id); }
+
+        public static bool ebBxRjYRKEy(int id) { return IsEnabled(id); }
+
+        /// <summary>
+        /// Hidden strings are not decoded: the key is the id's digits.
+        /// </summary>
+        public static string GetString(int id)
+        {
+            return id.ToString();
+        }
+
+        public static string GetMessage(int id) { return GetString(id); }
+
+        public static string DecodeString(int id) { return GetString(id); }
+
+        public static string HsrxRflV6Dj(int id) { return GetString(id); }
+    }
+}
