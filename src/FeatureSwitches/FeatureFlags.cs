@@ -15,6 +15,8 @@ namespace FeatureSwitches
         {
             // foundation and network
             3600,
+            // engine base and math
+            4704, 2444,
         };
 
         public static bool IsEnabled(int id)

@@ -34,7 +34,9 @@ namespace com.talrerex.HurricaneXOL.Engine
         /// </summary>
         private Dictionary<PackingOptions, ContentPacker> mContentPacker = new Dictionary<PackingOptions, ContentPacker>();
 
+#pragma warning disable SYSLIB0011
         private IFormatter _mBinaryFormatter;
+#pragma warning restore SYSLIB0011
         /// <summary>
         /// Maps a requested category to the one actually read from. LoadStream and LoadStreamByte
         /// index it directly, so a category never registered here throws KeyNotFoundException.
