@@ -44,6 +44,7 @@ namespace Engine.Scene
             // while the array itself is kept for the next frame.
             for (int i = 0; i < lightCount; i++)
                 standardLights[i] = null;
+            lightCount = 0;
         }
     }
 
@@ -85,6 +86,8 @@ namespace Engine.Scene
             // their combined count.
             for (int i = 0; i < standardLightCount + extendLightCount; i++)
                 lights[i] = null;
+            standardLightCount = 0;
+            extendLightCount = 0;
         }
     }
 

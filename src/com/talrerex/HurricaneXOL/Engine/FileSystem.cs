@@ -68,6 +68,15 @@ namespace com.talrerex.HurricaneXOL.Engine
 
         #region Content
 
+        /// <summary>
+        /// Maps every category to itself, as start-up must before the first load.
+        /// </summary>
+        public void MapCategories()
+        {
+            foreach (PackingOptions option in Enum.GetValues<PackingOptions>())
+                Remap[option] = option;
+        }
+
         public void AddContentFile(PackingOptions option, string content, bool needcheck, bool preload)
         {
             AddContentFile(option, content, needcheck, preload, false);
