@@ -17,6 +17,8 @@ namespace FeatureSwitches
             3600,
             // engine base and math
             4704, 2444,
+            // device and rendering
+            6352, 6356, 6360, 6364,
         };
 
         public static bool IsEnabled(int id)

@@ -13,6 +13,7 @@ namespace Engine.Base
         private static readonly char[] GroupSeparator = { '@' };
         private static readonly char[] ListSeparator = { ',' };
         private static readonly char[] VectorSeparators = { ' ', ',', '\t' };
+        private static int lastUniqueID;
 
         /// <summary>
         /// Splits "@name@parameters" on '@', or on ',' when there is no '@'; pieces are trimmed and
@@ -57,6 +58,15 @@ namespace Engine.Base
                 hash = ((hash << 5) + hash) + c;
             }
             return hash;
+        }
+
+        /// <summary>
+        /// A process-wide id, new on every call (thread-safe); meshes, vertex layouts and materials
+        /// take theirs from it.
+        /// </summary>
+        public static int NewUniqueID()
+        {
+            return System.Threading.Interlocked.Increment(ref lastUniqueID);
         }
 
         public static int GetIntAttribute(XmlNode node, string name, int defaultValue)

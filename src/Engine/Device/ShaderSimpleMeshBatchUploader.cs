@@ -70,11 +70,11 @@ namespace Engine.Device
                     for (int i = 0; i < mesh.VertexDescs.vertDescs.Length; ++i)
                     {
                         mesh.VertexDescs.vertDescs[i].GetFormat(out fmt, out usage, out usageIdex);
-                        el.data[i] = new VertexElement((short)0, (short)offset, fmt, VertexElementMethod.Default, usage, usageIdex);
+                        el.data[i] = new VertexElement(offset, fmt, usage, usageIdex);
                         offset += VertexDesc.VertexDataSize[(int)mesh.VertexDescs.vertDescs[i].dataType];
                     }
                     // inst id
-                    el.data[mesh.VertexDescs.vertDescs.Length] = new VertexElement((short)0, (short)offset, VertexElementFormat.Single, VertexElementMethod.Default, VertexElementUsage.TextureCoordinate, 7);
+                    el.data[mesh.VertexDescs.vertDescs.Length] = new VertexElement(offset, VertexElementFormat.Single, VertexElementUsage.TextureCoordinate, 7);
                     // Note about   Inst id, how should it be used
                     // currently static request a 4 bytes IndexveDesc
                     // thats not a responsibility of meshDesc

@@ -56,8 +56,7 @@ namespace Engine.Device
                     VertexElementUsage usage;
                     Byte index;
                     mesh.VertexDescs.vertDescs[v].GetFormat(out format, out usage, out index);
-                    vertDeclAttr.data[v] = new VertexElement(0, (short)offset, format,
-                        VertexElementMethod.Default, usage, index);
+                    vertDeclAttr.data[v] = new VertexElement(offset, format, usage, index);
                     // Offsets accumulate from each element's data size, so element order must
                     // match the channel order used when writing.
                     offset += VertexDesc.VertexDataSize[(int)mesh.VertexDescs.vertDescs[v].dataType];
