@@ -3,6 +3,7 @@ namespace Engine.Base
     /// <summary>
     /// A 32-bit flag set that uses the bit table shared with Flag64.
     /// </summary>
+    [System.Serializable]
     public class Flag32
     {
         private uint m_Data;

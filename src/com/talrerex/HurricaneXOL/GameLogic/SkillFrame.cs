@@ -122,12 +122,12 @@ namespace com.talrerex.HurricaneXOL.GameLogic
         }
         public void AddFightState(FightState fs)
         {
-            // Null has no bit. The first value after Null maps to bit 0.
-            if (fs == FightState.Null)
+            // None has no bit. The first value after None maps to bit 0.
+            if (fs == FightState.None)
                 return;
             UInt64 value = 1;
-            // Example: the third value after Null gives a shift of 2, so bit 2 is set.
-            value <<= fs - FightState.Null - 1;
+            // Example: the third value after None gives a shift of 2, so bit 2 is set.
+            value <<= fs - FightState.None - 1;
             _crtStateFlag |= value;
         }
         public void AddMoveState(MoveStateData msd)

@@ -2,7 +2,7 @@ namespace com.talrerex.HurricaneXOL.GameLogic {
 	using System;
 	using System.Runtime.CompilerServices;
 	using System.Xml.Serialization;
-	using Engine.Base;
+	using global::Engine.Base;
 
 	[Serializable]
 	public class Timer {

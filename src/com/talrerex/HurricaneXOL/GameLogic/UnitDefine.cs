@@ -1,7 +1,5 @@
 using Microsoft.Xna.Framework;
-using com.talrerex.HurricaneXOL.Controls;
 using com.talrerex.HurricaneXOL.Protocols;
-using com.talrerex.util;
 
 
 namespace com.talrerex.HurricaneXOL.GameLogic
@@ -45,6 +43,7 @@ namespace com.talrerex.HurricaneXOL.GameLogic
             Wood,               //木头
             Pottery,            //陶瓷
             Stone,              //石头
+            Null,
         };
 
         /// <summary>

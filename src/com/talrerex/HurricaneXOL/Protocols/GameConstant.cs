@@ -99,6 +99,11 @@ namespace com.talrerex.HurricaneXOL.Protocols
         /// </summary>
         readonly public static float TrialChallangetime = 240f;
         readonly public static string TileName = "Tile";
+        readonly public static string UI_ETORECORD_MAIN_1 = "etorecord_main_1.xml";
+        readonly public static string UI_ETORECORD_MAIN_2 = "etorecord_main_2.xml";
+        readonly public static string UI_ETORECORD_MAIN_3 = "etorecord_main_3.xml";
+        readonly public static string UI_STORYVIDEO_MAIN_1 = "storyvideo_main_1.xml";
+        readonly public static string UI_RANKGEM_MAIN_2 = "rankgem_main_2.xml";
 
         /// <summary>
         /// Portrait cells are 128x128 on an eight-column grid: entry n sits at column (n-1)%8 and
