@@ -1,0 +1,55 @@
+using System;
+using com.talrerex.HurricaneXOL.Engine;
+using com.talrerex.HurricaneXOL.GameLogic;
+using com.talrerex.HurricaneXOL.GameLogic.AI;
+using com.talrerex.HurricaneXOL.Protocols;
+
+namespace u3bE42cHKsVtAx6OejZ
+{
+    /// <summary>
+    /// A unit's awareness of its underlings, and the underling tables every unit reads: the
+    /// underlings by name and the cubes (weighted lists of underlings) a leader calls from.
+    /// </summary>
+    public class SightSensor
+    {
+        /// <summary>
+        /// The underling cubes by name.
+        /// </summary>
+        [Serializable]
+        public class UnderlingCubes
+        {
+            public FlowActionDB.Cube[] datas = new FlowActionDB.Cube[0];
+
+            /// <summary>
+            /// The index of the cube with that name, or -1.
+            /// </summary>
+            public int GetIndex(string name)
+            {
+                return Array.FindIndex(this.datas, cube => cube.name == name);
+            }
+        }
+
+        public static readonly SightSensor Default = new SightSensor();
+        public static UnderlingDB UnderlingDatabase = new UnderlingDB();
+        public static UnderlingCubes Registry = new UnderlingCubes();
+
+        /// <summary>
+        /// Empties the underling tables.
+        /// </summary>
+        public static void Reset()
+        {
+            UnderlingDatabase = new UnderlingDB();
+            Registry = new UnderlingCubes();
+        }
+
+        /// <summary>
+        /// Reads the underling tables (chars/UnderlingData.xml, chars/UnderlingCubes.xml); an
+        /// unreadable file leaves its table empty.
+        /// </summary>
+        public void Init()
+        {
+            UnderlingDatabase = Common.LoadGeneric<UnderlingDB>(PackingOptions.Gamedata, "chars/UnderlingData.xml", "chars/UnderlingData.xml") ?? UnderlingDatabase;
+            Registry = Common.LoadGeneric<UnderlingCubes>(PackingOptions.Gamedata, "chars/UnderlingCubes.xml", "chars/UnderlingCubes.xml") ?? Registry;
+        }
+    }
+}
