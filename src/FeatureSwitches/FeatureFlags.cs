@@ -19,6 +19,8 @@ namespace FeatureSwitches
             4704, 2444,
             // device and rendering
             6352, 6356, 6360, 6364,
+            // particles and effects
+            5748, 5764, 5792, 5800, 5804, 5852,
         };
 
         public static bool IsEnabled(int id)

@@ -113,13 +113,13 @@ namespace Engine.Scene
             {
             case "point": return new PointParticleDomain(parameters);
             case "line": return new LineDomain(parameters);
-            case "circle": return new TriangleDomain(parameters);
-            case "ring": return new ParallelogramDomain(parameters);
-            case "cylinder": return new PlaneDomain(parameters);
-            case "sphere": return new BoxDomain(parameters);
-            case "sphericalShell": return new CylinderDomain(parameters);
-            case "box": return new ConeDomain(parameters);
-            case "disc": return new SphereDomain(parameters);
+            case "circle": return new RingDomain(parameters);
+            case "ring": return new RingDomain(parameters);
+            case "cylinder": return new CylinderDomain(parameters);
+            case "sphere": return new SphereDomain(parameters);
+            case "sphericalShell": return new SphereDomain(parameters);
+            case "box": return new BoxDomain(parameters);
+            case "disc": return new RingDomain(parameters);
             case "constant": return new GaussianDomain(parameters);
             case "fields": return new RingDomain(parameters);
             }
@@ -141,6 +141,31 @@ namespace Emitters
         public bool ApplyViewState;
         public float MotionInheritance;
         public Matrix PreviousTransform;
+        /// <summary>
+        /// Parameters: domainName@domainParameters@rate@ageBase@ageVariance, then optionally
+        /// @interpolate (0/1)@applyViewState (0/1)@motionInheritance.
+        /// </summary>
+        public EmitAction(SFXDataTable dt, int start, int duration, int interval, string parameters)
+            : base(start, duration, interval)
+        {
+            string[] paras;
+            if (!Utility.SplitStringGroup(parameters, out paras) || paras.Length < 5)
+            {
+                throw new System.Exception("Invalid EmitAction");
+            }
+            PositionDomain = ParticleSystem.CreateDomain(Utility.GetStringHash(paras[0]), paras[1]);
+            if (PositionDomain == null)
+            {
+                throw new System.Exception("Invalid EmitAction");
+            }
+            EmitRate = Convert.ToSingle(paras[2], System.Globalization.CultureInfo.InvariantCulture);
+            AgeBase = Convert.ToSingle(paras[3], System.Globalization.CultureInfo.InvariantCulture);
+            AgeVariance = Convert.ToSingle(paras[4], System.Globalization.CultureInfo.InvariantCulture);
+            Interpolate = paras.Length > 5 && paras[5] != "0";
+            ApplyViewState = paras.Length > 6 && paras[6] != "0";
+            MotionInheritance = paras.Length > 7 ? Convert.ToSingle(paras[7], System.Globalization.CultureInfo.InvariantCulture) : 0f;
+            PreviousTransform = Matrix.Identity;
+        }
         #region interherit from base class
         public override int GetSortLayer()
         {
@@ -334,6 +359,24 @@ namespace Containment
         }
         public bool Invert;
         public IParticleDomain Domain;
+        /// <summary>
+        /// Parameters: domainName@domainParameters, then optionally @invert (0/1).
+        /// </summary>
+        public ContainmentAction(SFXDataTable dt, int start, int duration, int interval, string parameters)
+            : base(start, duration, interval)
+        {
+            string[] paras;
+            if (!Utility.SplitStringGroup(parameters, out paras) || paras.Length < 2)
+            {
+                throw new System.Exception("Invalid ContainmentAction");
+            }
+            Domain = ParticleSystem.CreateDomain(Utility.GetStringHash(paras[0]), paras[1]);
+            if (Domain == null)
+            {
+                throw new System.Exception("Invalid ContainmentAction");
+            }
+            Invert = paras.Length > 2 && paras[2] != "0";
+        }
         #region inherentt from base
         protected override void Execute(SFXDataTable dt, ref ParticleSystemState globalState,
             Particle[] buffer, int[] lookup, ref int activeCount, bool ignore)

@@ -9,6 +9,22 @@ namespace Engine.Scene
 		private SFXNodeUnique[] nodes;
 
 		/// <summary>
+		/// One per-instance copy of each node's activity and generation window.
+		/// </summary>
+		public SFXSystemUnique(SFXNode[] nodes)
+		{
+			this.nodes = new SFXNodeUnique[nodes.Length];
+			for (int i = 0; i < nodes.Length; i++)
+			{
+				this.nodes[i] = new SFXNodeUnique();
+				this.nodes[i].active = nodes[i].active;
+				this.nodes[i].generateStartFrame = nodes[i].generateStartFrame;
+				this.nodes[i].generateEndFrame = nodes[i].generateStartFrame + nodes[i].generateDuration;
+				this.nodes[i].generateNum = nodes[i].generateNum;
+			}
+		}
+
+		/// <summary>
 		/// Returns the internal array itself, not a copy.
 		/// </summary>
 		public SFXNodeUnique[] GetNodes()

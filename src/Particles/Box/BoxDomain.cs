@@ -16,6 +16,24 @@ namespace Particles.Box
 		public Vector3 Size;
 
 		/// <summary>
+		/// Specify two opposite corners "x y z" delimited by a comma.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public BoxDomain(string values)
+		{
+			string[] parts;
+			if (!Engine.Base.Utility.SplitStringGroup(values, out parts) || parts.Length < 2)
+			{
+				throw new System.Exception("Invalid BoxDomain");
+			}
+			Vector3 cornerA = Engine.Base.Utility.GetVector3FromString(parts[0]);
+			Vector3 cornerB = Engine.Base.Utility.GetVector3FromString(parts[1]);
+			Min = Vector3.Min(cornerA, cornerB);
+			Max = Vector3.Max(cornerA, cornerB);
+			Size = Max - Min;
+		}
+
+		/// <summary>
 		/// Parallelpiped particle domain.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

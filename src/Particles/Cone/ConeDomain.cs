@@ -22,6 +22,30 @@ namespace Particles.Cone
 		public float InverseAxisLengthSquared;
 		public bool ConstantRadius;
 
+		/// <summary>
+		/// An empty cone, set up later by Initialize.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ConeDomain()
+		{
+		}
+
+		/// <summary>
+		/// Specify the apex, the base centre and the radius, then an optional inner radius, delimited by commas.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ConeDomain(string values)
+		{
+			string[] parts;
+			if (!Engine.Base.Utility.SplitStringGroup(values, out parts) || parts.Length < 3)
+			{
+				throw new System.Exception("Invalid ConeDomain");
+			}
+			Vector3 apex = Engine.Base.Utility.GetVector3FromString(parts[0]);
+			Vector3 baseCentre = Engine.Base.Utility.GetVector3FromString(parts[1]);
+			Initialize(ref apex, ref baseCentre, System.Convert.ToSingle(parts[2], System.Globalization.CultureInfo.InvariantCulture), parts.Length > 3 ? System.Convert.ToSingle(parts[3], System.Globalization.CultureInfo.InvariantCulture) : 0f);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
     public void Initialize(ref Vector3 point1, ref Vector3 point2, float r0, float r1)
 		{

@@ -25,6 +25,34 @@ namespace Particles.Cylinder
 		public bool ConstantRadius;
 
 		/// <summary>
+		/// Specify the two end centres and the radius, then an optional inner radius, delimited by commas.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public CylinderDomain(string values)
+		{
+			string[] parts;
+			if (!Engine.Base.Utility.SplitStringGroup(values, out parts) || parts.Length < 3)
+			{
+				throw new System.Exception("Invalid CylinderDomain");
+			}
+			// The cone sets up the same axis, radial frame and radii.
+			Vector3 start = Engine.Base.Utility.GetVector3FromString(parts[0]);
+			Vector3 end = Engine.Base.Utility.GetVector3FromString(parts[1]);
+			Particles.Cone.ConeDomain frame = new Particles.Cone.ConeDomain();
+			frame.Initialize(ref start, ref end, System.Convert.ToSingle(parts[2], System.Globalization.CultureInfo.InvariantCulture), parts.Length > 3 ? System.Convert.ToSingle(parts[3], System.Globalization.CultureInfo.InvariantCulture) : 0f);
+			Start = frame.Apex;
+			Axis = frame.Axis;
+			RadialU = frame.RadialU;
+			RadialV = frame.RadialV;
+			MinRadius = frame.MinRadius;
+			MinRadiusSquared = frame.MinRadiusSquared;
+			MaxRadiusSquared = frame.MaxRadiusSquared;
+			RadiusRange = frame.RadiusRange;
+			InverseAxisLength = frame.InverseAxisLengthSquared;
+			ConstantRadius = frame.ConstantRadius;
+		}
+
+		/// <summary>
 		/// Returns true if the point lies between the inner and outer radius
 		/// along the axis.
 		/// </summary>

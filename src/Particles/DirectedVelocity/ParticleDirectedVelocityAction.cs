@@ -27,6 +27,20 @@ namespace Particles.DirectedVelocity
 		    return -1;
 	    }
 
+        /// <summary>
+        /// Settings: the data-table handles of the direction and of the shape (inner radius, outer
+        /// radius, extra length).
+        /// </summary>
+        public ParticleDirectedVelocityAction(SFXDataTable dt, int row, int col, int v, string str) : base(row, col, v)
+        {
+            string[] strarr;
+            if (!Utility.SplitStringGroup(str, out strarr) || strarr.Length < 2)
+                throw new System.Exception("Invalid ParticleDirectedVelocityAction");
+            directionRow = System.Convert.ToInt32(strarr[0], System.Globalization.CultureInfo.InvariantCulture);
+            shapeRow = System.Convert.ToInt32(strarr[1], System.Globalization.CultureInfo.InvariantCulture);
+            cone = new ConeDomain();
+        }
+
         protected override void Execute(SFXDataTable dt, ref ParticleSystemState state, Particle[] particles, int[] idxArr, ref int count, bool wasDead)
 	    {
             if (!OpFlags.ALLOW_PARTICLE_MOTION)

@@ -16,6 +16,23 @@ namespace Particles.Gaussian
 		public float Sharpness;
 		public float Peak;
 
+		/// <summary>
+		/// Specify the mean "x y z" and the standard deviation delimited by a comma.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public GaussianDomain(string values)
+		{
+			string[] parts;
+			if (!Engine.Base.Utility.SplitStringGroup(values, out parts) || parts.Length < 2)
+			{
+				throw new System.Exception("Invalid GaussianDomain");
+			}
+			Mean = Engine.Base.Utility.GetVector3FromString(parts[0]);
+			StandardDeviation = System.Convert.ToSingle(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+			Sharpness = -1f / (2f * StandardDeviation * StandardDeviation);
+			Peak = 1f;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
     public bool Within(ref Vector3 point)
 		{

@@ -22,6 +22,22 @@ namespace Particles.Parallelogram
 		public float ExtraScalarC;
 
 		/// <summary>
+		/// Specify the origin and two edges "x y z" delimited by commas.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ParallelogramDomain(string values)
+		{
+			string[] parts;
+			if (!Engine.Base.Utility.SplitStringGroup(values, out parts) || parts.Length < 3)
+			{
+				throw new System.Exception("Invalid ParallelogramDomain");
+			}
+			Origin = Engine.Base.Utility.GetVector3FromString(parts[0]);
+			EdgeU = Engine.Base.Utility.GetVector3FromString(parts[1]);
+			EdgeV = Engine.Base.Utility.GetVector3FromString(parts[2]);
+		}
+
+		/// <summary>
 		/// Parallelogram particle domain cannot be within a certain spherical
 		/// region.
 		/// </summary>

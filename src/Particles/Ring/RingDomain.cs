@@ -22,6 +22,22 @@ namespace Particles.Ring
 		public float RadiusRange;
 		public float Offset;
 
+		/// <summary>
+		/// Specify the centre, the normal and the outer radius, then an optional inner radius, delimited by commas.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public RingDomain(string values)
+		{
+			string[] parts;
+			if (!Engine.Base.Utility.SplitStringGroup(values, out parts) || parts.Length < 3)
+			{
+				throw new System.Exception("Invalid RingDomain");
+			}
+			Vector3 center = Engine.Base.Utility.GetVector3FromString(parts[0]);
+			Vector3 normal = Engine.Base.Utility.GetVector3FromString(parts[1]);
+			Initialize(ref center, ref normal, System.Convert.ToSingle(parts[2], System.Globalization.CultureInfo.InvariantCulture), parts.Length > 3 ? System.Convert.ToSingle(parts[3], System.Globalization.CultureInfo.InvariantCulture) : 0f);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
     public RingDomain()
 		{

@@ -18,6 +18,26 @@ namespace Particles.Sphere
 		public float RadiusRange;
 		public bool OnSurface;
 
+		/// <summary>
+		/// Specify the centre and the radius, then an optional inner radius, delimited by commas.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SphereDomain(string values)
+		{
+			string[] parts;
+			if (!Engine.Base.Utility.SplitStringGroup(values, out parts) || parts.Length < 2)
+			{
+				throw new System.Exception("Invalid SphereDomain");
+			}
+			Center = Engine.Base.Utility.GetVector3FromString(parts[0]);
+			Radius = System.Convert.ToSingle(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+			MinRadius = parts.Length > 2 ? System.Convert.ToSingle(parts[2], System.Globalization.CultureInfo.InvariantCulture) : 0f;
+			MaxRadiusSquared = Radius * Radius;
+			MinRadiusSquared = MinRadius * MinRadius;
+			RadiusRange = Radius - MinRadius;
+			OnSurface = MinRadius == Radius;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
     public bool Within(ref Vector3 point)
 		{

@@ -22,6 +22,22 @@ namespace Particles.Triangle
 		public float ExtraScalarC;
 
 		/// <summary>
+		/// Specify three corners "x y z" delimited by commas.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public TriangleDomain(string values)
+		{
+			string[] parts;
+			if (!Engine.Base.Utility.SplitStringGroup(values, out parts) || parts.Length < 3)
+			{
+				throw new System.Exception("Invalid TriangleDomain");
+			}
+			Origin = Engine.Base.Utility.GetVector3FromString(parts[0]);
+			EdgeU = Engine.Base.Utility.GetVector3FromString(parts[1]) - Origin;
+			EdgeV = Engine.Base.Utility.GetVector3FromString(parts[2]) - Origin;
+		}
+
+		/// <summary>
 		/// Triangle particle domain cannot be within a certain spherical
 		/// region.
 		/// </summary>

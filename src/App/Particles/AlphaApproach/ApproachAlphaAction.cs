@@ -39,6 +39,23 @@ namespace App.Particles.AlphaApproach
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ApproachAlphaAction(SFXDataTable sfxData, int index, int flag, int simulationStepOffset, string paramString)
+			: base(index, flag, simulationStepOffset)
+		{
+			string[] strings;
+			// Expects a target alpha, a rate and an age range.
+			if (!Utility.SplitStringGroup(paramString, out strings) || strings.Length < 3)
+			{
+				throw new Exception("Invalid ApproachAlphaAction");
+			}
+			TargetAlpha = Convert.ToSingle(strings[0], System.Globalization.CultureInfo.InvariantCulture);
+			Rate = Convert.ToSingle(strings[1], System.Globalization.CultureInfo.InvariantCulture);
+			Vector2 ageRange = Utility.GetVector2FromString(strings[2]);
+			MinAge = (int)(ageRange.X + 0.5f);
+			MaxAge = (int)(ageRange.Y + 0.5f);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Execute(SFXDataTable sfxData, ref ParticleSystemState state, Particle[] particles, int[] activeParticles, ref int activeParticlesCount, bool isForwardCall)
 		{
 			// A true switch result skips the whole update.

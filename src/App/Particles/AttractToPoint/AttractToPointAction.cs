@@ -42,6 +42,24 @@ namespace App.Particles.AttractToPoint
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public AttractToPointAction(SFXDataTable sfxData, int index, int flag, int simulationStepOffset, string paramString)
+			: base(index, flag, simulationStepOffset)
+		{
+			string[] strings;
+			// Expects a data-table handle, a speed, a squared arrival distance and an age range.
+			if (!Utility.SplitStringGroup(paramString, out strings) || strings.Length < 4)
+			{
+				throw new Exception("Invalid AttractToPointAction");
+			}
+			TargetDataKey = Convert.ToInt32(strings[0], System.Globalization.CultureInfo.InvariantCulture);
+			Speed = Convert.ToSingle(strings[1], System.Globalization.CultureInfo.InvariantCulture);
+			ArriveThresholdSquared = Convert.ToSingle(strings[2], System.Globalization.CultureInfo.InvariantCulture);
+			Vector2 ageRange = Utility.GetVector2FromString(strings[3]);
+			MinAge = (int)(ageRange.X + 0.5f);
+			MaxAge = (int)(ageRange.Y + 0.5f);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Execute(SFXDataTable sfxData, ref ParticleSystemState state, Particle[] particles, int[] activeParticles, ref int activeParticlesCount, bool isForwardCall)
 		{
 			// Runs only when the switch returns true.

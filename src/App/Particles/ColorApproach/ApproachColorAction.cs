@@ -40,6 +40,23 @@ namespace App.Particles.ColorApproach
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ApproachColorAction(SFXDataTable sfxData, int index, int flag, int simulationStepOffset, string paramString)
+			: base(index, flag, simulationStepOffset)
+		{
+			string[] strings;
+			// Expects a target colour, a rate and an age range.
+			if (!Utility.SplitStringGroup(paramString, out strings) || strings.Length < 3)
+			{
+				throw new Exception("Invalid ApproachColorAction");
+			}
+			TargetColor = Utility.GetVector3FromString(strings[0]);
+			Rate = Convert.ToSingle(strings[1], System.Globalization.CultureInfo.InvariantCulture);
+			Vector2 ageRange = Utility.GetVector2FromString(strings[2]);
+			MinAge = (int)(ageRange.X + 0.5f);
+			MaxAge = (int)(ageRange.Y + 0.5f);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Execute(SFXDataTable sfxData, ref ParticleSystemState state, Particle[] particles, int[] activeParticles, ref int activeParticlesCount, bool isForwardCall)
 		{
 			// The whole update is skipped when this feature switch reports true.

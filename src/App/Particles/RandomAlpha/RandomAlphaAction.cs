@@ -39,6 +39,24 @@ namespace App.Particles.RandomAlpha
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public RandomAlphaAction(SFXDataTable sfxData, int index, int flag, int simulationStepOffset, string paramString)
+			: base(index, flag, simulationStepOffset)
+		{
+			string[] strings;
+			// Expects an alpha range "min,max" and an age range.
+			if (!Utility.SplitStringGroup(paramString, out strings) || strings.Length < 2)
+			{
+				throw new Exception("Invalid RandomAlphaAction");
+			}
+			Vector2 alphaRange = Utility.GetVector2FromString(strings[0]);
+			MinAlpha = alphaRange.X;
+			MaxAlpha = alphaRange.Y;
+			Vector2 ageRange = Utility.GetVector2FromString(strings[1]);
+			MinAge = (int)(ageRange.X + 0.5f);
+			MaxAge = (int)(ageRange.Y + 0.5f);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Execute(SFXDataTable sfxData, ref ParticleSystemState state, Particle[] particles, int[] activeParticles, ref int activeParticlesCount, bool isForwardCall)
 		{
 			if (FeatureSwitches.FeatureFlags.ebBxRjYRKEy(5764))

@@ -40,6 +40,23 @@ namespace App.Particles.RandomColor
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public RandomColorAction(SFXDataTable sfxData, int index, int flag, int simulationStepOffset, string paramString)
+			: base(index, flag, simulationStepOffset)
+		{
+			string[] strings;
+			// Expects two colours and an age range.
+			if (!Utility.SplitStringGroup(paramString, out strings) || strings.Length < 3)
+			{
+				throw new Exception("Invalid RandomColorAction");
+			}
+			ColorA = Utility.GetVector3FromString(strings[0]);
+			ColorB = Utility.GetVector3FromString(strings[1]);
+			Vector2 ageRange = Utility.GetVector2FromString(strings[2]);
+			MinAge = (int)(ageRange.X + 0.5f);
+			MaxAge = (int)(ageRange.Y + 0.5f);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Execute(SFXDataTable sfxData, ref ParticleSystemState state, Particle[] particles, int[] activeParticles, ref int activeParticlesCount, bool isForwardCall)
 		{
 			// Unlike the approach actions, this one runs only when the switch returns true.

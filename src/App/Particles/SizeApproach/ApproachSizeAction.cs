@@ -39,6 +39,23 @@ namespace App.Particles.SizeApproach
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ApproachSizeAction(SFXDataTable sfxData, int index, int flag, int simulationStepOffset, string paramString)
+			: base(index, flag, simulationStepOffset)
+		{
+			string[] strings;
+			// Expects a target size "w h", rates "w h" and an age range.
+			if (!Utility.SplitStringGroup(paramString, out strings) || strings.Length < 3)
+			{
+				throw new Exception("Invalid ApproachSizeAction");
+			}
+			TargetSize = Utility.GetVector2FromString(strings[0]);
+			Rate = Utility.GetVector2FromString(strings[1]);
+			Vector2 ageRange = Utility.GetVector2FromString(strings[2]);
+			MinAge = (int)(ageRange.X + 0.5f);
+			MaxAge = (int)(ageRange.Y + 0.5f);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Execute(SFXDataTable sfxData, ref ParticleSystemState state, Particle[] particles, int[] activeParticles, ref int activeParticlesCount, bool isForwardCall)
 		{
 			// The update is skipped entirely when this switch is true.

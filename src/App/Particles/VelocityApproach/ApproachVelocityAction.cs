@@ -40,6 +40,23 @@ namespace App.Particles.VelocityApproach
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ApproachVelocityAction(SFXDataTable sfxData, int index, int flag, int simulationStepOffset, string paramString)
+			: base(index, flag, simulationStepOffset)
+		{
+			string[] strings;
+			// Expects a target velocity, a rate and an age range.
+			if (!Utility.SplitStringGroup(paramString, out strings) || strings.Length < 3)
+			{
+				throw new Exception("Invalid ApproachVelocityAction");
+			}
+			TargetVelocity = Utility.GetVector3FromString(strings[0]);
+			Rate = Convert.ToSingle(strings[1], System.Globalization.CultureInfo.InvariantCulture);
+			Vector2 ageRange = Utility.GetVector2FromString(strings[2]);
+			MinAge = (int)(ageRange.X + 0.5f);
+			MaxAge = (int)(ageRange.Y + 0.5f);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Execute(SFXDataTable sfxData, ref ParticleSystemState state, Particle[] particles, int[] activeParticles, ref int activeParticlesCount, bool isForwardCall)
 		{
 			// A true switch result skips the update.

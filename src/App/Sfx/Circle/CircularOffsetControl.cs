@@ -15,6 +15,24 @@ namespace App.Sfx.Circle
 	internal class CircularOffsetControl : SfxControlBase
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public CircularOffsetControl(SFXData[] data, int startTime, int startTimeRandom, int duration, int durationRandom, int repeatInterval, bool preMultiply, string parameters) : base(startTime, startTimeRandom, duration, durationRandom, repeatInterval)
+		{
+			string[] parts;
+			// Expects the radius, the two axes of the circle's plane and an optional start and sweep in degrees.
+			if (!Utility.SplitStringGroup(parameters, out parts) || parts.Length < 3)
+			{
+				throw new System.Exception("Invalid CircularOffsetControl");
+			}
+			this.radius = System.Convert.ToSingle(parts[0], System.Globalization.CultureInfo.InvariantCulture);
+			this.axisX = Utility.GetVector3FromString(parts[1]);
+			this.axisY = Utility.GetVector3FromString(parts[2]);
+			if (parts.Length > 3)
+			{
+				this.angleRange = Utility.GetVector2FromString(parts[3]);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Update(SFXDataTable table, ref float alpha, ref Vector4 color, ref Vector3 scale, ref Quaternion rotation, ref Vector3 position, int time, int index, int count, int seed, int flags)
 		{
 			int lifetime = base.ComputeLifetime(time, seed);

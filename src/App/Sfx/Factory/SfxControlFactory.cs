@@ -64,6 +64,49 @@ namespace App.Sfx.Factory
             return null;
         }
 
+        /// <summary>
+        /// Registers every control class: id i is typeNames[i * 2] (short name) and
+        /// typeNames[i * 2 + 1] (full name), built through the shared eight-argument constructor.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private SfxControlFactory()
+        {
+            this.controlAssembly = typeof(SfxControlFactory).Assembly;
+            this.constructorTypes = new Type[] { typeof(SFXData[]), typeof(int), typeof(int), typeof(int), typeof(int), typeof(int), typeof(bool), typeof(string) };
+            this.constructorArgs = new object[8];
+            this.typeNames = new string[]
+            {
+                "TranslateControl", "App.Sfx.Translate.TranslateControl",
+                "ScaleControl", "App.Sfx.Scale.ScaleControl",
+                "FixedRotationControl", "App.Sfx.FixedRotation.FixedRotationControl",
+                "TargetRotationControl", "App.Sfx.TargetRotation.TargetRotationControl",
+                "AxisSpinControl", "App.Sfx.AxisSpin.AxisSpinControl",
+                "RandomAxisSpinControl", "App.Sfx.RandomAxisSpin.RandomAxisSpinControl",
+                "RandomRotationControl", "App.Sfx.RandomRotation.RandomRotationControl",
+                "CircularOffsetControl", "App.Sfx.Circle.CircularOffsetControl",
+                "RingOffsetControl", "App.Sfx.Ring.RingOffsetControl",
+                "SequencedOffsetControl", "App.Sfx.SequencedOffset.SequencedOffsetControl",
+                "SeekTargetControl", "App.Sfx.SeekTarget.SeekTargetControl",
+                "MatrixTransformControl", "App.Sfx.MatrixTransform.MatrixTransformControl",
+                "ColorFadeModifier", "Particles.ColorFade2.ColorFadeModifier",
+                "ColorOffsetModifier", "Particles.ColorOffset.ColorOffsetModifier",
+                "PointAttractionModifier", "Particles.PointAttraction.PointAttractionModifier",
+                "PositionOffsetModifier", "Particles.PositionOffset.PositionOffsetModifier",
+                "PositionRangeSeekModifier", "Particles.PositionRangeSeek.PositionRangeSeekModifier",
+                "RandomPositionTarget", "Particles.RandomPosition.RandomPositionTarget",
+                "RandomRotationModifier", "Particles.RandomRotation.RandomRotationModifier",
+                "RotationSpinModifier", "Particles.RotationSpin.RotationSpinModifier",
+                "RotationWaveModifier", "Particles.RotationWave.RotationWaveModifier",
+                "TargetSeekModifier", "Particles.TargetSeek.TargetSeekModifier",
+                "VelocityBlendModifier", "Particles.VelocityBlend.VelocityBlendModifier",
+            };
+            this.typeIds = new int[this.typeNames.Length / 2];
+            for (int id = 0; id < this.typeIds.Length; id++)
+            {
+                this.typeIds[id] = id;
+            }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         static SfxControlFactory()
         {

@@ -16,6 +16,23 @@ namespace App.Sfx.RandomRotation
 	internal class RandomRotationControl : SfxControlBase
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public RandomRotationControl(SFXData[] data, int startTime, int startTimeRandom, int duration, int durationRandom, int repeatInterval, bool preMultiply, string parameters) : base(startTime, startTimeRandom, duration, durationRandom, repeatInterval)
+		{
+			string[] parts;
+			// Expects the lowest and highest axis, then the angle range "min,max" in radians.
+			if (!Utility.SplitStringGroup(parameters, out parts) || parts.Length < 3)
+			{
+				throw new System.Exception("Invalid RandomRotationControl");
+			}
+			this.preMultiply = preMultiply;
+			this.minAxis = Utility.GetVector3FromString(parts[0]);
+			this.maxAxis = Utility.GetVector3FromString(parts[1]);
+			Vector2 angleRange = Utility.GetVector2FromString(parts[2]);
+			this.minAngle = angleRange.X;
+			this.maxAngle = angleRange.Y;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Update(SFXDataTable table, ref float alpha, ref Vector4 color, ref Vector3 scale, ref Quaternion rotation, ref Vector3 position, int time, int index, int count, int seed, int flags)
 		{
 			int lifetime = base.ComputeLifetime(time, seed);
