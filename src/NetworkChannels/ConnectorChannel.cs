@@ -136,26 +136,31 @@ namespace NetworkChannels
             // keep buffering.
             if (FeatureFlags.IsEnabled(3600))
             {
-                this._connected = true;//接通服务器
-                this._activeConnection = new NetworkConnection(this._connector.Reactor, this, SessionFactory.Create());
-                LogService.Info(this, FeatureFlags.GetString(65684), new object[0]);
-                if (this._pendingData != null)
+                // Sends from other threads wait until the pending data is flushed, so none is
+                // left behind in a buffer that is never sent.
+                lock (this)
                 {
-                    // Buffered data goes out through the reactor before the connection is started
-                    // and before HandleOpen runs, so it arrives ahead of anything sent by open
-                    // handlers.
-                    this._connector.Reactor.Send(this._pendingData);
-                    this._pendingData = null;
-                }
-                if (this._activeConnection.Start())
-                {
-                    HandleOpen(this._activeConnection);
-                }
-                else
-                {
-                    // A failed Start is reported as a connect failure, although _connected is
-                    // already true and the new connection stays assigned.
-                    HandleConnectFailed(new Exception(FeatureFlags.GetString(65740)));
+                    this._connected = true;//接通服务器
+                    this._activeConnection = new NetworkConnection(this._connector.Reactor, this, SessionFactory.Create());
+                    LogService.Info(this, FeatureFlags.GetString(65684), new object[0]);
+                    if (this._pendingData != null)
+                    {
+                        // Buffered data goes out through the reactor before the connection is started
+                        // and before HandleOpen runs, so it arrives ahead of anything sent by open
+                        // handlers.
+                        this._connector.Reactor.Send(this._pendingData);
+                        this._pendingData = null;
+                    }
+                    if (this._activeConnection.Start())
+                    {
+                        HandleOpen(this._activeConnection);
+                    }
+                    else
+                    {
+                        // A failed Start is reported as a connect failure, although _connected is
+                        // already true and the new connection stays assigned.
+                        HandleConnectFailed(new Exception(FeatureFlags.GetString(65740)));
+                    }
                 }
             }
         }
@@ -185,26 +190,29 @@ namespace NetworkChannels
 
         protected override bool SendImpl(IConnection connection, ByteArray data)
         {
-            bool resetPending = FeatureFlags.IsEnabled(3604);
-            if (!resetPending)
-            {//我们的网络连接对象已经与对方建立连接了后
-                if (this._connected)
-                {
-                    this._connector.Reactor.Send(data);
-                    return true;
-                }
-                LogService.Warn(this, FeatureFlags.GetString(65846), new object[0]);
-            }
-            // With flag 3604 on, every send replaces the buffer, so only the latest data is kept;
-            // with it off, sends made before connecting are appended in order into one
-            // carrier-flagged buffer.
-            if (resetPending || this._pendingData == null)
+            lock (this)
             {
-                this._pendingData = new ByteArray();
-                this._pendingData.Flag = BufferHelper.SetFlag(this._pendingData.Flag, BufferFlag.CARRIER, true);
+                bool resetPending = FeatureFlags.IsEnabled(3604);
+                if (!resetPending)
+                {//我们的网络连接对象已经与对方建立连接了后
+                    if (this._connected)
+                    {
+                        this._connector.Reactor.Send(data);
+                        return true;
+                    }
+                    LogService.Warn(this, FeatureFlags.GetString(65846), new object[0]);
+                }
+                // With flag 3604 on, every send replaces the buffer, so only the latest data is kept;
+                // with it off, sends made before connecting are appended in order into one
+                // carrier-flagged buffer.
+                if (resetPending || this._pendingData == null)
+                {
+                    this._pendingData = new ByteArray();
+                    this._pendingData.Flag = BufferHelper.SetFlag(this._pendingData.Flag, BufferFlag.CARRIER, true);
+                }
+                this._pendingData.writeByteArray(data);
+                return true;
             }
-            this._pendingData.writeByteArray(data);
-            return true;
         }
 
         public override EndPoint GetRemoteEndPoint(Guid connID)
