@@ -19,6 +19,8 @@ namespace FeatureSwitches
             4704, 2444,
             // device and rendering
             6352, 6356, 6360, 6364,
+            // GUI engine and screens
+            3528,
         };
 
         public static bool IsEnabled(int id)

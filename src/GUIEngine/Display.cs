@@ -5,11 +5,9 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 
 using Engine;
 using Engine.Network;
-using EngineCore.Engine;
 
 namespace GUIEngine
 {
@@ -64,7 +62,6 @@ namespace GUIEngine
         public GUIHUDLog LoggingHUD { get { return loggingHUD; } }
 
 
-        private ICacheRenderState cacheRenderState;
         private ResourceManager resMgr;
 
         public static string[] FontNames;
@@ -147,13 +144,40 @@ namespace GUIEngine
         Effect customEffect;
         BlendMode currentBlendMode;
         int currentEffectIndex;
+
+        /// <summary>
+        /// Builds the renderer on a device: its sprite batch, a 1x1 white texture, the shape
+        /// effect (vertex colour and texture over clip-space positions), the number and
+        /// short-time tables, and the textures and fonts it draws from.
+        /// </summary>
+        public Display(GraphicsDevice device, ResourceManager resMgr, FontManager fontMgr)
+        {
+            this.device = device;
+            this.resMgr = resMgr;
+            this.fontMgr = fontMgr;
+            yourSpriteBatch = new SpriteBatch(device);
+            whiteTex = new Texture2D(device, 1, 1);
+            whiteTex.SetData(new Color[] { Color.White });
+            shapeEffect = new BasicEffect(device) { VertexColorEnabled = true, TextureEnabled = true };
+            intValues = new string[1024];
+            for (int i = 0; i < intValues.Length; i++)
+            {
+                intValues[i] = i.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            }
+            // The times under ten minutes as GetTimeString formats them when there are no hours.
+            timers = new string[600];
+            for (int i = 0; i < timers.Length; i++)
+            {
+                string mmString = i / 60 < 10 ? FeatureSwitches.FeatureFlags.GetString(160970) + GetString(i / 60) : GetString(i / 60);
+                string ssString = i % 60 < 10 ? FeatureSwitches.FeatureFlags.GetString(160976) + GetString(i % 60) : GetString(i % 60);
+                timers[i] = string.Format(FeatureSwitches.FeatureFlags.GetString(160982), mmString, ssString);
+            }
+        }
+
         public void Begin(int startX, int startY)
         {
-            SetRenderState(yourSpriteBatch.GraphicsDevice);
-
-
-            cacheRenderState.DepthBufferEnable = false;
-            cacheRenderState.CullMode = CullMode.None;
+            device.DepthStencilState = DepthStencilState.None;
+            device.RasterizerState = RasterizerState.CullNone;
             this.startX = startX;
             this.startY = startY;
             viewport = device.Viewport;
@@ -167,24 +191,6 @@ namespace GUIEngine
             currentEffectIndex = 0;
         }
 
-        void SetRenderState(GraphicsDevice device)
-        {
-            cacheRenderState.AlphaBlendEnable = true;
-            cacheRenderState.SeparateAlphaBlendEnabled = true;
-
-            // With separate alpha blending, source alpha is weighted by zero and destination alpha
-            // by one, so drawing never changes the alpha already in the target.
-            cacheRenderState.AlphaSourceBlend = Blend.Zero;
-            cacheRenderState.AlphaDestinationBlend = Blend.One;
-            cacheRenderState.AlphaBlendOperation = BlendFunction.Add;
-
-            cacheRenderState.SourceBlend = Blend.SourceAlpha;
-            cacheRenderState.DestinationBlend = Blend.InverseSourceAlpha;
-            cacheRenderState.BlendFunction = BlendFunction.Add;
-        }
-
-
-
         public void End()
         {
             EndBatch();
@@ -193,7 +199,6 @@ namespace GUIEngine
             if (loggingHUD != null && loggingHUD.Enabled)
             {
                 Begin(0, 0);
-                SetRenderState(yourSpriteBatch.GraphicsDevice);
 
                 loggingHUD.Draw(30, 30, 15);
 
@@ -220,8 +225,8 @@ namespace GUIEngine
 				verts[i].Position.Y = ( 0.5f  -(verts[i].Position.Y * zoom - startY - viewport.Y) / viewport.Height)*2f;
             }
 
-            yourSpriteBatch.GraphicsDevice.DrawUserPrimitives<ShapeVert>(
-                PrimitiveType.TriangleFan, verts, offset, primitiveCount);
+            yourSpriteBatch.GraphicsDevice.DrawUserIndexedPrimitives<ShapeVert>(
+                PrimitiveType.TriangleList, verts, offset, primitiveCount + 2, GetFanIndices(primitiveCount), 0, primitiveCount);
         }
 
         public void DrawShapeFan(Display.BlendMode mode, ShapeVert[] verts, int offset, int primitiveCount, Texture2D tex)
@@ -239,8 +244,8 @@ namespace GUIEngine
 				verts[i].Position.Y = ( 0.5f  - (verts[i].Position.Y * zoom - startY - viewport.Y) / viewport.Height)*2f;
             }
 
-            yourSpriteBatch.GraphicsDevice.DrawUserPrimitives<ShapeVert>(
-                PrimitiveType.TriangleFan, verts, offset, primitiveCount);
+            yourSpriteBatch.GraphicsDevice.DrawUserIndexedPrimitives<ShapeVert>(
+                PrimitiveType.TriangleList, verts, offset, primitiveCount + 2, GetFanIndices(primitiveCount), 0, primitiveCount);
         }
 
         public void DrawShapeRectange(
@@ -331,6 +336,24 @@ namespace GUIEngine
         }
 
         ShapeVert[] shapeVertices = new ShapeVert[64];
+        short[] fanIndices = new short[0];
+
+        /// <summary>
+        /// Triangle-list indices of a fan: (0, i + 1, i + 2) for each triangle i.
+        /// </summary>
+        private short[] GetFanIndices(int primitiveCount)
+        {
+            if (fanIndices.Length < primitiveCount * 3)
+            {
+                fanIndices = new short[primitiveCount * 3];
+                for (int i = 0; i < primitiveCount; i++)
+                {
+                    fanIndices[i * 3 + 1] = (short)(i + 1);
+                    fanIndices[i * 3 + 2] = (short)(i + 2);
+                }
+            }
+            return fanIndices;
+        }
 
         public ShapeVert[] PrepareVerts(int count)
         {
@@ -355,7 +378,7 @@ namespace GUIEngine
             // The highlight is drawn in its own alpha-blended SpriteBatch, separate from the
             // current batch.
             EndBatch();
-            yourSpriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            yourSpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.LinearClamp, DepthStencilState.None, RasterizerState.CullNone, null);
             int left = (int)(rect.X * zoom) - startX - viewport.X;
             int top = (int)(rect.Y * zoom) - startY - viewport.Y;
             int right = (int)(rect.Right * zoom) - startX - viewport.X;
@@ -565,7 +588,7 @@ namespace GUIEngine
             // Nothing is ended or restarted when the blend mode, effect, technique and batch kind
             // all match the current ones, so consecutive draws with the same state share one
             // batch.
-            if (currentBlendMode == mode && customEffect == effect && effectIndex == currentEffectIndex
+            if (batchOpen && currentBlendMode == mode && customEffect == effect && effectIndex == currentEffectIndex
                 && spriteBatchBegined == _spriteBatchBegined)
             {
                 return;
@@ -581,20 +604,18 @@ namespace GUIEngine
         }
 
         /// <summary>
-        /// The sprite batch is ended before the effect pass, and the pass is ended before its
-        /// effect, which is the reverse of the order RealBeginBatch starts them.
+        /// spriteBatchBegined tells the kind of the current batch (sprites or shapes) and
+        /// batchOpen whether it is begun; only an open sprite batch is ended.
         /// </summary>
+        bool batchOpen;
+
         void EndBatch()
         {
-            if (spriteBatchBegined)
+            if (batchOpen && spriteBatchBegined)
             {
                 yourSpriteBatch.End();
             }
-            if (customEffect != null)
-            {
-                customEffect.CurrentTechnique.Passes[0].End();
-                customEffect.End();
-            }
+            batchOpen = false;
         }
 
         void RealBeginBatch(BlendMode mode, Effect effect, int effectIndex, bool _spriteBatchBegined)
@@ -604,24 +625,17 @@ namespace GUIEngine
                 switch (mode)
                 {
                     case Display.BlendMode.None:
-                        yourSpriteBatch.Begin(SpriteBlendMode.None);
+                        yourSpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque, SamplerState.LinearClamp, DepthStencilState.None, RasterizerState.CullNone, null);
                         break;
                     case Display.BlendMode.Additive:
-                        yourSpriteBatch.Begin(SpriteBlendMode.Additive);
-                        // These blend factors are set after SpriteBatch.Begin so that they replace
-                        // the factors Begin itself sets.
-                        cacheRenderState.SourceBlend = Blend.SourceAlpha;
-                        cacheRenderState.DestinationBlend = Blend.One;
+                        yourSpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive, SamplerState.LinearClamp, DepthStencilState.None, RasterizerState.CullNone, null);
                         break;
                     case Display.BlendMode.Translucent:
-                        yourSpriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                        yourSpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.LinearClamp, DepthStencilState.None, RasterizerState.CullNone, null);
                         break;
                     case Display.BlendMode.PreAlphaTranslucent:
-                        // Premultiplied alpha starts the batch as additive and then switches the
-                        // source factor to One and the destination factor to InverseSourceAlpha.
-                        yourSpriteBatch.Begin(SpriteBlendMode.Additive);
-                        cacheRenderState.SourceBlend = Blend.One;
-                        cacheRenderState.DestinationBlend = Blend.InverseSourceAlpha;
+                        // Premultiplied alpha: source factor One, destination InverseSourceAlpha.
+                        yourSpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.LinearClamp, DepthStencilState.None, RasterizerState.CullNone, null);
                         break;
                     default:
                         throw new Exception(FeatureSwitches.FeatureFlags.GetString(160880));
@@ -633,48 +647,37 @@ namespace GUIEngine
             else
             {
                 // Shapes are drawn directly on the device rather than through SpriteBatch, so the
-                // sampler, cull mode and vertex declaration are set by hand here.
-                yourSpriteBatch.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Clamp;
-                yourSpriteBatch.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Clamp;
-                yourSpriteBatch.GraphicsDevice.SamplerStates[0].MinFilter = TextureFilter.Linear;
-                yourSpriteBatch.GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Linear;
-
-				cacheRenderState.CullMode = CullMode.None;
-                yourSpriteBatch.GraphicsDevice.VertexDeclaration = vertDecl;
+                // sampler, cull mode and blending are set by hand here.
+                yourSpriteBatch.GraphicsDevice.SamplerStates[0] = SamplerState.LinearClamp;
+                yourSpriteBatch.GraphicsDevice.RasterizerState = RasterizerState.CullNone;
                 switch (mode)
                 {
                     case Display.BlendMode.None:
-                        cacheRenderState.AlphaBlendEnable = false;
-                        cacheRenderState.AlphaTestEnable = false;
+                        yourSpriteBatch.GraphicsDevice.BlendState = BlendState.Opaque;
                         break;
                     case Display.BlendMode.Additive:
-                        cacheRenderState.AlphaBlendEnable = true;
-                        cacheRenderState.SourceBlend = Blend.SourceAlpha;
-                        cacheRenderState.DestinationBlend = Blend.One;
+                        yourSpriteBatch.GraphicsDevice.BlendState = BlendState.Additive;
                         break;
                     case Display.BlendMode.Translucent:
-                        cacheRenderState.AlphaBlendEnable = true;
-                        cacheRenderState.SourceBlend = Blend.SourceAlpha;
-                        cacheRenderState.DestinationBlend = Blend.InverseSourceAlpha;
+                        yourSpriteBatch.GraphicsDevice.BlendState = BlendState.NonPremultiplied;
                         break;
                     case Display.BlendMode.PreAlphaTranslucent:
-                        cacheRenderState.AlphaBlendEnable = true;
-                        cacheRenderState.SourceBlend = Blend.One;
-                        cacheRenderState.DestinationBlend = Blend.InverseSourceAlpha;
+                        yourSpriteBatch.GraphicsDevice.BlendState = BlendState.AlphaBlend;
                         break;
                     default:
                         throw new Exception(FeatureSwitches.FeatureFlags.GetString(160922));
                 }
             }
-            if (effect != null)
+            // The shape effect draws clip-space positions with vertex colour and texture; sprite
+            // batches take no effect. effectIndex named the technique of the look (0 plain text,
+            // 1 shapes, 2 colour blend, 3 italic text, 4 gray), which this effect has no
+            // counterpart for.
+            if (effect != null && !_spriteBatchBegined)
             {
                 currentTex = null;
-                // effectIndex selects the technique by position. Index 0 is used for plain text, 1
-                // for shapes, 2 for colour blend, 3 for italic text and 4 for gray.
-                effect.CurrentTechnique = effect.Techniques[effectIndex];
-                effect.Begin(SaveStateMode.None);
-                effect.CurrentTechnique.Passes[0].Begin();
+                effect.CurrentTechnique.Passes[0].Apply();
             }
+            batchOpen = true;
         }
 
         public ContentManager Content { get { return cm; } }
@@ -715,7 +718,10 @@ namespace GUIEngine
                 {
                     EndBatch();
                 }
-                hightlightcolorEP.SetValue(color2.ToVector4());
+                if (hightlightcolorEP != null)
+                {
+                    hightlightcolorEP.SetValue(color2.ToVector4());
+                }
                 lastHightLightColor = color2;
                 if (customEffect == shapeEffect && currentEffectIndex == 2)
                 {
@@ -779,7 +785,7 @@ namespace GUIEngine
 
         private Effect shapeEffect;
         private EffectParameter bordercolorEP, hightlightcolorEP, shadowcolor;
-        Font[] fonts;
+        FontEx[] fonts;
 
         FontManager fontMgr;
 
@@ -798,9 +804,12 @@ namespace GUIEngine
                 {
                     EndBatch();
                 }
-                bordercolorEP.SetValue(borderColor.ToVector4());
-                hightlightcolorEP.SetValue(hightLightColor.ToVector4());
-                shadowcolor.SetValue(shadowColor.ToVector4());
+                if (bordercolorEP != null)
+                {
+                    bordercolorEP.SetValue(borderColor.ToVector4());
+                    hightlightcolorEP.SetValue(hightLightColor.ToVector4());
+                    shadowcolor.SetValue(shadowColor.ToVector4());
+                }
                 lastShadowColor = shadowColor;
                 lastBorderColor = borderColor;
                 lastHightLightColor = hightLightColor;

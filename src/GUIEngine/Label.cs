@@ -141,7 +141,7 @@ namespace GUIEngine
                         Point p = Point.Zero;
                         p.X = WorldLocation.X + drawstringinfo.startx+_textleft + ShadowPosition.X;
                         p.Y = WorldLocation.Y + drawstringinfo.starty+_texttop + ShadowPosition.Y;
-                        display.DrawString(GetFontIndex(), drawstringinfo._text, shadowcolor, Color.TransparentBlack, Color.TransparentBlack, Color.TransparentBlack, p, drawstringinfo.size, Additive ? Display.BlendMode.Additive : Display.BlendMode.Translucent, Italic);
+                        display.DrawString(GetFontIndex(), drawstringinfo._text, shadowcolor, Color.Transparent, Color.Transparent, Color.Transparent, p, drawstringinfo.size, Additive ? Display.BlendMode.Additive : Display.BlendMode.Translucent, Italic);
                     }
                     else
                     {
@@ -151,7 +151,7 @@ namespace GUIEngine
                         p.Y = WorldLocation.Y + drawstringinfo.starty+_texttop + ShadowPosition.Y;
                         // Unstyled segments are drawn at the label's FontSize, because segments
                         // created at a line break leave size at zero.
-                        display.DrawString(GetFontIndex(), drawstringinfo._text, shadowcolor, Color.TransparentBlack, Color.TransparentBlack, Color.TransparentBlack, p, FontSize, Additive ? Display.BlendMode.Additive : Display.BlendMode.Translucent, Italic);
+                        display.DrawString(GetFontIndex(), drawstringinfo._text, shadowcolor, Color.Transparent, Color.Transparent, Color.Transparent, p, FontSize, Additive ? Display.BlendMode.Additive : Display.BlendMode.Translucent, Italic);
                     }
                 }
             }

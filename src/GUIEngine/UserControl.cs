@@ -189,7 +189,7 @@ namespace GUIEngine
 			{
 				return;
 			}
-			display.DrawRectange(this.Color, this.Region, (this.Color.A >= byte.MaxValue) ? Display.BlendMode.NonAlpha : Display.BlendMode.Alpha, null);
+			display.DrawRectange(this.Color, this.Region, (this.Color.A >= byte.MaxValue) ? Display.BlendMode.None : Display.BlendMode.Translucent, null);
 			// The layout root takes this control's properties and region each frame, so its
 			// content follows any move or resize.
 			if (this.controlRoot != null && this.controlRoot.ChildCount != 0)

@@ -1,0 +1,10 @@
+namespace GUIEngine
+{
+    /// <summary>
+    /// Element names shared by the page file readers and writers.
+    /// </summary>
+    public static class ConstString
+    {
+        public const string Text = "Text";
+    }
+}
