@@ -24,11 +24,14 @@ namespace AppHost
         /// </summary>
         private const string PlaceholderSfxName = "placeholder";
 
-        private readonly ResourceManager resourceManager = new ResourceManager();
+        private ResourceManager resourceManager;
         private readonly Dictionary<string, ParticleSystemDesc> particleSystemDescs = new Dictionary<string, ParticleSystemDesc>();
         private readonly Dictionary<string, SFXSystem> sfxSystems = new Dictionary<string, SFXSystem>();
         private readonly Dictionary<string, Stack<SFXActor>> sfxActorPools = new Dictionary<string, Stack<SFXActor>>();
 
+        /// <summary>
+        /// The textures of the device the Display was built on (InitInterface).
+        /// </summary>
         public ResourceManager GetResourceManager()
         {
             return this.resourceManager;
