@@ -13,7 +13,7 @@ namespace GamePadVibration
 	{
 		public FightInputs.FightInput[] Pads;
 
-		private ButtonState[] states;
+		private ButtonState[] states = new ButtonState[(int)Button.ButtonNum];
 
 		private IGameFacade gameFacade;
 
@@ -46,7 +46,7 @@ namespace GamePadVibration
 			}
 			Pads[userIndex].curVibrationSpeedIncrease = increaseLevel;
 			Pads[userIndex].curVibrationSpeedVibration = vibrationLevel;
-			// Pad slot i maps to logical pad i - 1, so slot 0 asks for pad -1.
+			// Pad slot i maps to logical pad i - 1; slot 0 shares player 0's pad (GetPlayerIndex).
 			GamePad.SetVibration(GetPlayerIndex(userIndex - 1), increaseLevel, vibrationLevel);
 			Pads[userIndex].vibrationDuration = duration;
 			Pads[userIndex].vibrationDurationMax = duration;
@@ -54,7 +54,8 @@ namespace GamePadVibration
 
 		private PlayerIndex GetPlayerIndex(int logicIndex)
 		{
-			return (PlayerIndex)VirtualGamePadManager.Instance.GetPad(logicIndex).PhysicalIndex;
+			// Slot 0 (logical -1) reads player 0's input in UpdateInput, so it rumbles that pad.
+			return (PlayerIndex)VirtualGamePadManager.Instance.GetPad(logicIndex < 0 ? 0 : logicIndex).PhysicalIndex;
 		}
 
 		public void ResetAllPads()

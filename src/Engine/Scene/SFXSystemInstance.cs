@@ -74,6 +74,32 @@ namespace Engine.Scene
         }
 
         /// <summary>
+        /// True when stopped, or when no node instance is alive and no root node will generate
+        /// again (a node living forever never finishes).
+        /// </summary>
+        public bool IsFinished
+        {
+            get
+            {
+                if (!this.active)
+                    return true;
+                foreach (SFXNodeInstance instance in this.slots)
+                {
+                    if (instance != null)
+                        return false;
+                }
+                SFXNodeUnique[] states = this.unique.GetNodes();
+                for (int i = 0; i < states.Length; i++)
+                {
+                    int lastFrame = states[i].generateEndFrame > states[i].generateStartFrame ? states[i].generateEndFrame - 1 : states[i].generateStartFrame;
+                    if (!this.isChild[i] && states[i].active && this.frame <= lastFrame)
+                        return false;
+                }
+                return true;
+            }
+        }
+
+        /// <summary>
         /// The live node instances (freed slots are null).
         /// </summary>
         public IList<SFXNodeInstance> NodeInstances

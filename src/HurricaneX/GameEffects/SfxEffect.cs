@@ -6,6 +6,7 @@ using Engine.Scene;
 using Microsoft.Xna.Framework;
 using Engine.Base;
 using com.talrerex.HurricaneXOL.Protocols;
+using Camera = zuWrxsF828mxxj9XFfC.Camera;
 
 namespace HurricaneX.GameEffects
 {

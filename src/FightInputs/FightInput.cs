@@ -1,0 +1,31 @@
+using com.talrerex.HurricaneXOL.GameLogic;
+using com.talrerex.HurricaneXOL.Protocols.Input;
+
+namespace FightInputs
+{
+    /// <summary>
+    /// One fight pad slot: per-button states and timings, stick and triggers, recent button events
+    /// and rumble, as VibrationController fills them each game step.
+    /// </summary>
+    public class FightInput
+    {
+        public int[] padPressTime = new int[(int)ControlDB.Button.ButtonNum];
+        public int[] pad2pressTime = new int[(int)ControlDB.Button.ButtonNum];
+        public ButtonStateValue[] pad2ButtonPressState = new ButtonStateValue[(int)ControlDB.Button.ButtonNum];
+        public ControlDB.EventBuffer events = new ControlDB.EventBuffer();
+        public ControlDB.HotButton[] pad2Action;
+        public bool padEnabled;
+        /// <summary>
+        /// The physical pad that rumbles, or -1 while none is mapped.
+        /// </summary>
+        public int physicalPadIndex = -1;
+        public float leftTrigger;
+        public float rightTrigger;
+        public float leftStickDirection;
+        public float leftStickStrength;
+        public float curVibrationSpeedIncrease;
+        public float curVibrationSpeedVibration;
+        public int vibrationDuration;
+        public int vibrationDurationMax;
+    }
+}
