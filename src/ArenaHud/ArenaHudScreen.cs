@@ -334,7 +334,7 @@ namespace ArenaHud
             }
         }
 
-        public void SetBossLifeColor(int index, Microsoft.Xna.Framework.Graphics.Color color)
+        public void SetBossLifeColor(int index, Microsoft.Xna.Framework.Color color)
         {
             for (int set = 0; set < this.bossBars.Length; set++)
             {
@@ -357,7 +357,7 @@ namespace ArenaHud
             }
         }
 
-        public void SetBossDeltaLifeColor(int index, Microsoft.Xna.Framework.Graphics.Color color)
+        public void SetBossDeltaLifeColor(int index, Microsoft.Xna.Framework.Color color)
         {
             for (int set = 0; set < this.bossBars.Length; set++)
             {
@@ -560,12 +560,12 @@ namespace ArenaHud
                     // Value is 0..1 and becomes 0..255; only alpha changes and the RGB of each
                     // label is kept.
                     byte alpha = (byte)(value * (float)0xff);
-                    this.scoreLabel.Color = new Microsoft.Xna.Framework.Graphics.Color(this.scoreLabel.Color.R, this.scoreLabel.Color.G, this.scoreLabel.Color.B, alpha);
-                    this.scoreLabel.HighlightColor = new Microsoft.Xna.Framework.Graphics.Color(this.scoreLabel.HighlightColor.R, this.scoreLabel.HighlightColor.G, this.scoreLabel.HighlightColor.B, alpha);
-                    this.levelLabel.Color = new Microsoft.Xna.Framework.Graphics.Color(this.levelLabel.Color.R, this.levelLabel.Color.G, this.levelLabel.Color.B, alpha);
-                    this.levelLabel.HighlightColor = new Microsoft.Xna.Framework.Graphics.Color(this.levelLabel.HighlightColor.R, this.levelLabel.HighlightColor.G, this.levelLabel.HighlightColor.B, alpha);
-                    this.levelValueLabel.Color = new Microsoft.Xna.Framework.Graphics.Color(this.levelValueLabel.Color.R, this.levelValueLabel.Color.G, this.levelValueLabel.Color.B, alpha);
-                    this.levelValueLabel.HighlightColor = new Microsoft.Xna.Framework.Graphics.Color(this.levelValueLabel.HighlightColor.R, this.levelValueLabel.HighlightColor.G, this.levelValueLabel.HighlightColor.B, alpha);
+                    this.scoreLabel.Color = new Microsoft.Xna.Framework.Color(this.scoreLabel.Color.R, this.scoreLabel.Color.G, this.scoreLabel.Color.B, alpha);
+                    this.scoreLabel.HighlightColor = new Microsoft.Xna.Framework.Color(this.scoreLabel.HighlightColor.R, this.scoreLabel.HighlightColor.G, this.scoreLabel.HighlightColor.B, alpha);
+                    this.levelLabel.Color = new Microsoft.Xna.Framework.Color(this.levelLabel.Color.R, this.levelLabel.Color.G, this.levelLabel.Color.B, alpha);
+                    this.levelLabel.HighlightColor = new Microsoft.Xna.Framework.Color(this.levelLabel.HighlightColor.R, this.levelLabel.HighlightColor.G, this.levelLabel.HighlightColor.B, alpha);
+                    this.levelValueLabel.Color = new Microsoft.Xna.Framework.Color(this.levelValueLabel.Color.R, this.levelValueLabel.Color.G, this.levelValueLabel.Color.B, alpha);
+                    this.levelValueLabel.HighlightColor = new Microsoft.Xna.Framework.Color(this.levelValueLabel.HighlightColor.R, this.levelValueLabel.HighlightColor.G, this.levelValueLabel.HighlightColor.B, alpha);
                 }
             }
 
@@ -890,7 +890,7 @@ namespace ArenaHud
                 // Alpha reaches full at progress 0.5: progress 0.25 gives 127, anything from 0.5
                 // up gives 255.
                 byte alpha = (byte)System.Math.Min(255f, progress * 2f * 255f);
-                Microsoft.Xna.Framework.Graphics.Color color = new Microsoft.Xna.Framework.Graphics.Color(0, 0, 0, alpha);
+                Microsoft.Xna.Framework.Color color = new Microsoft.Xna.Framework.Color(0, 0, 0, (int)alpha);
                 this.curtainUp.SetUniformColor(color);
                 this.curtainDown.SetUniformColor(color);
                 // The bars hide only after fading fully out while switched off.

@@ -65,9 +65,9 @@ namespace Audio
                 return;
             }
             audioEngine = engine;
-            // The wave bank is opened in streaming form at offset 0 with a packet size of 16. The
-            // file name is joined to GlobalSettings.BasePath by plain concatenation.
-            waveBank = new WaveBank(audioEngine, GlobalSettings.BasePath + FeatureSwitches.FeatureFlags.HsrxRflV6Dj(43444), 0, 16);
+            // The wave bank is loaded whole (MonoGame plays no cue from a streaming bank). The file
+            // name is joined to GlobalSettings.BasePath by plain concatenation.
+            waveBank = new WaveBank(audioEngine, GlobalSettings.BasePath + FeatureSwitches.FeatureFlags.HsrxRflV6Dj(43444));
             soundBank = new SoundBank(audioEngine, GlobalSettings.BasePath + FeatureSwitches.FeatureFlags.HsrxRflV6Dj(43502));
             musicCategory = audioEngine.GetCategory(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(43562));
             firstPausableCategory = audioEngine.GetCategory(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(43576));
@@ -277,6 +277,35 @@ namespace Audio
             // Resets the name so a later PlayTrack of the same name is not skipped by the equality
             // check.
             currentTrackName = "";
+        }
+        public void Play(string name, bool restart)
+        {
+            PlayTrack(name, restart);
+        }
+
+        public void Stop()
+        {
+            StopTrack();
+        }
+
+        public void XxM1EvG35m()
+        {
+            StopTrack();
+        }
+
+        public void PlayMusic(string cueName)
+        {
+            CrossfadeTo(cueName);
+        }
+
+        public void Stop(string cueName)
+        {
+            CrossfadeTo(cueName);
+        }
+
+        public void Fpy1U31cvj(string cueName)
+        {
+            CrossfadeTo(cueName);
         }
         #region Play Cue
 

@@ -28,6 +28,14 @@ namespace Engine
         }
 
         /// <summary>
+        /// Back to the start: no texture kept.
+        /// </summary>
+        public void InitRes()
+        {
+            this.textures.Clear();
+        }
+
+        /// <summary>
         /// The texture at the path (under Content/, '\' read as '/'), or null when the file is
         /// missing or the callback, asked before a first load, answers false.
         /// </summary>

@@ -23,6 +23,33 @@ namespace GUIEngine
         }
 
         /// <summary>
+        /// The text of a key: the game's texts are keyed by hidden strings, which stay keys (no
+        /// language table is shipped), so the key itself.
+        /// </summary>
+        public string GetText(string key)
+        {
+            return key;
+        }
+
+        public string TexeOrCTKum(string key)
+        {
+            return this.GetText(key);
+        }
+
+        public string Translate(string key)
+        {
+            return this.GetText(key);
+        }
+
+        /// <summary>
+        /// The language of the texts: the one shipped, English.
+        /// </summary>
+        public com.talrerex.HurricaneXOL.Protocols.Language hHxeOPnUcvY()
+        {
+            return com.talrerex.HurricaneXOL.Protocols.Language.English;
+        }
+
+        /// <summary>
         /// The path under the current language's folder; unchanged while no language is loaded.
         /// </summary>
         public string GetUIAssetName(string path)

@@ -13,7 +13,7 @@ using FeatureSwitches;
 
 namespace Gameplay
 {
-	internal partial class MainGame : Game, IGameShop
+	internal partial class MainGame : Microsoft.Xna.Framework.Game, IGameShop
 	{
 		public GameSaveData.DifficultyLevel Difficulty
 		{
@@ -32,7 +32,7 @@ namespace Gameplay
 			get
 			{
 				int total = 0;
-				foreach (Camera.CameraMode record in levelLoader.GetLevelRecords().Values)
+				foreach (IehvBy6hllUd7lYhev.Camera.CameraMode record in levelLoader.GetLevelRecords().Values)
 				{
 					if (!record.IsChallenge)
 					{
@@ -48,7 +48,7 @@ namespace Gameplay
 			get
 			{
 				int total = 0;
-				foreach (Camera.CameraMode record in levelLoader.GetLevelRecords().Values)
+				foreach (IehvBy6hllUd7lYhev.Camera.CameraMode record in levelLoader.GetLevelRecords().Values)
 				{
 					if (record.IsChallenge)
 					{
@@ -130,7 +130,7 @@ namespace Gameplay
 				}
 				PerformanceProfiler.DefaultInstance.Reset();
 				int levelHash = Utility.GetStringHash(levelName);
-				Camera.CameraMode record;
+				IehvBy6hllUd7lYhev.Camera.CameraMode record;
 				// Level records are keyed by the string hash of the level name. A name with no
 				// record still reports analytics, and the three timers are not restarted.
 				if (levelLoader.GetLevelRecords().TryGetValue(levelHash, out record))
@@ -152,7 +152,7 @@ namespace Gameplay
 				saveFileName = levelName;
 				playerName = levelFile;
 				difficulty = level;
-				profile = LevelLoaderProvider.GetInstance().GetLoader(levelName);
+				profile = o5JNshcAoJZw5dxkQVR.LevelLoaderProvider.GetInstance().GetLoader(levelName);
 				ChangeState(GameStates.GamePhase.Loading);
 				saveThread = new Thread(new ThreadStart(LoadLevelContent));
 				// The music fades in 0.1 seconds when isNetworkReady is set, and in one second
@@ -480,7 +480,7 @@ namespace Gameplay
 				// it is filled in.
 				foreach (int levelId in levelLoader.GetLevelRecords().Keys)
 				{
-					Camera.CameraMode record = levelLoader.GetLevelRecords()[levelId];
+					IehvBy6hllUd7lYhev.Camera.CameraMode record = levelLoader.GetLevelRecords()[levelId];
 					if (record.IsUnlocked())
 					{
 						GameSaveData.StoryModeRecord.LevelRecord saved;
@@ -532,7 +532,7 @@ namespace Gameplay
 						stream.Close();
 						if (overlayHandler == GameStates.GamePhase.SaveAndReturn)
 						{
-							cameraController.Show(GameConstant.INFOLEVEL_SAVINGLOADINGGAME, Language.GetText(FeatureFlags.GetString(5886)), null, new CameraRig.SaveCompleteHandler(OnSaveComplete), 1f);
+							cameraController.Show(GameConstant.INFOLEVEL_SAVINGLOADINGGAME, Language.GetText(FeatureFlags.GetString(5886)), null, new qUeogU2wyBR9VTfCDq.CameraRig.SaveCompleteHandler(OnSaveComplete), 1f);
 						}
 						else
 						{

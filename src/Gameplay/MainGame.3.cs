@@ -207,7 +207,7 @@ namespace Gameplay
          // three quarters of a second.
          L7AKKqYQwV(ref blocks[item].Param7,blocks[item].Param8,step/3f);
          GUIEngine.AdvancedImage background=label.Parent.GetChild(0)as GUIEngine.AdvancedImage;
-         background.Color=new Microsoft.Xna.Framework.Graphics.Color(Enemies[menu.TagInt].mAeeoYhjYId*(1f-Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7))+Enemies[menu.TagInt].BAteosB6pmo*Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7));
+         background.Color=new Microsoft.Xna.Framework.Color(Enemies[menu.TagInt].mAeeoYhjYId*(1f-Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7))+Enemies[menu.TagInt].BAteosB6pmo*Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7));
          if(item==selected)
          {
            // When the selected item's background phase reaches its target, the target flips
@@ -285,11 +285,11 @@ namespace Gameplay
      {
            // Linear blend in Vector4 space: amount 0 gives from, 1 gives to, and 0.5 gives the
            // channel midpoint.
-           fontColorSet.color=new Microsoft.Xna.Framework.Graphics.Color(from.color.ToVector4()*(1f-amount)+to.color.ToVector4()*amount);
-            fontColorSet.borderColor=new Microsoft.Xna.Framework.Graphics.Color(from.borderColor.ToVector4()*(1f-amount)+to.borderColor.ToVector4()*amount);
-            fontColorSet.shadowColor=new Microsoft.Xna.Framework.Graphics.Color(from.shadowColor.ToVector4()*(1f-amount)+to.shadowColor.ToVector4()*amount);
+           fontColorSet.color=new Microsoft.Xna.Framework.Color(from.color.ToVector4()*(1f-amount)+to.color.ToVector4()*amount);
+            fontColorSet.borderColor=new Microsoft.Xna.Framework.Color(from.borderColor.ToVector4()*(1f-amount)+to.borderColor.ToVector4()*amount);
+            fontColorSet.shadowColor=new Microsoft.Xna.Framework.Color(from.shadowColor.ToVector4()*(1f-amount)+to.shadowColor.ToVector4()*amount);
      }
-     fontColorSet.highLightColor=new Microsoft.Xna.Framework.Graphics.Color(from.highLightColor.ToVector4()*(1f-amount)+to.highLightColor.ToVector4()*amount);
+     fontColorSet.highLightColor=new Microsoft.Xna.Framework.Color(from.highLightColor.ToVector4()*(1f-amount)+to.highLightColor.ToVector4()*amount);
      return fontColorSet;
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
@@ -325,7 +325,7 @@ namespace Gameplay
            label.FontSize=(int)EmwKDPsiUu(Enemies[menu.TagInt].qgCeolZ1Was,Enemies[menu.TagInt].JEEeoVGH2Hu,slide);
            // Size and position change instantly here, so the text region is recomputed at once.
            label.UpdateTextRegion(AppHost.GameContext.C7do6H8i9w().UqOBjL38IT());
-           background.Color=new Microsoft.Xna.Framework.Graphics.Color(Enemies[menu.TagInt].mAeeoYhjYId*(1f-Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7))+Enemies[menu.TagInt].BAteosB6pmo*Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7));
+           background.Color=new Microsoft.Xna.Framework.Color(Enemies[menu.TagInt].mAeeoYhjYId*(1f-Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7))+Enemies[menu.TagInt].BAteosB6pmo*Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7));
            label.ColorSet=LerpColorSet(Enemies[menu.TagInt].Y2Xeo9JZfi5,Enemies[menu.TagInt].comeor6Mj0Z,slide);
            Microsoft.Xna.Framework.Vector4 region=Enemies[menu.TagInt].esseoERY4kU*(1f-slide)+Enemies[menu.TagInt].rBFeoiseQ2Q*slide;
            background.LocalRegion=new Microsoft.Xna.Framework.Rectangle(System.Convert.ToInt32(region.X),System.Convert.ToInt32(region.Y),System.Convert.ToInt32(region.Z),System.Convert.ToInt32(region.W));

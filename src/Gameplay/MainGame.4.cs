@@ -12,7 +12,7 @@ using App.Selector;
 
 namespace Gameplay
 {
-    internal partial class MainGame : Game, IGameShop
+    internal partial class MainGame : Microsoft.Xna.Framework.Game, IGameShop
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void StartLevel()
@@ -51,7 +51,7 @@ namespace Gameplay
                     }
                     else
                     {
-                        Camera.CameraMode playerInfo;
+                        IehvBy6hllUd7lYhev.Camera.CameraMode playerInfo;
                         // TryGetValue leaves playerInfo at its default when the hashed entry name
                         // is missing, so UpdateState then runs on that default. The users list and
                         // its entries are indexed directly, so an out-of-range selected user or
@@ -102,7 +102,7 @@ namespace Gameplay
                     // progress-step and pending reset below.
                     if (levelLoader.IsFirstChapter())
                     {
-                        Camera.CameraMode playerInfo1;
+                        IehvBy6hllUd7lYhev.Camera.CameraMode playerInfo1;
                         levelLoader.GetProfiles().TryGetValue(Utility.GetStringHash(levelLoader.GetUsers()[levelLoader.GetSelectedUserIndex()].Entries[levelLoader.GetModeIndex()].Name), out playerInfo1);
                         playerInfo1.UpdateState(false);
                         ChangeState(GameStates.GamePhase.Lobby);
@@ -110,7 +110,7 @@ namespace Gameplay
                     }
                     else if (GetSettings().IsSkipPrepareUI && !IsEnergyGranted())
                     {
-                        Camera.CameraMode str;
+                        IehvBy6hllUd7lYhev.Camera.CameraMode str;
                         levelLoader.GetProfiles().TryGetValue(Utility.GetStringHash(levelLoader.GetUsers()[levelLoader.GetSelectedUserIndex()].Entries[levelLoader.GetModeIndex()].Name), out str);
                         str.UpdateState(false);
                         startState = GameStartState.Normal;
@@ -118,7 +118,7 @@ namespace Gameplay
                     }
                     else
                     {
-                        Camera.CameraMode playerInfo;
+                        IehvBy6hllUd7lYhev.Camera.CameraMode playerInfo;
                         levelLoader.GetProfiles().TryGetValue(Utility.GetStringHash(levelLoader.GetUsers()[levelLoader.GetSelectedUserIndex()].Entries[levelLoader.GetModeIndex()].Name), out playerInfo);
                         playerInfo.UpdateState(false);
                         // The intro clip is queued before the outro clip, so the cutscene track
@@ -129,7 +129,7 @@ namespace Gameplay
                     }
                     // Runs for both non-first-chapter branches, clearing progress and the pending
                     // flag only after the next screen is chosen.
-                    levelLoader.SetProgressStep(Camera.ProgressStep.None);
+                    levelLoader.SetProgressStep(IehvBy6hllUd7lYhev.Camera.ProgressStep.None);
                     levelLoader.SetPending(false);
                     return;
                 }
@@ -288,7 +288,7 @@ namespace Gameplay
                 if (score > 10)//兼容16:9
                 {
                     // The resolve texture matches the full back buffer size with one mip level.
-                    backBuffer = new ResolveTexture2D(AppHost.GameContext.GetInstance().GetDeviceManager().GraphicsDevice, AppHost.GameContext.GetInstance().GetDeviceManager().RenderTargetManager.BackBufferWidth, AppHost.GameContext.GetInstance().GetDeviceManager().RenderTargetManager.BackBufferHeight, 1, SurfaceFormat.Color);
+                    backBuffer = new RenderTarget2D(AppHost.GameContext.GetInstance().GetDeviceManager().GraphicsDevice, AppHost.GameContext.GetInstance().GetDeviceManager().RenderTargetManager.BackBufferWidth, AppHost.GameContext.GetInstance().GetDeviceManager().RenderTargetManager.BackBufferHeight, false, SurfaceFormat.Color, DepthFormat.None);
                 }
                 prepareCallback = new Callbacks.ActionHandler(OnPrepareFinished);
                 activePlayerState = new Callbacks.ActionHandler(ReplayCurrent);
@@ -306,12 +306,12 @@ namespace Gameplay
                 onExitHandler = new GUIEngine.Control.OnEvent(RestartLevel);
                 effectPlayer = new Callbacks.ActionHandler(HandleEffect);
                 musicPlayer = new Callbacks.ActionHandler(ContinueAfterResult);
-                assetCache = new AchievementTracker(this);
-                physicsWorld = new PlayerState(this);
-                animationPlayer = new AnimationClip(this);
-                questState = new QuestState(this);
-                PhysicsSettings = new AudioMixer(this);
-                ambientTrack = new AmbientSound(this);
+                assetCache = new OQUj2InGM3dUOoZm2D.AchievementTracker(this);
+                physicsWorld = new PnnIhky8loYRiLXWv1A.PlayerState(this);
+                animationPlayer = new dILxFlQfj89WjqS7MDc.AnimationClip(this);
+                questState = new GvkcFGc2eeyGJ60xQbI.QuestState(this);
+                PhysicsSettings = new umEOosy9y2JyFfibZFE.AudioMixer(this);
+                ambientTrack = new eR0dY0Fl8LgaLVaqFDY.AmbientSound(this);
 
                 // One handler per phase; Add throws on a duplicate key, so each phase may appear
                 // only once.
@@ -335,49 +335,48 @@ namespace Gameplay
             }
             else
             {
-                messageDialog = new LocalizedText(this, "ArmyListVS.xml", "ArmyDataVs.xml", "battale.xml");
-                soundEffectState = new LocalizedText(this, "ArmyList.xml", "ArmyData.xml", "arcademode.xml");
+                messageDialog = new fJvEJCFbNwnsOWYqv3x.LocalizedText(this, "ArmyListVS.xml", "ArmyDataVs.xml", "battale.xml");
+                soundEffectState = new fJvEJCFbNwnsOWYqv3x.LocalizedText(this, "ArmyList.xml", "ArmyData.xml", "arcademode.xml");
                 // Its second argument is empty, the same as shakeTimer and versusTimer.
-                bounceTimer = new FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7224), "", FeatureSwitches.FeatureFlags.GetString(7248));
+                bounceTimer = new m2YTtvyWsmp5V6MjQSP.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7224), "", FeatureSwitches.FeatureFlags.GetString(7248));
 
                 UnlockedAchievements = new ControllerOverlay(this);
-                cameraController = new CameraRig(this);
-                loadingScreen = new EnemyWave(this);
+                cameraController = new qUeogU2wyBR9VTfCDq.CameraRig(this);
+                loadingScreen = new RLnnjbcN1HOHHN5yvUB.EnemyWave(this);
 
                 if (AppHost.GameContext.GetInstance().IsHandheld())
                 {
                     videoMenu = new VideoMenuScreen(this);
                 }
-                // The level loader is attached to arena, so arena must already exist when this
-                // method runs.
-                levelLoader = new Camera(this);
-                levelLoader.Attach(arena);
-                flowController = new FlowController(this);
-                inventoryGrid = new AchievementList(this);
-                Localizer = new LeaderboardClient(this);
-                enemySpawner = new AchievementSync(this);
-                sceneTransition = new DialogBox(this);
-                audioMixer = new MusicTrack(this);
-                challengeTracker = new ChallengeTracker(this);
-                cutsceneTrack = new CutsceneTrack(this);
-                achievementTracker = new CameraRig(this);
-                ControllerSetup = new ControllerConfig(this);
-                dialogueBox = new ShopPanel(this);
-                LeaderboardClient = new ProfileLoader(this);
-                ClickHandler = new ButtonHandler(this);
-                inputBindings = new InputMapper(this);
-                controllerMapper = new ControllerMapper(this);
-                statsTracker = new StatsCounter(this);
-                saveDataWriter = new BannerNotifier(this);
-                shopStock = new DailyRewards(this);
-                weaponSlots = new MatchmakingService(this);
-                slideTimer = new FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7266), FeatureSwitches.FeatureFlags.GetString(7296), FeatureSwitches.FeatureFlags.GetString(7320));
-                pulseTimer = new FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7346), FeatureSwitches.FeatureFlags.GetString(7390), FeatureSwitches.FeatureFlags.GetString(7430));
-                blinkTimer = new FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7472), FeatureSwitches.FeatureFlags.GetString(7512), FeatureSwitches.FeatureFlags.GetString(7544));
-                shakeTimer = new FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7578), "", FeatureSwitches.FeatureFlags.GetString(7624));
-                versusTimer = new FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7664), "", FeatureSwitches.FeatureFlags.GetString(7706));
+                // The level loader is attached to the arena once InitializeGame has created it.
+                levelLoader = new IehvBy6hllUd7lYhev.Camera(this);
+                flowController = new GIi4Z6Q0E55QwHkuv5g.FlowController(this);
+                inventoryGrid = new Snj5m4QFGQYKW1sRrJZ.AchievementList(this);
+                Localizer = new lao5Z7Qyv06jkF9FYUa.LeaderboardClient(this);
+                enemySpawner = new YqlWCfQKTaFWRNZ18qK.AchievementSync(this);
+                sceneTransition = new oNTnL7FfTLXNDNkYdUj.DialogBox(this);
+                audioMixer = new jWvhfTygvuE8ZDiaixr.MusicTrack(this);
+                challengeTracker = new y0egZSQglZnaFVmX8sA.ChallengeTracker(this);
+                cutsceneTrack = new Hj4bn9XjBYEnk1OqrC.CutsceneTrack(this);
+                achievementTracker = new DnL19UeeSfuZ9NTA0y.CameraRig(this);
+                ControllerSetup = new vDDKjjyvVZq21ryPPS6.ControllerConfig(this);
+                dialogueBox = new fVHYUmcqGckWXAcyHTH.ShopPanel(this);
+                LeaderboardClient = new ngY9AZlBfWndndI5TT.ProfileLoader(this);
+                ClickHandler = new pcHWik07hOb4mKFFsX.ButtonHandler(this);
+                inputBindings = new ODrgLAf2LKvqpSeH48.InputMapper(this);
+                controllerMapper = new rKlaWkQ21M9Y3e1ievZ.ControllerMapper(this);
+                statsTracker = new YmPmkWcspkqQlHuABal.StatsCounter(this);
+                saveDataWriter = new Fwc6i3DLsr1oH3Av0yh.BannerNotifier(this);
+                shopStock = new svRFIkcacdyCq24eTWW.DailyRewards(this);
+                weaponSlots = new fTpCt6g9pTuCvyYnJb.MatchmakingService(this);
+                slideTimer = new m2YTtvyWsmp5V6MjQSP.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7266), FeatureSwitches.FeatureFlags.GetString(7296), FeatureSwitches.FeatureFlags.GetString(7320));
+                pulseTimer = new m2YTtvyWsmp5V6MjQSP.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7346), FeatureSwitches.FeatureFlags.GetString(7390), FeatureSwitches.FeatureFlags.GetString(7430));
+                blinkTimer = new m2YTtvyWsmp5V6MjQSP.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7472), FeatureSwitches.FeatureFlags.GetString(7512), FeatureSwitches.FeatureFlags.GetString(7544));
+                shakeTimer = new m2YTtvyWsmp5V6MjQSP.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7578), "", FeatureSwitches.FeatureFlags.GetString(7624));
+                versusTimer = new m2YTtvyWsmp5V6MjQSP.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7664), "", FeatureSwitches.FeatureFlags.GetString(7706));
                 // It depends on inventoryGrid, so it has to be created after inventoryGrid above.
                 dialogState = new Callbacks.ActionHandler(inventoryGrid.OnClosed);
+                IsReady = true;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -21,7 +21,7 @@ using Engine.Common;
 
 namespace Gameplay
 {
-    partial class MainGame : Game, IGameShop
+    partial class MainGame : Microsoft.Xna.Framework.Game, IGameShop
     {
         /// <summary>
         /// Advances the intro slide sequence; each command-line argument is one slide, so an empty

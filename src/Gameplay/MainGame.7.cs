@@ -7,7 +7,7 @@ using Engine.Scene;
 
 namespace Gameplay
 {
-	internal partial class MainGame : Game, IGameShop
+	internal partial class MainGame : Microsoft.Xna.Framework.Game, IGameShop
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void UpdateScene(float elapsed, IGameInput input)

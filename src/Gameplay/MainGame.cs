@@ -7,8 +7,8 @@ using System.Xml;
 using System.Text;
 using Engine.Base;
 using GUIEngine;
-using GUIEngine.Control;
-using GUIEngine.LabelBase;
+using static GUIEngine.Control;
+using static GUIEngine.LabelBase;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Audio;
@@ -131,7 +131,7 @@ namespace Gameplay
         private m2YTtvyWsmp5V6MjQSP.FadeTimer shakeTimer;
         private m2YTtvyWsmp5V6MjQSP.FadeTimer flashTimer;
         private m2YTtvyWsmp5V6MjQSP.FadeTimer bounceTimer;
-        public App.Menus.VideoMenuScreen VideoMenu;
+        public App.Menus.VideoMenuScreen videoMenu;
         private Snj5m4QFGQYKW1sRrJZ.AchievementList inventoryGrid;
         private fVHYUmcqGckWXAcyHTH.ShopPanel dialogueBox;
         private GvkcFGc2eeyGJ60xQbI.QuestState questState;
@@ -189,7 +189,7 @@ namespace Gameplay
         private Callbacks.ActionHandler activeMenuState;
         private Callbacks.ActionHandler pauseMenuState;
         private GameStates.GamePhase activeInputTarget;
-        private ResolveTexture2D backBuffer;
+        private RenderTarget2D backBuffer;
         private float cameraShake;
         public float Brightness;
         private float elapsedSeconds;
@@ -248,17 +248,18 @@ namespace Gameplay
                 // Effects and textures load on worker threads while this thread builds the arena
                 // and loads pipelines and particle systems. Settings are loaded and flagged ready
                 // before these threads start.
-                Thread effectLoadThread = new Thread(LoadEffectsFromXml);
-                effectLoadThread.Start();
+                effectThread = new Thread(LoadEffectsFromXml);
+                effectThread.Start();
                 Thread textureLoadThread = new Thread(PreloadTextures);
                 textureLoadThread.Start();
                 InitializeServices();
                 ApplyDisplayFlag(!AppHost.GameContext.GetInstance().GetDisplayFlag());
-                // The arena is attached to engineHost before arena.Initialize receives engineHost.
-                // The null check further down only logs, so a null arena would already have failed
-                // here.
+                // The arena is attached to engineHost and to the level loader (built by
+                // InitializeServices above) before arena.Initialize receives engineHost. The null
+                // check further down only logs, so a null arena would already have failed here.
                 arena = CreateArena();
                 engineHost.AttachArena(arena);
+                levelLoader.Attach(arena);
                 arena.Initialize(engineHost);
 
                 AppHost.GameContext.GetInstance().InitializeSubsystems();
@@ -345,7 +346,7 @@ namespace Gameplay
                     #endregion
 
                     // Join threads
-                    effectLoadThread.Join();
+                    effectThread.Join();
                     textureLoadThread.Join();
                 }
                 catch (Exception ex)

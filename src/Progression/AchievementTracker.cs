@@ -8,9 +8,17 @@ namespace Progression
     /// </summary>
     public class AchievementTracker : IAchievment
     {
-        private readonly bool[] records;
+        private bool[] records;
 
         public AchievementTracker(bool[] records)
+        {
+            this.records = records;
+        }
+
+        /// <summary>
+        /// Keeps its flags in another array (a new save record's) from now on.
+        /// </summary>
+        public void LoadRecords(bool[] records)
         {
             this.records = records;
         }

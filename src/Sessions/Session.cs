@@ -13,6 +13,14 @@ namespace Sessions
         {
             get { return this.record; }
         }
+
+        /// <summary>
+        /// Starts a new session: the record begins empty.
+        /// </summary>
+        public void Start()
+        {
+            this.record.Events.Clear();
+        }
     }
 
     /// <summary>

@@ -22,7 +22,7 @@ namespace zuWrxsF828mxxj9XFfC
     public class Camera : IGameEventHandler2
     {
         /// <summary>
-        /// The last game event reported (it reaches MainGame once MainGame is in the build).
+        /// The last game event reported (each also reaches the game, MainGame).
         /// </summary>
         public enum Outcome
         {
@@ -121,21 +121,27 @@ namespace zuWrxsF828mxxj9XFfC
         {
             this.IsVersusMode = isvsmode;
             this.LastOutcome = Outcome.Started;
+            GameContext.GetInstance().wIuoiol2cY().OnGameplayEntered(null, null, 0);
         }
 
         public void GamePause()
         {
             this.LastOutcome = Outcome.Paused;
+            GameContext.GetInstance().wIuoiol2cY().ShowPauseMenu();
         }
 
         public void GameOver()
         {
             this.LastOutcome = Outcome.Over;
+            GameContext.GetInstance().wIuoiol2cY().OnLevelLost();
         }
 
         public void GameWin(string nextArena, string nextStartLocation, GameSaveData.ClearRecord clearRecord, GameSaveData.ClearDetailsRecord detailsRecord, GameSaveData.ClearScoreCoop player1, GameSaveData.ClearScoreCoop player2, int winnerIndex, bool ischallagepass)
         {
             this.LastOutcome = Outcome.Won;
+            Gameplay.MainGame game = GameContext.GetInstance().wIuoiol2cY();
+            game.RecordLevelClear(nextArena, nextStartLocation, clearRecord, detailsRecord, ischallagepass, winnerIndex, player1, player2, false);
+            game.OnLevelWon();
         }
 
         public void OpenTutorial(string uiFile, bool usebigmessage)
@@ -328,6 +334,11 @@ namespace zuWrxsF828mxxj9XFfC
             if (this.music != null)
                 this.music.Stop();
             this.music = null;
+        }
+
+        public void DK6Idk0Exm()
+        {
+            this.StopMovieMusic();
         }
 
         public void PlayUISound(string cueName)

@@ -7,6 +7,7 @@ using GUIEngine;
 using AppHost;
 using Gameplay;
 using System;
+using GamePhase = Gameplay.GameStates.GamePhase;
 
 namespace App.Menus
 {
@@ -101,29 +102,24 @@ namespace App.Menus
         {
             // The asset path is built by prefixing the story-video folder, so a holds only the
             // file name under that folder; an empty name loads the folder path itself.
-            this.m_Video = this.Owner.Content.Load<Microsoft.Xna.Framework.Media.Video>("@gui:UI/MovieStory/" + a);
-            // A new player is created on every call, so a player from an earlier call that was not
-            // passed through StopVideo is replaced without being stopped or disposed here.
-            m_VideoPlayer = new VideoPlayer();
-            m_VideoPlayer.Volume = GameContext.GetInstance().GameSaveData.VoiceLevel;
-            // Looping is enabled after Play starts, so the first pass begins before IsLooped is
-            // set; the video then repeats until StopVideo is called.
-            m_VideoPlayer.Play(this.m_Video);
-            m_VideoPlayer.IsLooped = true;
+            // MonoGame DesktopGL plays no video (its VideoPlayer is not implemented there): the
+            // video image stays black.
             // Menu music is silenced while the video plays; StopVideo restores the menu track.
             GameContext.GetInstance().Music.PlayMusic("");
         }
 
         public void StopVideo()
         {
-            // StopVideo assumes PlayVideo ran first; with no player this dereferences null.
-            this.m_VideoPlayer.Stop();
-            this.m_VideoPlayer.Dispose();
+            if (this.m_VideoPlayer != null)
+            {
+                this.m_VideoPlayer.Stop();
+                this.m_VideoPlayer.Dispose();
+            }
             // Clearing the field is what makes Update stop pulling frames and leave the image
             // black.
             this.m_VideoPlayer = null;
             // Black hides the last frame shown, matching the colour InitLayer starts with.
-            this.m_VideoImage.Color = Microsoft.Xna.Framework.Graphics.Color.Black;
+            this.m_VideoImage.Color = Microsoft.Xna.Framework.Color.Black;
             GameContext.GetInstance().Music.PlayMusic("Pr/Menu.ogg");
         }
 
@@ -146,7 +142,7 @@ namespace App.Menus
                             this.m_VideoTexture = texture;
                         }
                         this.m_VideoImage.SetImage(this.m_VideoTexture);
-                        this.m_VideoImage.Color = Microsoft.Xna.Framework.Graphics.Color.White;
+                        this.m_VideoImage.Color = Microsoft.Xna.Framework.Color.White;
                         return;
                     }
                 }
@@ -304,7 +300,7 @@ namespace App.Menus
             // The video page layout must contain a StaticImage named VideoImage, or the cast
             // yields null and the next line throws.
             m_VideoImage = (m_VideoPage.FindChild("VideoImage", true) as StaticImage);
-            m_VideoImage.Color = Microsoft.Xna.Framework.Graphics.Color.Black;
+            m_VideoImage.Color = Microsoft.Xna.Framework.Color.Black;
         }
 
         public void OnShown()

@@ -84,6 +84,21 @@ namespace App.Selector
         public void Hide() {
             this.TrayShow = false;
         }
+
+        public void fMsvYWnHJ7(Microsoft.Xna.Framework.Point a) {
+            this.SetPosition(a);
+        }
+
+        public void nQ1vJ7HXix() {
+            this.Hide();
+        }
+
+        /// <summary>
+        /// Hides the tray (as when the menus are released).
+        /// </summary>
+        public override void Reset() {
+            this.Hide();
+        }
     
         public void DrawPanel(float a) {
             if (!this.TrayShow) {

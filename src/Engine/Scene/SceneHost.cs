@@ -1,3 +1,5 @@
+using com.talrerex.HurricaneXOL.Engine;
+
 namespace Engine.Scene
 {
     /// <summary>
@@ -11,6 +13,23 @@ namespace Engine.Scene
         public SceneGraph Scene
         {
             get { return this.scene; }
+        }
+
+        /// <summary>
+        /// Takes every actor out of the scene.
+        /// </summary>
+        public void UnloadScene()
+        {
+            IActor root = this.scene.RootActor;
+            while (root.GetChildNum() > 0)
+            {
+                root.GetChild(0).DetachFromParent();
+            }
+        }
+
+        public void ResetScene()
+        {
+            this.UnloadScene();
         }
     }
 }

@@ -19,6 +19,15 @@ namespace Game.Effects
         public int Repeats;
         
         public int PlayedCount;
+
+        /// <summary>
+        /// The start frame under the name the cutscene loaders set it by.
+        /// </summary>
+        public int StartCycle
+        {
+            get { return this.Start; }
+            set { this.Start = value; }
+        }
         #endregion
         
         #region Playback

@@ -19,6 +19,7 @@ using Game.Effects.Timed;
 using Game.Effects.Text;
 using Game.Effects.Labels;
 using Game.Effects.Sprites;
+using SpriteEffect = Game.Effects.Sprites.SpriteEffect;
 using Game.Effects.Calls;
 using Game.Timelines;
 

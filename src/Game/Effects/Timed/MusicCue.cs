@@ -12,6 +12,13 @@ namespace Game.Effects.Timed
         public string TrackName;
         #endregion
 
+        #region Speed
+        /// <summary>
+        /// The playback speed the cutscene gives (-1: as recorded); XACT cues play as recorded.
+        /// </summary>
+        public float Speed;
+        #endregion
+
         #region Volume
         public float Volume;
         #endregion

@@ -36,7 +36,7 @@ namespace com.talrerex.HurricaneXOL.Protocols.Input
         public void Refresh(float elapsedMilliseconds)
         {
             this.lastKeyboard = this.keyboard;
-            this.keyboard = Keyboard.GetState();
+            this.keyboard = Microsoft.Xna.Framework.Input.Keyboard.GetState();
             for (int i = 0; i < this.pads.Length; i++)
                 this.pads[i].Update(i == 0 ? this.keyboard : default(KeyboardState), GamePad.GetState((PlayerIndex)this.pads[i].PhysicalIndex));
         }

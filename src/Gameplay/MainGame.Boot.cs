@@ -1,0 +1,431 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using AppHost;
+using com.talrerex.HurricaneXOL.Engine;
+using com.talrerex.HurricaneXOL.Protocols;
+using com.talrerex.HurricaneXOL.Protocols.Input;
+using Engine.Base;
+using GUIEngine;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace Gameplay
+{
+    /// <summary>
+    /// The game's start and frame: the constructor, Initialize and LoadContent (the boot order),
+    /// and UpdateOverlay and RenderFrame, which drive the screen of the current phase and the
+    /// overlays above it and draw them through the Display.
+    /// </summary>
+    internal partial class MainGame
+    {
+        /// <summary>
+        /// The main menu's page (Content/ui), whose items are Play, Store, Achievements and Quit.
+        /// </summary>
+        public const string MainMenuPage = "mainmenu.xml";
+
+        private readonly GraphicsDeviceManager graphics;
+        private MenuScreen mainMenu;
+        private MenuScreen loadGameMenu;
+        private MenuScreen singlePlayerSetup;
+        private MenuScreen stageDirector;
+        private MenuScreen modePicker;
+        private MenuScreen extrasScreen;
+        private VersusSettings versusSettings;
+        private m2YTtvyWsmp5V6MjQSP.FadeTimer versusTimer;
+        private DnL19UeeSfuZ9NTA0y.CameraRig NrifrCNp0N;
+        private Callbacks.ActionHandler prepareCallback;
+        /// <summary>
+        /// Whether the cutscene playing is the scripted one (else the standard one).
+        /// </summary>
+        private bool l2wdvjIfuc;
+        private bool displayChanged;
+        private bool wasActive;
+
+        /// <summary>
+        /// The game; each argument names an intro slide (a UI texture) shown before the main menu.
+        /// </summary>
+        public MainGame(string[] args)
+        {
+            this.graphics = new GraphicsDeviceManager(this);
+            this.graphics.PreferredBackBufferWidth = 1280;
+            this.graphics.PreferredBackBufferHeight = 720;
+            this.SetContentRoot();
+            this.commandLineArgs = args;
+            this.selectedIndex = -1;
+            this.frameTimer = new Stopwatch();
+            this.pendingFiles = new List<string>();
+            this.failedFiles = new List<string>();
+            this.particles = new List<OrbitingActor>();
+            this.sceneLighting = new x9gPWiy46ugq8o9AmV7.LightingSystem();
+            this.Enemies = new CSfCyGyGieJv8Ji1Y1K.Enemy[] { CreateMenuStyle() };
+            this.Exiting += this.OnFormClosed;
+            GameContext.GetInstance().SetGame(this);
+        }
+
+        /// <summary>
+        /// The current phase.
+        /// </summary>
+        public GameStates.GamePhase CurrentPhase
+        {
+            get { return this.currentPhase; }
+        }
+
+        internal MenuScreen MainMenu
+        {
+            get { return this.mainMenu; }
+        }
+
+        /// <summary>
+        /// Builds the hub's services on the device, the engine host and its HUD, the UI and the
+        /// menu screens, then the components (LoadContent starts the loading).
+        /// </summary>
+        protected override void Initialize()
+        {
+            GameContext.GetInstance().Boot(this.GraphicsDevice);
+            this.engineHost = new zuWrxsF828mxxj9XFfC.Camera(this);
+            this.InitializeUI();
+            this.modelLoader = new pwug8LcMm8JUcHNuKAM.ModelCache(this);
+            this.engineHost.UI = new ArenaHud.ArenaHudScreen(this.engineHost, this, this.modelLoader);
+            this.mainMenu = new MenuScreen(this, MainMenuPage, 0, this.OnQuit, this.OnPlayItem, this.OnStoreItem, this.OnAchievements, this.OnQuit);
+            this.loadGameMenu = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
+            this.singlePlayerSetup = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
+            this.stageDirector = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
+            this.modePicker = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
+            this.extrasScreen = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
+            this.versusSettings = new VersusSettings();
+            this.NrifrCNp0N = new DnL19UeeSfuZ9NTA0y.CameraRig(this);
+            base.Initialize();
+        }
+
+        /// <summary>
+        /// Starts the loading thread (InitializeGame) and the engine host's update loop, and the
+        /// intro slides.
+        /// </summary>
+        protected override void LoadContent()
+        {
+            this.loadThread = new Thread(this.LoadGame);
+            UpdateTaskThreadManager.Instance.Add(this.loadThread);
+            this.loadThread.Start();
+            this.updateThread = new Thread(this.RunUpdateLoop) { IsBackground = true };
+            this.updateThread.Start();
+            this.ShowNextSlide();
+        }
+
+        /// <summary>
+        /// The main menu's look: items slide right and grow when selected, their background
+        /// brightens.
+        /// </summary>
+        private static CSfCyGyGieJv8Ji1Y1K.Enemy CreateMenuStyle()
+        {
+            LabelBase.FontColorSet rest = new LabelBase.FontColorSet { color = Color.Gray, borderColor = Color.Black, shadowColor = Color.Black, highLightColor = Color.Gray };
+            LabelBase.FontColorSet selected = new LabelBase.FontColorSet { color = Color.White, borderColor = Color.Black, shadowColor = Color.Black, highLightColor = Color.Yellow };
+            return new CSfCyGyGieJv8Ji1Y1K.Enemy
+            {
+                d6SeoJ3yWVt = 16f,
+                NhKeoU0ARUR = 48f,
+                qgCeolZ1Was = 32f,
+                JEEeoVGH2Hu = 40f,
+                mAeeoYhjYId = new Vector4(0.1f, 0.1f, 0.2f, 0.6f),
+                BAteosB6pmo = new Vector4(0.2f, 0.2f, 0.5f, 0.9f),
+                esseoERY4kU = new Vector4(0f, 0f, 360f, 48f),
+                rBFeoiseQ2Q = new Vector4(0f, 0f, 420f, 48f),
+                Y2Xeo9JZfi5 = rest,
+                comeor6Mj0Z = selected,
+            };
+        }
+
+        /// <summary>
+        /// Steps the music, the scene change, the overlays and the current phase's screen: the
+        /// message box takes the input when it is up, otherwise the phase's screen does (none
+        /// while a scene change runs).
+        /// </summary>
+        private void UpdateOverlay(float elapsed)
+        {
+            GameContext.GetInstance().UpdateAudio(elapsed);
+            this.ApplyDisplayChanges();
+            this.UpdateFocus();
+            IGameInput input = InputRouter.GetInstance().GetMenuInput();
+            this.animationPlayer.Update(elapsed);
+            bool inputFree = this.IsReady && !this.animationPlayer.IsActive();
+            if (this.IsReady && this.messageDialog.IsActive())
+            {
+                this.messageDialog.Update(elapsed, inputFree ? input : InputRouter.GetInstance().Idle);
+                inputFree = false;
+            }
+            IGameInput screenInput = inputFree ? input : InputRouter.GetInstance().Idle;
+            if (this.currentPhase == GameStates.GamePhase.MainMenu)
+            {
+                if (!this.mainMenu.IsActive())
+                {
+                    this.mainMenu.Activate();
+                }
+                this.mainMenu.Update(elapsed, screenInput);
+            }
+            else if (this.mainMenu.IsActive())
+            {
+                this.mainMenu.Deactivate();
+            }
+            switch (this.currentPhase)
+            {
+                case GameStates.GamePhase.Null:
+                case GameStates.GamePhase.Intro:
+                    this.UpdateIntro(elapsed, screenInput);
+                    break;
+                case GameStates.GamePhase.MainMenu:
+                    break;
+                case GameStates.GamePhase.Loading:
+                    this.UpdateLoadingStep(elapsed);
+                    break;
+                case GameStates.GamePhase.Playing:
+                    this.engineHost.UI.UpdateHud(elapsed);
+                    this.UpdateScene(elapsed, VirtualGamePadManager.Instance.GetPad(0));
+                    break;
+                case GameStates.GamePhase.Transitioning:
+                    this.WriteSaveFile();
+                    break;
+                case GameStates.GamePhase.Pause:
+                    this.videoMenu.Update(elapsed, screenInput);
+                    break;
+                case GameStates.GamePhase.Exit:
+                    this.Exit();
+                    break;
+                default:
+                    // The phases reached from the main menu have no screen of their own here: back
+                    // returns to the main menu.
+                    if (screenInput.GetKeyPressed(27) || screenInput.GetKeyPressed(310))
+                    {
+                        this.OnBackToMainMenu(null, null, 0);
+                    }
+                    break;
+            }
+            if (this.IsReady)
+            {
+                this.UpdateServices(elapsed);
+            }
+        }
+
+        /// <summary>
+        /// The overlays the loading thread builds: notices, cutscenes, the button tray and the
+        /// result screen.
+        /// </summary>
+        private void UpdateServices(float elapsed)
+        {
+            if (this.cameraController.IsActive())
+            {
+                this.cameraController.Update(elapsed);
+            }
+            if (this.IsCutscenePlaying())
+            {
+                this.UpdateCutscene(elapsed);
+            }
+            if (this.cutsceneTrack.IsActive())
+            {
+                this.cutsceneTrack.Update(elapsed);
+            }
+            this.UnlockedAchievements.Update(elapsed);
+            if (this.currentPhase != GameStates.GamePhase.Loading && this.loadingScreen.IsActive())
+            {
+                this.SetLoading(false);
+            }
+        }
+
+        /// <summary>
+        /// The intro: the next slide (or the main menu) once the slide shown has had its time.
+        /// </summary>
+        private void UpdateIntro(float elapsed, IGameInput input)
+        {
+            if (this.assetCache == null)
+            {
+                return;
+            }
+            if (this.assetCache.IsActive())
+            {
+                this.assetCache.Update(elapsed, input);
+            }
+            if (this.PlayerController != GameStates.GamePhase.MainMenu && this.assetCache.IsSlideDone && !this.animationPlayer.IsActive())
+            {
+                this.ShowNextSlide();
+            }
+        }
+
+        /// <summary>
+        /// A level loading (BeginLevel) shows its progress and starts once loaded; a match waiting
+        /// for the effects goes on through UpdateLoading.
+        /// </summary>
+        private void UpdateLoadingStep(float elapsed)
+        {
+            if (!this.isPaused)
+            {
+                this.UpdateLoading(elapsed);
+                return;
+            }
+            if (!this.loadingScreen.IsActive())
+            {
+                this.SetLoading(true);
+            }
+            this.UpdateLoadingProgress(elapsed);
+            if (this.IsSaveThreadFinished() && !this.animationPlayer.IsActive())
+            {
+                this.loadingScreen.JapYcU7Opq(100);
+                this.QueueScreen(this.PlayerController);
+            }
+        }
+
+        /// <summary>
+        /// The arena pauses when the window loses the focus, and goes on when it gets it back.
+        /// </summary>
+        private void UpdateFocus()
+        {
+            if (this.IsActive == this.wasActive || !this.IsSettingsReady())
+            {
+                return;
+            }
+            this.wasActive = this.IsActive;
+            if (this.IsActive)
+            {
+                this.ResumeFromOverlay();
+            }
+            else
+            {
+                this.PauseArenaIfPlaying();
+            }
+        }
+
+        /// <summary>
+        /// Draws, through the Display, the current phase's screen, the overlays and the scene
+        /// change's cover on top.
+        /// </summary>
+        private void RenderFrame(GameTime gameTime)
+        {
+            float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
+            this.GraphicsDevice.Clear(Color.Black);
+            Display display = GameContext.GetInstance().GetInterfaceManager();
+            display.Begin(0, 0);
+            switch (this.currentPhase)
+            {
+                case GameStates.GamePhase.Null:
+                case GameStates.GamePhase.Intro:
+                    if (this.assetCache != null && this.assetCache.IsActive())
+                    {
+                        this.assetCache.Draw(elapsed);
+                    }
+                    break;
+                case GameStates.GamePhase.Playing:
+                    this.engineHost.UI.DrawHud(elapsed);
+                    break;
+                case GameStates.GamePhase.Pause:
+                    this.videoMenu.Draw(elapsed);
+                    break;
+            }
+            if (this.mainMenu.IsActive())
+            {
+                this.mainMenu.Draw(elapsed);
+            }
+            if (this.IsReady)
+            {
+                this.DrawServices(elapsed);
+            }
+            this.animationPlayer.Draw(elapsed);
+            display.End();
+        }
+
+        private void DrawServices(float elapsed)
+        {
+            if (this.IsCutscenePlaying())
+            {
+                this.DrawCutscene(elapsed);
+            }
+            if (this.loadingScreen.IsActive())
+            {
+                this.loadingScreen.Draw(elapsed);
+            }
+            if (this.fadeOutTimer != null && this.fadeOutTimer.IsActive())
+            {
+                this.fadeOutTimer.Draw(elapsed);
+            }
+            this.UnlockedAchievements.Draw(elapsed);
+            if (this.messageDialog.IsActive())
+            {
+                this.messageDialog.Draw(elapsed);
+            }
+            if (this.cameraController.IsActive())
+            {
+                this.cameraController.Draw(elapsed);
+            }
+        }
+
+        /// <summary>
+        /// Whether a cutscene (standard or scripted) is playing.
+        /// </summary>
+        public bool IsCutscenePlaying()
+        {
+            return this.l2wdvjIfuc ? this.audioMixer.IsActive() : this.sceneTransition.IsActive();
+        }
+
+        /// <summary>
+        /// The window goes full screen or back to a window (at the next frame, on the game's
+        /// thread).
+        /// </summary>
+        private void ApplyDisplayFlag(bool fullScreen)
+        {
+            if (this.graphics.IsFullScreen != fullScreen)
+            {
+                this.graphics.IsFullScreen = fullScreen;
+                this.displayChanged = true;
+            }
+        }
+
+        /// <summary>
+        /// The back buffer back at the game board's size, 1280x720 (at the next frame).
+        /// </summary>
+        private void RestoreGameBoardSize()
+        {
+            this.graphics.PreferredBackBufferWidth = 1280;
+            this.graphics.PreferredBackBufferHeight = 720;
+            this.displayChanged = true;
+        }
+
+        private void ApplyDisplayChanges()
+        {
+            if (this.displayChanged)
+            {
+                this.displayChanged = false;
+                this.graphics.ApplyChanges();
+            }
+        }
+
+        /// <summary>
+        /// Reads nothing the frame needs beyond the pads (Update refreshes them): it takes the
+        /// disconnected-pad notice away once the first pad is back.
+        /// </summary>
+        private void PollFrameInput()
+        {
+            if (this.IsReady)
+            {
+                this.DismissGamePadNotice(null);
+            }
+        }
+
+        /// <summary>
+        /// Time stands still while IsFrozen is set.
+        /// </summary>
+        private bool IsTimeFrozen()
+        {
+            return this.IsFrozen;
+        }
+
+        /// <summary>
+        /// The game ends: the music stops and, with release, the sounds loaded are freed.
+        /// </summary>
+        private void Shutdown(bool release)
+        {
+            GameContext.GetInstance().GetAudio().StopAll();
+            if (release)
+            {
+                GameContext.GetInstance().ClearAudioCache();
+            }
+        }
+    }
+}

@@ -1,0 +1,337 @@
+using AppHost;
+using com.talrerex.HurricaneXOL.Protocols;
+using GUIEngine;
+using HurricaneX.UI;
+using Microsoft.Xna.Framework;
+
+namespace Gameplay
+{
+    /// <summary>
+    /// The members the game's flow calls that the other parts do not declare: the callbacks of
+    /// scene changes and menus, the level starts, the sounds, texts and messages; a member called
+    /// under several names is written once.
+    /// </summary>
+    internal partial class MainGame
+    {
+        /// <summary>
+        /// The texts of the current language.
+        /// </summary>
+        public Localization Language
+        {
+            get { return Localization.Instance; }
+        }
+
+        public UISound GetUiSound()
+        {
+            return this.uiSound;
+        }
+
+        public UISound GetSound()
+        {
+            return this.uiSound;
+        }
+
+        public UISound NhRD8AD6dW()
+        {
+            return this.uiSound;
+        }
+
+        public UISound GetAssetManager()
+        {
+            return this.uiSound;
+        }
+
+        /// <summary>
+        /// The arena, also asked for its settings.
+        /// </summary>
+        public IGameArena DmxIYGRA1P()
+        {
+            return this.arena;
+        }
+
+        public IGameArena GetSettings()
+        {
+            return this.arena;
+        }
+
+        /// <summary>
+        /// Whether the arena is paused.
+        /// </summary>
+        public bool v99IIjxErp()
+        {
+            return this.arena.IsPaused;
+        }
+
+        public void L7AKKqYQwV(ref float current, float dest, float speed)
+        {
+            this.Approach(ref current, dest, speed);
+        }
+
+        public float EmwKDPsiUu(float from, float to, float amount)
+        {
+            return this.Lerp(from, to, amount);
+        }
+
+        /// <summary>
+        /// The level's cutscenes: the current level's record.
+        /// </summary>
+        public IehvBy6hllUd7lYhev.Camera.CameraMode j1kD9kEbRL()
+        {
+            return this.levelLoader.GetCurrentLevel();
+        }
+
+        /// <summary>
+        /// Shows a game message in the notice box for two seconds.
+        /// </summary>
+        public void ShowMessage(string text)
+        {
+            this.cameraController.Show(GameConstant.INFOLEVEL_GAMEMESSAGE, text, null, null, 2f);
+        }
+
+        /// <summary>
+        /// Shows or takes away the loading screen.
+        /// </summary>
+        public void SetLoading(bool loading)
+        {
+            if (loading)
+            {
+                this.loadingScreen.Show(HurricaneX.Strings.MSG_LoaingChapter_Prepare, string.Empty, string.Empty);
+            }
+            else
+            {
+                this.loadingScreen.Stop();
+            }
+        }
+
+        public void M4xDtF3xBN(bool loading)
+        {
+            this.SetLoading(loading);
+        }
+
+        /// <summary>
+        /// Whether the cutscene playing is the scripted one, which keeps the music and mode as
+        /// they are when it stops.
+        /// </summary>
+        public bool IsScript()
+        {
+            return this.l2wdvjIfuc;
+        }
+
+        /// <summary>
+        /// A cutscene has ended: its player goes away and its callback runs.
+        /// </summary>
+        public void ResumeMode()
+        {
+            this.sceneTransition.Deactivate();
+            this.audioMixer.Deactivate();
+            this.InvokePickupState();
+        }
+
+        /// <summary>
+        /// The ending follows: the win music stops.
+        /// </summary>
+        private void M94xreiFBx()
+        {
+            this.uiSound.UIStopWinLoseMusic();
+        }
+
+        /// <summary>
+        /// The system menu: the main menu.
+        /// </summary>
+        public void ShowSystemMasterMenu(object state)
+        {
+            this.OnBackToMainMenu(null, null, 0);
+        }
+
+        private void HandleMenu(object state)
+        {
+            this.ShowSystemMasterMenu(state);
+        }
+
+        /// <summary>
+        /// A level's name was chosen (on a scene change): it loads.
+        /// </summary>
+        private void cBvdR5ABGG(object state)
+        {
+            this.OnLevelSelected(state);
+        }
+
+        private void StartSelectedLevel(object state)
+        {
+            this.OnLevelSelected(state);
+        }
+
+        private void OnPrepareFinished(object state)
+        {
+            this.OnLevelSelected(state);
+        }
+
+        /// <summary>
+        /// The pending level (by name and file) loads.
+        /// </summary>
+        private void HandleTrap(object state)
+        {
+            this.BeginLevel(this.levelLoader.GetPendingName(), this.levelLoader.GetPendingFile(), this.difficulty);
+        }
+
+        private void HandleHazard(object state)
+        {
+            this.ExitToMenu(state);
+        }
+
+        /// <summary>
+        /// After the tutorial choice, the story starts.
+        /// </summary>
+        private void HandleBoss(object state)
+        {
+            this.StartStoryMode(state);
+        }
+
+        private void HandleVictory(object state)
+        {
+            this.OnLevelWon();
+        }
+
+        /// <summary>
+        /// After the level start's transition, the pending level loads.
+        /// </summary>
+        private void HandleEffect(object state)
+        {
+            this.LoadPendingLevel(state);
+        }
+
+        /// <summary>
+        /// Before a level is picked by name, the story's progress is loaded.
+        /// </summary>
+        private void O5SK5wb7PU(object state)
+        {
+            this.LoadStoryProgress(state);
+        }
+
+        private void ResetPlayers(object state)
+        {
+            this.arena.InitPlayerData();
+        }
+
+        private void ResetMenus(object state)
+        {
+            this.ResetSessions();
+        }
+
+        /// <summary>
+        /// The load callback gets the level's name (or file).
+        /// </summary>
+        private void LoadLevelByName(string name, Callbacks.ActionHandler onLoad)
+        {
+            onLoad(name);
+        }
+
+        private void LoadLevelFromFile(string file, Callbacks.ActionHandler onLoad)
+        {
+            this.LoadLevelByName(file, onLoad);
+        }
+
+        /// <summary>
+        /// The chosen play phase (worldInput) opens.
+        /// </summary>
+        private void WnpxT5NMy0(Control sender, object data, int value)
+        {
+            this.QueueScreen(this.worldInput);
+        }
+
+        private void O9Jxms4lQQ(Control sender, object data, int value)
+        {
+            this.WnpxT5NMy0(sender, data, value);
+        }
+
+        private void OnConfirmClicked(Control sender, object data, int value)
+        {
+            this.uiSound.PlaySound(sender, GameConstant.UISoundConfirm, value);
+        }
+
+        private void OnCancelClicked(Control sender, object data, int value)
+        {
+            this.uiSound.PlaySound(sender, GameConstant.UISoundBack, value);
+        }
+
+        private void StartStoryMatch(Control sender, object data, int value)
+        {
+            this.StartStoryMode(null);
+        }
+
+        /// <summary>
+        /// A challenge: the story's levels played for score.
+        /// </summary>
+        private void StartChallengeMatch(Control sender, object data, int value)
+        {
+            this.StartStoryMode(null);
+            this.gameMode = GameMode.Challenge;
+        }
+
+        /// <summary>
+        /// Survival: the co-op campaign's world map.
+        /// </summary>
+        private void StartSurvivalMatch(Control sender, object data, int value)
+        {
+            this.StartCoopMode();
+            this.QueueScreen(GameStates.GamePhase.WorldMap);
+        }
+
+        /// <summary>
+        /// A custom match: a versus level chosen from all.
+        /// </summary>
+        private void StartCustomMatch(Control sender, object data, int value)
+        {
+            this.StartVersusMode();
+            this.QueueScreen(GameStates.GamePhase.LevelSelect);
+        }
+
+        /// <summary>
+        /// The infinite mode: the story's levels as challenges, all open when asked.
+        /// </summary>
+        private void OpenInfiniteMode(bool unlockAll)
+        {
+            this.gameMode = GameMode.Challenge;
+            this.fadeOutTimer = this.pulseTimer;
+            this.levelLoader.LoadCatalog(FeatureSwitches.FeatureFlags.GetString(7844));
+            this.LoadStoryProgress(null);
+            if (unlockAll)
+            {
+                this.levelLoader.UnlockAll();
+            }
+        }
+
+        /// <summary>
+        /// The save-and-return notice is over: the phase before it comes back.
+        /// </summary>
+        private void OnSaveComplete()
+        {
+            this.ReapplyStage();
+        }
+
+        /// <summary>
+        /// The fade of a fade transition goes back in.
+        /// </summary>
+        private void ResumeFade()
+        {
+            this.PlayFadeIn(0.25f, false, Vector3.Zero);
+        }
+
+        /// <summary>
+        /// Energy is granted when the player can buy medicine.
+        /// </summary>
+        private bool IsEnergyGranted()
+        {
+            return this.arena.IsCanBuyMedicine;
+        }
+
+        /// <summary>
+        /// The player's gold (kept in the save) and the shop panel showing it.
+        /// </summary>
+        private void SetPlayerGold(int gold)
+        {
+            GameContext.GetInstance().GameSaveData.storyRecrod.gold = gold;
+            this.dialogueBox.Refresh();
+        }
+    }
+}
