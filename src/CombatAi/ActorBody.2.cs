@@ -1,12 +1,12 @@
 using System;
 using System.Runtime.CompilerServices;
-using com.talrerex.HurricaneXOL.GameLogic.UnitDB;
+using static com.talrerex.HurricaneXOL.GameLogic.UnitDB;
 using Engine.Base;
 using com.talrerex.HurricaneXOL.GameLogic.AI;
-using com.talrerex.HurricaneXOL.GameLogic.StageData;
+using static com.talrerex.HurricaneXOL.GameLogic.StageData;
 using com.talrerex.HurricaneXOL.GameLogic;
 using com.talrerex.HurricaneXOL.Protocols;
-using com.talrerex.HurricaneXOL.GameLogic.HurricanePhysics;
+using static com.talrerex.HurricaneXOL.GameLogic.HurricanePhysics;
 using Microsoft.Xna.Framework;
 
 namespace CombatAi

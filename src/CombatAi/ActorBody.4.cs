@@ -1,10 +1,11 @@
 using Microsoft.Xna.Framework;
 using com.talrerex.HurricaneXOL.Protocols;
 using com.talrerex.HurricaneXOL.GameLogic;
-using com.talrerex.HurricaneXOL.GameLogic.UnitDB;
-using com.talrerex.HurricaneXOL.GameLogic.SkillDB;
-using com.talrerex.HurricaneXOL.GameLogic.HurricanePhysics;
+using static com.talrerex.HurricaneXOL.GameLogic.UnitDB;
+using static com.talrerex.HurricaneXOL.GameLogic.SkillDB;
+using static com.talrerex.HurricaneXOL.GameLogic.HurricanePhysics;
 using Engine.Base;
+using Race = com.talrerex.HurricaneXOL.GameLogic.UnitDB.Sort;
 
 namespace CombatAi
 {
@@ -789,7 +790,7 @@ namespace CombatAi
 			{
 				return;
 			}
-			if(UnitInstance.baseProp.meterialType!=UnitMeterial.Human)
+			if(UnitInstance.baseProp.meterialType!=UnitDefine.Material.FreshAndBlood)
 			{
 				return;
 			}

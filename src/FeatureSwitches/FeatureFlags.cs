@@ -21,6 +21,8 @@ namespace FeatureSwitches
             6352, 6356, 6360, 6364,
             // particles and effects
             5748, 5764, 5792, 5800, 5804, 5852,
+            // combat bodies
+            3152,
         };
 
         public static bool IsEnabled(int id)

@@ -6,14 +6,10 @@ namespace PlatformTracking {
 	using Microsoft.Xna.Framework;
 
 	using Engine.Base;
-	using Engine.ResEngine;
-	using Engine.RenderEngine;
 
 	using com.talrerex.HurricaneXOL.Protocols;
-	using com.talrerex.HurricaneXOL.RenderEngine;
-	using com.talrerex.HurricaneXOL.GameLogic.ParticleEngine;
-	using com.talrerex.HurricaneXOL.GameLogic.UnitDB;
-	using com.talrerex.HurricaneXOL.GameLogic.StageData;
+	using static com.talrerex.HurricaneXOL.GameLogic.UnitDB;
+	using static com.talrerex.HurricaneXOL.GameLogic.StageData;
 
 	using CombatAi;
 

@@ -6,8 +6,8 @@ namespace StateSnapshots {
 	using System.Runtime.CompilerServices;
 	using com.talrerex.HurricaneXOL.Protocols;
 	using com.talrerex.HurricaneXOL.GameLogic;
-	using com.talrerex.HurricaneXOL.GameLogic.UnitDB;
-	using com.talrerex.HurricaneXOL.GameLogic.StageData;
+	using static com.talrerex.HurricaneXOL.GameLogic.UnitDB;
+	using static com.talrerex.HurricaneXOL.GameLogic.StageData;
 
 	/// <summary>   关卡内状态快照. </summary>
 	[Serializable]

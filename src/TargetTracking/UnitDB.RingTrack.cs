@@ -4,10 +4,9 @@ namespace TargetTracking {
 	using System.Runtime.CompilerServices;
 	using Engine.Base;
 	using com.talrerex.HurricaneXOL.Protocols;
-	using com.talrerex.HurricaneXOL.GameLogic.ParticleEngine;
 	using com.talrerex.HurricaneXOL.GameLogic;
-	using com.talrerex.HurricaneXOL.GameLogic.StageData;
-	using com.talrerex.HurricaneXOL.GameLogic.UnitDB;
+	using static com.talrerex.HurricaneXOL.GameLogic.StageData;
+	using static com.talrerex.HurricaneXOL.GameLogic.UnitDB;
     using CombatAi;
 
 	/// <summary>   管理外环的跟踪逻辑.                  </summary>

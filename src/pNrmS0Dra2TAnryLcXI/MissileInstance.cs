@@ -39,6 +39,21 @@ namespace pNrmS0Dra2TAnryLcXI
         public StageData.Platform battleMap;
         public readonly List<int> hitIds = new List<int>();
 
+        public Vector3 B8ZPX3Vjti
+        {
+            get { return this.speed; }
+        }
+
+        public Vector3 iK7PWXmlc8
+        {
+            get { return this.position; }
+        }
+
+        public MissileDB.MissileProp zMqPOQC5ts
+        {
+            get { return this.missileProp; }
+        }
+
         /// <summary>
         /// Counts a hit on the object and waits the per-unit delay before the next.
         /// </summary>

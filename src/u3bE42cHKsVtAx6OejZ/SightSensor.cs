@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using com.talrerex.HurricaneXOL.Engine;
 using com.talrerex.HurricaneXOL.GameLogic;
 using com.talrerex.HurricaneXOL.GameLogic.AI;
@@ -50,6 +51,49 @@ namespace u3bE42cHKsVtAx6OejZ
         {
             UnderlingDatabase = Common.LoadGeneric<UnderlingDB>(PackingOptions.Gamedata, "chars/UnderlingData.xml", "chars/UnderlingData.xml") ?? UnderlingDatabase;
             Registry = Common.LoadGeneric<UnderlingCubes>(PackingOptions.Gamedata, "chars/UnderlingCubes.xml", "chars/UnderlingCubes.xml") ?? Registry;
+        }
+
+        public int targetId = -1;
+        public int underlingCube = -1;
+        public int leadership;
+        public int calledCount;
+        public readonly List<int> underlings = new List<int>();
+
+        public void SetTarget(int id)
+        {
+            this.targetId = id;
+        }
+
+        /// <summary>
+        /// Takes the underlings (indexes into UnderlingDatabase) the cube names; none for a
+        /// negative or unknown cube.
+        /// </summary>
+        public void LoadUnderlings(int cube)
+        {
+            this.underlingCube = cube;
+            this.underlings.Clear();
+            this.calledCount = 0;
+            if (cube < 0 || cube >= Registry.datas.Length)
+            {
+                return;
+            }
+            foreach (string name in Registry.datas[cube].itemNames)
+            {
+                int index = UnderlingDatabase.GetIndex(name);
+                if (index >= 0)
+                {
+                    this.underlings.Add(index);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Whether underlings can be called on the target now: there are some and the leadership
+        /// allows more calls.
+        /// </summary>
+        public bool VjJJ1qZPMS()
+        {
+            return this.targetId >= 0 && this.underlings.Count > 0 && this.calledCount < this.leadership;
         }
     }
 }

@@ -37,6 +37,7 @@ namespace com.talrerex.HurricaneXOL.GameLogic
         public float rate_ArmyLife;
         public int[] skillLevel_UsePart;
         public Skill[] unlockSkills;
+        public ItemDB.CarryItemType carryItem;
 
         public LohData()
             : this(0)

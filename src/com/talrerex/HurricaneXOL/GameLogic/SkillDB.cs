@@ -37,6 +37,7 @@ namespace com.talrerex.HurricaneXOL.GameLogic
             public Voice voice_Hit = Voice.Max;
             public bool lockTarget;
             public bool noUseToGuard;
+            public HitData hitData;
             public ComboSet[] comboSet;
             public ActIndexer[] actIndexers;
 

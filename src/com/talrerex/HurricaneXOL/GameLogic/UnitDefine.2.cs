@@ -2,13 +2,14 @@ using System;
 using Microsoft.Xna.Framework;
 
 using Engine.Base;
-using Engine.File;
 
 using CombatAi;
 
 using com.talrerex.HurricaneXOL.GameLogic.AI;
-using com.talrerex.HurricaneXOL.GameLogic.AI.ActPlan;
-using com.talrerex.HurricaneXOL.GameLogic.AI.Move;
+using static com.talrerex.HurricaneXOL.GameLogic.AI.ActPlan;
+using static com.talrerex.HurricaneXOL.GameLogic.AI.Move;
+using u3bE42cHKsVtAx6OejZ;
+using pNrmS0Dra2TAnryLcXI;
 
 using com.talrerex.HurricaneXOL.GameLogic.AI.Activate;
 
