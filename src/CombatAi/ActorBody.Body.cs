@@ -947,7 +947,7 @@ namespace CombatAi
 
         private bool HasBattleSign()
         {
-            return this.battleSign != null;
+            return this.battleSign != null && this.battleSign.Data != null;
         }
 
         private bool ShouldDodge()

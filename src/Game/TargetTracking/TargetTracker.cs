@@ -167,6 +167,12 @@ namespace Game.TargetTracking
 
                 if (isInvalid)
                 {
+                    // A removed current target is dropped, as Forget drops it.
+                    if (Current == Targets[i])
+                    {
+                        Current = null;
+                        CurrentTarget = null;
+                    }
                     // Swap-remove: the last live entry is copied into this slot, order is not
                     // kept, and i-- makes the loop look at the moved entry next.
                     Targets[i].Id = Targets[Count - 1].Id;
@@ -221,12 +227,9 @@ namespace Game.TargetTracking
                 }
             }
 
-            // No entry had positive threat after decay, or a current target was kept; either way
-            // Current ends up null and false is returned.
+            // A kept current target stays; with none, no entry had positive threat after decay.
             if (maxIndex < 0)
             {
-                Current = null;
-                CurrentTarget = null;
                 return false;
             }
 

@@ -33,13 +33,14 @@ namespace com.talrerex.HurricaneXOL.GameLogic.AI
         public IGameEffect Effect;
 
         /// <summary>
-        /// Takes the sign kind by index and the effect of its name.
+        /// Takes the sign kind by index and the effect of its name; an index the table lacks
+        /// leaves the sign without data, never used.
         /// </summary>
         public void Setup(int signIndex, IGameEventHandler2 handler)
         {
             this.SignIndex = signIndex;
-            this.Data = BattleSigns.Registry.datas[signIndex];
-            this.Effect = handler.CreateEffect(this.Data.name);
+            this.Data = signIndex < BattleSigns.Registry.datas.Length ? BattleSigns.Registry.datas[signIndex] : null;
+            this.Effect = this.Data == null ? null : handler.CreateEffect(this.Data.name);
             this.Reset();
         }
 
