@@ -209,6 +209,14 @@ namespace CombatAi
         /// </summary>
         private const int TopLevel = 999999;
 
+        /// <summary>
+        /// Effects every body carries, which the code never names: the current skill's effect,
+        /// the combat aura and the mark shown on a locked target.
+        /// </summary>
+        private const string SkillEffectName = "skill";
+        private const string CombatAuraName = "combat_aura";
+        private const string LockMarkerName = "lock_marker";
+
         public static UnitDB UnitDatabase = new UnitDB { datas = new UnitDB.Data[0] };
 
         /// <summary>
@@ -464,8 +472,8 @@ namespace CombatAi
 
         /// <summary>
         /// The frame step: advances the body's timers and plays the current skill's frames with
-        /// their delays; at the act's end the skill loops (stand, move), holds (death, a fall) or
-        /// hands over to the body state's skill.
+        /// their delays, the character following frame by frame; at the act's end the skill loops
+        /// (stand, move), holds (death, a fall) or hands over to the body state's skill.
         /// </summary>
         public void AdvanceAction(int ms)
         {
@@ -514,7 +522,6 @@ namespace CombatAi
             }
             if (this.Character != null)
             {
-                this.Character.UpdateMotion(ms);
                 this.Character.SetState(ref this.Position, this.GetFacing() + (this.isMirrored ? -this.bodyAngle.Current() : this.bodyAngle.Current()), this.Size);
             }
         }
@@ -699,9 +706,9 @@ namespace CombatAi
             {
                 this.ActorEffect = this.eventHandler.CreateEffect(resource.effectName_Default);
             }
-            this.SkillEffect ??= this.eventHandler.CreateEffect(string.Empty);
-            this.combatAura ??= this.eventHandler.CreateEffect(string.Empty);
-            this.fEWekPOnU89 ??= this.eventHandler.CreateEffect(string.Empty);
+            this.SkillEffect ??= this.eventHandler.CreateEffect(SkillEffectName);
+            this.combatAura ??= this.eventHandler.CreateEffect(CombatAuraName);
+            this.fEWekPOnU89 ??= this.eventHandler.CreateEffect(LockMarkerName);
             this.chiFightEffects = this.CreateBodyEffects(this.UnitData.bodyPartEffects_ChiFight, this.chiFightEffects);
             this.selfBurnEffects = this.CreateBodyEffects(this.UnitData.bodyPartEffects_SelfBurn, this.selfBurnEffects);
             this.strongLife = this.UnitInstance.baseProp == null ? 0f : this.UnitInstance.baseProp.StrongLife;

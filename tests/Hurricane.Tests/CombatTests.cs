@@ -1,5 +1,9 @@
 using System;
+using Microsoft.Xna.Framework;
 using Xunit;
+using App.Props;
+using HurricaneX.Game;
+using HurricaneX.GameEffects;
 using CombatAi;
 using Combo;
 using ItemSlots;
@@ -157,6 +161,183 @@ namespace Hurricane.Tests
             Assert.Null(tracker.CurrentTarget);
             Assert.True(tracker.UpdateCurrentTarget(0));
             Assert.Same(first, tracker.CurrentTarget);
+        }
+    }
+}
+
+namespace Hurricane.Tests
+{
+    /// <summary>
+    /// Bodies spawned through the engine host: spawn, skills, hits, the AI, the aura and the ring
+    /// tracker.
+    /// </summary>
+    public class CombatBodyTests
+    {
+        private readonly zuWrxsF828mxxj9XFfC.Camera host = new zuWrxsF828mxxj9XFfC.Camera(null);
+        private readonly LjyBIZytTejg36D8POA.ArenaState arena = new LjyBIZytTejg36D8POA.ArenaState();
+        private int nextId = 1;
+
+        public CombatBodyTests()
+        {
+            FileSystem.BaseRoot = AppContext.BaseDirectory + "Content/";
+            FileSystem.Instance.MapCategories();
+            new HurricaneDB();
+            this.arena.World.currentPlatform = new StageData.Platform { name = "Ground" };
+        }
+
+        /// <summary>
+        /// A hero standing at x, its character 1.8 high; configure adds to its unit first.
+        /// </summary>
+        private ActorBody Spawn(float x, Action<UnitInside> configure = null)
+        {
+            UnitInside unit = new UnitInside();
+            unit.InitAsPlayer(100f, 1, "", UnitDB.Type.Hero);
+            configure?.Invoke(unit);
+            unit.Init(null);
+            ActorBody body = new ActorBody { ID = this.nextId++ };
+            body.InitializeUnit(unit, new Vector3(x, 0f, 0f), false, 0, this.arena, this.host);
+            ((CharacterActor)body.Character.Actor).Bounds.max.Z = 1.8f;
+            body.UpdateFrameData();
+            return body;
+        }
+
+        [Fact]
+        public void SpawnedBodyStandsWithFullLifeAndHostMadeParts()
+        {
+            ActorBody body = this.Spawn(3f);
+
+            Assert.Equal(new Vector3(3f, 0f, 0f), body.Position);
+            Assert.True(body.GetHealth().IsFull);
+            Assert.Equal(100f, body.GetHealth().Current);
+            Assert.Equal("hero", body.Character.Name);
+            Assert.IsType<MeshProp>(body.shadowMesh);
+            Assert.Equal(Skill.Stand, body.CurrentSkill.skill);
+            Assert.Equal(0, ((SceneCharacter)body.Character).CurrentPoseKey);
+        }
+
+        [Fact]
+        public void SkillPlaysItsPoseFrameByFrameAndEndsInStand()
+        {
+            ActorBody body = this.Spawn(0f);
+            SceneCharacter character = (SceneCharacter)body.Character;
+            body.UseSkill(Skill.JetPunch, 0, 0f);
+            Assert.Equal(10, character.CurrentPoseKey);
+            Assert.False(body.attackForce.isActive);
+
+            body.AdvanceAction(79);
+            Assert.Equal(10, character.CurrentPoseKey);
+            body.AdvanceAction(1);
+            Assert.Equal(11, character.CurrentPoseKey);
+            Assert.True(body.attackForce.isActive);
+            Assert.Equal(30f, body.attackDamage);
+            Assert.Equal(1.5f, body.attackForce.forceRange_Dist);
+
+            body.AdvanceAction(80);
+            Assert.Equal(12, character.CurrentPoseKey);
+            Assert.False(body.attackForce.isActive);
+            body.AdvanceAction(80);
+            Assert.Equal(Skill.Stand, body.CurrentSkill.skill);
+            Assert.Equal(0, character.CurrentPoseKey);
+        }
+
+        [Fact]
+        public void HitsLowerLifeReactByHeightAndImpactAndKill()
+        {
+            ActorBody attacker = this.Spawn(0f);
+            ActorBody victim = this.Spawn(1f);
+            ActorBody guard = this.Spawn(-1f);
+            attacker.UseSkill(Skill.JetPunch, 0, 0f);
+            attacker.AdvanceAction(80);
+            HurricanePhysics.BumpProp heavy = null;
+            Assert.True(attacker.HitData.GetBumpProp(HurricanePhysics.BodyType.Default, ref heavy));
+            HurricanePhysics.BumpProp light = new HurricanePhysics.BumpProp { impactLevel = 1 };
+
+            victim.GetHealth().Change(-attacker.attackDamage);
+            Assert.True(victim.ApplyBump(attacker.Position.Z + attacker.attackForce.forceHeight, MathHelper.Pi, false, 0f, heavy));
+            Assert.Equal(70f, victim.GetHealth().Current);
+            Assert.Equal(Skill.MidHurt, victim.CurrentSkill.skill);
+            Assert.True(victim.ApplyBump(1.8f, MathHelper.Pi, false, 0f, light));
+            Assert.Equal(Skill.LightUpperHurt, victim.CurrentSkill.skill);
+
+            victim.GetHealth().Change(-70f);
+            victim.ApplyBump(0.9f, MathHelper.Pi, false, 0f, light);
+            Assert.Equal(Skill.Die, victim.CurrentSkill.skill);
+
+            Assert.True(guard.ReceiveHit(ActorBody.ReactionKind.Guard, attacker, null, null));
+            Assert.Equal(Skill.MidGuard, guard.CurrentSkill.skill);
+            Assert.Equal(BodyState.Guard, guard.bodyState);
+        }
+
+        [Fact]
+        public void AiApproachesItsEnemyAndAttacksFromItsPlan()
+        {
+            ActorBody enemy = this.Spawn(6f);
+            ActorBody ai = this.Spawn(0f, unit =>
+            {
+                unit.fightProp.moveStyleName = "Walk";
+                unit.fightProp.flowActionCubeName_Attack = "Attack";
+            });
+            ai.targetAgent = enemy;
+
+            Assert.Equal(ActorBody.ActionResult.Idle, ai.Tick(16));
+            Assert.True(ai.CanMove(16));
+            ai.UpdateMovement(16);
+            Assert.Equal(Skill.Move, ai.CurrentSkill.skill);
+            Assert.Equal(3f, ai.Velocity.X, 3);
+
+            ai.Position.X = 4.5f;
+            Assert.Equal(ActorBody.ActionResult.Continue, ai.Tick(600));
+            Assert.Equal(Skill.JetPunch, ai.CurrentSkill.skill);
+            Assert.True(ai.ActivePlan.performing);
+            Assert.Equal(enemy.ID, ai.LockedTargetId);
+
+            ai.AdvanceAction(160);
+            ai.AdvanceActPlan();
+            Assert.False(ai.ActivePlan.performing);
+        }
+
+        [Fact]
+        public void AuraRingLastsFifteenSecondsThenEndsThroughItsExpiryEffect()
+        {
+            ActorBody body = this.Spawn(0f);
+            body.QOEe50S1djZ.PlayInnerRing(body.Position);
+            SfxEffect ring = (SfxEffect)body.QOEe50S1djZ.InnerRing.Effect;
+            Assert.Equal("58514", ring.Name);
+
+            body.AdvanceAction(14999);
+            Assert.True(body.QOEe50S1djZ.InnerRing.IsActive());
+            body.AdvanceAction(1);
+            Assert.False(body.QOEe50S1djZ.InnerRing.IsActive());
+            Assert.Equal("58670", ring.Name);
+            Assert.Equal("58618", ((SfxEffect)body.QOEe50S1djZ.MiddleRing.Effect).Name);
+        }
+
+        [Fact]
+        public void RingTrackerLocksTheNearestOuterRingEnemy()
+        {
+            ActorBody owner = this.Spawn(0f);
+            ActorBody far = this.Spawn(5f, unit => unit.kickOffProp = new UnitInside.KickOffProp());
+            ActorBody near = this.Spawn(3f, unit => unit.kickOffProp = new UnitInside.KickOffProp());
+            ActorBody inside = this.Spawn(1f, unit => unit.kickOffProp = new UnitInside.KickOffProp());
+            far.g0teQQmjAtd(UnitDB.Order.OutRing);
+            near.g0teQQmjAtd(UnitDB.Order.OutRing);
+            owner.Follower = new Characters.CharacterState(new LohData());
+            TargetTracking.TargetTracker tracker = new TargetTracking.TargetTracker();
+            tracker.Assign(100, owner);
+
+            Assert.False(tracker.TryAcquire(inside));
+            Assert.True(tracker.TryAcquire(far));
+            Assert.True(tracker.TryAcquire(near));
+            Assert.False(tracker.TryAcquire(far));
+            Assert.Same(near, tracker.Target);
+            Assert.True(near.fEWekPOnU89.IsActive);
+            Assert.False(far.fEWekPOnU89.IsActive);
+
+            // A target that leaves the ring is released.
+            near.g0teQQmjAtd(UnitDB.Order.Free);
+            tracker.UpdateTarget();
+            Assert.Null(tracker.Target);
+            Assert.False(near.fEWekPOnU89.IsActive);
         }
     }
 }
