@@ -171,11 +171,11 @@ namespace Hurricane.Tests
     /// Bodies spawned through the engine host: spawn, skills, hits, the AI, the aura and the ring
     /// tracker.
     /// </summary>
-    public class CombatBodyTests
+    public class CombatBodyTests : IDisposable
     {
         private readonly zuWrxsF828mxxj9XFfC.Camera host = new zuWrxsF828mxxj9XFfC.Camera(null);
         private readonly LjyBIZytTejg36D8POA.ArenaState arena = new LjyBIZytTejg36D8POA.ArenaState();
-        private int nextId = 1;
+        private readonly System.Collections.Generic.List<ActorBody> bodies = new System.Collections.Generic.List<ActorBody>();
 
         public CombatBodyTests()
         {
@@ -183,6 +183,18 @@ namespace Hurricane.Tests
             FileSystem.Instance.MapCategories();
             new HurricaneDB();
             this.arena.World.currentPlatform = new StageData.Platform { name = "Ground" };
+        }
+
+        /// <summary>
+        /// Takes the bodies' characters and shadows out of the shared scene.
+        /// </summary>
+        public void Dispose()
+        {
+            foreach (ActorBody body in this.bodies)
+            {
+                body.shadowMesh.DeAttachToScene();
+                body.Character.Release();
+            }
         }
 
         /// <summary>
@@ -194,7 +206,8 @@ namespace Hurricane.Tests
             unit.InitAsPlayer(100f, 1, "", UnitDB.Type.Hero);
             configure?.Invoke(unit);
             unit.Init(null);
-            ActorBody body = new ActorBody { ID = this.nextId++ };
+            ActorBody body = new ActorBody { ID = this.bodies.Count + 1 };
+            this.bodies.Add(body);
             body.InitializeUnit(unit, new Vector3(x, 0f, 0f), false, 0, this.arena, this.host);
             ((CharacterActor)body.Character.Actor).Bounds.max.Z = 1.8f;
             body.UpdateFrameData();
