@@ -23,6 +23,10 @@ namespace FeatureSwitches
             5748, 5764, 5792, 5800, 5804, 5852,
             // GUI engine and screens
             3528,
+            // combat bodies
+            3152,
+            // the game and its screens
+            40, 68, 72, 80, 88, 144, 152, 156, 160, 168, 172, 176, 188, 204, 212, 216, 228, 1964, 1968, 1972,
         };
 
         public static bool IsEnabled(int id)
