@@ -45,7 +45,7 @@ namespace Snj5m4QFGQYKW1sRrJZ
             this.selected = 0;
         }
 
-        public void Reset()
+        public override void Reset()
         {
             this.Close();
             this.Clear();
