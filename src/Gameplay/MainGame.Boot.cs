@@ -65,19 +65,6 @@ namespace Gameplay
         }
 
         /// <summary>
-        /// The current phase.
-        /// </summary>
-        public GameStates.GamePhase CurrentPhase
-        {
-            get { return this.currentPhase; }
-        }
-
-        internal MenuScreen MainMenu
-        {
-            get { return this.mainMenu; }
-        }
-
-        /// <summary>
         /// Builds the hub's services on the device, the engine host and its HUD, the UI and the
         /// menu screens, then the components (LoadContent starts the loading).
         /// </summary>

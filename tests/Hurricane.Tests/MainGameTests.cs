@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Gameplay;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Hurricane.Tests
+{
+    /// <summary>
+    /// The game started as Main starts it, under Xvfb, driven frame by frame from a component:
+    /// keys are pressed through the keyboard state MonoGame reads.
+    /// </summary>
+    [Collection("GraphicsDevice")]
+    public class MainGameTests
+    {
+        private const int MaxFrames = 1200;
+
+        /// <summary>
+        /// Runs a game until the script, asked once a frame after the game's own update, answers
+        /// true (then the game is told to exit) or the game exits by itself.
+        /// </summary>
+        private static MainGame RunGame(Func<MainGame, int, bool> script)
+        {
+            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+            MainGame game = new MainGame(new string[0]);
+            game.Components.Add(new Driver(game, script));
+            game.Run();
+            return game;
+        }
+
+        private sealed class Driver : GameComponent
+        {
+            private readonly Func<MainGame, int, bool> script;
+            private int frame;
+
+            public Driver(MainGame game, Func<MainGame, int, bool> script)
+                : base(game)
+            {
+                this.script = script;
+            }
+
+            public override void Update(GameTime gameTime)
+            {
+                MainGame game = (MainGame)this.Game;
+                Press();
+                if (this.script(game, this.frame++) || this.frame > MaxFrames)
+                {
+                    game.Exit();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Holds the keys down from the next frame's keyboard read (none: all up).
+        /// </summary>
+        private static void Press(params Keys[] keys)
+        {
+            FieldInfo field = typeof(Keyboard).GetFields(BindingFlags.Static | BindingFlags.NonPublic).First(f => f.FieldType == typeof(List<Keys>));
+            List<Keys> down = (List<Keys>)field.GetValue(null);
+            down.Clear();
+            down.AddRange(keys);
+        }
+
+        private static T Field<T>(MainGame game, string name)
+        {
+            return (T)typeof(MainGame).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game);
+        }
+
+        private static GameStates.GamePhase Phase(MainGame game)
+        {
+            return Field<GameStates.GamePhase>(game, "currentPhase");
+        }
+
+        private static int Selected(MainGame game)
+        {
+            return Field<MenuScreen>(game, "mainMenu").Selected;
+        }
+
+        private static bool BoxShown(MainGame game)
+        {
+            return game.IsReady && Field<ScreenBase>(game, "messageDialog").IsActive();
+        }
+
+        /// <summary>
+        /// Whether the main menu is up and takes input (no scene change or box over it).
+        /// </summary>
+        private static bool MenuReady(MainGame game)
+        {
+            return Phase(game) == GameStates.GamePhase.MainMenu && game.IsReady && !Field<ScreenBase>(game, "animationPlayer").IsActive() && !BoxShown(game);
+        }
+
+        [Fact]
+        public void BootsToTheMainMenu()
+        {
+            MainGame game = RunGame((g, frame) => MenuReady(g));
+            Assert.Equal(GameStates.GamePhase.MainMenu, Phase(game));
+            Assert.Equal(0, Selected(game));
+        }
+
+        /// <summary>
+        /// Down, up and down again move the selection; confirming Quit opens the box, and back
+        /// closes it with the menu as it was.
+        /// </summary>
+        [Fact]
+        public void KeysMoveTheSelectionConfirmAndBackReturns()
+        {
+            Keys[] script = { Keys.Down, Keys.None, Keys.Up, Keys.None, Keys.Down, Keys.None, Keys.Down, Keys.None, Keys.Down, Keys.None, Keys.Enter, Keys.None, Keys.X, Keys.None };
+            int[] selected = new int[script.Length];
+            bool[] boxShown = new bool[script.Length];
+            int step = -1;
+            MainGame game = RunGame((g, frame) =>
+            {
+                if (step < 0 && !MenuReady(g))
+                {
+                    return false;
+                }
+                if (step >= 0)
+                {
+                    selected[step] = Selected(g);
+                    boxShown[step] = BoxShown(g);
+                }
+                if (++step == script.Length)
+                {
+                    return true;
+                }
+                Press(script[step]);
+                return false;
+            });
+            Assert.Equal(new[] { 1, 1, 0, 0, 1, 1, 2, 2, 3, 3, 3, 3, 3, 3 }, selected);
+            Assert.True(boxShown[10]);
+            Assert.False(boxShown[12]);
+            Assert.Equal(GameStates.GamePhase.MainMenu, Phase(game));
+        }
+
+        /// <summary>
+        /// Quit, confirmed: the game leaves its loop on its own, through OnFormClosed (volumes
+        /// back to full) and EndRun (the program after it started).
+        /// </summary>
+        [Fact]
+        public void QuitEndsTheGame()
+        {
+            AppHost.GameContext.GetInstance().GameSaveData.VoiceLevel = 0.5f;
+            Keys[] script = { Keys.Up, Keys.None, Keys.Enter, Keys.None, Keys.Enter };
+            int step = -1;
+            MainGame game = RunGame((g, frame) =>
+            {
+                if (step < 0 && !MenuReady(g))
+                {
+                    return false;
+                }
+                if (step < script.Length - 1)
+                {
+                    Press(script[++step]);
+                }
+                return false;
+            });
+            Assert.Equal(GameStates.GamePhase.Exit, Phase(game));
+            Assert.Equal(1f, AppHost.GameContext.GetInstance().GameSaveData.VoiceLevel);
+        }
+    }
+}
