@@ -863,7 +863,7 @@ namespace CombatAi
             return this.GetFacing();
         }
 
-        private float GetDirection()
+        public float GetDirection()
         {
             return this.GetFacing();
         }

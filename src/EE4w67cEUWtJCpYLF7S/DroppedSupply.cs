@@ -25,6 +25,7 @@ namespace EE4w67cEUWtJCpYLF7S
             {
                 public SupplyDB.SupplyType type;
                 public int rate;
+                public int baseRate;
                 public float radius = 0.5f;
                 public float attractRange = 2f;
             }
@@ -33,6 +34,34 @@ namespace EE4w67cEUWtJCpYLF7S
         }
 
         public static Info C7GMk7vjTS = new Info();
+
+        /// <summary>
+        /// Age in ms (collectable from 1000), ground, homing target (-1: none), position, velocity,
+        /// refusal countdown, table row and the item it unlocks (-1: none).
+        /// </summary>
+        public long S2BMbG4BB5;
+        public StageData.Platform XtPMmBWblf;
+        public int wRjMycU6CO = -1;
+        public Microsoft.Xna.Framework.Vector3 mxIMoqlbaW;
+        public Microsoft.Xna.Framework.Vector3 GHhMBZbIDV;
+        public int k8xMNRR8UP;
+        public Info.Data QPPM5yimco;
+        public int cmtMTmWtSI = -1;
+
+        /// <summary>
+        /// Drops the supply of the row at position on the platform, popping up as it appears.
+        /// </summary>
+        public void Drop(Info.Data row, Microsoft.Xna.Framework.Vector3 position, StageData.Platform platform, int itemIndex)
+        {
+            this.QPPM5yimco = row;
+            this.mxIMoqlbaW = position;
+            this.XtPMmBWblf = platform;
+            this.GHhMBZbIDV = new Microsoft.Xna.Framework.Vector3(0f, 0f, 8f);
+            this.S2BMbG4BB5 = 0L;
+            this.wRjMycU6CO = -1;
+            this.k8xMNRR8UP = 0;
+            this.cmtMTmWtSI = itemIndex;
+        }
 
         /// <summary>
         /// Reads the supply table (chars/SupplyData.xml); an unreadable file leaves it empty.

@@ -25,6 +25,8 @@ namespace FeatureSwitches
             3528,
             // combat bodies
             3152,
+            // arena
+            1640,
         };
 
         public static bool IsEnabled(int id)

@@ -27,5 +27,31 @@ namespace FightInputs
         public float curVibrationSpeedVibration;
         public int vibrationDuration;
         public int vibrationDurationMax;
+
+        public float StickStrength
+        {
+            get { return this.leftStickStrength; }
+        }
+
+        public float StickAngle
+        {
+            get { return this.leftStickDirection; }
+        }
+
+        /// <summary>
+        /// How long up, down, left and right (front, back, left, right) have been held.
+        /// </summary>
+        public int[] DirectionKeys
+        {
+            get { return this.padPressTime; }
+        }
+
+        /// <summary>
+        /// The stick is pushed: combos read the input direction, not the facing.
+        /// </summary>
+        public bool UseInputDirection
+        {
+            get { return this.leftStickStrength > 0f; }
+        }
     }
 }

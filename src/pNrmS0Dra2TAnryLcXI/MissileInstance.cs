@@ -55,6 +55,32 @@ namespace pNrmS0Dra2TAnryLcXI
         }
 
         /// <summary>
+        /// Sets the missile flying from position along direction at the table's speed, homing on
+        /// targetId when it is 0 or more.
+        /// </summary>
+        public void Launch(MissileDB.MissileProp prop, int launcherId, Vector3 from, float heading, int targetId, StageData.Platform platform)
+        {
+            this.missileProp = prop;
+            this.missileState = MissileDB.MissileState.Flying;
+            this.launcher = launcherId;
+            this.targetObjId = targetId;
+            this.battleMap = platform;
+            this.position = from;
+            this.direction = new Vector3(heading, 0f, 0f);
+            this.speed = Vector3.Zero;
+            Common.GetSpeed(ref this.speed, heading, 0f, prop.launchSpeed);
+            this.force = Vector3.Zero;
+            this.turnRate = prop.turnRate;
+            this.life = prop.lifeTime;
+            this.dyingTime = 0;
+            this.hitDelay = 0;
+            this.unitHitDelay = 0;
+            this.beginTrackDelay = prop.beginTrackDelay;
+            this.howManyHitted = 0;
+            this.hitIds.Clear();
+        }
+
+        /// <summary>
         /// Counts a hit on the object and waits the per-unit delay before the next.
         /// </summary>
         public void RegisterHit(int objectId)

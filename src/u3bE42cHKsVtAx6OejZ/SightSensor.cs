@@ -58,6 +58,11 @@ namespace u3bE42cHKsVtAx6OejZ
         public int leadership;
         public int calledCount;
         public readonly List<int> underlings = new List<int>();
+        /// <summary>
+        /// Underlings this unit has in the battle now.
+        /// </summary>
+        public int arbJlNHHRu;
+        private readonly Queue<int> calls = new Queue<int>();
 
         public void SetTarget(int id)
         {
@@ -94,6 +99,59 @@ namespace u3bE42cHKsVtAx6OejZ
         public bool VjJJ1qZPMS()
         {
             return this.targetId >= 0 && this.underlings.Count > 0 && this.calledCount < this.leadership;
+        }
+    
+        /// <summary>
+        /// Queues a call of the cube's underlings, as many as the leadership allows beside the
+        /// alive ones in the battle (each underling's own count); returns how many.
+        /// </summary>
+        public int x2jJpsEDKp(int alive)
+        {
+            this.calls.Clear();
+            foreach (int index in this.underlings)
+            {
+                for (int i = 0; i < UnderlingDatabase.datas[index].count && alive + this.calls.Count < this.leadership; i++)
+                {
+                    this.calls.Enqueue(index);
+                }
+            }
+            return this.calls.Count;
+        }
+
+        /// <summary>
+        /// Queues a call of the underling (an army): its count of units.
+        /// </summary>
+        public void iaXJwLZtvF(int index)
+        {
+            this.calls.Clear();
+            for (int i = 0; index >= 0 && i < UnderlingDatabase.datas[index].count; i++)
+            {
+                this.calls.Enqueue(index);
+            }
+        }
+
+        /// <summary>
+        /// Units queued to be called.
+        /// </summary>
+        public int XG7JCqjRv0()
+        {
+            return this.calls.Count;
+        }
+
+        /// <summary>
+        /// The next queued unit, a fresh unit of its type; false when none is left.
+        /// </summary>
+        public bool LLZJAP3sPn(ref UnitInside unit)
+        {
+            if (this.calls.Count == 0)
+            {
+                return false;
+            }
+            UnderlingDB.Data data = UnderlingDatabase.datas[this.calls.Dequeue()];
+            unit = new UnitInside();
+            unit.InitAsPlayer(CombatAi.ActorBody.UnitDatabase.datas[(int)data.type].MaxLife(int.MaxValue), 1, string.Empty, data.type);
+            this.calledCount++;
+            return true;
         }
     }
 }

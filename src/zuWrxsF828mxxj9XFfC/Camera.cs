@@ -64,6 +64,11 @@ namespace zuWrxsF828mxxj9XFfC
         public bool IsVersusMode { get; private set; }
 
         /// <summary>
+        /// The scores of the last level won.
+        /// </summary>
+        public GameSaveData.ClearRecord LastClearRecord { get; private set; }
+
+        /// <summary>
         /// Steps the scene by the time since the last tick and releases the triggered effects that
         /// have finished.
         /// </summary>
@@ -136,6 +141,7 @@ namespace zuWrxsF828mxxj9XFfC
         public void GameWin(string nextArena, string nextStartLocation, GameSaveData.ClearRecord clearRecord, GameSaveData.ClearDetailsRecord detailsRecord, GameSaveData.ClearScoreCoop player1, GameSaveData.ClearScoreCoop player2, int winnerIndex, bool ischallagepass)
         {
             this.LastOutcome = Outcome.Won;
+            this.LastClearRecord = clearRecord;
         }
 
         public void OpenTutorial(string uiFile, bool usebigmessage)

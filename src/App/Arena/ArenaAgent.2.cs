@@ -6,17 +6,15 @@ namespace App.Arena
     using Microsoft.Xna.Framework.Audio;
 
     using Engine.Graphics;
-    using Engine.Object;
     using Engine.Data;
     using Engine.Base;
     using CombatAi;
+    using pNrmS0Dra2TAnryLcXI;
 
     using com.talrerex.HurricaneXOL;
     using com.talrerex.HurricaneXOL.GameLogic;
-    using com.talrerex.HurricaneXOL.GameLogic.HurricaneParty;
-    using com.talrerex.HurricaneXOL.GameLogic.HurricanePhysics;
-    using com.talrerex.HurricaneXOL.GameLogic.StageSpec;
-    using com.talrerex.HurricaneXOL.GameLogic.SpawnSet;
+    using static com.talrerex.HurricaneXOL.GameLogic.HurricanePhysics;
+    using static com.talrerex.HurricaneXOL.GameLogic.SpawnSet;
     using com.talrerex.HurricaneXOL.Protocols;
 
     using DirectX = Microsoft.DirectX;
@@ -343,7 +341,7 @@ namespace App.Arena
                                         // pushed at speed 1; a profile can set planar push, a
                                         // launch for grounded units and a bump unless the unit has
                                         // super armor.
-                                        if (missile.missileProp.GetBumpProp(hitObject.UnitInstance.baseProp.bodyType, out aProp) == false)
+                                        if (missile.missileProp.GetBumpProp(hitObject.UnitInstance.baseProp.bodyType, ref aProp) == false)
                                         {
                                             Common.GetSpeed(ref hitObject.Velocity, phi, 0f, 1f, true, false);
                                         }
@@ -351,7 +349,7 @@ namespace App.Arena
                                         {
                                             if (aProp.speedXY != 0f)
                                                 Common.GetSpeed(ref hitObject.Velocity, phi, 0f, aProp.speedXY, true, false);
-                                            if (hitObject.IsAirborne() == false && aProp.speedZ != 0f)
+                                            if (hitObject.IsAirborne == false && aProp.speedZ != 0f)
                                                 hitObject.Launch(aProp.speedZ, true);
                                             if (hitObject.IsSuperArmor() == false &&
                                                 aProp.impactLevel > 0)

@@ -2,11 +2,11 @@ namespace App.Arena;
 using System;
 using com.talrerex.HurricaneXOL.Protocols;
 using com.talrerex.HurricaneXOL.GameLogic;
-using com.talrerex.HurricaneXOL.GameLogic.LevelEvent;
-using com.talrerex.HurricaneXOL.GameLogic.UnitDB;
-using com.talrerex.HurricaneXOL.GameLogic.StageData;
-using com.talrerex.HurricaneXOL.GameLogic.ItemDB;
-using com.talrerex.HurricaneXOL.GameLogic.SupplyDB;
+using static com.talrerex.HurricaneXOL.GameLogic.LevelEvent;
+using static com.talrerex.HurricaneXOL.GameLogic.UnitDB;
+using static com.talrerex.HurricaneXOL.GameLogic.StageData;
+using static com.talrerex.HurricaneXOL.GameLogic.ItemDB;
+using static com.talrerex.HurricaneXOL.GameLogic.SupplyDB;
 using Microsoft.Xna.Framework;
 internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameArena {
 	

@@ -35,6 +35,10 @@ namespace com.talrerex.HurricaneXOL.GameLogic
         public class MissileProp
         {
             public string name;
+            public float launchSpeed = 10f;
+            public int lifeTime = 3000;
+            public float turnRate;
+            public int beginTrackDelay;
             public float missileSpeedAdd;
             public float traceTarget_ZSpeed;
             public float effectSize = 1f;

@@ -38,6 +38,11 @@ namespace com.talrerex.HurricaneXOL.GameLogic
             public bool lockTarget;
             public bool noUseToGuard;
             public HitData hitData;
+            /// <summary>
+            /// The button that starts the skill from a player's pad; none: not started by a
+            /// button.
+            /// </summary>
+            public Input input;
             public ComboSet[] comboSet;
             public ActIndexer[] actIndexers;
 

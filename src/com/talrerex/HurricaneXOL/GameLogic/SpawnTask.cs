@@ -31,6 +31,7 @@ namespace com.talrerex.HurricaneXOL.GameLogic
         public int cols;
         public float defaultFaceDirect;
         public Skill defaultSkill = Skill.Stand;
+        public UnitPropCube spawnForm = new UnitPropCube();
 
         /// <summary>
         /// The units this task has still to spawn.

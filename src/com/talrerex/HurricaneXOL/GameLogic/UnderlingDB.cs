@@ -17,6 +17,7 @@ namespace com.talrerex.HurricaneXOL.GameLogic
             public string name;
             public UnitDB.Type type = UnitDB.Type.Max;
             public int count = 1;
+            public int costCash;
         }
 
         public Data[] datas = new Data[0];

@@ -243,7 +243,7 @@ namespace com.talrerex.HurricaneXOL.GameLogic
 
             //behavior of fight
             public int aimDelay;//攻击前的延时
-            public int AimDelay { get; private set; }
+            public int AimDelay { get; set; }
 
             public float aimDelayPara_MultipyByPlayerNumber;
 

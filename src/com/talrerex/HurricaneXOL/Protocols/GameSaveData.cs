@@ -34,6 +34,10 @@ namespace com.talrerex.HurricaneXOL.Protocols
         [Serializable]
         public class ClearRecord
         {
+            public int totalScore;
+            public int timeScore;
+            public int hurtScore;
+
             public static int CountPlayerPerformanceScore(int performance, ScoreSetting setting)
             {
                 return Math.Max(0, performance);
