@@ -198,9 +198,10 @@ namespace App.Arena
 
         /// <summary>
         /// Sends the missile back from the body toward its launcher, as the body's missile; the
-        /// missile flies on (true).
+        /// missile flies on (true). Every caller passes false for both flags, whose meaning no
+        /// caller shows; they change nothing.
         /// </summary>
-        private bool ReflectMissile(ActorBody body, MissileInstance missile, bool unusedA, bool unusedB)
+        private bool ReflectMissile(ActorBody body, MissileInstance missile, bool firstFlag, bool secondFlag)
         {
             missile.targetObjId = missile.launcher;
             missile.launcher = body.ID;
@@ -344,9 +345,10 @@ namespace App.Arena
         }
 
         /// <summary>
-        /// A pickup's effect at position.
+        /// A pickup's effect at position. Every caller passes true for both flags, whose meaning
+        /// no caller shows; they change nothing.
         /// </summary>
-        private void IFwwrH87bj(string name, ref Vector3 position, float size, bool unusedA, bool unusedB)
+        private void IFwwrH87bj(string name, ref Vector3 position, float size, bool firstFlag, bool secondFlag)
         {
             this.SpawnEffect(name, ref position, 0f, size);
         }
