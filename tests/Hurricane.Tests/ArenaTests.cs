@@ -40,7 +40,6 @@ namespace Hurricane.Tests
             this.arena.InitPlayerData();
             this.arena.PrepareArena("Placeholder", "levels/Placeholder.xml", GameSaveData.DifficultyLevel.Normal);
             this.arena.StartGame(this.tick, GameStartState.Normal, false, GameMode.Story, 0, StageState.stageNew, false, false, null, null);
-            this.GiveHeights();
         }
 
         /// <summary>
@@ -65,18 +64,6 @@ namespace Hurricane.Tests
         private ActorBody[] Bodies
         {
             get { return Enumerable.Range(0, this.agent.battle.objects.Count).Select(i => this.agent.battle.objects[i]).ToArray(); }
-        }
-
-        /// <summary>
-        /// Characters 1.8 high, as a loaded character model gives them.
-        /// </summary>
-        private void GiveHeights()
-        {
-            foreach (ActorBody body in this.Bodies)
-            {
-                ((CharacterActor)body.Character.Actor).Bounds.max.Z = 1.8f;
-                body.UpdateFrameData();
-            }
         }
 
         private void Keys(params Keys[] keys)

@@ -209,8 +209,6 @@ namespace Hurricane.Tests
             ActorBody body = new ActorBody { ID = this.bodies.Count + 1 };
             this.bodies.Add(body);
             body.InitializeUnit(unit, new Vector3(x, 0f, 0f), false, 0, this.arena, this.host);
-            ((CharacterActor)body.Character.Actor).Bounds.max.Z = 1.8f;
-            body.UpdateFrameData();
             return body;
         }
 

@@ -91,7 +91,7 @@ namespace HurricaneX.Game
         }
 
         /// <summary>
-        /// Heights of the character's bounds (none until a mesh gives them) at the size.
+        /// Heights of the character's bounds at the size.
         /// </summary>
         public void CalcFrameData(float size, out FrameData frameData)
         {
@@ -318,7 +318,11 @@ namespace HurricaneX.Game
         private readonly List<string> attachPointNames = new List<string>();
         private readonly List<Matrix> attachPointTransforms = new List<Matrix>();
 
-        public AABB Bounds;
+        /// <summary>
+        /// No mesh loader gives real bounds, so every character stands in as a placeholder body
+        /// 1.8 high, its feet at the origin.
+        /// </summary>
+        public AABB Bounds = new AABB { min = new Vector3(-0.4f, -0.4f, 0f), max = new Vector3(0.4f, 0.4f, 1.8f) };
 
         public void AddAttachPoint(string name, Matrix local)
         {
