@@ -25,6 +25,8 @@ namespace FeatureSwitches
             3528,
             // combat bodies
             3152,
+            // arena
+            1640,
             // the game and its screens
             40, 68, 72, 80, 88, 144, 152, 156, 160, 168, 172, 176, 188, 204, 212, 216, 228, 1964, 1968, 1972,
         };

@@ -143,7 +143,7 @@ namespace Gameplay
             videoMenu.OnShown();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OpenPauseMenu()
+        internal void OpenPauseMenu()
         {
             // The pause menu needs videoMenu, which InitializeServices creates only on handheld
             // devices.

@@ -1,5 +1,6 @@
+using AppHost;
+using com.talrerex.HurricaneXOL.GameLogic;
 using com.talrerex.HurricaneXOL.Protocols;
-using Engine.Base;
 
 namespace Gameplay
 {
@@ -9,26 +10,13 @@ namespace Gameplay
     internal partial class MainGame
     {
         /// <summary>
-        /// None yet: the arena (GameFactory) is not in the build; it joins here.
+        /// A new arena, whose game facade is the hub.
         /// </summary>
         private IGameArena CreateArena()
         {
-            return null;
-        }
-
-        /// <summary>
-        /// The loading thread: InitializeGame, which stops at the missing arena until it joins.
-        /// </summary>
-        private void LoadGame()
-        {
-            try
-            {
-                this.InitializeGame();
-            }
-            catch (System.NullReferenceException) when (this.arena == null)
-            {
-                Log.Instance.Warn("No arena instance", new object[0]);
-            }
+            IGameArena created = GameFactory.CreateGame();
+            created.GameFacade = GameContext.GetInstance();
+            return created;
         }
     }
 }

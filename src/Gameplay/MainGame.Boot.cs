@@ -92,7 +92,7 @@ namespace Gameplay
         /// </summary>
         protected override void LoadContent()
         {
-            this.loadThread = new Thread(this.LoadGame);
+            this.loadThread = new Thread(this.InitializeGame);
             UpdateTaskThreadManager.Instance.Add(this.loadThread);
             this.loadThread.Start();
             this.updateThread = new Thread(this.RunUpdateLoop) { IsBackground = true };

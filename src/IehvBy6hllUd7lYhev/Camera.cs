@@ -10,7 +10,7 @@ namespace IehvBy6hllUd7lYhev
 {
     /// <summary>
     /// The level catalog of a mode (its world map): scrolls of levels read from
-    /// Levels/&lt;name&gt;.xml, each level's record and unlock state, the selected level and the
+    /// Catalogs/&lt;name&gt;.xml, each level's record and unlock state, the selected level and the
     /// map cursor.
     /// </summary>
     internal class Camera : ScreenBase
@@ -152,7 +152,7 @@ namespace IehvBy6hllUd7lYhev
         }
 
         /// <summary>
-        /// Reads Levels/&lt;name&gt;.xml: &lt;catalog&gt; of &lt;scroll&gt; of &lt;level name chapter
+        /// Reads Catalogs/&lt;name&gt;.xml: &lt;catalog&gt; of &lt;scroll&gt; of &lt;level name chapter
         /// file script checkpoint challenge secret final scripted cutscene intro outro/&gt;, all
         /// locked, and indexes it.
         /// </summary>
@@ -160,7 +160,7 @@ namespace IehvBy6hllUd7lYhev
         {
             XmlDocument document = new XmlDocument();
             document.XmlResolver = null;
-            using (Stream stream = FileSystem.Instance.LoadStream(PackingOptions.Gamedata, "Levels/" + name + ".xml"))
+            using (Stream stream = FileSystem.Instance.LoadStream(PackingOptions.Gamedata, "Catalogs/" + name + ".xml"))
             {
                 document.Load(stream);
             }

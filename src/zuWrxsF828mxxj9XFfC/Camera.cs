@@ -22,7 +22,8 @@ namespace zuWrxsF828mxxj9XFfC
     public class Camera : IGameEventHandler2
     {
         /// <summary>
-        /// The last game event reported (each also reaches the game, MainGame).
+        /// The last game event reported (each also reaches the game the host was built for, when
+        /// it was built for MainGame).
         /// </summary>
         public enum Outcome
         {
@@ -62,6 +63,11 @@ namespace zuWrxsF828mxxj9XFfC
         public Outcome LastOutcome { get; private set; }
 
         public bool IsVersusMode { get; private set; }
+
+        /// <summary>
+        /// The scores of the last level won.
+        /// </summary>
+        public GameSaveData.ClearRecord LastClearRecord { get; private set; }
 
         /// <summary>
         /// Steps the scene by the time since the last tick and releases the triggered effects that
@@ -121,27 +127,33 @@ namespace zuWrxsF828mxxj9XFfC
         {
             this.IsVersusMode = isvsmode;
             this.LastOutcome = Outcome.Started;
-            GameContext.GetInstance().wIuoiol2cY().OnGameplayEntered(null, null, 0);
+            if (this.gameShop is Gameplay.MainGame game)
+                game.OnGameplayEntered(null, null, 0);
         }
 
         public void GamePause()
         {
             this.LastOutcome = Outcome.Paused;
-            GameContext.GetInstance().wIuoiol2cY().ShowPauseMenu();
+            if (this.gameShop is Gameplay.MainGame game)
+                game.OpenPauseMenu();
         }
 
         public void GameOver()
         {
             this.LastOutcome = Outcome.Over;
-            GameContext.GetInstance().wIuoiol2cY().OnLevelLost();
+            if (this.gameShop is Gameplay.MainGame game)
+                game.OnLevelLost();
         }
 
         public void GameWin(string nextArena, string nextStartLocation, GameSaveData.ClearRecord clearRecord, GameSaveData.ClearDetailsRecord detailsRecord, GameSaveData.ClearScoreCoop player1, GameSaveData.ClearScoreCoop player2, int winnerIndex, bool ischallagepass)
         {
             this.LastOutcome = Outcome.Won;
-            Gameplay.MainGame game = GameContext.GetInstance().wIuoiol2cY();
-            game.RecordLevelClear(nextArena, nextStartLocation, clearRecord, detailsRecord, ischallagepass, winnerIndex, player1, player2, false);
-            game.OnLevelWon();
+            this.LastClearRecord = clearRecord;
+            if (this.gameShop is Gameplay.MainGame game)
+            {
+                game.RecordLevelClear(nextArena, nextStartLocation, clearRecord, detailsRecord, ischallagepass, winnerIndex, player1, player2, false);
+                game.OnLevelWon();
+            }
         }
 
         public void OpenTutorial(string uiFile, bool usebigmessage)
