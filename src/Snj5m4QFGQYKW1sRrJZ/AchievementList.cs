@@ -3,14 +3,11 @@ using Gameplay;
 namespace Snj5m4QFGQYKW1sRrJZ
 {
     /// <summary>
-    /// The achievements list: opened and closed, shown or hidden, and its selection reset.
+    /// The achievements list: opened and closed (shown or hidden), and emptied of the
+    /// achievements gained when the player resets them.
     /// </summary>
     internal class AchievementList : ScreenBase
     {
-        private bool open;
-        private bool visible = true;
-        private int selected;
-
         public AchievementList(MainGame owner)
             : base(owner)
         {
@@ -18,17 +15,23 @@ namespace Snj5m4QFGQYKW1sRrJZ
 
         public void SetOpen(bool open)
         {
-            this.open = open;
+            if (open)
+            {
+                this.Activate();
+            }
+            else
+            {
+                this.Deactivate();
+            }
         }
 
         public void SetVisible(bool visible)
         {
-            this.visible = visible;
+            this.SetOpen(visible);
         }
 
         public void Close()
         {
-            this.open = false;
             this.Deactivate();
         }
 
@@ -40,15 +43,17 @@ namespace Snj5m4QFGQYKW1sRrJZ
             this.Close();
         }
 
+        /// <summary>
+        /// Empties the list shown: it closes.
+        /// </summary>
         public void Clear()
         {
-            this.selected = 0;
+            this.Reset();
         }
 
         public override void Reset()
         {
             this.Close();
-            this.Clear();
         }
 
         /// <summary>
@@ -58,7 +63,6 @@ namespace Snj5m4QFGQYKW1sRrJZ
         {
             bool[] gained = AppHost.GameContext.GetInstance().GameSaveData.archievements;
             System.Array.Clear(gained, 0, gained.Length);
-            this.Clear();
         }
     }
 }

@@ -7,16 +7,19 @@ namespace fVHYUmcqGckWXAcyHTH
     /// </summary>
     internal class ShopPanel : ScreenBase
     {
-        private int gold;
-
         public ShopPanel(MainGame owner)
             : base(owner)
         {
         }
 
+        /// <summary>
+        /// The gold shown.
+        /// </summary>
+        public int Gold { get; private set; }
+
         public void Refresh()
         {
-            this.gold = AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.gold;
+            this.Gold = AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.gold;
         }
 
         /// <summary>
