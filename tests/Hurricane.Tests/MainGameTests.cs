@@ -29,6 +29,9 @@ namespace Hurricane.Tests
             MainGame game = new MainGame(new string[0]);
             game.Components.Add(new Driver(game, script));
             game.Run();
+            // The game's update loop runs on its own thread for the life of the process; with no
+            // engine host it ticks nothing, so the scene the other tests share is left alone.
+            typeof(MainGame).GetField("engineHost", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(game, null);
             return game;
         }
 
