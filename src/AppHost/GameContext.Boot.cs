@@ -71,10 +71,12 @@ namespace AppHost
         }
 
         /// <summary>
-        /// Starts the subsystems a game needs: a fresh replay and pads with no key held.
+        /// Starts the subsystems a game needs: the game's databases, a fresh replay and pads with
+        /// no key held.
         /// </summary>
         public void InitializeSubsystems()
         {
+            new com.talrerex.HurricaneXOL.GameLogic.HurricaneDB();
             this.replaySystem.Reset();
             com.talrerex.HurricaneXOL.Protocols.Input.VirtualGamePadManager.Instance.ClearState();
         }

@@ -261,7 +261,7 @@ namespace Gameplay
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnLevelSelected(object state)
         {
-            BeginLevel((string)state, "", difficulty);
+            BeginLevel((string)state, levelLoader.GetSelectedLevel().File, difficulty);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnIdle(object state)

@@ -25,8 +25,15 @@ namespace Gameplay
         /// </summary>
         public const string MainMenuPage = "mainmenu.xml";
 
+        /// <summary>
+        /// The play-select page (Content/ui), whose items are Story, Survival, Challenge, Match and
+        /// Custom.
+        /// </summary>
+        public const string PlaySelectPage = "playselect.xml";
+
         private readonly GraphicsDeviceManager graphics;
         private MenuScreen mainMenu;
+        private MenuScreen playSelectMenu;
         private MenuScreen loadGameMenu;
         private MenuScreen singlePlayerSetup;
         private MenuScreen stageDirector;
@@ -76,6 +83,7 @@ namespace Gameplay
             this.modelLoader = new pwug8LcMm8JUcHNuKAM.ModelCache(this);
             this.engineHost.UI = new ArenaHud.ArenaHudScreen(this.engineHost, this, this.modelLoader);
             this.mainMenu = new MenuScreen(this, MainMenuPage, 0, this.OnQuit, this.OnPlayItem, this.OnStoreItem, this.OnAchievements, this.OnQuit);
+            this.playSelectMenu = new MenuScreen(this, PlaySelectPage, 0, this.OnBackToMainMenu, this.StartStoryMatch, this.StartSurvivalMatch, this.StartChallengeMatch, this.StartMatch, this.StartCustomMatch);
             this.loadGameMenu = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.singlePlayerSetup = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.stageDirector = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
@@ -142,18 +150,8 @@ namespace Gameplay
                 inputFree = false;
             }
             IGameInput screenInput = inputFree ? input : InputRouter.GetInstance().Idle;
-            if (this.currentPhase == GameStates.GamePhase.MainMenu)
-            {
-                if (!this.mainMenu.IsActive())
-                {
-                    this.mainMenu.Activate();
-                }
-                this.mainMenu.Update(elapsed, screenInput);
-            }
-            else if (this.mainMenu.IsActive())
-            {
-                this.mainMenu.Deactivate();
-            }
+            this.UpdateMenu(this.mainMenu, GameStates.GamePhase.MainMenu, elapsed, screenInput);
+            this.UpdateMenu(this.playSelectMenu, GameStates.GamePhase.PlaySelect, elapsed, screenInput);
             switch (this.currentPhase)
             {
                 case GameStates.GamePhase.Null:
@@ -161,6 +159,7 @@ namespace Gameplay
                     this.UpdateIntro(elapsed, screenInput);
                     break;
                 case GameStates.GamePhase.MainMenu:
+                case GameStates.GamePhase.PlaySelect:
                     break;
                 case GameStates.GamePhase.Loading:
                     this.UpdateLoadingStep(elapsed);
@@ -190,6 +189,25 @@ namespace Gameplay
             if (this.IsReady)
             {
                 this.UpdateServices(elapsed);
+            }
+        }
+
+        /// <summary>
+        /// A menu screen is shown and takes the input while its phase is current.
+        /// </summary>
+        private void UpdateMenu(MenuScreen menu, GameStates.GamePhase phase, float elapsed, IGameInput input)
+        {
+            if (this.currentPhase == phase)
+            {
+                if (!menu.IsActive())
+                {
+                    menu.Activate();
+                }
+                menu.Update(elapsed, input);
+            }
+            else if (menu.IsActive())
+            {
+                menu.Deactivate();
             }
         }
 
@@ -309,6 +327,10 @@ namespace Gameplay
             if (this.mainMenu.IsActive())
             {
                 this.mainMenu.Draw(elapsed);
+            }
+            if (this.playSelectMenu.IsActive())
+            {
+                this.playSelectMenu.Draw(elapsed);
             }
             if (this.IsReady)
             {

@@ -264,7 +264,8 @@ namespace IehvBy6hllUd7lYhev
         }
 
         /// <summary>
-        /// The first level is always open, and each level after a cleared one opens (as new).
+        /// The first level is always open (not new, as a direct story start opens it), and each
+        /// level after a cleared one opens as new.
         /// </summary>
         public void UpdateUnlocks()
         {
@@ -275,7 +276,7 @@ namespace IehvBy6hllUd7lYhev
                 {
                     if (open && !level.IsUnlocked())
                     {
-                        level.Unlock(true);
+                        level.Unlock(level != this.scrolls[0].Levels[0]);
                     }
                     open = level.IsCleared();
                 }

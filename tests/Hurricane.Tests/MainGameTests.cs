@@ -161,5 +161,38 @@ namespace Hurricane.Tests
             Assert.Equal(GameStates.GamePhase.Exit, Phase(game));
             Assert.Equal(1f, AppHost.GameContext.GetInstance().GameSaveData.VoiceLevel);
         }
+
+        /// <summary>
+        /// Play, then Story (each first on its menu): the first level of the story's catalog loads
+        /// and the arena steps with the player standing in it.
+        /// </summary>
+        [Fact]
+        public void PlayThenStoryStartsTheFightWithThePlayerInIt()
+        {
+            GameStates.GamePhase[] menus = { GameStates.GamePhase.MainMenu, GameStates.GamePhase.PlaySelect };
+            int chosen = 0;
+            MainGame game = RunGame((g, frame) =>
+            {
+                if (chosen < menus.Length && Phase(g) == menus[chosen] && g.IsReady && !Field<ScreenBase>(g, "animationPlayer").IsActive())
+                {
+                    Press(Keys.Enter);
+                    chosen++;
+                    return false;
+                }
+                Press();
+                return Phase(g) == GameStates.GamePhase.Playing && Field<int>(g, "frameCount") > 0;
+            });
+            App.Arena.ArenaAgent arena = (App.Arena.ArenaAgent)Field<com.talrerex.HurricaneXOL.Protocols.IGameArena>(game, "arena");
+            // The bodies' characters and shadows leave the shared scene.
+            for (int i = 0; i < arena.battle.objects.Count; i++)
+            {
+                arena.battle.objects[i].shadowMesh.DeAttachToScene();
+                arena.battle.objects[i].Character.Release();
+            }
+            Assert.Equal(GameStates.GamePhase.Playing, Phase(game));
+            Assert.Equal(1, arena.GetPlayerCount());
+            Assert.True(arena.battle.objects.GetObjectByID(arena.battle.asHejDcbjok[0].tKdeTP16NEb, out CombatAi.ActorBody player));
+            Assert.False(player.life.IsEmpty);
+        }
     }
 }
