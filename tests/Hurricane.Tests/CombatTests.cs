@@ -6,6 +6,7 @@ using HurricaneX.Game;
 using HurricaneX.GameEffects;
 using CombatAi;
 using Combo;
+using GameItems;
 using ItemSlots;
 using PlayerScoring;
 using TimeScaling;
@@ -70,6 +71,49 @@ namespace Hurricane.Tests
             Assert.Equal(0, player.equipArmy);
             items.SwitchArmy(player, army, false);
             Assert.False(items.EquipArmy(player, army, 1));
+        }
+
+        [Fact]
+        public void ItemListsBuildOwnedEquipMoveUpgradeAndArmyRows()
+        {
+            new HurricaneDB();
+            ItemDB items = ItemSlot.ItemDatabase;
+            int life = 0, punch = 0, army = 0;
+            Assert.True(items.GetIndex("Item_Life", ref life) && items.GetIndex("Item_JetPunch", ref punch) && items.GetIndex("Item_Army", ref army));
+            LohData player = new LohData(items.datas.Length);
+            foreach (int item in new[] { life, punch, army })
+            {
+                player.itemsLevelAvailable[item] = 1;
+                player.itemsLevelUpgradeMax[item] = 1;
+                player.itemsLevelCurrentOwned[item] = (byte)(item == army ? 0 : 1);
+                player.itemAvailable.SetFlag(item, true);
+            }
+            ItemListBuilder builder = new ItemListBuilder();
+            Func<string> rows = () =>
+            {
+                string text = "";
+                for (int i = 0; i < builder.ItemList.Count; i++)
+                {
+                    ItemSlot slot = builder.ItemList[i];
+                    text += slot.ItemIndex + ":" + slot.Level + (slot.IsMaxed ? "m" : "") + (slot.IsLocked ? "l" : "") + (slot.IsActive ? "a" : "") + " ";
+                }
+                return text;
+            };
+
+            builder.BuildOwnedList(player, ItemDB.ItemClass.Equip);
+            Assert.Equal(life + ":1m -1:0m ", rows());
+            builder.BuildEquipList(player, ItemDB.ItemClass.Equip);
+            Assert.Equal(life + ":1ma -1:0ma ", rows());
+            builder.BuildMoveList(player);
+            Assert.Equal(punch + ":1m ", rows());
+            builder.BuildUpgradeList(player);
+            Assert.Equal(life + ":1m " + punch + ":1m ", rows());
+            builder.BuildArmyList(player);
+            Assert.Equal(army + ":1 ", rows());
+            // With no army level reachable the list is emptied rather than all locked.
+            player.itemsLevelUpgradeMax[army] = 0;
+            builder.BuildArmyList(player);
+            Assert.Equal("", rows());
         }
 
         [Fact]
