@@ -3,13 +3,14 @@ using Gameplay;
 namespace DnL19UeeSfuZ9NTA0y
 {
     /// <summary>
-    /// A level's win or loss panel: shown when the level ends, begun again when its phase is
-    /// re-entered, and taken away when the player resets.
+    /// A level's win or loss panel: a menu shown when the level ends, whose items play the level
+    /// again (OnContinueSelected) or go back to the main menu (the MainMenu phase's handler), as
+    /// back does; taken away when the player resets.
     /// </summary>
-    internal class CameraRig : ScreenBase
+    internal class CameraRig : MenuScreen
     {
-        public CameraRig(MainGame owner)
-            : base(owner)
+        public CameraRig(MainGame owner, string pageFile = MainGame.DefeatPage)
+            : base(owner, pageFile, 0, owner.GetPhaseHandler(GameStates.GamePhase.MainMenu), owner.OnContinueSelected, owner.GetPhaseHandler(GameStates.GamePhase.MainMenu))
         {
         }
 

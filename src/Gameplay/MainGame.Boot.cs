@@ -31,6 +31,13 @@ namespace Gameplay
         /// </summary>
         public const string PlaySelectPage = "playselect.xml";
 
+        /// <summary>
+        /// The pages (Content/ui) of the loss and win panels, whose items are Retry (Play again)
+        /// and Main menu.
+        /// </summary>
+        public const string DefeatPage = "defeat.xml";
+        public const string VictoryPage = "victory.xml";
+
         private readonly GraphicsDeviceManager graphics;
         private MenuScreen mainMenu;
         private MenuScreen playSelectMenu;
@@ -90,7 +97,7 @@ namespace Gameplay
             this.modePicker = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.extrasScreen = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.versusSettings = new VersusSettings();
-            this.NrifrCNp0N = new DnL19UeeSfuZ9NTA0y.CameraRig(this);
+            this.NrifrCNp0N = new DnL19UeeSfuZ9NTA0y.CameraRig(this, VictoryPage);
             base.Initialize();
         }
 
@@ -152,6 +159,11 @@ namespace Gameplay
             IGameInput screenInput = inputFree ? input : InputRouter.GetInstance().Idle;
             this.UpdateMenu(this.mainMenu, GameStates.GamePhase.MainMenu, elapsed, screenInput);
             this.UpdateMenu(this.playSelectMenu, GameStates.GamePhase.PlaySelect, elapsed, screenInput);
+            if (this.IsReady)
+            {
+                this.UpdateMenu(this.achievementTracker, GameStates.GamePhase.Defeat, elapsed, screenInput);
+            }
+            this.UpdateMenu(this.NrifrCNp0N, GameStates.GamePhase.Victory, elapsed, screenInput);
             switch (this.currentPhase)
             {
                 case GameStates.GamePhase.Null:
@@ -160,6 +172,8 @@ namespace Gameplay
                     break;
                 case GameStates.GamePhase.MainMenu:
                 case GameStates.GamePhase.PlaySelect:
+                case GameStates.GamePhase.Defeat:
+                case GameStates.GamePhase.Victory:
                     break;
                 case GameStates.GamePhase.Loading:
                     this.UpdateLoadingStep(elapsed);
@@ -332,6 +346,10 @@ namespace Gameplay
             {
                 this.playSelectMenu.Draw(elapsed);
             }
+            if (this.NrifrCNp0N.IsActive())
+            {
+                this.NrifrCNp0N.Draw(elapsed);
+            }
             if (this.IsReady)
             {
                 this.DrawServices(elapsed);
@@ -342,6 +360,10 @@ namespace Gameplay
 
         private void DrawServices(float elapsed)
         {
+            if (this.achievementTracker.IsActive())
+            {
+                this.achievementTracker.Draw(elapsed);
+            }
             if (this.IsCutscenePlaying())
             {
                 this.DrawCutscene(elapsed);

@@ -21,6 +21,15 @@ namespace Gameplay
             get { return Localization.Instance; }
         }
 
+        /// <summary>
+        /// The handler InitializeUI registered for a phase (Retry, MainMenu, Options, Results,
+        /// Reset).
+        /// </summary>
+        public Control.OnEvent GetPhaseHandler(GameStates.GamePhase phase)
+        {
+            return this.eventHandlers[phase];
+        }
+
         public UISound GetUiSound()
         {
             return this.uiSound;

@@ -96,6 +96,20 @@ namespace Hurricane.Tests
             return Phase(game) == GameStates.GamePhase.MainMenu && game.IsReady && !Field<ScreenBase>(game, "animationPlayer").IsActive() && !BoxShown(game);
         }
 
+        /// <summary>
+        /// The bodies' characters and shadows leave the shared scene; returns the arena.
+        /// </summary>
+        private static App.Arena.ArenaAgent LeaveScene(MainGame game)
+        {
+            App.Arena.ArenaAgent arena = (App.Arena.ArenaAgent)Field<com.talrerex.HurricaneXOL.Protocols.IGameArena>(game, "arena");
+            for (int i = 0; i < arena.battle.objects.Count; i++)
+            {
+                arena.battle.objects[i].shadowMesh.DeAttachToScene();
+                arena.battle.objects[i].Character.Release();
+            }
+            return arena;
+        }
+
         [Fact]
         public void BootsToTheMainMenu()
         {
@@ -185,17 +199,38 @@ namespace Hurricane.Tests
                 Press();
                 return Phase(g) == GameStates.GamePhase.Playing && Field<int>(g, "frameCount") > 0;
             });
-            App.Arena.ArenaAgent arena = (App.Arena.ArenaAgent)Field<com.talrerex.HurricaneXOL.Protocols.IGameArena>(game, "arena");
-            // The bodies' characters and shadows leave the shared scene.
-            for (int i = 0; i < arena.battle.objects.Count; i++)
-            {
-                arena.battle.objects[i].shadowMesh.DeAttachToScene();
-                arena.battle.objects[i].Character.Release();
-            }
+            App.Arena.ArenaAgent arena = LeaveScene(game);
             Assert.Equal(GameStates.GamePhase.Playing, Phase(game));
             Assert.Equal(1, arena.GetPlayerCount());
             Assert.True(arena.battle.objects.GetObjectByID(arena.battle.asHejDcbjok[0].tKdeTP16NEb, out CombatAi.ActorBody player));
             Assert.False(player.life.IsEmpty);
+        }
+
+        /// <summary>
+        /// Play, then Story, then the player stands idle and falls: the loss panel shows, and its
+        /// second item (Main menu) leads back to the main menu.
+        /// </summary>
+        [Fact]
+        public void AFallenPlayerReachesTheMainMenuThroughTheLossPanel()
+        {
+            GameStates.GamePhase[] screens = { GameStates.GamePhase.MainMenu, GameStates.GamePhase.PlaySelect, GameStates.GamePhase.Defeat, GameStates.GamePhase.Defeat };
+            Keys[] keys = { Keys.Enter, Keys.Enter, Keys.Down, Keys.Enter };
+            bool panelShown = false;
+            int chosen = 0;
+            MainGame game = RunGame((g, frame) =>
+            {
+                if (chosen < screens.Length && Phase(g) == screens[chosen] && g.IsReady && !Field<ScreenBase>(g, "animationPlayer").IsActive())
+                {
+                    panelShown |= Field<ScreenBase>(g, "achievementTracker").IsActive();
+                    Press(keys[chosen++]);
+                    return false;
+                }
+                return chosen == screens.Length && MenuReady(g);
+            });
+            LeaveScene(game);
+            Assert.True(panelShown);
+            Assert.Equal(GameStates.GamePhase.MainMenu, Phase(game));
+            Assert.False(Field<ScreenBase>(game, "achievementTracker").IsActive());
         }
     }
 }
