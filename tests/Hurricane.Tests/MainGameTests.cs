@@ -15,7 +15,7 @@ namespace Hurricane.Tests
     /// keys are pressed through the keyboard state MonoGame reads.
     /// </summary>
     [Collection("GraphicsDevice")]
-    public class MainGameTests
+    public partial class MainGameTests
     {
         private const int MaxFrames = 1200;
 
