@@ -9,7 +9,7 @@ namespace AppHost
     /// </summary>
     public partial class GameContext
     {
-        private readonly GameSaveData gameSaveData = new GameSaveData();
+        private GameSaveData gameSaveData = new GameSaveData();
 
         public GameSaveData GameSaveData
         {
@@ -22,6 +22,22 @@ namespace AppHost
         public void SaveGameData(Stream stream)
         {
             new DataContractSerializer(typeof(GameSaveData)).WriteObject(stream, this.gameSaveData);
+        }
+
+        /// <summary>
+        /// Reads the save record SaveGameData wrote to the file, where there is one, in place of
+        /// the one kept; the achievements are kept in its flags from then on.
+        /// </summary>
+        public void LoadSaveFile(string path)
+        {
+            if (File.Exists(path))
+            {
+                using (Stream stream = File.OpenRead(path))
+                {
+                    this.gameSaveData = (GameSaveData)new DataContractSerializer(typeof(GameSaveData)).ReadObject(stream);
+                }
+                this.achievementTracker = null;
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using Audio;
+using com.talrerex.HurricaneXOL.Engine;
 using com.talrerex.HurricaneXOL.Protocols;
 using Microsoft.Xna.Framework.Audio;
 
@@ -21,12 +22,14 @@ namespace AppHost
         }
 
         /// <summary>
-        /// Loads the audio settings (the XACT engine) and readies the music.
+        /// Loads the audio settings (the XACT engine) and readies the music, and reads the save
+        /// the game writes (MainGame.WriteSaveFile's path), where there is one.
         /// </summary>
         public void LoadSettings()
         {
             this.audioEngine = new AudioEngine(GlobalSettings.BasePath + AudioSettingsFile);
             this.music.Initialize(this.audioEngine);
+            this.LoadSaveFile(FileSystem.BaseRoot + FeatureSwitches.FeatureFlags.GetString(5872) + GameSaveData.CurrentSaveName);
         }
 
         /// <summary>

@@ -1,16 +1,25 @@
 using Gameplay;
+using GUIEngine;
 
 namespace DnL19UeeSfuZ9NTA0y
 {
     /// <summary>
-    /// A level's win or loss panel: a menu shown when the level ends, whose items play the level
-    /// again (OnContinueSelected) or go back to the main menu (the MainMenu phase's handler), as
-    /// back does; taken away when the player resets.
+    /// A level's win or loss panel: a menu shown when the level ends, whose back goes to the main
+    /// menu (the MainMenu phase's handler); taken away when the player resets. The loss panel's
+    /// items play the level again (OnContinueSelected) or go back to the main menu.
     /// </summary>
     internal class CameraRig : MenuScreen
     {
-        public CameraRig(MainGame owner, string pageFile = MainGame.DefeatPage)
-            : base(owner, pageFile, 0, owner.GetPhaseHandler(GameStates.GamePhase.MainMenu), owner.OnContinueSelected, owner.GetPhaseHandler(GameStates.GamePhase.MainMenu))
+        public CameraRig(MainGame owner)
+            : this(owner, MainGame.DefeatPage, owner.OnContinueSelected, owner.GetPhaseHandler(GameStates.GamePhase.MainMenu))
+        {
+        }
+
+        /// <summary>
+        /// A panel over the page file, with one handler per item in order.
+        /// </summary>
+        public CameraRig(MainGame owner, string pageFile, params Control.OnEvent[] handlers)
+            : base(owner, pageFile, 0, owner.GetPhaseHandler(GameStates.GamePhase.MainMenu), handlers)
         {
         }
 

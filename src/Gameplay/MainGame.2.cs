@@ -131,10 +131,12 @@ namespace Gameplay
 				PerformanceProfiler.DefaultInstance.Reset();
 				int levelHash = Utility.GetStringHash(levelName);
 				IehvBy6hllUd7lYhev.Camera.CameraMode record;
-				// Level records are keyed by the string hash of the level name. A name with no
-				// record still reports analytics, and the three timers are not restarted.
+				// Level records are keyed by the string hash of the level name; the record found is
+				// the level played. A name with no record still reports analytics, and the three
+				// timers are not restarted.
 				if (levelLoader.GetLevelRecords().TryGetValue(levelHash, out record))
 				{
+					cameraView = record;
 					engineHost.GetAnalytics().SetLevelInfo(record.Name, record.Chapter);
 					blinkTimer.Begin(record.Chapter);
 					slideTimer.Begin(record.Chapter);

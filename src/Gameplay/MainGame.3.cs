@@ -526,9 +526,8 @@ namespace Gameplay
            if(gameMode==com.talrerex.HurricaneXOL.Protocols.GameMode.Vs)
            {
              PlayerController=GameStates.GamePhase.VersusResult;
-             // Zero-length fades with no callback make the switch to the Versus result screen
-             // immediate.
-             ChangeScene(0f,0f,false,Microsoft.Xna.Framework.Vector3.Zero,null,null);
+             // Zero-length fades make the switch to the Versus result screen immediate.
+             ChangeScene(0f,0f,false,Microsoft.Xna.Framework.Vector3.Zero,activePlayerState,null);
              return;
            }QueueTransition(musicPlayer,currentPhase);}
        }
@@ -536,7 +535,7 @@ namespace Gameplay
        {if(gameMode==com.talrerex.HurricaneXOL.Protocols.GameMode.Vs)
          {
            PlayerController=GameStates.GamePhase.VersusResult;
-           ChangeScene(0f,0f,false,Microsoft.Xna.Framework.Vector3.Zero,null,null);
+           ChangeScene(0f,0f,false,Microsoft.Xna.Framework.Vector3.Zero,activePlayerState,null);
            return;
          }
          QueueTransition(musicPlayer,currentPhase);

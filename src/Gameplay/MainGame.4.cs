@@ -202,8 +202,11 @@ namespace Gameplay
                     fadeOutTimer.HasOpenedAll = false;
                 }
                 // The data is passed after HasOpenedAll is set, so the chosen timer gets both the
-                // flag and the clear details together.
+                // flag and the clear details together; then the result shows, and the level keeps
+                // its clear.
                 fadeOutTimer.ChangeData(chapterName, levelName, record, details, savelocalscore, webscore, uploadscore);
+                fadeOutTimer.Activate();
+                levelLoader.SubmitResult(chapterName, levelName, record.totalScore);
             }
         }
         

@@ -38,6 +38,12 @@ namespace Gameplay
         public const string DefeatPage = "defeat.xml";
         public const string VictoryPage = "victory.xml";
 
+        /// <summary>
+        /// The screens shown while their phase is current, beside the main and play-select menus:
+        /// the pages of the phases the flow after a level enters.
+        /// </summary>
+        private readonly Dictionary<GameStates.GamePhase, MenuScreen> phaseScreens = new Dictionary<GameStates.GamePhase, MenuScreen>();
+
         private readonly GraphicsDeviceManager graphics;
         private MenuScreen mainMenu;
         private MenuScreen playSelectMenu;
@@ -97,7 +103,11 @@ namespace Gameplay
             this.modePicker = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.extrasScreen = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.versusSettings = new VersusSettings();
-            this.NrifrCNp0N = new DnL19UeeSfuZ9NTA0y.CameraRig(this, VictoryPage);
+            this.NrifrCNp0N = new DnL19UeeSfuZ9NTA0y.CameraRig(this, VictoryPage, this.OnResultConfirmed, this.OnContinueSelected, this.GetPhaseHandler(GameStates.GamePhase.MainMenu));
+            this.phaseScreens[GameStates.GamePhase.Lobby] = new MenuScreen(this, "lobby.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
+            this.phaseScreens[GameStates.GamePhase.Results] = new MenuScreen(this, "results.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
+            this.phaseScreens[GameStates.GamePhase.Ending] = new MenuScreen(this, "ending.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
+            this.phaseScreens[GameStates.GamePhase.VersusResult] = new MenuScreen(this, "versusresult.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
             base.Initialize();
         }
 
@@ -164,6 +174,10 @@ namespace Gameplay
                 this.UpdateMenu(this.achievementTracker, GameStates.GamePhase.Defeat, elapsed, screenInput);
             }
             this.UpdateMenu(this.NrifrCNp0N, GameStates.GamePhase.Victory, elapsed, screenInput);
+            foreach (KeyValuePair<GameStates.GamePhase, MenuScreen> screen in this.phaseScreens)
+            {
+                this.UpdateMenu(screen.Value, screen.Key, elapsed, screenInput);
+            }
             switch (this.currentPhase)
             {
                 case GameStates.GamePhase.Null:
@@ -180,7 +194,8 @@ namespace Gameplay
                     break;
                 case GameStates.GamePhase.Playing:
                     this.engineHost.UI.UpdateHud(elapsed);
-                    this.UpdateScene(elapsed, VirtualGamePadManager.Instance.GetPad(0));
+                    // The scene's debug keys belong to no player's pad: Back would empty the scene.
+                    this.UpdateScene(elapsed, InputRouter.GetInstance().Idle);
                     break;
                 case GameStates.GamePhase.Transitioning:
                     this.WriteSaveFile();
@@ -194,7 +209,7 @@ namespace Gameplay
                 default:
                     // The phases reached from the main menu have no screen of their own here: back
                     // returns to the main menu.
-                    if (screenInput.GetKeyPressed(27) || screenInput.GetKeyPressed(310))
+                    if (!this.phaseScreens.ContainsKey(this.currentPhase) && (screenInput.GetKeyPressed(27) || screenInput.GetKeyPressed(310)))
                     {
                         this.OnBackToMainMenu(null, null, 0);
                     }
@@ -247,6 +262,16 @@ namespace Gameplay
             if (this.currentPhase != GameStates.GamePhase.Loading && this.loadingScreen.IsActive())
             {
                 this.SetLoading(false);
+            }
+            // The result goes once the win's panel is left, the map once its phases are left (the
+            // HUD shows again).
+            if (this.currentPhase != GameStates.GamePhase.Victory && this.fadeOutTimer != null && this.fadeOutTimer.IsActive())
+            {
+                this.fadeOutTimer.Deactivate();
+            }
+            if (this.currentPhase != GameStates.GamePhase.WorldMap && this.currentPhase != GameStates.GamePhase.Lobby && this.levelLoader.IsActive())
+            {
+                this.levelLoader.Deactivate();
             }
         }
 
@@ -349,6 +374,13 @@ namespace Gameplay
             if (this.NrifrCNp0N.IsActive())
             {
                 this.NrifrCNp0N.Draw(elapsed);
+            }
+            foreach (MenuScreen screen in this.phaseScreens.Values)
+            {
+                if (screen.IsActive())
+                {
+                    screen.Draw(elapsed);
+                }
             }
             if (this.IsReady)
             {

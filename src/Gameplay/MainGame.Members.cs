@@ -263,6 +263,14 @@ namespace Gameplay
             this.uiSound.PlaySound(sender, GameConstant.UISoundBack, value);
         }
 
+        /// <summary>
+        /// The win's result is confirmed: the level's end goes on (the save, then what follows).
+        /// </summary>
+        private void OnResultConfirmed(Control sender, object data, int value)
+        {
+            this.OnLevelEndTransition(null);
+        }
+
         private void StartStoryMatch(Control sender, object data, int value)
         {
             this.StartStoryMode(null);

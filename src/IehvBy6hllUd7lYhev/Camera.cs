@@ -303,6 +303,12 @@ namespace IehvBy6hllUd7lYhev
             base.Activate();
         }
 
+        public override void Deactivate()
+        {
+            this.arena.ShowUI(true);
+            base.Deactivate();
+        }
+
         public void SetActive(bool active)
         {
             if (active)
@@ -324,7 +330,8 @@ namespace IehvBy6hllUd7lYhev
         }
 
         /// <summary>
-        /// Keeps a total as the named level's best (the selected level when no name is given).
+        /// Keeps a total as the named level's best (the selected level when no name is given); the
+        /// levels a clear opens are unlocked.
         /// </summary>
         public void SubmitResult(string chapter, string levelName, int total)
         {
@@ -332,6 +339,7 @@ namespace IehvBy6hllUd7lYhev
             if (level != null && total > level.BestTotal)
             {
                 level.BestTotal = total;
+                this.UpdateUnlocks();
             }
         }
 

@@ -6,10 +6,13 @@ namespace m2YTtvyWsmp5V6MjQSP
 {
     /// <summary>
     /// One game mode's result screen: it keeps the chapter played and the last clear's records,
-    /// and shows the mode's title and the chapter while it is active.
+    /// and shows the mode's title, the chapter and the clear's scores (total, time, hurt) while it
+    /// is active.
     /// </summary>
     internal class FadeTimer : ScreenBase
     {
+        public const string PageFile = "result.xml";
+
         /// <summary>
         /// One player's half of the result.
         /// </summary>
@@ -51,7 +54,7 @@ namespace m2YTtvyWsmp5V6MjQSP
 
         protected override void Init()
         {
-            this.Page = Page.FromFile(fJvEJCFbNwnsOWYqv3x.LocalizedText.PageFile);
+            this.Page = Page.FromFile(PageFile);
         }
 
         /// <summary>
@@ -101,7 +104,8 @@ namespace m2YTtvyWsmp5V6MjQSP
 
         public override void Activate()
         {
-            ((Label)this.Page.FindChild("Text", true)).Text = this.title + "\n" + this.subtitle + "\n" + this.chapter + (this.showDetails ? "\n" + this.level : "");
+            string scores = this.record == null ? "" : string.Format("\n{0}\n{1}\n{2}", this.record.totalScore, this.record.timeScore, this.record.hurtScore);
+            ((Label)this.Page.FindChild("Text", true)).Text = this.title + "\n" + this.subtitle + "\n" + this.chapter + (this.showDetails ? "\n" + this.level : "") + scores;
             base.Activate();
         }
     }

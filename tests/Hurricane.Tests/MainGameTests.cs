@@ -183,12 +183,15 @@ namespace Hurricane.Tests
         /// Play, then Story (each first on its menu): the first level of the story's catalog loads
         /// and the arena steps with the player standing in it.
         /// </summary>
-        [Fact]
-        public void PlayThenStoryStartsTheFightWithThePlayerInIt()
+        /// <summary>
+        /// A script that chooses Play, then Story (each first on its menu), and answers whether the
+        /// fight has stepped.
+        /// </summary>
+        private static Func<MainGame, bool> IntoTheStory()
         {
             GameStates.GamePhase[] menus = { GameStates.GamePhase.MainMenu, GameStates.GamePhase.PlaySelect };
             int chosen = 0;
-            MainGame game = RunGame((g, frame) =>
+            return g =>
             {
                 if (chosen < menus.Length && Phase(g) == menus[chosen] && g.IsReady && !Field<ScreenBase>(g, "animationPlayer").IsActive())
                 {
@@ -198,7 +201,14 @@ namespace Hurricane.Tests
                 }
                 Press();
                 return Phase(g) == GameStates.GamePhase.Playing && Field<int>(g, "frameCount") > 0;
-            });
+            };
+        }
+
+        [Fact]
+        public void PlayThenStoryStartsTheFightWithThePlayerInIt()
+        {
+            Func<MainGame, bool> story = IntoTheStory();
+            MainGame game = RunGame((g, frame) => story(g));
             App.Arena.ArenaAgent arena = LeaveScene(game);
             Assert.Equal(GameStates.GamePhase.Playing, Phase(game));
             Assert.Equal(1, arena.GetPlayerCount());
