@@ -129,6 +129,15 @@ namespace GUIEngine
         }
 
         /// <summary>
+        /// Takes the child out of the page's children.
+        /// </summary>
+        public void RemoveChild(Page child)
+        {
+            this.children.Remove(child);
+            child.SetAsRoot();
+        }
+
+        /// <summary>
         /// Sets the page the region is relative to; the parent's child list is not changed.
         /// </summary>
         public void SetParent(Page page)

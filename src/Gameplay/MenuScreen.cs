@@ -8,8 +8,9 @@ namespace Gameplay
     /// <summary>
     /// A menu screen: a page whose TextMenu "Menu" lists items (each a page holding its
     /// background image, highlight image and label); up and down move the selection over the
-    /// enabled items, confirm (A or Start) runs the selected item's handler and back (B or Back)
-    /// runs the back handler. MainGame animates the items.
+    /// enabled items, confirm (A or Start) runs the selected item's handler (the last handler serves
+    /// the items after it, as a list's items share one) and back (B or Back) runs the back handler.
+    /// MainGame animates the items.
     /// </summary>
     internal class MenuScreen : ScreenBase
     {
@@ -20,6 +21,7 @@ namespace Gameplay
         private const int KeyBack = 27;
         private const int KeyBackButton = 310;
 
+        private readonly string pageFile;
         private readonly TextMenu menu;
         private readonly Control.OnEvent[] handlers;
         private readonly Control.OnEvent onBack;
@@ -33,6 +35,7 @@ namespace Gameplay
         public MenuScreen(MainGame owner, string pageFile, int style, Control.OnEvent onBack, params Control.OnEvent[] handlers)
             : base(owner)
         {
+            this.pageFile = pageFile;
             this.handlers = handlers;
             this.onBack = onBack;
             this.Page = pageFile == null ? null : Page.FromFile(pageFile);
@@ -121,21 +124,23 @@ namespace Gameplay
         }
 
         /// <summary>
-        /// Lists the files (the saves to load) as the menu's items.
+        /// Lists the files (the saves to load, or names) as the menu's items, each the page's first
+        /// item read afresh, one below the other; its label is named by the file.
         /// </summary>
         public void SetFiles(string[] files)
         {
             while (this.menu.ChildCount > 0)
             {
-                this.menu.GetChild(0).SetParent(null);
+                this.menu.RemoveChild(this.menu.GetChild(0));
             }
             foreach (string file in files)
             {
-                Page item = new Page();
-                item.AddChild(new AdvancedImage());
-                item.AddChild(new AdvancedImage());
-                item.AddChild(new Label { Name = file, Text = System.IO.Path.GetFileName(file) });
+                Page item = ((TextMenu)Page.FromFile(this.pageFile).FindChild("Menu", true)).GetChild(0);
+                item.Top = this.menu.ChildCount * (item.Height + 8);
                 this.menu.AddChild(item);
+                Label label = this.menu.GetLabel(this.menu.ItemCount - 1);
+                label.Name = file;
+                label.Text = System.IO.Path.GetFileName(file);
             }
             this.menu.Tag = new FloatParamData.FloatParamBlock[files.Length];
             this.selected = 0;
@@ -154,15 +159,22 @@ namespace Gameplay
                     this.menu.SoundPlayEventHanlder(this.menu, this.menu.SoundSelect, this.selected);
                 }
             }
-            else if ((input.GetKeyPressed(KeyConfirm) || input.GetKeyPressed(KeyStart)) && this.selected < this.handlers.Length && this.menu.IsEnable(this.selected))
+            else if ((input.GetKeyPressed(KeyConfirm) || input.GetKeyPressed(KeyStart)) && this.selected < this.menu.ItemCount && this.handlers.Length > 0 && this.menu.IsEnable(this.selected))
             {
                 this.menu.SoundPlayEventHanlder(this.menu, this.menu.SoundConfirm, this.selected);
-                this.handlers[this.selected](this.menu, null, this.selected);
+                this.handlers[Math.Min(this.selected, this.handlers.Length - 1)](this.menu, null, this.selected);
             }
             else if (input.GetKeyPressed(KeyBack) || input.GetKeyPressed(KeyBackButton))
             {
                 this.menu.SoundPlayEventHanlder(this.menu, this.menu.SoundBack, this.selected);
-                this.onBack(this.menu, null, this.selected);
+                if (this.onBack == null)
+                {
+                    this.Owner.QueueScreen(this.PreviousPhase);
+                }
+                else
+                {
+                    this.onBack(this.menu, null, this.selected);
+                }
             }
             if (this.menu.ItemCount > 0)
             {
