@@ -309,6 +309,8 @@ namespace Gameplay
                 onExitHandler = new GUIEngine.Control.OnEvent(RestartLevel);
                 effectPlayer = new Callbacks.ActionHandler(HandleEffect);
                 musicPlayer = new Callbacks.ActionHandler(ContinueAfterResult);
+                // Back on the world map, the story's progress is read again (as OnReturnToWorldMap does).
+                gameTimer = new Callbacks.ActionHandler(LoadStoryProgress);
                 assetCache = new OQUj2InGM3dUOoZm2D.AchievementTracker(this);
                 physicsWorld = new PnnIhky8loYRiLXWv1A.PlayerState(this);
                 animationPlayer = new dILxFlQfj89WjqS7MDc.AnimationClip(this);

@@ -244,6 +244,11 @@ namespace Gameplay
 					case GameStates.GamePhase.Settings:
 						this.PhysicsSettings.Activate();
 						break;
+					case GameStates.GamePhase.Prepare:
+						// The level about to be played; back returns to the phase being left.
+						this.stageDirector.SetText("Level", this.levelLoader.GetSelectedLevel().Name);
+						this.stageDirector.SetPreviousPhase(this.currentPhase);
+						break;
 					}
 					// Set last so the exit and entry code above can still read the phase being
 					// left.

@@ -99,7 +99,7 @@ namespace Gameplay
             this.playSelectMenu = new MenuScreen(this, PlaySelectPage, 0, this.OnBackToMainMenu, this.StartStoryMatch, this.StartSurvivalMatch, this.StartChallengeMatch, this.StartMatch, this.StartCustomMatch);
             this.loadGameMenu = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.singlePlayerSetup = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
-            this.stageDirector = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
+            this.stageDirector = new MenuScreen(this, "prepare.xml", 0, null, this.OnPrepareConfirmed);
             this.modePicker = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.extrasScreen = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.versusSettings = new VersusSettings();
@@ -108,6 +108,8 @@ namespace Gameplay
             this.phaseScreens[GameStates.GamePhase.Results] = new MenuScreen(this, "results.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
             this.phaseScreens[GameStates.GamePhase.Ending] = new MenuScreen(this, "ending.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
             this.phaseScreens[GameStates.GamePhase.VersusResult] = new MenuScreen(this, "versusresult.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
+            this.phaseScreens[GameStates.GamePhase.LevelSelect] = new MenuScreen(this, "levelselect.xml", 0, this.OnPlayItem, this.OnVersusLevelChosen);
+            this.phaseScreens[GameStates.GamePhase.Prepare] = this.stageDirector;
             base.Initialize();
         }
 
@@ -196,6 +198,9 @@ namespace Gameplay
                     this.engineHost.UI.UpdateHud(elapsed);
                     // The scene's debug keys belong to no player's pad: Back would empty the scene.
                     this.UpdateScene(elapsed, InputRouter.GetInstance().Idle);
+                    break;
+                case GameStates.GamePhase.WorldMap:
+                    this.levelLoader.Update(elapsed, screenInput);
                     break;
                 case GameStates.GamePhase.Transitioning:
                     this.WriteSaveFile();
@@ -361,6 +366,9 @@ namespace Gameplay
                     break;
                 case GameStates.GamePhase.Pause:
                     this.videoMenu.Draw(elapsed);
+                    break;
+                case GameStates.GamePhase.WorldMap:
+                    this.levelLoader.Draw(elapsed);
                     break;
             }
             if (this.mainMenu.IsActive())

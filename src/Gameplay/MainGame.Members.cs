@@ -1,3 +1,4 @@
+using System.Linq;
 using AppHost;
 using com.talrerex.HurricaneXOL.Protocols;
 using GUIEngine;
@@ -295,12 +296,30 @@ namespace Gameplay
         }
 
         /// <summary>
-        /// A custom match: a versus level chosen from all.
+        /// A custom match: a versus level chosen from all, listed by name.
         /// </summary>
         private void StartCustomMatch(Control sender, object data, int value)
         {
             this.StartVersusMode();
+            this.phaseScreens[GameStates.GamePhase.LevelSelect].SetFiles(this.levelLoader.GetScrolls().SelectMany(scroll => scroll.Levels).Select(level => level.Name).ToArray());
             this.QueueScreen(GameStates.GamePhase.LevelSelect);
+        }
+
+        /// <summary>
+        /// The level select's item (named by its level) starts that level.
+        /// </summary>
+        private void OnVersusLevelChosen(Control sender, object data, int value)
+        {
+            this.TryStartLevel(((TextMenu)sender).GetLabel(value).Name);
+        }
+
+        /// <summary>
+        /// Prepare is confirmed: the selected level loads, as after a result.
+        /// </summary>
+        private void OnPrepareConfirmed(Control sender, object data, int value)
+        {
+            this.startState = GameStartState.Normal;
+            this.ChangeScene(0.3f, 0.3f, false, Vector3.Zero, this.prepareCallback, this.levelLoader.GetCurrentEntry().Name);
         }
 
         /// <summary>

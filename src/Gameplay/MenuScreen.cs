@@ -97,6 +97,14 @@ namespace Gameplay
         }
 
         /// <summary>
+        /// Sets the text of the page's label of that name.
+        /// </summary>
+        public void SetText(string label, string text)
+        {
+            ((Label)this.Page.FindChild(label, true)).Text = text;
+        }
+
+        /// <summary>
         /// Enables the items of the moves, customisation and army menus (items named Moves,
         /// Customization and MyArmy, where the menu has them).
         /// </summary>

@@ -1,20 +1,27 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using System.Xml;
 using com.talrerex.HurricaneXOL.Engine;
 using com.talrerex.HurricaneXOL.Protocols;
 using Engine.Base;
 using Gameplay;
+using GUIEngine;
+using Microsoft.Xna.Framework;
 
 namespace IehvBy6hllUd7lYhev
 {
     /// <summary>
     /// The level catalog of a mode (its world map): scrolls of levels read from
     /// Catalogs/&lt;name&gt;.xml, each level's record and unlock state, the selected level and the
-    /// map cursor.
+    /// map cursor. Shown, it lists the levels by scroll, each marked locked, new or cleared; up and
+    /// down move the cursor over a scroll's levels, left and right over the scrolls, selecting the
+    /// level under it; confirm starts an unlocked level and back returns to the main menu.
     /// </summary>
     internal class Camera : ScreenBase
     {
+        public const string PageFile = "worldmap.xml";
+
         /// <summary>
         /// A level and its record.
         /// </summary>
@@ -144,6 +151,11 @@ namespace IehvBy6hllUd7lYhev
         public Camera(MainGame owner)
             : base(owner)
         {
+        }
+
+        protected override void Init()
+        {
+            this.Page = Page.FromFile(PageFile);
         }
 
         public void Attach(IGameArena arena)
@@ -301,6 +313,45 @@ namespace IehvBy6hllUd7lYhev
         {
             this.arena.ShowUI(false);
             base.Activate();
+        }
+
+        public override void Update(float elapsed, IGameInput input)
+        {
+            if (input.GetKeyPressed(2) || input.GetKeyPressed(3) || input.GetKeyPressed(0) || input.GetKeyPressed(1))
+            {
+                int scroll = input.GetKeyPressed(0) ? this.cursorScroll - 1 : input.GetKeyPressed(1) ? this.cursorScroll + 1 : this.cursorScroll;
+                scroll = MathHelper.Clamp(scroll, 0, this.scrolls.Length - 1);
+                int level = scroll != this.cursorScroll ? 0 : this.cursorLevel + (input.GetKeyPressed(2) ? -1 : input.GetKeyPressed(3) ? 1 : 0);
+                level = MathHelper.Clamp(level, 0, this.scrolls[scroll].Levels.Length - 1);
+                this.SetCursor(scroll, level);
+                this.SelectLevel(scroll, level);
+            }
+            else if ((input.GetKeyPressed(25) || input.GetKeyPressed(39)) && this.GetSelectedLevel().IsUnlocked())
+            {
+                this.SetPending(true);
+                this.Owner.StartLevel();
+            }
+            else if (input.GetKeyPressed(27) || input.GetKeyPressed(310))
+            {
+                this.Owner.OnBackToMainMenu(null, null, 0);
+            }
+        }
+
+        public override void Draw(float elapsed)
+        {
+            StringBuilder text = new StringBuilder();
+            for (int s = 0; s < this.scrolls.Length; s++)
+            {
+                for (int l = 0; l < this.scrolls[s].Levels.Length; l++)
+                {
+                    CameraMode level = this.scrolls[s].Levels[l];
+                    string mark = !level.IsUnlocked() ? "Locked" : level.IsNew() ? "New" : level.IsCleared() ? "Cleared" : "";
+                    text.AppendFormat("{0}{1} {2}\n", s == this.cursorScroll && l == this.cursorLevel ? "> " : "", level.Name, mark);
+                }
+                text.Append('\n');
+            }
+            ((Label)this.Page.FindChild("Text", true)).Text = text.ToString();
+            base.Draw(elapsed);
         }
 
         public override void Deactivate()

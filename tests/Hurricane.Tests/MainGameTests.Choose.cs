@@ -1,0 +1,109 @@
+using System;
+using com.talrerex.HurricaneXOL.Protocols;
+using Engine.Base;
+using Gameplay;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Hurricane.Tests
+{
+    /// <summary>
+    /// Choosing what to play: the world map, the level select and the prepare screen.
+    /// </summary>
+    public partial class MainGameTests
+    {
+        /// <summary>
+        /// A script that presses each key once its phase is up and settled (a free frame between
+        /// presses), and answers whether the fight has stepped after the last.
+        /// </summary>
+        private static Func<MainGame, bool> Choose(params (GameStates.GamePhase Phase, Keys Key)[] steps)
+        {
+            int next = 0;
+            bool pressed = false;
+            return g =>
+            {
+                Press();
+                if (pressed)
+                {
+                    pressed = false;
+                }
+                else if (next < steps.Length && g.IsReady && Settled(g, steps[next].Phase))
+                {
+                    Press(steps[next++].Key);
+                    pressed = true;
+                }
+                return next == steps.Length && Phase(g) == GameStates.GamePhase.Playing && Field<int>(g, "frameCount") > 0;
+            };
+        }
+
+        private static IehvBy6hllUd7lYhev.Camera.CameraMode Played(MainGame game)
+        {
+            return Field<IehvBy6hllUd7lYhev.Camera>(game, "levelLoader").GetSelectedLevel();
+        }
+
+        /// <summary>
+        /// Survival's map: confirm on the second level (locked) starts nothing; up and confirm
+        /// start the first, with the HUD shown again.
+        /// </summary>
+        [Fact]
+        public void TheWorldMapStartsAnUnlockedLevelAndNotALockedOne()
+        {
+            Func<MainGame, bool> script = Choose((GameStates.GamePhase.MainMenu, Keys.Enter), (GameStates.GamePhase.PlaySelect, Keys.Down), (GameStates.GamePhase.PlaySelect, Keys.Enter),
+                (GameStates.GamePhase.WorldMap, Keys.Down), (GameStates.GamePhase.WorldMap, Keys.Enter), (GameStates.GamePhase.WorldMap, Keys.Up), (GameStates.GamePhase.WorldMap, Keys.Enter));
+            bool hud = false;
+            MainGame game = RunGame((g, frame) =>
+            {
+                if (!script(g))
+                {
+                    return false;
+                }
+                hud = Field<zuWrxsF828mxxj9XFfC.Camera>(g, "engineHost").UI.Visible;
+                return true;
+            });
+            LeaveScene(game);
+            Assert.Equal(GameStates.GamePhase.Playing, Phase(game));
+            Assert.Equal("Placeholder", Played(game).Name);
+            Assert.True(hud);
+        }
+
+        [Fact]
+        public void TheLevelSelectStartsAVersusFight()
+        {
+            Func<MainGame, bool> script = Choose((GameStates.GamePhase.MainMenu, Keys.Enter), (GameStates.GamePhase.PlaySelect, Keys.Down), (GameStates.GamePhase.PlaySelect, Keys.Down),
+                (GameStates.GamePhase.PlaySelect, Keys.Down), (GameStates.GamePhase.PlaySelect, Keys.Down), (GameStates.GamePhase.PlaySelect, Keys.Enter), (GameStates.GamePhase.LevelSelect, Keys.Enter));
+            MainGame game = RunGame((g, frame) => script(g));
+            App.Arena.ArenaAgent arena = LeaveScene(game);
+            Assert.Equal(GameMode.Vs, Field<GameMode>(game, "gameMode"));
+            Assert.True(arena.battle.objects.GetObjectByID(arena.battle.asHejDcbjok[0].tKdeTP16NEb, out CombatAi.ActorBody player));
+            Assert.Equal(VersusSettings.DefaultStock, player.life.Max);
+        }
+
+        /// <summary>
+        /// Two cleared levels send Story to Prepare, which shows the selected level; its confirm
+        /// starts it.
+        /// </summary>
+        [Fact]
+        public void PreparesConfirmStartsTheLevel()
+        {
+            foreach (string name in new[] { "Placeholder", "Placeholder2" })
+            {
+                int id = Utility.GetStringHash(name);
+                AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.levelRecords[id] = new GameSaveData.StoryModeRecord.LevelRecord { ID = id, bestTotal = 100 };
+            }
+            string shown = null;
+            Func<MainGame, bool> script = Choose((GameStates.GamePhase.MainMenu, Keys.Enter), (GameStates.GamePhase.PlaySelect, Keys.Enter), (GameStates.GamePhase.Prepare, Keys.Enter));
+            MainGame game = RunGame((g, frame) =>
+            {
+                if (Settled(g, GameStates.GamePhase.Prepare))
+                {
+                    shown = ((GUIEngine.Label)Field<MenuScreen>(g, "stageDirector").Menu.Parent.FindChild("Level", true)).Text;
+                }
+                return script(g);
+            });
+            AppHost.GameContext.GetInstance().GameSaveData.ResetData();
+            LeaveScene(game);
+            Assert.Equal("Placeholder", shown);
+            Assert.Equal(GameStates.GamePhase.Playing, Phase(game));
+        }
+    }
+}
