@@ -261,7 +261,7 @@ namespace Gameplay
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnLevelSelected(object state)
         {
-            BeginLevel((string)state, levelLoader.GetSelectedLevel().File, difficulty);
+            BeginLevel((string)state, levelLoader.GetLevelFile((string)state), difficulty);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnIdle(object state)

@@ -21,7 +21,8 @@ namespace Gameplay
     internal partial class MainGame
     {
         /// <summary>
-        /// The main menu's page (Content/ui), whose items are Play, Store, Achievements and Quit.
+        /// The main menu's page (Content/ui), whose items are Play, Load game, Store, Achievements
+        /// and Quit.
         /// </summary>
         public const string MainMenuPage = "mainmenu.xml";
 
@@ -95,9 +96,9 @@ namespace Gameplay
             this.InitializeUI();
             this.modelLoader = new pwug8LcMm8JUcHNuKAM.ModelCache(this);
             this.engineHost.UI = new ArenaHud.ArenaHudScreen(this.engineHost, this, this.modelLoader);
-            this.mainMenu = new MenuScreen(this, MainMenuPage, 0, this.OnQuit, this.OnPlayItem, this.OnStoreItem, this.OnAchievements, this.OnQuit);
+            this.mainMenu = new MenuScreen(this, MainMenuPage, 0, this.OnQuit, this.OnPlayItem, this.OnLoadGameItem, this.OnStoreItem, this.OnAchievements, this.OnQuit);
             this.playSelectMenu = new MenuScreen(this, PlaySelectPage, 0, this.OnBackToMainMenu, this.StartStoryMatch, this.StartSurvivalMatch, this.StartChallengeMatch, this.StartMatch, this.StartCustomMatch);
-            this.loadGameMenu = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
+            this.loadGameMenu = new MenuScreen(this, "loadgame.xml", 0, this.OnBackToMainMenu, this.OnSaveChosen);
             this.singlePlayerSetup = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.stageDirector = new MenuScreen(this, "prepare.xml", 0, null, this.OnPrepareConfirmed);
             this.modePicker = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
@@ -106,10 +107,11 @@ namespace Gameplay
             this.NrifrCNp0N = new DnL19UeeSfuZ9NTA0y.CameraRig(this, VictoryPage, this.OnResultConfirmed, this.OnContinueSelected, this.GetPhaseHandler(GameStates.GamePhase.MainMenu));
             this.phaseScreens[GameStates.GamePhase.Lobby] = new MenuScreen(this, "lobby.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
             this.phaseScreens[GameStates.GamePhase.Results] = new MenuScreen(this, "results.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
-            this.phaseScreens[GameStates.GamePhase.Ending] = new MenuScreen(this, "ending.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
+            this.phaseScreens[GameStates.GamePhase.Ending] = new MenuScreen(this, "ending.xml", 0, this.OnBackToMainMenu, this.OnEndingConfirmed);
             this.phaseScreens[GameStates.GamePhase.VersusResult] = new MenuScreen(this, "versusresult.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
             this.phaseScreens[GameStates.GamePhase.LevelSelect] = new MenuScreen(this, "levelselect.xml", 0, this.OnPlayItem, this.OnVersusLevelChosen);
             this.phaseScreens[GameStates.GamePhase.Prepare] = this.stageDirector;
+            this.phaseScreens[GameStates.GamePhase.LoadGame] = this.loadGameMenu;
             base.Initialize();
         }
 

@@ -314,6 +314,32 @@ namespace Gameplay
         }
 
         /// <summary>
+        /// The ending leads to the credits.
+        /// </summary>
+        private void OnEndingConfirmed(Control sender, object data, int value)
+        {
+            this.StartCredits();
+        }
+
+        /// <summary>
+        /// Load game lists the saves found.
+        /// </summary>
+        private void OnLoadGameItem(Control sender, object data, int value)
+        {
+            this.OpenLoadGameMenu();
+        }
+
+        /// <summary>
+        /// A save chosen (its item is named by its file) is read as the boot reads one, and its
+        /// progress goes on on the world map.
+        /// </summary>
+        private void OnSaveChosen(Control sender, object data, int value)
+        {
+            GameContext.GetInstance().LoadSaveFile(((TextMenu)sender).GetLabel(value).Name);
+            this.StartSurvivalMatch(sender, data, value);
+        }
+
+        /// <summary>
         /// Prepare is confirmed: the selected level loads, as after a result.
         /// </summary>
         private void OnPrepareConfirmed(Control sender, object data, int value)

@@ -511,6 +511,16 @@ namespace IehvBy6hllUd7lYhev
             return false;
         }
 
+        /// <summary>
+        /// The file of the level of that name; a level outside the catalog (the credits) is
+        /// levels/&lt;name&gt;.xml.
+        /// </summary>
+        public string GetLevelFile(string name)
+        {
+            CameraMode level = this.Find(name);
+            return level != null ? level.File : "levels/" + name + ".xml";
+        }
+
         private CameraMode Find(string name)
         {
             CameraMode level;

@@ -30,7 +30,7 @@ namespace m2YTtvyWsmp5V6MjQSP
         public readonly Result Second = new Result();
 
         /// <summary>
-        /// Set when the clear opened every level of the mode.
+        /// Set for a clear in a mode whose levels are all open (a result by winner, as versus).
         /// </summary>
         public bool HasOpenedAll;
 
@@ -76,11 +76,12 @@ namespace m2YTtvyWsmp5V6MjQSP
         }
 
         /// <summary>
-        /// Whether the clear opened every level, which leads to the ending.
+        /// Whether the clear is one of a mode whose levels open one by one, so that clearing the
+        /// last level leads to the ending.
         /// </summary>
         public bool BOSedvGBjlt()
         {
-            return this.HasOpenedAll;
+            return !this.HasOpenedAll;
         }
 
         public void ChangeData(string chapterName, string levelName, GameSaveData.ClearRecord record, GameSaveData.ClearDetailsRecord details, GameSaveData.ClearScoreCoop localScore, GameSaveData.ClearScoreCoop webScore, bool upload)

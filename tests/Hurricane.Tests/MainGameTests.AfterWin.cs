@@ -33,8 +33,7 @@ namespace Hurricane.Tests
                 {
                     if (!won && story(g))
                     {
-                        GameSaveData.ClearRecord record = new GameSaveData.ClearRecord { totalScore = 1234, timeScore = 1300, hurtScore = -66 };
-                        Field<zuWrxsF828mxxj9XFfC.Camera>(g, "engineHost").GameWin(null, null, record, new GameSaveData.ClearDetailsRecord(), new GameSaveData.ClearScoreCoop(), new GameSaveData.ClearScoreCoop(), 0, false);
+                        Win(g);
                         won = true;
                     }
                     return won && after(g);
@@ -48,6 +47,15 @@ namespace Hurricane.Tests
                 File.Delete(SavePath);
                 AppHost.GameContext.GetInstance().GameSaveData.ResetData();
             }
+        }
+
+        /// <summary>
+        /// The level is won through the engine host, with these scores.
+        /// </summary>
+        private static void Win(MainGame g)
+        {
+            GameSaveData.ClearRecord record = new GameSaveData.ClearRecord { totalScore = 1234, timeScore = 1300, hurtScore = -66 };
+            Field<zuWrxsF828mxxj9XFfC.Camera>(g, "engineHost").GameWin(null, null, record, new GameSaveData.ClearDetailsRecord(), new GameSaveData.ClearScoreCoop(), new GameSaveData.ClearScoreCoop(), 0, false);
         }
 
         private static bool Settled(MainGame g, GameStates.GamePhase phase)

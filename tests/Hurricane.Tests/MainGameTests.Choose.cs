@@ -14,7 +14,7 @@ namespace Hurricane.Tests
     {
         /// <summary>
         /// A script that presses each key once its phase is up and settled (a free frame between
-        /// presses), and answers whether the fight has stepped after the last.
+        /// presses), and answers whether the last was pressed.
         /// </summary>
         private static Func<MainGame, bool> Choose(params (GameStates.GamePhase Phase, Keys Key)[] steps)
         {
@@ -32,8 +32,13 @@ namespace Hurricane.Tests
                     Press(steps[next++].Key);
                     pressed = true;
                 }
-                return next == steps.Length && Phase(g) == GameStates.GamePhase.Playing && Field<int>(g, "frameCount") > 0;
+                return next == steps.Length;
             };
+        }
+
+        private static bool Fighting(MainGame g)
+        {
+            return Phase(g) == GameStates.GamePhase.Playing && Field<int>(g, "frameCount") > 0;
         }
 
         private static IehvBy6hllUd7lYhev.Camera.CameraMode Played(MainGame game)
@@ -53,7 +58,7 @@ namespace Hurricane.Tests
             bool hud = false;
             MainGame game = RunGame((g, frame) =>
             {
-                if (!script(g))
+                if (!script(g) || !Fighting(g))
                 {
                     return false;
                 }
@@ -71,7 +76,7 @@ namespace Hurricane.Tests
         {
             Func<MainGame, bool> script = Choose((GameStates.GamePhase.MainMenu, Keys.Enter), (GameStates.GamePhase.PlaySelect, Keys.Down), (GameStates.GamePhase.PlaySelect, Keys.Down),
                 (GameStates.GamePhase.PlaySelect, Keys.Down), (GameStates.GamePhase.PlaySelect, Keys.Down), (GameStates.GamePhase.PlaySelect, Keys.Enter), (GameStates.GamePhase.LevelSelect, Keys.Enter));
-            MainGame game = RunGame((g, frame) => script(g));
+            MainGame game = RunGame((g, frame) => script(g) && Fighting(g));
             App.Arena.ArenaAgent arena = LeaveScene(game);
             Assert.Equal(GameMode.Vs, Field<GameMode>(game, "gameMode"));
             Assert.True(arena.battle.objects.GetObjectByID(arena.battle.asHejDcbjok[0].tKdeTP16NEb, out CombatAi.ActorBody player));
@@ -98,7 +103,7 @@ namespace Hurricane.Tests
                 {
                     shown = ((GUIEngine.Label)Field<MenuScreen>(g, "stageDirector").Menu.Parent.FindChild("Level", true)).Text;
                 }
-                return script(g);
+                return script(g) && Fighting(g);
             });
             AppHost.GameContext.GetInstance().GameSaveData.ResetData();
             LeaveScene(game);
