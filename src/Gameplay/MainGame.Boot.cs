@@ -21,7 +21,8 @@ namespace Gameplay
     internal partial class MainGame
     {
         /// <summary>
-        /// The main menu's page (Content/ui), whose items are Play, Store, Achievements and Quit.
+        /// The main menu's page (Content/ui), whose items are Play, Store, Achievements, New game
+        /// and Quit.
         /// </summary>
         public const string MainMenuPage = "mainmenu.xml";
 
@@ -95,7 +96,7 @@ namespace Gameplay
             this.InitializeUI();
             this.modelLoader = new pwug8LcMm8JUcHNuKAM.ModelCache(this);
             this.engineHost.UI = new ArenaHud.ArenaHudScreen(this.engineHost, this, this.modelLoader);
-            this.mainMenu = new MenuScreen(this, MainMenuPage, 0, this.OnQuit, this.OnPlayItem, this.OnStoreItem, this.OnAchievements, this.OnQuit);
+            this.mainMenu = new MenuScreen(this, MainMenuPage, 0, this.OnQuit, this.OnPlayItem, this.OnStoreItem, this.OnAchievements, this.OnNewGame, this.OnQuit);
             this.playSelectMenu = new MenuScreen(this, PlaySelectPage, 0, this.OnBackToMainMenu, this.StartStoryMatch, this.StartSurvivalMatch, this.StartChallengeMatch, this.StartMatch, this.StartCustomMatch);
             this.loadGameMenu = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.singlePlayerSetup = new MenuScreen(this, null, 0, this.OnBackToMainMenu);

@@ -125,7 +125,7 @@ namespace Hurricane.Tests
         [Fact]
         public void KeysMoveTheSelectionConfirmAndBackReturns()
         {
-            Keys[] script = { Keys.Down, Keys.None, Keys.Up, Keys.None, Keys.Down, Keys.None, Keys.Down, Keys.None, Keys.Down, Keys.None, Keys.Enter, Keys.None, Keys.X, Keys.None };
+            Keys[] script = { Keys.Down, Keys.None, Keys.Up, Keys.None, Keys.Down, Keys.None, Keys.Down, Keys.None, Keys.Down, Keys.None, Keys.Down, Keys.None, Keys.Enter, Keys.None, Keys.X, Keys.None };
             int[] selected = new int[script.Length];
             bool[] boxShown = new bool[script.Length];
             int step = -1;
@@ -147,9 +147,9 @@ namespace Hurricane.Tests
                 Press(script[step]);
                 return false;
             });
-            Assert.Equal(new[] { 1, 1, 0, 0, 1, 1, 2, 2, 3, 3, 3, 3, 3, 3 }, selected);
-            Assert.True(boxShown[10]);
-            Assert.False(boxShown[12]);
+            Assert.Equal(new[] { 1, 1, 0, 0, 1, 1, 2, 2, 3, 3, 4, 4, 4, 4, 4, 4 }, selected);
+            Assert.True(boxShown[12]);
+            Assert.False(boxShown[14]);
             Assert.Equal(GameStates.GamePhase.MainMenu, Phase(game));
         }
 
