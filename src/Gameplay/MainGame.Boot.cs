@@ -27,8 +27,8 @@ namespace Gameplay
         public const string MainMenuPage = "mainmenu.xml";
 
         /// <summary>
-        /// The play-select page (Content/ui), whose items are Story, Survival, Challenge, Match and
-        /// Custom.
+        /// The play-select page (Content/ui), whose items are Story, Survival, Challenge, Match,
+        /// Custom, Tutorial on and Tutorial off.
         /// </summary>
         public const string PlaySelectPage = "playselect.xml";
 
@@ -97,7 +97,7 @@ namespace Gameplay
             this.modelLoader = new pwug8LcMm8JUcHNuKAM.ModelCache(this);
             this.engineHost.UI = new ArenaHud.ArenaHudScreen(this.engineHost, this, this.modelLoader);
             this.mainMenu = new MenuScreen(this, MainMenuPage, 0, this.OnQuit, this.OnPlayItem, this.OnStoreItem, this.OnAchievements, this.OnNewGame, this.OnQuit);
-            this.playSelectMenu = new MenuScreen(this, PlaySelectPage, 0, this.OnBackToMainMenu, this.StartStoryMatch, this.StartSurvivalMatch, this.StartChallengeMatch, this.StartMatch, this.StartCustomMatch);
+            this.playSelectMenu = new MenuScreen(this, PlaySelectPage, 0, this.OnBackToMainMenu, this.StartStoryMatch, this.StartSurvivalMatch, this.StartChallengeMatch, this.StartMatch, this.StartCustomMatch, this.OnTutorialOn, this.OnTutorialOff);
             this.loadGameMenu = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.singlePlayerSetup = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.stageDirector = new MenuScreen(this, null, 0, this.OnBackToMainMenu);

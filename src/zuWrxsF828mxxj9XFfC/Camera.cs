@@ -50,6 +50,7 @@ namespace zuWrxsF828mxxj9XFfC
         private float roomType;
         private string tutorialFile;
         private string pauseTip;
+        private IGameTip tip;
         private string[] presence;
         private bool armyCalling;
         private bool armyCallDone;
@@ -126,6 +127,12 @@ namespace zuWrxsF828mxxj9XFfC
         public void GameStart(bool isvsmode)
         {
             this.IsVersusMode = isvsmode;
+            // A level starts with no tip from the last one.
+            if (this.tip != null)
+            {
+                this.tip.Release();
+                this.tip = null;
+            }
             this.LastOutcome = Outcome.Started;
             if (this.gameShop is Gameplay.MainGame game)
                 game.OnGameplayEntered(null, null, 0);
@@ -159,16 +166,33 @@ namespace zuWrxsF828mxxj9XFfC
         public void OpenTutorial(string uiFile, bool usebigmessage)
         {
             this.tutorialFile = uiFile;
+            this.ShowTip(uiFile);
         }
 
         public void OpenTutorial(GameTutorialType tutorialType)
         {
             this.displayedTutorials.Add(tutorialType);
+            this.ShowTip(tutorialType.ToString());
         }
 
         public void OnShowPauseTip(string desc, bool firstgetMyArmy)
         {
             this.pauseTip = desc;
+            this.ShowTip(desc);
+        }
+
+        /// <summary>
+        /// The HUD's tip page of that name (a page on the game screen) takes the place of the tip
+        /// shown; it shows with the tutorial on (TutorialTip.ChangeTo decides). A host with no HUD
+        /// shows none.
+        /// </summary>
+        private void ShowTip(string name)
+        {
+            if (this.UI == null)
+                return;
+            if (this.tip == null)
+                this.tip = this.UI.CreateGameTip();
+            this.tip.ChangeTo(name);
         }
 
         public bool IsTutorialDisplayed(GameTutorialType tutorialType)

@@ -8,7 +8,8 @@ using Xunit;
 namespace Hurricane.Tests
 {
     /// <summary>
-    /// The items that start over: New game on the main menu.
+    /// The items that start over: New game on the main menu, Tutorial on on the play-select
+    /// menu.
     /// </summary>
     public partial class MainGameTests
     {
@@ -62,6 +63,37 @@ namespace Hurricane.Tests
             {
                 AppHost.GameContext.GetInstance().GameSaveData.ResetData();
                 GameSaveData.CurrentSaveName = null;
+            }
+        }
+
+        /// <summary>
+        /// Tutorial on (the play-select menu's sixth item) starts the story's fight with the
+        /// tutorial on; a tutorial the arena then opens shows its tip on the HUD.
+        /// </summary>
+        [Fact]
+        public void TheTutorialReachesTheFightWithTheTutorialOnAndShowsItsTip()
+        {
+            Func<MainGame, bool> tutorial = Choose((GameStates.GamePhase.MainMenu, Keys.Enter), (GameStates.GamePhase.PlaySelect, Keys.Up), (GameStates.GamePhase.PlaySelect, Keys.Up), (GameStates.GamePhase.PlaySelect, Keys.Enter));
+            bool tutorialOn = false;
+            try
+            {
+                MainGame game = RunGame((g, frame) =>
+                {
+                    if (!tutorial(g) || Phase(g) != GameStates.GamePhase.Playing || Field<int>(g, "frameCount") == 0)
+                    {
+                        return false;
+                    }
+                    tutorialOn = AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.tutorialModeOn;
+                    Field<zuWrxsF828mxxj9XFfC.Camera>(g, "engineHost").OpenTutorial(GameTutorialType.BasicControl);
+                    return true;
+                });
+                LeaveScene(game);
+                Assert.True(tutorialOn);
+                Assert.True(AppHost.GameContext.GetInstance().GetGameScreen().FindChild("BasicControl", false).Visible);
+            }
+            finally
+            {
+                AppHost.GameContext.GetInstance().GameSaveData.ResetData();
             }
         }
     }
