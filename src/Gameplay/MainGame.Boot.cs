@@ -109,6 +109,7 @@ namespace Gameplay
             this.phaseScreens[GameStates.GamePhase.Results] = new MenuScreen(this, "results.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
             this.phaseScreens[GameStates.GamePhase.Ending] = new MenuScreen(this, "ending.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
             this.phaseScreens[GameStates.GamePhase.VersusResult] = new MenuScreen(this, "versusresult.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
+            this.phaseScreens[GameStates.GamePhase.Match] = new MenuScreen(this, "match.xml", 0, this.OnPlayItem);
             base.Initialize();
         }
 
@@ -192,6 +193,10 @@ namespace Gameplay
                     break;
                 case GameStates.GamePhase.Loading:
                     this.UpdateLoadingStep(elapsed);
+                    break;
+                case GameStates.GamePhase.Match:
+                    // The match's page goes back; confirm runs the handler StartMatch registered.
+                    this.flowController.Update(elapsed, screenInput);
                     break;
                 case GameStates.GamePhase.Playing:
                     this.engineHost.UI.UpdateHud(elapsed);

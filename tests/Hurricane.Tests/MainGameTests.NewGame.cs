@@ -8,8 +8,8 @@ using Xunit;
 namespace Hurricane.Tests
 {
     /// <summary>
-    /// The items that start over: New game on the main menu, Tutorial on on the play-select
-    /// menu.
+    /// The items the menus gained: New game on the main menu, Tutorial on and Match on the
+    /// play-select menu.
     /// </summary>
     public partial class MainGameTests
     {
@@ -95,6 +95,41 @@ namespace Hurricane.Tests
             {
                 AppHost.GameContext.GetInstance().GameSaveData.ResetData();
             }
+        }
+
+        /// <summary>
+        /// Match shows its page; confirm runs the handler StartMatch registered (it takes the
+        /// leaderboard screen away), and back returns to the play-select menu.
+        /// </summary>
+        [Fact]
+        public void MatchsConfirmRunsItsHandler()
+        {
+            Func<MainGame, bool> match = Choose((GameStates.GamePhase.MainMenu, Keys.Enter), (GameStates.GamePhase.PlaySelect, Keys.Down), (GameStates.GamePhase.PlaySelect, Keys.Down), (GameStates.GamePhase.PlaySelect, Keys.Down), (GameStates.GamePhase.PlaySelect, Keys.Enter));
+            Func<MainGame, bool> confirm = Choose((GameStates.GamePhase.Match, Keys.Enter));
+            Func<MainGame, bool> back = Choose((GameStates.GamePhase.Match, Keys.X));
+            bool pageShown = false;
+            bool handlerRan = false;
+            MainGame game = RunGame((g, frame) =>
+            {
+                if (!match(g))
+                {
+                    return false;
+                }
+                if (!pageShown && Settled(g, GameStates.GamePhase.Match))
+                {
+                    pageShown = Field<System.Collections.Generic.Dictionary<GameStates.GamePhase, MenuScreen>>(g, "phaseScreens")[GameStates.GamePhase.Match].IsActive();
+                    g.ClickHandler.Activate();
+                }
+                if (!pageShown || !confirm(g))
+                {
+                    return false;
+                }
+                handlerRan |= !g.ClickHandler.IsActive();
+                return back(g) && Settled(g, GameStates.GamePhase.PlaySelect);
+            });
+            Assert.True(pageShown);
+            Assert.True(handlerRan);
+            Assert.Equal(GameStates.GamePhase.PlaySelect, Phase(game));
         }
     }
 }
