@@ -21,14 +21,14 @@ namespace Gameplay
     internal partial class MainGame
     {
         /// <summary>
-        /// The main menu's page (Content/ui), whose items are Play, Load game, Store, Achievements
-        /// and Quit.
+        /// The main menu's page (Content/ui), whose items are Play, Store, Achievements, New game,
+        /// Load game and Quit.
         /// </summary>
         public const string MainMenuPage = "mainmenu.xml";
 
         /// <summary>
-        /// The play-select page (Content/ui), whose items are Story, Survival, Challenge, Match and
-        /// Custom.
+        /// The play-select page (Content/ui), whose items are Story, Survival, Challenge, Match,
+        /// Custom, Tutorial on and Tutorial off.
         /// </summary>
         public const string PlaySelectPage = "playselect.xml";
 
@@ -96,8 +96,8 @@ namespace Gameplay
             this.InitializeUI();
             this.modelLoader = new pwug8LcMm8JUcHNuKAM.ModelCache(this);
             this.engineHost.UI = new ArenaHud.ArenaHudScreen(this.engineHost, this, this.modelLoader);
-            this.mainMenu = new MenuScreen(this, MainMenuPage, 0, this.OnQuit, this.OnPlayItem, this.OnLoadGameItem, this.OnStoreItem, this.OnAchievements, this.OnQuit);
-            this.playSelectMenu = new MenuScreen(this, PlaySelectPage, 0, this.OnBackToMainMenu, this.StartStoryMatch, this.StartSurvivalMatch, this.StartChallengeMatch, this.StartMatch, this.StartCustomMatch);
+            this.mainMenu = new MenuScreen(this, MainMenuPage, 0, this.OnQuit, this.OnPlayItem, this.OnStoreItem, this.OnAchievements, this.OnNewGame, this.OnLoadGameItem, this.OnQuit);
+            this.playSelectMenu = new MenuScreen(this, PlaySelectPage, 0, this.OnBackToMainMenu, this.StartStoryMatch, this.StartSurvivalMatch, this.StartChallengeMatch, this.StartMatch, this.StartCustomMatch, this.OnTutorialOn, this.OnTutorialOff);
             this.loadGameMenu = new MenuScreen(this, "loadgame.xml", 0, this.OnBackToMainMenu, this.OnSaveChosen);
             this.singlePlayerSetup = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.stageDirector = new MenuScreen(this, "prepare.xml", 0, null, this.OnPrepareConfirmed);
@@ -112,6 +112,7 @@ namespace Gameplay
             this.phaseScreens[GameStates.GamePhase.LevelSelect] = new MenuScreen(this, "levelselect.xml", 0, this.OnPlayItem, this.OnVersusLevelChosen);
             this.phaseScreens[GameStates.GamePhase.Prepare] = this.stageDirector;
             this.phaseScreens[GameStates.GamePhase.LoadGame] = this.loadGameMenu;
+            this.phaseScreens[GameStates.GamePhase.Match] = new MenuScreen(this, "match.xml", 0, this.OnPlayItem);
             base.Initialize();
         }
 
@@ -195,6 +196,10 @@ namespace Gameplay
                     break;
                 case GameStates.GamePhase.Loading:
                     this.UpdateLoadingStep(elapsed);
+                    break;
+                case GameStates.GamePhase.Match:
+                    // The match's page goes back; confirm runs the handler StartMatch registered.
+                    this.flowController.Update(elapsed, screenInput);
                     break;
                 case GameStates.GamePhase.Playing:
                     this.engineHost.UI.UpdateHud(elapsed);

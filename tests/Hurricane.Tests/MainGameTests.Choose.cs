@@ -13,25 +13,22 @@ namespace Hurricane.Tests
     public partial class MainGameTests
     {
         /// <summary>
-        /// A script that presses each key once its phase is up and settled (a free frame between
-        /// presses), and answers whether the last was pressed.
+        /// A script that presses each key once its phase is up and settled and no box is over it
+        /// (the keys up between two presses), and answers whether all have been pressed.
         /// </summary>
         private static Func<MainGame, bool> Choose(params (GameStates.GamePhase Phase, Keys Key)[] steps)
         {
             int next = 0;
-            bool pressed = false;
+            bool released = true;
             return g =>
             {
-                Press();
-                if (pressed)
-                {
-                    pressed = false;
-                }
-                else if (next < steps.Length && g.IsReady && Settled(g, steps[next].Phase))
+                if (released && next < steps.Length && g.IsReady && Settled(g, steps[next].Phase) && !BoxShown(g))
                 {
                     Press(steps[next++].Key);
-                    pressed = true;
+                    released = false;
+                    return false;
                 }
+                released = true;
                 return next == steps.Length;
             };
         }

@@ -75,7 +75,7 @@ namespace Hurricane.Tests
                 AppHost.GameContext.GetInstance().SaveGameData(stream);
             }
             AppHost.GameContext.GetInstance().GameSaveData.ResetData();
-            Func<MainGame, bool> script = Choose((GameStates.GamePhase.MainMenu, Keys.Down), (GameStates.GamePhase.MainMenu, Keys.Enter), (GameStates.GamePhase.LoadGame, Keys.Enter));
+            Func<MainGame, bool> script = Choose((GameStates.GamePhase.MainMenu, Keys.Up), (GameStates.GamePhase.MainMenu, Keys.Up), (GameStates.GamePhase.MainMenu, Keys.Enter), (GameStates.GamePhase.LoadGame, Keys.Enter));
             try
             {
                 MainGame game = RunGame((g, frame) => script(g) && Settled(g, GameStates.GamePhase.WorldMap));
