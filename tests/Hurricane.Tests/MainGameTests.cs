@@ -217,6 +217,31 @@ namespace Hurricane.Tests
         }
 
         /// <summary>
+        /// Back (Backspace) in the fight is no key of the scene's: its actors stay.
+        /// </summary>
+        [Fact]
+        public void BackInTheFightLeavesTheSceneWhole()
+        {
+            Func<MainGame, bool> story = IntoTheStory();
+            var root = AppHost.GameContext.GetInstance().GetSceneHost().Scene.RootActor;
+            int before = -1;
+            int frames = 0;
+            MainGame game = RunGame((g, frame) =>
+            {
+                if (before < 0 && story(g))
+                {
+                    before = root.GetChildNum();
+                    Press(Keys.Back);
+                }
+                return before >= 0 && ++frames == 5;
+            });
+            int after = root.GetChildNum();
+            LeaveScene(game);
+            Assert.True(before > 0);
+            Assert.Equal(before, after);
+        }
+
+        /// <summary>
         /// Play, then Story, then the player stands idle and falls: the loss panel shows, and its
         /// second item (Main menu) leads back to the main menu.
         /// </summary>
