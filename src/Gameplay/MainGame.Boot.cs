@@ -172,6 +172,7 @@ namespace Gameplay
             if (this.IsReady)
             {
                 this.UpdateMenu(this.achievementTracker, GameStates.GamePhase.Defeat, elapsed, screenInput);
+                this.UpdateMenu(this.saveDataWriter, GameStates.GamePhase.Achievements, elapsed, screenInput);
             }
             this.UpdateMenu(this.NrifrCNp0N, GameStates.GamePhase.Victory, elapsed, screenInput);
             foreach (KeyValuePair<GameStates.GamePhase, MenuScreen> screen in this.phaseScreens)
@@ -188,6 +189,7 @@ namespace Gameplay
                 case GameStates.GamePhase.PlaySelect:
                 case GameStates.GamePhase.Defeat:
                 case GameStates.GamePhase.Victory:
+                case GameStates.GamePhase.Achievements:
                     break;
                 case GameStates.GamePhase.Loading:
                     this.UpdateLoadingStep(elapsed);
@@ -264,7 +266,7 @@ namespace Gameplay
                 this.SetLoading(false);
             }
             // The result goes once the win's panel is left, the map once its phases are left (the
-            // HUD shows again).
+            // HUD shows again), the achievement's tray once the fight is left.
             if (this.currentPhase != GameStates.GamePhase.Victory && this.fadeOutTimer != null && this.fadeOutTimer.IsActive())
             {
                 this.fadeOutTimer.Deactivate();
@@ -272,6 +274,10 @@ namespace Gameplay
             if (this.currentPhase != GameStates.GamePhase.WorldMap && this.currentPhase != GameStates.GamePhase.Lobby && this.levelLoader.IsActive())
             {
                 this.levelLoader.Deactivate();
+            }
+            if (this.currentPhase != GameStates.GamePhase.Playing)
+            {
+                this.ShowAchievementPopup(false, Point.Zero);
             }
         }
 
@@ -395,6 +401,10 @@ namespace Gameplay
             if (this.achievementTracker.IsActive())
             {
                 this.achievementTracker.Draw(elapsed);
+            }
+            if (this.saveDataWriter.IsActive())
+            {
+                this.saveDataWriter.Draw(elapsed);
             }
             if (this.IsCutscenePlaying())
             {

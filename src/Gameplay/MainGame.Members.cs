@@ -271,6 +271,14 @@ namespace Gameplay
             this.OnLevelEndTransition(null);
         }
 
+        /// <summary>
+        /// The achievements page's Reset asks first; confirmed, the marks are cleared and shown.
+        /// </summary>
+        public void OnResetAchievements(Control sender, object data, int value)
+        {
+            this.messageDialog.ShowMessage(this.Language.Translate("Reset achievements"), false, (c, d, v) => { this.OnConfirmReset(true); this.saveDataWriter.Begin(true); }, null, null, 0);
+        }
+
         private void StartStoryMatch(Control sender, object data, int value)
         {
             this.StartStoryMode(null);

@@ -1,13 +1,16 @@
 using com.talrerex.HurricaneXOL.Protocols;
+using Microsoft.Xna.Framework;
 
 namespace Progression
 {
     /// <summary>
     /// The achievement system: one flag per achievement, kept in the array it is given (the save
-    /// record's).
+    /// record's); one newly gained shows on the game's tray.
     /// </summary>
     public class AchievementTracker : IAchievment
     {
+        private static readonly Point PopupPosition = new Point(840, 540);
+
         private bool[] records;
 
         public AchievementTracker(bool[] records)
@@ -25,6 +28,10 @@ namespace Progression
 
         public void Active(int index)
         {
+            if (!this.records[index])
+            {
+                AppHost.GameContext.GetInstance().wIuoiol2cY().ShowAchievementPopup(true, PopupPosition);
+            }
             this.records[index] = true;
         }
 
