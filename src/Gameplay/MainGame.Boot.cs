@@ -301,14 +301,19 @@ namespace Gameplay
         }
 
         /// <summary>
-        /// A level loading (BeginLevel) shows its progress and starts once loaded; a match waiting
-        /// for the effects goes on through UpdateLoading.
+        /// A level loading (BeginLevel) shows its progress and starts once loaded, after the
+        /// cutscene its catalog record names (which takes the loading screen's place); a match
+        /// waiting for the effects goes on through UpdateLoading.
         /// </summary>
         private void UpdateLoadingStep(float elapsed)
         {
             if (!this.isPaused)
             {
                 this.UpdateLoading(elapsed);
+                return;
+            }
+            if (this.IsCutscenePlaying())
+            {
                 return;
             }
             if (!this.loadingScreen.IsActive())
@@ -319,7 +324,14 @@ namespace Gameplay
             if (this.IsSaveThreadFinished() && !this.animationPlayer.IsActive())
             {
                 this.loadingScreen.JapYcU7Opq(100);
-                this.QueueScreen(this.PlayerController);
+                if (this.j1kD9kEbRL().FvaQntLch8 == "" && this.j1kD9kEbRL().NJGQGdZcey == "")
+                {
+                    this.QueueScreen(this.PlayerController);
+                }
+                else
+                {
+                    this.PlayLevelCutscene(this.activePlayerState);
+                }
             }
         }
 

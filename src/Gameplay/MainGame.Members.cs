@@ -118,8 +118,8 @@ namespace Gameplay
         }
 
         /// <summary>
-        /// Whether the cutscene playing is the scripted one, which keeps the music and mode as
-        /// they are when it stops.
+        /// Whether the cutscene playing is the scripted one, which keeps the music as it is when
+        /// it stops.
         /// </summary>
         public bool IsScript()
         {

@@ -390,9 +390,10 @@ namespace Game.Screens
 
         public void StopCutscene()
         {
-            // When a script is active, music and game mode are left unchanged.
+            // A scripted cutscene leaves the music as it is; its end still reaches its callback.
             if (m_Game.IsScript())
             {
+                m_Game.ResumeMode();
                 return;
             }
 

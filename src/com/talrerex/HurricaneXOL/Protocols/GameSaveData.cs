@@ -160,13 +160,14 @@ namespace com.talrerex.HurricaneXOL.Protocols
         }
 
         /// <summary>
-        /// Back to a new game: default options, no achievements, empty story progress.
+        /// Back to a new game: default options (cutscenes on), no achievements, empty story
+        /// progress.
         /// </summary>
         public void ResetData()
         {
             this.Vibration = true;
             this.VoiceLevel = 1f;
-            this.CutScene = false;
+            this.CutScene = true;
             this._iscomplete = false;
             this.archievements = new bool[12];
             this.storyRecrod = new StoryModeRecord();
