@@ -177,6 +177,7 @@ namespace Gameplay
             if (this.IsReady)
             {
                 this.UpdateMenu(this.achievementTracker, GameStates.GamePhase.Defeat, elapsed, screenInput);
+                this.UpdateMenu(this.saveDataWriter, GameStates.GamePhase.Achievements, elapsed, screenInput);
             }
             this.UpdateMenu(this.NrifrCNp0N, GameStates.GamePhase.Victory, elapsed, screenInput);
             foreach (KeyValuePair<GameStates.GamePhase, MenuScreen> screen in this.phaseScreens)
@@ -193,6 +194,7 @@ namespace Gameplay
                 case GameStates.GamePhase.PlaySelect:
                 case GameStates.GamePhase.Defeat:
                 case GameStates.GamePhase.Victory:
+                case GameStates.GamePhase.Achievements:
                     break;
                 case GameStates.GamePhase.Loading:
                     this.UpdateLoadingStep(elapsed);
@@ -276,7 +278,7 @@ namespace Gameplay
                 this.SetLoading(false);
             }
             // The result goes once the win's panel is left, the map once its phases are left (the
-            // HUD shows again).
+            // HUD shows again), the achievement's tray once the fight is left.
             if (this.currentPhase != GameStates.GamePhase.Victory && this.fadeOutTimer != null && this.fadeOutTimer.IsActive())
             {
                 this.fadeOutTimer.Deactivate();
@@ -284,6 +286,10 @@ namespace Gameplay
             if (this.currentPhase != GameStates.GamePhase.WorldMap && this.currentPhase != GameStates.GamePhase.Lobby && this.levelLoader.IsActive())
             {
                 this.levelLoader.Deactivate();
+            }
+            if (this.currentPhase != GameStates.GamePhase.Playing)
+            {
+                this.ShowAchievementPopup(false, Point.Zero);
             }
         }
 
@@ -307,14 +313,19 @@ namespace Gameplay
         }
 
         /// <summary>
-        /// A level loading (BeginLevel) shows its progress and starts once loaded; a match waiting
-        /// for the effects goes on through UpdateLoading.
+        /// A level loading (BeginLevel) shows its progress and starts once loaded, after the
+        /// cutscene its catalog record names (which takes the loading screen's place); a match
+        /// waiting for the effects goes on through UpdateLoading.
         /// </summary>
         private void UpdateLoadingStep(float elapsed)
         {
             if (!this.isPaused)
             {
                 this.UpdateLoading(elapsed);
+                return;
+            }
+            if (this.IsCutscenePlaying())
+            {
                 return;
             }
             if (!this.loadingScreen.IsActive())
@@ -325,7 +336,14 @@ namespace Gameplay
             if (this.IsSaveThreadFinished() && !this.animationPlayer.IsActive())
             {
                 this.loadingScreen.JapYcU7Opq(100);
-                this.QueueScreen(this.PlayerController);
+                if (this.j1kD9kEbRL().FvaQntLch8 == "" && this.j1kD9kEbRL().NJGQGdZcey == "")
+                {
+                    this.QueueScreen(this.PlayerController);
+                }
+                else
+                {
+                    this.PlayLevelCutscene(this.activePlayerState);
+                }
             }
         }
 
@@ -410,6 +428,10 @@ namespace Gameplay
             if (this.achievementTracker.IsActive())
             {
                 this.achievementTracker.Draw(elapsed);
+            }
+            if (this.saveDataWriter.IsActive())
+            {
+                this.saveDataWriter.Draw(elapsed);
             }
             if (this.IsCutscenePlaying())
             {

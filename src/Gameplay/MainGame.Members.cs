@@ -119,8 +119,8 @@ namespace Gameplay
         }
 
         /// <summary>
-        /// Whether the cutscene playing is the scripted one, which keeps the music and mode as
-        /// they are when it stops.
+        /// Whether the cutscene playing is the scripted one, which keeps the music as it is when
+        /// it stops.
         /// </summary>
         public bool IsScript()
         {
@@ -270,6 +270,14 @@ namespace Gameplay
         private void OnResultConfirmed(Control sender, object data, int value)
         {
             this.OnLevelEndTransition(null);
+        }
+
+        /// <summary>
+        /// The achievements page's Reset asks first; confirmed, the marks are cleared and shown.
+        /// </summary>
+        public void OnResetAchievements(Control sender, object data, int value)
+        {
+            this.messageDialog.ShowMessage(this.Language.Translate("Reset achievements"), false, (c, d, v) => { this.OnConfirmReset(true); this.saveDataWriter.Begin(true); }, null, null, 0);
         }
 
         private void StartStoryMatch(Control sender, object data, int value)
