@@ -112,7 +112,7 @@ namespace CombatAi
 
         /// <summary>
         /// The bodies an action has hit (and the body's own id once it has hit anything); reset
-        /// when the body's chain of actions ends.
+        /// when the body starts a new action.
         /// </summary>
         public class HitRegistry
         {

@@ -31,6 +31,7 @@ namespace CombatAi
          controlSpeed = GetSkillSpeedControl( skill );
          threatLevel = GetSkillThreat( skill );
          lastHitId = -1;
+         comboState.Reset();
          frameTick = 0;
          frameDelay = indexer.frameDelay;
          // Repeating the same skill only counts repeats; switching skills resets the counters and
