@@ -1,0 +1,41 @@
+using Gameplay;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Hurricane.Tests
+{
+    public partial class MainGameTests
+    {
+        /// <summary>
+        /// Play, then Story, then the player, who faces the enemies coming at it, taps A (held for
+        /// six frames out of twelve): each blow hurts again the foes the last one hurt, so both
+        /// fall before the player does and the win panel shows.
+        /// </summary>
+        [Fact]
+        public void APlayerWhoFacesTheEnemiesAndAttacksWinsTheLevel()
+        {
+            GameStates.GamePhase[] menus = { GameStates.GamePhase.MainMenu, GameStates.GamePhase.PlaySelect };
+            int chosen = 0;
+            int fought = 0;
+            zuWrxsF828mxxj9XFfC.Camera.Outcome outcome = zuWrxsF828mxxj9XFfC.Camera.Outcome.None;
+            MainGame game = RunGame((g, frame) =>
+            {
+                if (chosen < menus.Length && Phase(g) == menus[chosen] && g.IsReady && !Field<ScreenBase>(g, "animationPlayer").IsActive())
+                {
+                    Press(Keys.Enter);
+                    chosen++;
+                }
+                else if (Phase(g) == GameStates.GamePhase.Playing && ++fought % 12 < 6)
+                {
+                    Press(Keys.A);
+                }
+                outcome = Field<zuWrxsF828mxxj9XFfC.Camera>(g, "engineHost").LastOutcome;
+                return Phase(g) == GameStates.GamePhase.Victory || Phase(g) == GameStates.GamePhase.Defeat;
+            });
+            LeaveScene(game);
+            Assert.Equal(GameStates.GamePhase.Victory, Phase(game));
+            Assert.True(Field<ScreenBase>(game, "NrifrCNp0N").IsActive());
+            Assert.Equal(zuWrxsF828mxxj9XFfC.Camera.Outcome.Won, outcome);
+        }
+    }
+}
