@@ -1,3 +1,4 @@
+using System;
 using Gameplay;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -14,18 +15,12 @@ namespace Hurricane.Tests
         [Fact]
         public void APlayerWhoFacesTheEnemiesAndAttacksWinsTheLevel()
         {
-            GameStates.GamePhase[] menus = { GameStates.GamePhase.MainMenu, GameStates.GamePhase.PlaySelect };
-            int chosen = 0;
+            Func<MainGame, bool> story = IntoTheStory();
             int fought = 0;
             zuWrxsF828mxxj9XFfC.Camera.Outcome outcome = zuWrxsF828mxxj9XFfC.Camera.Outcome.None;
             MainGame game = RunGame((g, frame) =>
             {
-                if (chosen < menus.Length && Phase(g) == menus[chosen] && g.IsReady && !Field<ScreenBase>(g, "animationPlayer").IsActive())
-                {
-                    Press(Keys.Enter);
-                    chosen++;
-                }
-                else if (Phase(g) == GameStates.GamePhase.Playing && ++fought % 12 < 6)
+                if (story(g) && ++fought % 12 < 6)
                 {
                     Press(Keys.A);
                 }
