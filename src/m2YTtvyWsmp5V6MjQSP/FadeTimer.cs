@@ -84,9 +84,12 @@ namespace m2YTtvyWsmp5V6MjQSP
             return !this.HasOpenedAll;
         }
 
+        /// <summary>
+        /// Takes a clear's records; a clear that names no chapter keeps the one its level began.
+        /// </summary>
         public void ChangeData(string chapterName, string levelName, GameSaveData.ClearRecord record, GameSaveData.ClearDetailsRecord details, GameSaveData.ClearScoreCoop localScore, GameSaveData.ClearScoreCoop webScore, bool upload)
         {
-            this.chapter = chapterName;
+            this.chapter = chapterName ?? this.chapter;
             this.level = levelName;
             this.record = record;
             this.details = details;
