@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using Audio;
 using com.talrerex.HurricaneXOL.Engine;
 using com.talrerex.HurricaneXOL.Protocols;
@@ -23,13 +25,20 @@ namespace AppHost
 
         /// <summary>
         /// Loads the audio settings (the XACT engine) and readies the music, and reads the save
-        /// the game writes (MainGame.WriteSaveFile's path), where there is one.
+        /// the game wrote last (MainGame.WriteSaveFile's path: its prefix, then the save name,
+        /// which is kept for the next save), where there is one.
         /// </summary>
         public void LoadSettings()
         {
             this.audioEngine = new AudioEngine(GlobalSettings.BasePath + AudioSettingsFile);
             this.music.Initialize(this.audioEngine);
-            this.LoadSaveFile(FileSystem.BaseRoot + FeatureSwitches.FeatureFlags.GetString(5872) + GameSaveData.CurrentSaveName);
+            string prefix = FeatureSwitches.FeatureFlags.GetString(5872);
+            string last = Directory.GetFiles(FileSystem.BaseRoot, prefix + "*").OrderBy(File.GetLastWriteTimeUtc).LastOrDefault();
+            if (last != null)
+            {
+                GameSaveData.CurrentSaveName = Path.GetFileName(last).Substring(prefix.Length);
+                this.LoadSaveFile(last);
+            }
         }
 
         /// <summary>

@@ -96,7 +96,7 @@ namespace Gameplay
             this.InitializeUI();
             this.modelLoader = new pwug8LcMm8JUcHNuKAM.ModelCache(this);
             this.engineHost.UI = new ArenaHud.ArenaHudScreen(this.engineHost, this, this.modelLoader);
-            this.mainMenu = new MenuScreen(this, MainMenuPage, 0, this.OnQuit, this.OnPlayItem, this.OnStoreItem, this.OnAchievements, this.OnNewGame, this.OnLoadGameItem, this.OnQuit);
+            this.mainMenu = new MenuScreen(this, MainMenuPage, 0, this.OnQuit, this.OnPlayItem, this.OnStoreItem, this.OnAchievements, this.OnNewGameItem, this.OnLoadGameItem, this.OnQuit);
             this.playSelectMenu = new MenuScreen(this, PlaySelectPage, 0, this.OnBackToMainMenu, this.StartStoryMatch, this.StartSurvivalMatch, this.StartChallengeMatch, this.StartMatch, this.StartCustomMatch, this.OnTutorialOn, this.OnTutorialOff);
             this.loadGameMenu = new MenuScreen(this, "loadgame.xml", 0, this.OnBackToMainMenu, this.OnSaveChosen);
             this.singlePlayerSetup = new MenuScreen(this, null, 0, this.OnBackToMainMenu);

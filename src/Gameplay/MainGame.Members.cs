@@ -322,6 +322,16 @@ namespace Gameplay
         }
 
         /// <summary>
+        /// New game (the main menu's fourth item, GameStartState.NewGame) starts over on the
+        /// story's catalog, whose world map follows.
+        /// </summary>
+        private void OnNewGameItem(Control sender, object data, int value)
+        {
+            this.levelLoader.LoadCatalog(FeatureSwitches.FeatureFlags.GetString(7844));
+            this.OnNewGame(sender, data, value);
+        }
+
+        /// <summary>
         /// The ending leads to the credits.
         /// </summary>
         private void OnEndingConfirmed(Control sender, object data, int value)

@@ -35,6 +35,7 @@ namespace Hurricane.Tests
                     return newGame(g) && Settled(g, GameStates.GamePhase.WorldMap);
                 });
                 Assert.Equal(GameStates.GamePhase.WorldMap, Phase(game));
+                Assert.True(Field<IehvBy6hllUd7lYhev.Camera>(game, "levelLoader").GetSelectedLevel().IsUnlocked());
                 Assert.Empty(AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.levelRecords);
                 Assert.NotNull(GameSaveData.CurrentSaveName);
             }
