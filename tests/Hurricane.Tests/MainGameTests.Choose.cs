@@ -1,6 +1,5 @@
 using System;
 using com.talrerex.HurricaneXOL.Protocols;
-using Engine.Base;
 using Gameplay;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -87,11 +86,8 @@ namespace Hurricane.Tests
         [Fact]
         public void PreparesConfirmStartsTheLevel()
         {
-            foreach (string name in new[] { "Placeholder", "Placeholder2" })
-            {
-                int id = Utility.GetStringHash(name);
-                AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.levelRecords[id] = new GameSaveData.StoryModeRecord.LevelRecord { ID = id, bestTotal = 100 };
-            }
+            SetCleared("Placeholder", 100);
+            SetCleared("Placeholder2", 100);
             string shown = null;
             Func<MainGame, bool> script = Choose((GameStates.GamePhase.MainMenu, Keys.Enter), (GameStates.GamePhase.PlaySelect, Keys.Enter), (GameStates.GamePhase.Prepare, Keys.Enter));
             MainGame game = RunGame((g, frame) =>
