@@ -1,7 +1,4 @@
-using System.IO;
-using System.Linq;
 using Audio;
-using com.talrerex.HurricaneXOL.Engine;
 using com.talrerex.HurricaneXOL.Protocols;
 using Microsoft.Xna.Framework.Audio;
 
@@ -25,20 +22,13 @@ namespace AppHost
 
         /// <summary>
         /// Loads the audio settings (the XACT engine) and readies the music, and reads the save
-        /// the game wrote last (MainGame.WriteSaveFile's path: its prefix, then the save name,
-        /// which is kept for the next save), where there is one.
+        /// the game wrote last.
         /// </summary>
         public void LoadSettings()
         {
             this.audioEngine = new AudioEngine(GlobalSettings.BasePath + AudioSettingsFile);
             this.music.Initialize(this.audioEngine);
-            string prefix = FeatureSwitches.FeatureFlags.GetString(5872);
-            string last = Directory.GetFiles(FileSystem.BaseRoot, prefix + "*").OrderBy(File.GetLastWriteTimeUtc).LastOrDefault();
-            if (last != null)
-            {
-                GameSaveData.CurrentSaveName = Path.GetFileName(last).Substring(prefix.Length);
-                this.LoadSaveFile(last);
-            }
+            this.LoadLastSaveFile();
         }
 
         /// <summary>
