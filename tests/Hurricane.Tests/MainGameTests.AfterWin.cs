@@ -66,25 +66,10 @@ namespace Hurricane.Tests
         /// <summary>
         /// After Victory, the first item (Continue), until the phase the flow leads to is up.
         /// </summary>
-        private static Func<MainGame, bool> ContinueTo(GameStates.GamePhase phase, Action<MainGame> then)
+        private static Func<MainGame, bool> ContinueTo(GameStates.GamePhase phase)
         {
-            bool pressed = false;
-            return g =>
-            {
-                if (!pressed && Settled(g, GameStates.GamePhase.Victory))
-                {
-                    Press(Keys.Enter);
-                    pressed = true;
-                    return false;
-                }
-                Press();
-                if (pressed && Settled(g, phase))
-                {
-                    then(g);
-                    return true;
-                }
-                return false;
-            };
+            Func<MainGame, bool> confirm = Choose((GameStates.GamePhase.Victory, Keys.Enter));
+            return g => confirm(g) && Settled(g, phase);
         }
 
         [Fact]
@@ -113,11 +98,17 @@ namespace Hurricane.Tests
         {
             bool saved = false;
             bool lobby = false;
-            MainGame game = WinTheStory(ContinueTo(GameStates.GamePhase.Lobby, g =>
+            Func<MainGame, bool> lobbyUp = ContinueTo(GameStates.GamePhase.Lobby);
+            MainGame game = WinTheStory(g =>
             {
+                if (!lobbyUp(g))
+                {
+                    return false;
+                }
                 saved = File.Exists(SavePath);
                 lobby = Field<System.Collections.Generic.Dictionary<GameStates.GamePhase, MenuScreen>>(g, "phaseScreens")[GameStates.GamePhase.Lobby].IsActive();
-            }));
+                return true;
+            });
             Assert.True(saved);
             Assert.True(lobby);
             Assert.False(Field<ScreenBase>(game, "fadeOutTimer").IsActive());
@@ -137,7 +128,7 @@ namespace Hurricane.Tests
         public void TheNextStartReadsTheClearFromTheSave()
         {
             int best = 0;
-            WinTheStory(ContinueTo(GameStates.GamePhase.Lobby, g => { }), () =>
+            WinTheStory(ContinueTo(GameStates.GamePhase.Lobby), () =>
             {
                 AppHost.GameContext.GetInstance().GameSaveData.ResetData();
                 RunGame((g, frame) => MenuReady(g));

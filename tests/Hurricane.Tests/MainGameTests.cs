@@ -189,19 +189,8 @@ namespace Hurricane.Tests
         /// </summary>
         private static Func<MainGame, bool> IntoTheStory()
         {
-            GameStates.GamePhase[] menus = { GameStates.GamePhase.MainMenu, GameStates.GamePhase.PlaySelect };
-            int chosen = 0;
-            return g =>
-            {
-                if (chosen < menus.Length && Phase(g) == menus[chosen] && g.IsReady && !Field<ScreenBase>(g, "animationPlayer").IsActive())
-                {
-                    Press(Keys.Enter);
-                    chosen++;
-                    return false;
-                }
-                Press();
-                return Fighting(g);
-            };
+            Func<MainGame, bool> menus = Choose((GameStates.GamePhase.MainMenu, Keys.Enter), (GameStates.GamePhase.PlaySelect, Keys.Enter));
+            return g => menus(g) && Fighting(g);
         }
 
         [Fact]
@@ -248,19 +237,12 @@ namespace Hurricane.Tests
         [Fact]
         public void AFallenPlayerReachesTheMainMenuThroughTheLossPanel()
         {
-            GameStates.GamePhase[] screens = { GameStates.GamePhase.MainMenu, GameStates.GamePhase.PlaySelect, GameStates.GamePhase.Defeat, GameStates.GamePhase.Defeat };
-            Keys[] keys = { Keys.Enter, Keys.Enter, Keys.Down, Keys.Enter };
+            Func<MainGame, bool> script = Choose((GameStates.GamePhase.MainMenu, Keys.Enter), (GameStates.GamePhase.PlaySelect, Keys.Enter), (GameStates.GamePhase.Defeat, Keys.Down), (GameStates.GamePhase.Defeat, Keys.Enter));
             bool panelShown = false;
-            int chosen = 0;
             MainGame game = RunGame((g, frame) =>
             {
-                if (chosen < screens.Length && Phase(g) == screens[chosen] && g.IsReady && !Field<ScreenBase>(g, "animationPlayer").IsActive())
-                {
-                    panelShown |= Field<ScreenBase>(g, "achievementTracker").IsActive();
-                    Press(keys[chosen++]);
-                    return false;
-                }
-                return chosen == screens.Length && MenuReady(g);
+                panelShown |= Phase(g) == GameStates.GamePhase.Defeat && Field<ScreenBase>(g, "achievementTracker").IsActive();
+                return script(g) && MenuReady(g);
             });
             LeaveScene(game);
             Assert.True(panelShown);
