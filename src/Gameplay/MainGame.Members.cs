@@ -190,10 +190,12 @@ namespace Gameplay
         }
 
         /// <summary>
-        /// After the tutorial choice, the story starts.
+        /// After the tutorial choice, the story starts: its world map, unless the story queues
+        /// Prepare or starts a level (their scene change takes the map's place).
         /// </summary>
         private void HandleBoss(object state)
         {
+            this.QueueScreen(GameStates.GamePhase.WorldMap);
             this.StartStoryMode(state);
         }
 
@@ -282,7 +284,7 @@ namespace Gameplay
 
         private void StartStoryMatch(Control sender, object data, int value)
         {
-            this.StartStoryMode(null);
+            this.HandleBoss(null);
         }
 
         /// <summary>
@@ -290,7 +292,7 @@ namespace Gameplay
         /// </summary>
         private void StartChallengeMatch(Control sender, object data, int value)
         {
-            this.StartStoryMode(null);
+            this.HandleBoss(null);
             this.gameMode = GameMode.Challenge;
         }
 

@@ -277,7 +277,7 @@ namespace IehvBy6hllUd7lYhev
 
         /// <summary>
         /// The first level is always open (not new, as a direct story start opens it), and each
-        /// level after a cleared one opens as new.
+        /// level after a cleared one opens, new unless cleared itself.
         /// </summary>
         public void UpdateUnlocks()
         {
@@ -288,7 +288,7 @@ namespace IehvBy6hllUd7lYhev
                 {
                     if (open && !level.IsUnlocked())
                     {
-                        level.Unlock(level != this.scrolls[0].Levels[0]);
+                        level.Unlock(level != this.scrolls[0].Levels[0] && !level.IsCleared());
                     }
                     open = level.IsCleared();
                 }
@@ -307,10 +307,11 @@ namespace IehvBy6hllUd7lYhev
         }
 
         /// <summary>
-        /// The map is shown in place of the HUD.
+        /// The map is shown in place of the HUD, its cursor on the selected level.
         /// </summary>
         public override void Activate()
         {
+            this.SetCursor(this.scrollIndex, this.levelIndex);
             this.arena.ShowUI(false);
             base.Activate();
         }

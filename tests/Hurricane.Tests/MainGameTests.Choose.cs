@@ -67,6 +67,31 @@ namespace Hurricane.Tests
             Assert.True(hud);
         }
 
+        /// <summary>
+        /// One level cleared and the next opened: Story shows the story's map, its cursor on the
+        /// selected level and the next marked new; down and confirm play the next.
+        /// </summary>
+        [Fact]
+        public void StoryWithANewLevelOpenShowsItsMapWhereTheNewLevelIsPlayed()
+        {
+            SetCleared("Placeholder", 100);
+            Func<MainGame, bool> script = Choose((GameStates.GamePhase.MainMenu, Keys.Enter), (GameStates.GamePhase.PlaySelect, Keys.Enter), (GameStates.GamePhase.WorldMap, Keys.Down), (GameStates.GamePhase.WorldMap, Keys.Enter));
+            string map = null;
+            MainGame game = RunGame((g, frame) =>
+            {
+                if (map == null && Settled(g, GameStates.GamePhase.WorldMap))
+                {
+                    GUIEngine.Page page = (GUIEngine.Page)typeof(ScreenBase).GetField("Page", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Field<IehvBy6hllUd7lYhev.Camera>(g, "levelLoader"));
+                    map = ((GUIEngine.Label)page.FindChild("Text", true)).Text;
+                }
+                return script(g) && Fighting(g);
+            });
+            AppHost.GameContext.GetInstance().GameSaveData.ResetData();
+            LeaveScene(game);
+            Assert.Equal("> Placeholder Cleared\nPlaceholder2 New\n\n", map);
+            Assert.Equal("Placeholder2", Played(game).Name);
+        }
+
         [Fact]
         public void TheLevelSelectStartsAVersusFight()
         {

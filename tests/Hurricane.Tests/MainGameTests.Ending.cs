@@ -63,13 +63,14 @@ namespace Hurricane.Tests
 
         /// <summary>
         /// A save in the folder the load menu lists is its item; choosing it reads it and the
-        /// world map shows its cleared level.
+        /// world map shows its cleared levels, the second (opened by the first) cleared, not new.
         /// </summary>
         [Fact]
         public void LoadGameListsASaveAndLoadingItRestoresTheClearedLevel()
         {
             const string file = "Content/7818/7830";
             SetCleared("Placeholder", 77);
+            SetCleared("Placeholder2", 77);
             using (Stream stream = File.Create(file))
             {
                 AppHost.GameContext.GetInstance().SaveGameData(stream);
@@ -79,10 +80,11 @@ namespace Hurricane.Tests
             try
             {
                 MainGame game = RunGame((g, frame) => script(g) && Settled(g, GameStates.GamePhase.WorldMap));
-                IehvBy6hllUd7lYhev.Camera.CameraMode level = Field<IehvBy6hllUd7lYhev.Camera>(game, "levelLoader").GetScrolls()[0].Levels[0];
+                IehvBy6hllUd7lYhev.Camera.CameraMode[] levels = Field<IehvBy6hllUd7lYhev.Camera>(game, "levelLoader").GetScrolls()[0].Levels;
                 Assert.Equal(GameStates.GamePhase.WorldMap, Phase(game));
-                Assert.True(level.IsCleared());
-                Assert.Equal(77, level.BestTotal);
+                Assert.Equal(77, levels[0].BestTotal);
+                Assert.True(levels[1].IsCleared());
+                Assert.False(levels[1].IsNew());
             }
             finally
             {
