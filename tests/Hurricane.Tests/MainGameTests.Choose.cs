@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using com.talrerex.HurricaneXOL.Protocols;
 using Gameplay;
 using Microsoft.Xna.Framework.Input;
@@ -92,16 +93,45 @@ namespace Hurricane.Tests
             Assert.Equal("Placeholder2", Played(game).Name);
         }
 
+        /// <summary>
+        /// Custom, then the level select's level: the player, tapping A as in the story, wins the
+        /// versus fight; Continue leads to the Versus result, whose item returns to the main menu.
+        /// </summary>
         [Fact]
-        public void TheLevelSelectStartsAVersusFight()
+        public void AVersusFightWonByPlayReachesTheVersusResultAndItsMainMenu()
         {
-            Func<MainGame, bool> script = Choose((GameStates.GamePhase.MainMenu, Keys.Enter), (GameStates.GamePhase.PlaySelect, Keys.Down), (GameStates.GamePhase.PlaySelect, Keys.Down),
+            Func<MainGame, bool> custom = Choose((GameStates.GamePhase.MainMenu, Keys.Enter), (GameStates.GamePhase.PlaySelect, Keys.Down), (GameStates.GamePhase.PlaySelect, Keys.Down),
                 (GameStates.GamePhase.PlaySelect, Keys.Down), (GameStates.GamePhase.PlaySelect, Keys.Down), (GameStates.GamePhase.PlaySelect, Keys.Enter), (GameStates.GamePhase.LevelSelect, Keys.Enter));
-            MainGame game = RunGame((g, frame) => script(g) && Fighting(g));
-            App.Arena.ArenaAgent arena = LeaveScene(game);
-            Assert.Equal(GameMode.Vs, Field<GameMode>(game, "gameMode"));
-            Assert.True(arena.battle.objects.GetObjectByID(arena.battle.asHejDcbjok[0].tKdeTP16NEb, out CombatAi.ActorBody player));
-            Assert.Equal(VersusSettings.DefaultStock, player.life.Max);
+            Func<MainGame, bool> after = Choose((GameStates.GamePhase.Victory, Keys.Enter), (GameStates.GamePhase.VersusResult, Keys.Enter));
+            int fought = 0;
+            bool versus = false;
+            bool result = false;
+            try
+            {
+                MainGame game = RunGame((g, frame) =>
+                {
+                    if (!custom(g))
+                    {
+                        return false;
+                    }
+                    if (Fighting(g) && ++fought % 12 < 6)
+                    {
+                        versus = Field<GameMode>(g, "gameMode") == GameMode.Vs;
+                        Press(Keys.A);
+                    }
+                    result |= Settled(g, GameStates.GamePhase.VersusResult);
+                    return Phase(g) == GameStates.GamePhase.Defeat || (after(g) && MenuReady(g));
+                });
+                LeaveScene(game);
+                Assert.True(versus);
+                Assert.True(result);
+                Assert.Equal(GameStates.GamePhase.MainMenu, Phase(game));
+            }
+            finally
+            {
+                File.Delete(SavePath);
+                AppHost.GameContext.GetInstance().GameSaveData.ResetData();
+            }
         }
 
         /// <summary>

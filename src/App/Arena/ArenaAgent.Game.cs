@@ -31,7 +31,6 @@ namespace App.Arena
         internal LohData progress = new LohData();
         private LevelData level = new LevelData();
         private GameSaveData.DifficultyLevel difficulty;
-        private GameMode gameMode;
         private readonly ComboMeter comboMeter = new ComboMeter();
         private readonly PlayerScoreState[] scores = { new PlayerScoreState(), new PlayerScoreState() };
         private readonly TargetTracking.TargetTracker[] ringTrackers = { new TargetTracking.TargetTracker(), new TargetTracking.TargetTracker() };
@@ -124,13 +123,13 @@ namespace App.Arena
         }
 
         /// <summary>
-        /// Starts the level from the checkpoint (reward): the players at their starts, then the
-        /// waves that appear at the start.
+        /// Starts the level from the checkpoint (reward): the players at their starts (a player's
+        /// health stock, where given, is that many lives' worth of life), then the waves that
+        /// appear at the start.
         /// </summary>
         public void StartGame(long startTick, GameStartState gameStartState, bool tutorialOn, GameMode gameMode, int reward, StageState stagestate, bool allreadyclearbonus1, bool allreadyclearbonus2, string bounsString, PlayerStartInfo[] psi)
         {
             this.lastTick = startTick;
-            this.gameMode = gameMode;
             this.checkPoint = reward;
             this.levelOver = false;
             this.battle.paused = false;
@@ -151,7 +150,7 @@ namespace App.Arena
                 }
                 SpawnTask.StartPoint start = this.level.playerStarts[Math.Min(p, this.level.playerStarts.Length - 1)];
                 UnitInside unit = new UnitInside();
-                unit.InitAsPlayer(psi != null && psi[p].healthNum > 0 ? psi[p].healthNum : this.progress.maxLife, (int)this.difficulty, string.Empty, UnitDB.Type.Hero);
+                unit.InitAsPlayer(this.progress.maxLife * (psi != null && psi[p].healthNum > 0 ? psi[p].healthNum : 1), (int)this.difficulty, string.Empty, UnitDB.Type.Hero);
                 unit.sideProp.group += gameMode == GameMode.Vs ? p : 0;
                 unit.Init(this.level.stage);
                 ActorBody body = this.battle.AddUnit(unit, start.pos, state, -1, this.eventHandler);
@@ -377,7 +376,7 @@ namespace App.Arena
                 this.FinishLevel(false);
                 return;
             }
-            if (foeAlive || this.gameMode == GameMode.Vs)
+            if (foeAlive)
             {
                 return;
             }
