@@ -58,6 +58,15 @@ namespace Hurricane.Tests
             Field<zuWrxsF828mxxj9XFfC.Camera>(g, "engineHost").GameWin(null, null, record, new GameSaveData.ClearDetailsRecord(), new GameSaveData.ClearScoreCoop(), new GameSaveData.ClearScoreCoop(), 0, false);
         }
 
+        /// <summary>
+        /// The text of the screen's page's Text label.
+        /// </summary>
+        private static string PageText(ScreenBase screen)
+        {
+            Page page = (Page)typeof(ScreenBase).GetField("Page", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
+            return ((Label)page.FindChild("Text", true)).Text;
+        }
+
         private static bool Settled(MainGame g, GameStates.GamePhase phase)
         {
             return Phase(g) == phase && !Field<ScreenBase>(g, "animationPlayer").IsActive();
@@ -84,8 +93,7 @@ namespace Hurricane.Tests
                     return false;
                 }
                 ScreenBase result = Field<ScreenBase>(g, "fadeOutTimer");
-                Page page = (Page)typeof(ScreenBase).GetField("Page", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(result);
-                text = result.IsActive() ? ((Label)page.FindChild("Text", true)).Text : null;
+                text = result.IsActive() ? PageText(result) : null;
                 panel = Field<ScreenBase>(g, "NrifrCNp0N").IsActive();
                 return true;
             });

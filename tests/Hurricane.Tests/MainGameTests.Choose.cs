@@ -82,8 +82,7 @@ namespace Hurricane.Tests
             {
                 if (map == null && Settled(g, GameStates.GamePhase.WorldMap))
                 {
-                    GUIEngine.Page page = (GUIEngine.Page)typeof(ScreenBase).GetField("Page", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Field<IehvBy6hllUd7lYhev.Camera>(g, "levelLoader"));
-                    map = ((GUIEngine.Label)page.FindChild("Text", true)).Text;
+                    map = PageText(Field<IehvBy6hllUd7lYhev.Camera>(g, "levelLoader"));
                 }
                 return script(g) && Fighting(g);
             });
