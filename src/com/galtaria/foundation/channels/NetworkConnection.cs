@@ -199,9 +199,11 @@ namespace com.galtaria.foundation.channels
             // proactive closure.
             this.ProactiveClosure = true;
 
-            if (this.Reactor != null)
+            // Only the close that stopped the reactor clears it, after the break it raised has
+            // dropped the connection (a close raised by that break finds it already stopped).
+            IReactor reactor = this.Reactor;
+            if (reactor != null && reactor.Stop())
             {
-                this.Reactor.Stop();
                 // Clearing the reactor makes Update and NextBufferSize skip it; Id throws from
                 // here on.
                 this.Reactor = null;
