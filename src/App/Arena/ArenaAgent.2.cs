@@ -385,6 +385,7 @@ namespace App.Arena
                             this.SpawnBeam("beam_line", null, hitObject.GetLockOnPosition(),
                                 hitObject.GetFacing(), hitObject.Size, null);
                             this.PlaySound("lightning_t1", ref hitObject.Position, hitObject, launcher);
+                            missile.RegisterHit(iCollisionId);
                         }
                         else if (reaction == ActorBody.ReactionKind.EmitSecondaryArc)
                         {
