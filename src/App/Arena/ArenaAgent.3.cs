@@ -82,7 +82,9 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 				continue;
 			}
 			CombatAi.ActorBody body = null;
-			battle.yFEej3N14em.GetObjectByID(character.tKdeTP16NEb, ref body);
+			if (!battle.yFEej3N14em.GetObjectByID(character.tKdeTP16NEb, ref body)) {
+				continue;
+			}
 			Microsoft.Xna.Framework.Vector3 flatPosition = supply.mxIMoqlbaW;
 			// The body's height is copied in so that the 1-unit pickup test below measures
 			// distance in the horizontal plane only.
@@ -362,7 +364,6 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			spawnRegion.max = caller.Position;
 		}
 		else {
-			spawnRegion = battle.IL9ejNabEQF.spawnTasks[caller.EuNe3QlIXxc].region;
 			if ((battle.IL9ejNabEQF.spawnTasks[caller.EuNe3QlIXxc].region.Cross(ref spawnRegion.min, ref spawnRegion.max) == false)) {
 				spawnRegion = battle.IL9ejNabEQF.spawnTasks[caller.EuNe3QlIXxc].region;
 			}
@@ -506,9 +507,9 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			return;
 		}
 		// Flight time is the fall from the start height plus any rise and fall from the initial
-		// upward speed. With Z = 5 and gravity 10 the fall part is sqrt(5), about 2.24.
+		// upward speed. With Z = 5 and gravity 10 the fall part is sqrt(1), which is 1.
 		float flightTime = ((float)(System.Math.Sqrt(((2f * from.Z) 
-						* (from.Z / floor.Gravity)))));
+						/ floor.Gravity))));
 		if ((supply.GHhMBZbIDV.Z > 0f)) {
 			flightTime += (2f * (supply.GHhMBZbIDV.Z / floor.Gravity));
 		}
