@@ -700,9 +700,9 @@ namespace App.Arena {
         private bool TryUseSkillGroup (com.talrerex.HurricaneXOL.GameLogic.SkillGroup group, FightInput input, ActorBody body, com.talrerex.HurricaneXOL.GameLogic.ComboSet.Direct direct) 
         {
             int index;
-            // With flag 1644 on, the first entry starts unconditionally and skips every null
-            // check. The group and its comboSet must be non-null and non-empty before this point.
-            if (FeatureFlags.IsEnabled (1644)) 
+            // With flag 1644 on, the first entry starts unconditionally along the current facing.
+            // A null or empty group goes on to the checks below.
+            if (FeatureFlags.IsEnabled (1644) && group != null && group.comboSet != null && group.comboSet.Length > 0) 
             {
                 StartSkillKeepDirection (body, group.comboSet[0].nextSkill, group.comboSet[0].startFrame, group.comboSet[0].switchReverse, body.GetDirection (), group.comboSet[0].dashSpeed, group.comboSet[0].transferSet, group.comboSet[0].isChaseAttack);
                 return true;
