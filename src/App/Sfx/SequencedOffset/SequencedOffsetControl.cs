@@ -40,11 +40,10 @@ namespace App.Sfx.SequencedOffset
 			if (lifetime > 0)
 			{
 				// The first index seen gets offsets[0] whatever its value. Assignments persist
-				// across cycles, and more distinct indices than offsets throws from the list
-				// indexer.
+				// across cycles, and indices beyond the number of offsets wrap around the list.
 				if (!this.assignedOffsets.ContainsKey(index))
 				{
-					this.assignedOffsets.Add(index, this.offsets[this.assignedOffsets.Count]);
+					this.assignedOffsets.Add(index, this.offsets.Count > 0 ? this.offsets[this.assignedOffsets.Count % this.offsets.Count] : Vector3.Zero);
 				}
 				position += this.assignedOffsets[index];
 			}
