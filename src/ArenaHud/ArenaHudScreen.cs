@@ -186,8 +186,8 @@ namespace ArenaHud
             }
             else if (this.tipElapsed < this.tipFadeInTime + this.tipHoldTime + this.tipFadeOutTime)
             {
-                float fadeTime = this.tipElapsed - this.tipFadeInTime - this.tipHoldTime;
-                alpha = (byte)((1f - fadeTime) / this.tipFadeOutTime * (float)0xff);
+                float fadeTime = (this.tipElapsed - this.tipFadeInTime - this.tipHoldTime) / this.tipFadeOutTime;
+                alpha = (byte)((1f - fadeTime) * (float)0xff);
                 this.tipLabel.Top = (int)this.tipEndTop;
                 this.tipLabel.Left = (int)(1280f * fadeTime + this.tipStartLeft * (1f - fadeTime));
             }
@@ -629,7 +629,7 @@ namespace ArenaHud
                 // the value changes.
                 if (this.imageTargetImage.UserProperty != value)
                 {
-                    this.imageTargetImage.File = "IMAGE_TARGET_FILE";
+                    this.imageTargetImage.File = value;
                     // Expects at least one backslash; the second part minus its last four
                     // characters (the extension), lowercased, is the portrait key, so
                     // "Dir\\Name.png" gives "name".
