@@ -204,9 +204,8 @@ namespace CombatAi
 								xopeWU9XYic(Skill.LowerGuard, 0, angle, guardFlag);
 							}
 						}
-						// attacker is used here without a null check, so a guard against a quake
-						// or missile alone depends on attacker being set.
-						threatLevel = MathHelper.Min(threatLevel, attacker.threatLevel);
+						// The threat level is only taken over when an attacker is set.
+						if (attacker != null) threatLevel = MathHelper.Min(threatLevel, attacker.threatLevel);
 						break;
 					}
 				case ReactionKind.BlindGuard:
@@ -269,7 +268,7 @@ namespace CombatAi
 					{
 						missile.zMqPOQC5ts.GetBumpProp(UnitInstance.baseProp.bodyType, ref bump);
 					}
-					if (bump != null && bump.speedXY < 0) backSpeed = -bump.speedXY;
+					if (bump != null && bump.speedXY < 0) backSpeed = bump.speedXY;
 					// Breaking out of StrongHold gives a longer stun (2000) than a normal break
 					// (500).
 					if (hdpe3raSYnq == BodyState.StrongHold)
@@ -553,7 +552,7 @@ namespace CombatAi
 			{
 				if ((JiBeQPYQRP9() != MoveStateData.Unlock && !hRQecrKgj0w(FightState.Unlock))
 					|| !ActivePlan.Decide(UnitInstance.fightProp.index_Attack, IsAirborne, Movement.targetDistXY,
-						Movement.targetRadius, Movement.targetDistZ, Movement.targetDirectXY))
+						Movement.targetRadius, Movement.targetDistZ, Movement.targetDirectXY - RDleQKYooJ6()))
 				{
 					// A refused attack waits 500 before aiming clears again.
 					Movement.aiming = 500;
