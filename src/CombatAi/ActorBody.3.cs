@@ -543,7 +543,7 @@ namespace CombatAi
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool ShouldGuardWithStamina()
 		{
-			if (this.targetAgent == null || !this.targetAgent.CurrentSkill.noUseToGuard)
+			if (this.targetAgent == null || this.targetAgent.CurrentSkill.noUseToGuard)
 			{
 				return false;
 			}
