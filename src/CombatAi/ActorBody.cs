@@ -99,7 +99,6 @@ namespace CombatAi
          int[] actIds = com.talrerex.HurricaneXOL.GameLogic.HurricaneDB.actLists.GetActListID( newActId );
          bool[] mirrors = com.talrerex.HurricaneXOL.GameLogic.HurricaneDB.actLists.GetActMirror( newActId );
          float[] rotations = com.talrerex.HurricaneXOL.GameLogic.HurricaneDB.actLists.GetActRotation( newActId );
-         HitTimer.Init( 1f );
          if ( Character != null ) {
             Character.SkipFrame = com.talrerex.HurricaneXOL.GameLogic.HurricaneDB.actLists.GetSkipFrame( newActId );
             Character.ChangePoseKeyIndex( motion , actIds , mirrors , rotations , frame , mirror , keepFrame );
