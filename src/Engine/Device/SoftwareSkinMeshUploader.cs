@@ -39,7 +39,7 @@ namespace Engine.Device
             mbd.vertsNum = vertsNum;
             // Element arrays are cached per vertex description ID, so meshes sharing a layout
             // build it only once.
-            int descID = mesh.SkinVertexDescs.GetUniqueID();
+            int descID = mesh.VertexDescs.GetUniqueID();
             VertexElementArray vertDeclAttr;
             if (m_vertexElementArrayMap.ContainsKey(descID))
             {
