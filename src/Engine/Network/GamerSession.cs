@@ -91,9 +91,9 @@ namespace Engine.Network
         /// </summary>
         public void UpdateInProgressJobs(int deltaTime)
         {
-            // While no job is pending or it is still running, nothing advances, including the None
-            // idle timer and ReadyToPlay packet handling.
-            if (mAsyncJob == null || !mAsyncJob.IsCompleted)
+            // While a pending job is still running, nothing advances; states without a job
+            // (None, ReadyToPlay) are updated every frame.
+            if (mAsyncJob != null && !mAsyncJob.IsCompleted)
                 return;
 
             switch (mStartState)
@@ -115,8 +115,9 @@ namespace Engine.Network
                     }
                     else
                     {
-                        // ChangeStartState ignores the same state, so this does not start a new
+                        // ChangeStartState ignores the same state, so leave it first to start a new
                         // search.
+                        mStartState = SessionState.None;
                         ChangeStartState(SessionState.Searching);
                     }
                     break;
