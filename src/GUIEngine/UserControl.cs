@@ -56,7 +56,7 @@ namespace GUIEngine
 			{
 				for (int i = 0; i < this.PropertyList.Count; i++)
 				{
-					this.PropertyList[i] = this.PropertyArray[i];
+					this.PropertyList[i] = value[i];
 					this.PropertyList[i].SetCurrentPageProperty();
 				}
 			}
