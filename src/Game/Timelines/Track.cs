@@ -91,8 +91,8 @@ namespace Game.Timelines
         }
 
         /// <summary>
-        /// m_iCurrCycle is not restored, so a finished track that has counted down to 0 stays
-        /// stopped after Reset.
+        /// m_iCurrCycle is not restored, so a finished track that has counted down to 0 runs one
+        /// more period after Reset and stops again.
         /// </summary>
         public void Reset()
         {
@@ -121,7 +121,10 @@ namespace Game.Timelines
 
                 if (m_iCurrCycle != -1)
                 {
-                    m_iCurrCycle--;
+                    if (m_iCurrCycle > 0)
+                    {
+                        m_iCurrCycle--;
+                    }
                     if (m_iCurrCycle == 0)
                     {
                         m_bFinished = true;
