@@ -495,10 +495,15 @@ namespace Gameplay
      // called.
      if(!string.IsNullOrEmpty(j1kD9kEbRL().FvaQntLch8))
      {
-       // This call's result is ignored, so a failed scripted cutscene does not fall back to the
-       // standard one.
-       TryPlayScriptedCutscene(j1kD9kEbRL().FvaQntLch8,onFinished);
+       // If the scripted cutscene fails, the standard one is tried; with none, onFinished runs
+       // at once.
+       if(TryPlayScriptedCutscene(j1kD9kEbRL().FvaQntLch8,onFinished))
        return;
+       if(string.IsNullOrEmpty(j1kD9kEbRL().NJGQGdZcey))
+       {
+         onFinished(null);
+         return;
+       }
      }
      if(!string.IsNullOrEmpty(j1kD9kEbRL().NJGQGdZcey))
      {
