@@ -12,16 +12,17 @@ namespace Gameplay
     {
         public void StartMatch(Control a, object b, int c)
         {
-            flowController.Register(new Control.OnEvent(ClickHandler.OnClick), false);
-            PlayerController = GameStates.GamePhase.Match;
-            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
             // While effectThread still runs, StartMatch switches to the Loading phase instead of
             // going straight in; UpdateLoading calls StartMatch again once that thread ends, which
-            // registers the click handler and plays the scene change a second time.
+            // then registers the click handler and plays the scene change.
             if (effectThread != null && effectThread.IsAlive == true)
             {
                 BeginLoading(GameStates.GamePhase.Match);
+                return;
             }
+            flowController.Register(new Control.OnEvent(ClickHandler.OnClick), false);
+            PlayerController = GameStates.GamePhase.Match;
+            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
         }
 
         private void RetryLevel(Control a, object b, int c)
