@@ -125,6 +125,7 @@ namespace HurricaneX.GameEffects
             {
                 if (m_actor != null)
                 {
+                    m_actor.DetachFromParent();
                     m_actor.AttachTo(Character.Actor, m_attachPointIndex);
                 }
             }
@@ -223,7 +224,7 @@ namespace HurricaneX.GameEffects
             }
 
             // Asking for the current name keeps the actor and only handles activation.
-            if (name != m_name)
+            if (name != m_name || m_actor == null)
             {
                 SFXActor tmpActor = AppHost.GameContext.GetInstance().CreateSfxActor(name);
                 if (tmpActor == null)
