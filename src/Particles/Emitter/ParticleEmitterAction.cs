@@ -150,7 +150,7 @@ namespace Particles.Emitter
 
                 // Adds the emitter's movement since the last frame, scaled, so particles carry
                 // some of the emitter's motion.
-                if (InheritVelocity > 0f)
+                if (InheritVelocity > 0f && !wasDead)
                 {
                     Vector3 dis = state.transform.Translation - PreviousTransform.Translation;
                     particle[addIdx].vel += dis * InheritVelocity;
