@@ -38,7 +38,8 @@ namespace TargetTracking {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Assign(int iBackupFrameCount, ActorBody emtLocked) {
-			// Clearing first drops any old Target reference without calling Deactivate on it.
+			// The old target is deactivated before clearing so it is not left marked.
+			ResetLockedElement();
 			ClearTarget();
 			MaxFrames = iBackupFrameCount;
 			Owner = emtLocked;
