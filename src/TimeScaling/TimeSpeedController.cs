@@ -71,6 +71,7 @@ namespace TimeScaling
             if (this.accumulatedTicks < 1.0f)
             {
                 this.DeltaTicks = 0L;
+                this.DeltaSeconds = 0.0f;
             }
             else
             {
