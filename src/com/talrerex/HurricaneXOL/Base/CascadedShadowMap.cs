@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 namespace com.talrerex.HurricaneXOL.Base
 {
     public class CascadedShadowMap : LisPSM {
-        private float lastNearDist, lastFarDist;
+        private float lastNearDist, lastFarDist, lastLambda;
         private int numSplits;
         private float[] splitPoints, optimalAdjustFactors;
 
@@ -19,13 +19,14 @@ namespace com.talrerex.HurricaneXOL.Base
             if (FeatureSwitches.FeatureFlags.IsEnabled(4704)) {
                 // The constructor sets both to -1, so the first call with real distances always
                 // computes.
-                if (lastNearDist == nearDist && lastFarDist == farDist) return;
+                if (lastNearDist == nearDist && lastFarDist == farDist && numSplits == splitCount && lastLambda == lambda) return;
 
                 lastNearDist = nearDist;
                 lastFarDist = farDist;
+                lastLambda = lambda;
 
-                // The cache below compares only near and far, so a call with a new splitCount or
-                // lambda but the same distances returns early and keeps the old splits.
+                // The cache above compares near, far, split count and lambda, so a call that
+                // changes any of them recomputes the splits.
                 if (splitCount < 1)
                     throw new System.Exception(FeatureSwitches.FeatureFlags.DecodeString(146396));
 
@@ -58,7 +59,8 @@ namespace com.talrerex.HurricaneXOL.Base
                 throw new System.Exception(FeatureSwitches.FeatureFlags.DecodeString(146466));
 
             // The caller's array is kept by reference, not copied. Adjust factors reset to zero,
-            // and the cached near/far distances are left as they were.
+            // and the cached near/far distances are cleared so the next calculation recomputes.
+            lastNearDist = -1.0f;
             numSplits = newSplitPoints.Length - 1;
             splitPoints = newSplitPoints;
             optimalAdjustFactors = new float[numSplits];
