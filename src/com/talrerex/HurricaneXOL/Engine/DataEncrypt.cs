@@ -98,6 +98,7 @@ namespace com.talrerex.HurricaneXOL.Engine
         {
 
             byte[] bIn = new byte[(int)inputStream.Length];
+            inputStream.Position = 0;
             inputStream.Read(bIn, 0, ((int)(inputStream.Length)));
 
             MemoryStream ms = new MemoryStream();
@@ -133,6 +134,7 @@ namespace com.talrerex.HurricaneXOL.Engine
             ICryptoTransform encrypto = this.Alg.CreateDecryptor();
             CryptoStream cs = new CryptoStream(ms, encrypto, CryptoStreamMode.Write);
             byte[] bIn = new byte[(int)inputStream.Length];
+            inputStream.Position = 0;
             inputStream.Read(bIn, 0, ((int)(inputStream.Length)));
             cs.Write(bIn, 0, bIn.Length);
             cs.Close();
