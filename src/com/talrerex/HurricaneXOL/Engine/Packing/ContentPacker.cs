@@ -214,19 +214,22 @@ namespace com.talrerex.HurricaneXOL.Engine.Packing
             {
                 //全部加载的话，资源数据将会保存到另外一份Dictionary当中
                 Dictionary<string, GameDataPackInfo> initpackDataInfo = new Dictionary<string, GameDataPackInfo>();
+                if (des == null) des = new DataEncrypt();
 
                 //读取每个资源
                 foreach (string filename in packDataInfo.Keys)
                 {
-                    // Preloading reads every indexed entry from this stream, including entries
-                    // that came from earlier packs. offset is taken from the start of this stream.
+                    // Preloading reads every indexed entry that is not cached yet from the pack
+                    // stream it came from. offset is taken from the start of that stream.
                     GameDataPackInfo gameinfo = packDataInfo[filename];
+                    if (gameinfo.stream != null) { initpackDataInfo.Add(filename, gameinfo); continue; }
                     byte[] data = new byte[gameinfo.size];
 
                     //缓存到内存中
-                    datastream.Seek(gameinfo.offset, SeekOrigin.Begin);
-                    // Preloaded bytes are stored exactly as read, with no decryption applied.
-                    datastream.Read(data, 0, gameinfo.size);
+                    gameinfo.sourceBigStream.Seek(gameinfo.offset, SeekOrigin.Begin);
+                    // Preloaded bytes are decrypted when the entry's flag is set.
+                    gameinfo.sourceBigStream.Read(data, 0, gameinfo.size);
+                    if (gameinfo.encrypt) data = des.Decrypto(data);
                     MemoryStream memorystream = new MemoryStream(data);
                     gameinfo.stream = memorystream;
                     ///记录到资源Dictionary中
@@ -235,6 +238,7 @@ namespace com.talrerex.HurricaneXOL.Engine.Packing
 
                 //替换当前的资源Dictionary
                 packDataInfo = initpackDataInfo;
+                ret = packDataInfo;
 
                 //关闭文件
                 datastream.Close();
@@ -293,8 +297,8 @@ namespace com.talrerex.HurricaneXOL.Engine.Packing
             {
                 if (packDataInfo.TryGetValue(filename.ToLower(), out gameDataPackInfo))
                 {
-                    // In preload mode every caller gets the same cached MemoryStream, so its
-                    // position is shared between callers.
+                    // In preload mode every caller gets its own MemoryStream over a copy of the
+                    // cached data.
                     datastream = GetGameInfoStream(ref gameDataPackInfo, gameDataPackInfo.sourceBigStream, isPreLoad, des);
                 }
                 else
@@ -352,7 +356,7 @@ namespace com.talrerex.HurricaneXOL.Engine.Packing
         {
             if (IsPreload)
             {
-                return packInfo.stream;
+                return new MemoryStream((packInfo.stream as MemoryStream).ToArray());
             }
             // Seeks on sourceBigStream but reads from gameDataStream; callers always pass the same
             // stream for both.
