@@ -405,7 +405,7 @@ public class ItemDB : System.Object
 						{
 							// An unknown item name leaves itemIndex at its default of -1, since
 							// GetIndex here changes index only on a hit.
-							ItemSlot.LabelDatabase.GetIndex(prop.needUnlockItems[m].itemName, ref prop.needUnlockItems[m].itemIndex);
+							GetIndex(prop.needUnlockItems[m].itemName, ref prop.needUnlockItems[m].itemIndex);
 						}
 					}
 
@@ -580,7 +580,7 @@ public class ItemDB : System.Object
 			// own prop, so owning 3 levels applies props[0], props[1] and props[2] in turn.
 			if (datas[i].itemClass == ItemClass.PowerUp || datas[i].itemClass == ItemClass.Move)
 			{
-				for (int j = 0; j < playerData.itemsLevelCurrentOwned[i]; j ++)
+				for (int j = 0; j < playerData.itemsLevelCurrentOwned[i] && j < datas[i].props.Length; j ++)
 				{
 					PerchaseItemProp(playerData, datas[i].props[j]);
 				}
