@@ -78,8 +78,10 @@ namespace com.talrerex.HurricaneXOL.GameLogic
             
             
             sf.PoseIndex = PoseIndex;
-            // SpeedLeft and SpeedZ are not copied, so the clone keeps the zero from default.
+            // All three speeds are copied, including the not-set marker.
             sf.SpeedFront = SpeedFront;
+            sf.SpeedLeft = SpeedLeft;
+            sf.SpeedZ = SpeedZ;
             sf.BeHitDirection = BeHitDirection;
             sf.SoundName = SoundName;
             sf.UsePart = UsePart;
