@@ -69,6 +69,8 @@ namespace com.talrerex.HurricaneXOL.GameLogic
 
             public float rateGetEnergy;
             public float rateGetScore;
+            [NonSerialized]
+            private float? rateGetScore_Loaded;
             public float rateGetFreeze;
 
             public bool disablePhantom;
@@ -161,13 +163,19 @@ namespace com.talrerex.HurricaneXOL.GameLogic
                 // of 3 adds 6 cash.
                 this.Cash = this.cash + (int)(f * this.extraCash_MultiplyByPlayerNumber);
 
+                if(this.rateGetScore_Loaded == null)
+                {
+                    this.rateGetScore_Loaded = this.rateGetScore;
+                }
+                this.rateGetScore = this.rateGetScore_Loaded.Value;
+
                 if(this.MaxLife > 0)
                 {
                     // Score rate is scaled by base life over scaled life, so the total score from
                     // killing a tougher multiplayer unit stays roughly as for one player. Example:
-                    // maxLife 100 scaled to 150 turns rateGetScore 1.2 into 0.8. This multiplies
-                    // the stored field itself, so each call to InitForLevel scales it again rather
-                    // than starting from the loaded value.
+                    // maxLife 100 scaled to 150 turns rateGetScore 1.2 into 0.8. The stored field
+                    // is first restored to its loaded value, so each call to InitForLevel scales
+                    // from that value rather than compounding.
                     this.rateGetScore *= (float)this.maxLife / this.MaxLife;
                 }
             }
@@ -294,11 +302,15 @@ namespace com.talrerex.HurricaneXOL.GameLogic
 
             public void NameToIndex()
             {
-                // Names left null keep whatever index was already stored; no lookup is done for
-                // flowActionCubeName_InBaseAttack.
+                // Names left null keep whatever index was already stored.
                 if (this.flowActionCubeName_Attack != null)
                 {
                     this.index_Attack = AI.ActPlan.DB.GetCubeIndex(this.flowActionCubeName_Attack);
+                }
+
+                if (this.flowActionCubeName_InBaseAttack != null)
+                {
+                    this.index_InBaseAttack = AI.ActPlan.DB.GetCubeIndex(this.flowActionCubeName_InBaseAttack);
                 }
 
                 if (this.flowActionCubeName_GuardAttack != null)
