@@ -260,7 +260,7 @@ namespace Emitters
                 {
                     globalState.velD.Generate(out buffer[index].vel);
                 }
-                if (MotionInheritance > 0)
+                if (MotionInheritance > 0 && !ignore)
                 {
                     // Only translation is inherited, scaled by MotionInheritance. Example: the
                     // emitter moved by (2,0,0) and inheritance is 0.5, so each new particle gains
