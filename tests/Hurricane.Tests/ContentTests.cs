@@ -82,6 +82,12 @@ namespace Hurricane.Tests
                 Assert.Equal(secret, ReadAll(fs.LoadStream(PackingOptions.Sfx, "Pack\\Secret.txt")));
                 Assert.Equal(secret, fs.LoadStreamByte(PackingOptions.Sfx, "Pack/Secret.txt"));
                 Assert.True(fs.FileExist(PackingOptions.Sfx, "Pack/Plain.txt"));
+
+                // A preloaded pack holds its entries decrypted in memory, whole for every load.
+                WritePack(root + "preload.dat", new[] { "Pack/Plain.txt", "Pack/Secret.txt" }, new[] { false, true }, new[] { plain, new DataEncrypt().Encrypto(secret) });
+                fs.AddContentFile(PackingOptions.Skeleton, root + "preload.dat", true, true);
+                Assert.Equal(secret, ReadAll(fs.LoadStream(PackingOptions.Skeleton, "Pack/Secret.txt")));
+                Assert.Equal(secret, ReadAll(fs.LoadStream(PackingOptions.Skeleton, "Pack/Secret.txt")));
             }
             finally
             {

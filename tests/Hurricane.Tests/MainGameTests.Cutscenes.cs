@@ -12,14 +12,18 @@ namespace Hurricane.Tests
     {
         /// <summary>
         /// Play, then Story: until the fight steps, whether the player field named played while
-        /// the level was loading.
+        /// the level was loading; a scripted name, when given, replaces the level's own.
         /// </summary>
-        private static bool PlayedBeforeTheFight(string player)
+        private static bool PlayedBeforeTheFight(string player, string scripted = null)
         {
             Func<MainGame, bool> story = IntoTheStory();
             bool played = false;
             MainGame game = RunGame((g, frame) =>
             {
+                if (scripted != null && g.IsReady && Phase(g) == GameStates.GamePhase.Loading)
+                {
+                    g.j1kD9kEbRL().FvaQntLch8 = scripted;
+                }
                 played |= g.IsReady && Phase(g) == GameStates.GamePhase.Loading && Field<ScreenBase>(g, player).IsActive();
                 return story(g);
             });
@@ -36,6 +40,15 @@ namespace Hurricane.Tests
         public void ALevelWithACutscenePlaysItAndItsEndStartsTheFight()
         {
             Assert.True(PlayedBeforeTheFight("sceneTransition"));
+        }
+
+        /// <summary>
+        /// A scripted cutscene that is not there gives way to the level's standard one.
+        /// </summary>
+        [Fact]
+        public void AScriptedCutsceneThatIsNotThereFallsBackToTheStandardOne()
+        {
+            Assert.True(PlayedBeforeTheFight("sceneTransition", "missing"));
         }
 
         /// <summary>
