@@ -128,7 +128,7 @@ namespace Game.Rendering.Models
                         else
                         {
                             int v53 = a.ReadInt32();
-                            so.Flags = Convert.ToByte((int)(v53));
+                            so.Flags = Convert.ToByte(v53);
                         }
                         if (10 <= b)
                         {
