@@ -24,11 +24,6 @@ namespace AppHost
         private DeviceManager deviceManager;
         private SceneRenderer renderer;
 
-        public static GameContext C7do6H8i9w()
-        {
-            return GetInstance();
-        }
-
         public static GameContext Current()
         {
             return GetInstance();
@@ -44,7 +39,7 @@ namespace AppHost
             this.game = game;
         }
 
-        internal MainGame wIuoiol2cY()
+        internal MainGame GetGame()
         {
             return this.game;
         }
@@ -108,14 +103,6 @@ namespace AppHost
         }
 
         /// <summary>
-        /// Whether the trial blocks the full game's menus (play select and store).
-        /// </summary>
-        public bool hT0BT3MNTP()
-        {
-            return this.IsDemoMode();
-        }
-
-        /// <summary>
         /// Everything is unlocked only with a licence.
         /// </summary>
         public bool IsAllUnlocked()
@@ -123,17 +110,9 @@ namespace AppHost
             return this.licensed;
         }
 
-        /// <summary>
-        /// A level is won: the game's sounds stop for the result music.
-        /// </summary>
-        public void Ew0oM0bceB()
-        {
-            this.StopAll();
-        }
-
         public void CnsoloFbLe()
         {
-            this.Ew0oM0bceB();
+            this.StopAll();
         }
 
         /// <summary>

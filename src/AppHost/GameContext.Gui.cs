@@ -53,7 +53,7 @@ namespace AppHost
             return this.display;
         }
 
-        public Display UqOBjL38IT()
+        public Display GetDisplay()
         {
             return this.display;
         }
@@ -74,7 +74,7 @@ namespace AppHost
         /// <summary>
         /// A tutorial tip, reusing one given back through GC when there is one.
         /// </summary>
-        public IGameTip lOxowkwZs1()
+        public IGameTip GetTutorialTip()
         {
             Stack<object> tips;
             return this.released.TryGetValue(typeof(GameTips.TutorialTip), out tips) && tips.Count > 0 ? (IGameTip)tips.Pop() : new GameTips.TutorialTip();

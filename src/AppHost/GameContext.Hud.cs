@@ -34,7 +34,7 @@ namespace AppHost
         /// <summary>
         /// The performance level value's look, per level 1 to 4.
         /// </summary>
-        public LabelBase[] yZwbIGm9xa
+        public LabelBase[] PerformLevelStyles
         {
             get { this.LoadScoreStyles(); return this.performStyles; }
         }

@@ -36,7 +36,7 @@ namespace ArenaHud
 
         public IGameTip CreateGameTip()
         {
-            return GameContext.C7do6H8i9w().lOxowkwZs1();
+            return GameContext.GetInstance().GetTutorialTip();
         }
         #endregion
 
@@ -222,7 +222,7 @@ namespace ArenaHud
             if (VirtualGamePadManager.Instance.GetKeyboardPressed(Keys.F1))
             {
                 this.paused = true;
-                GameContext.C7do6H8i9w().wIuoiol2cY().DmxIYGRA1P().PauseArena();
+                GameContext.GetInstance().GetGame().GetArena().PauseArena();
             }
             if (this.paused)
             {
@@ -230,7 +230,7 @@ namespace ArenaHud
                     VirtualGamePadManager.Instance.GetKeyboardPressed(Keys.Enter))
                 {
                     this.paused = false;
-                    GameContext.C7do6H8i9w().wIuoiol2cY().DmxIYGRA1P().ResumeFromPause();
+                    GameContext.GetInstance().GetGame().GetArena().ResumeFromPause();
                 }
             }
             this.UpdateTip(elapsedTime);
@@ -425,7 +425,7 @@ namespace ArenaHud
                 this.modelCache.Draw(elapsedTime);
                 return;
             }
-            this.hudPage.Draw(GameContext.C7do6H8i9w().UqOBjL38IT(), elapsedTime);
+            this.hudPage.Draw(GameContext.GetInstance().GetDisplay(), elapsedTime);
             this.DrawScores(elapsedTime);
         }
 
@@ -499,18 +499,18 @@ namespace ArenaHud
                 {
                     this.levelLabel.Visible = true;
                     this.levelValueLabel.Visible = true;
-                    this.levelValueLabel.ColorSet = this.levelLabel.ColorSet = GameContext.C7do6H8i9w().yZwbIGm9xa[this.performLevel - 1].ColorSet;
-                    this.levelValueLabel.FontSize = GameContext.C7do6H8i9w().yZwbIGm9xa[this.performLevel - 1].FontSize;
+                    this.levelValueLabel.ColorSet = this.levelLabel.ColorSet = GameContext.GetInstance().PerformLevelStyles[this.performLevel - 1].ColorSet;
+                    this.levelValueLabel.FontSize = GameContext.GetInstance().PerformLevelStyles[this.performLevel - 1].FontSize;
                 }
             }
 
             public void DrawScore(float elapsedTime)
             {
-                this.scoreLabel.Draw(GameContext.C7do6H8i9w().UqOBjL38IT(), elapsedTime);
+                this.scoreLabel.Draw(GameContext.GetInstance().GetDisplay(), elapsedTime);
                 if (this.levelLabel.Visible)
                 {
-                    this.levelLabel.Draw(GameContext.C7do6H8i9w().UqOBjL38IT(), elapsedTime);
-                    this.levelValueLabel.Draw(GameContext.C7do6H8i9w().UqOBjL38IT(), elapsedTime);
+                    this.levelLabel.Draw(GameContext.GetInstance().GetDisplay(), elapsedTime);
+                    this.levelValueLabel.Draw(GameContext.GetInstance().GetDisplay(), elapsedTime);
                 }
             }
 
@@ -541,14 +541,14 @@ namespace ArenaHud
                 {
                     if (this.performLevel > 0)
                     {
-                        this.levelLabel.FontSize = (int)(GameContext.C7do6H8i9w().PvibLqhcYD.FontSize * value);
-                        this.levelLabel.UpdateTextRegion(GameContext.C7do6H8i9w().UqOBjL38IT());
-                        this.levelValueLabel.FontSize = (int)(GameContext.C7do6H8i9w().yZwbIGm9xa[this.performLevel - 1].FontSize * value);
-                        this.levelValueLabel.UpdateTextRegion(GameContext.C7do6H8i9w().UqOBjL38IT());
+                        this.levelLabel.FontSize = (int)(GameContext.GetInstance().PvibLqhcYD.FontSize * value);
+                        this.levelLabel.UpdateTextRegion(GameContext.GetInstance().GetDisplay());
+                        this.levelValueLabel.FontSize = (int)(GameContext.GetInstance().PerformLevelStyles[this.performLevel - 1].FontSize * value);
+                        this.levelValueLabel.UpdateTextRegion(GameContext.GetInstance().GetDisplay());
                         this.levelValueLabel.Left = this.levelLabel.Width;
                         this.levelValueLabel.Top = this.levelLabel.Height - this.levelValueLabel.Height;
                     }
-                    this.scoreLabel.FontSize = (int)(GameContext.C7do6H8i9w().fjcbvmJALa.FontSize * value);
+                    this.scoreLabel.FontSize = (int)(GameContext.GetInstance().fjcbvmJALa.FontSize * value);
                     this.UpdateLayout();
                 }
             }
@@ -575,12 +575,12 @@ namespace ArenaHud
             /// </summary>
             private void UpdateLayout()
             {
-                this.scoreLabel.UpdateTextRegion(GameContext.C7do6H8i9w().UqOBjL38IT());
+                this.scoreLabel.UpdateTextRegion(GameContext.GetInstance().GetDisplay());
                 int num = this.scoreLabel.Width;
                 if (this.performLevel > 0)
                 {
-                    this.levelLabel.UpdateTextRegion(GameContext.C7do6H8i9w().UqOBjL38IT());
-                    this.levelValueLabel.UpdateTextRegion(GameContext.C7do6H8i9w().UqOBjL38IT());
+                    this.levelLabel.UpdateTextRegion(GameContext.GetInstance().GetDisplay());
+                    this.levelValueLabel.UpdateTextRegion(GameContext.GetInstance().GetDisplay());
                     num += this.levelLabel.Width + this.levelValueLabel.Width;
                 }
                 this.scoreLabel.Left = this.centerX - num / 2;
@@ -974,7 +974,7 @@ namespace ArenaHud
                 this.cashTimer += elapsedTime;
                 // The repeat jump plays every 2 seconds while shown, unless the check on the game
                 // object returns true.
-                if (this.cashTimer > 2f && !GameContext.C7do6H8i9w().wIuoiol2cY().v99IIjxErp())
+                if (this.cashTimer > 2f && !GameContext.GetInstance().GetGame().IsArenaPaused())
                 {
                     this.hudPage.RunAnimation("NewCashJump2");
                     this.cashTimer = 0f;
@@ -988,7 +988,7 @@ namespace ArenaHud
                 this.cashLabel.Alpha = 255;
                 this.cashLabel.Left = -320;
             }
-            GameContext.C7do6H8i9w().wIuoiol2cY().v99IIjxErp();
+            GameContext.GetInstance().GetGame().IsArenaPaused();
         }
     }
 }

@@ -254,9 +254,9 @@ namespace Audio
                         return;
                     }
                 }
-                // The cue comes from the SoundBank of the Music instance returned by C7do6H8i9w(),
+                // The cue comes from the SoundBank of the Music instance returned by GetInstance(),
                 // not from this object's soundBank field.
-                trackCue = AppHost.GameContext.C7do6H8i9w().Music.SoundBank.GetCue(name);
+                trackCue = AppHost.GameContext.GetInstance().Music.SoundBank.GetCue(name);
                 trackCue.Play();
                 currentTrackName = name;
             }
@@ -288,22 +288,12 @@ namespace Audio
             StopTrack();
         }
 
-        public void XxM1EvG35m()
-        {
-            StopTrack();
-        }
-
         public void PlayMusic(string cueName)
         {
             CrossfadeTo(cueName);
         }
 
         public void Stop(string cueName)
-        {
-            CrossfadeTo(cueName);
-        }
-
-        public void Fpy1U31cvj(string cueName)
         {
             CrossfadeTo(cueName);
         }

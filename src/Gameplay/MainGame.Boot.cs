@@ -55,7 +55,7 @@ namespace Gameplay
         private MenuScreen extrasScreen;
         private VersusSettings versusSettings;
         private m2YTtvyWsmp5V6MjQSP.FadeTimer versusTimer;
-        private DnL19UeeSfuZ9NTA0y.CameraRig NrifrCNp0N;
+        private DnL19UeeSfuZ9NTA0y.CameraRig victoryScreen;
         private Callbacks.ActionHandler prepareCallback;
         /// <summary>
         /// Whether the cutscene playing is the scripted one (else the standard one).
@@ -104,7 +104,7 @@ namespace Gameplay
             this.modePicker = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.extrasScreen = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.versusSettings = new VersusSettings();
-            this.NrifrCNp0N = new DnL19UeeSfuZ9NTA0y.CameraRig(this, VictoryPage, this.OnResultConfirmed, this.OnContinueSelected, this.GetPhaseHandler(GameStates.GamePhase.MainMenu));
+            this.victoryScreen = new DnL19UeeSfuZ9NTA0y.CameraRig(this, VictoryPage, this.OnResultConfirmed, this.OnContinueSelected, this.GetPhaseHandler(GameStates.GamePhase.MainMenu));
             this.phaseScreens[GameStates.GamePhase.Lobby] = new MenuScreen(this, "lobby.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
             this.phaseScreens[GameStates.GamePhase.Results] = new MenuScreen(this, "results.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
             this.phaseScreens[GameStates.GamePhase.Ending] = new MenuScreen(this, "ending.xml", 0, this.OnBackToMainMenu, this.OnEndingConfirmed);
@@ -179,7 +179,7 @@ namespace Gameplay
                 this.UpdateMenu(this.achievementTracker, GameStates.GamePhase.Defeat, elapsed, screenInput);
                 this.UpdateMenu(this.saveDataWriter, GameStates.GamePhase.Achievements, elapsed, screenInput);
             }
-            this.UpdateMenu(this.NrifrCNp0N, GameStates.GamePhase.Victory, elapsed, screenInput);
+            this.UpdateMenu(this.victoryScreen, GameStates.GamePhase.Victory, elapsed, screenInput);
             foreach (KeyValuePair<GameStates.GamePhase, MenuScreen> screen in this.phaseScreens)
             {
                 this.UpdateMenu(screen.Value, screen.Key, elapsed, screenInput);
@@ -336,7 +336,7 @@ namespace Gameplay
             if (this.IsSaveThreadFinished() && !this.animationPlayer.IsActive())
             {
                 this.loadingScreen.JapYcU7Opq(100);
-                if (this.j1kD9kEbRL().FvaQntLch8 == "" && this.j1kD9kEbRL().NJGQGdZcey == "")
+                if (this.GetCurrentLevelInfo().FvaQntLch8 == "" && this.GetCurrentLevelInfo().NJGQGdZcey == "")
                 {
                     this.QueueScreen(this.PlayerController);
                 }
@@ -404,9 +404,9 @@ namespace Gameplay
             {
                 this.playSelectMenu.Draw(elapsed);
             }
-            if (this.NrifrCNp0N.IsActive())
+            if (this.victoryScreen.IsActive())
             {
-                this.NrifrCNp0N.Draw(elapsed);
+                this.victoryScreen.Draw(elapsed);
             }
             foreach (MenuScreen screen in this.phaseScreens.Values)
             {

@@ -41,11 +41,6 @@ namespace Gameplay
             return this.uiSound;
         }
 
-        public UISound NhRD8AD6dW()
-        {
-            return this.uiSound;
-        }
-
         public UISound GetAssetManager()
         {
             return this.uiSound;
@@ -54,7 +49,7 @@ namespace Gameplay
         /// <summary>
         /// The arena, also asked for its settings.
         /// </summary>
-        public IGameArena DmxIYGRA1P()
+        public IGameArena GetArena()
         {
             return this.arena;
         }
@@ -67,14 +62,9 @@ namespace Gameplay
         /// <summary>
         /// Whether the arena is paused.
         /// </summary>
-        public bool v99IIjxErp()
+        public bool IsArenaPaused()
         {
             return this.arena.IsPaused;
-        }
-
-        public void L7AKKqYQwV(ref float current, float dest, float speed)
-        {
-            this.Approach(ref current, dest, speed);
         }
 
         public float EmwKDPsiUu(float from, float to, float amount)
@@ -85,7 +75,7 @@ namespace Gameplay
         /// <summary>
         /// The level's cutscenes: the current level's record.
         /// </summary>
-        public IehvBy6hllUd7lYhev.Camera.CameraMode j1kD9kEbRL()
+        public IehvBy6hllUd7lYhev.Camera.CameraMode GetCurrentLevelInfo()
         {
             return this.levelLoader.GetCurrentLevel();
         }
@@ -113,11 +103,6 @@ namespace Gameplay
             }
         }
 
-        public void M4xDtF3xBN(bool loading)
-        {
-            this.SetLoading(loading);
-        }
-
         /// <summary>
         /// Whether the cutscene playing is the scripted one, which keeps the music as it is when
         /// it stops.
@@ -140,7 +125,7 @@ namespace Gameplay
         /// <summary>
         /// The ending follows: the win music stops.
         /// </summary>
-        private void M94xreiFBx()
+        private void StopWinLoseMusic()
         {
             this.uiSound.UIStopWinLoseMusic();
         }
@@ -156,14 +141,6 @@ namespace Gameplay
         private void HandleMenu(object state)
         {
             this.ShowSystemMasterMenu(state);
-        }
-
-        /// <summary>
-        /// A level's name was chosen (on a scene change): it loads.
-        /// </summary>
-        private void cBvdR5ABGG(object state)
-        {
-            this.OnLevelSelected(state);
         }
 
         private void StartSelectedLevel(object state)
@@ -212,14 +189,6 @@ namespace Gameplay
             this.LoadPendingLevel(state);
         }
 
-        /// <summary>
-        /// Before a level is picked by name, the story's progress is loaded.
-        /// </summary>
-        private void O5SK5wb7PU(object state)
-        {
-            this.LoadStoryProgress(state);
-        }
-
         private void ResetPlayers(object state)
         {
             this.arena.InitPlayerData();
@@ -246,14 +215,9 @@ namespace Gameplay
         /// <summary>
         /// The chosen play phase (worldInput) opens.
         /// </summary>
-        private void WnpxT5NMy0(Control sender, object data, int value)
+        private void OpenChosenPlayPhase(Control sender, object data, int value)
         {
             this.QueueScreen(this.worldInput);
-        }
-
-        private void O9Jxms4lQQ(Control sender, object data, int value)
-        {
-            this.WnpxT5NMy0(sender, data, value);
         }
 
         private void OnConfirmClicked(Control sender, object data, int value)

@@ -10,24 +10,24 @@ namespace Gameplay
    public void OnPlayItem(GUIEngine.Control control,object data,int index)
    {
      worldInput=GameStates.GamePhase.PlaySelect;
-     WnpxT5NMy0(null,null,0);
+     OpenChosenPlayPhase(null,null,0);
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void OnGuardedPlayItem(GUIEngine.Control control,object data,int index)
    {
      // While this condition holds, a message is shown and play selection is blocked.
-     if(AppHost.GameContext.C7do6H8i9w().hT0BT3MNTP())
+     if(AppHost.GameContext.GetInstance().IsDemoMode())
      {
        ShowMessage(Language.TexeOrCTKum(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6334)));
        return;
      }
      worldInput=GameStates.GamePhase.PlaySelect;
-     O9Jxms4lQQ(null,null,0);
+     OpenChosenPlayPhase(null,null,0);
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void OnStoreItem(GUIEngine.Control control,object data,int index)
    {
-     if(AppHost.GameContext.C7do6H8i9w().hT0BT3MNTP())
+     if(AppHost.GameContext.GetInstance().IsDemoMode())
      {
        ShowMessage(Language.TexeOrCTKum(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6368)));
        return;
@@ -40,12 +40,12 @@ namespace Gameplay
      // Every field is read from the same camera each call, so the snapshot is consistent only if
      // the camera does not change while it is built.
      return new Engine.EngineX.CameraState()
-     {eye=engineHost.iqOI6xEVN5().ANditl7Kci().Position,
-     dir=engineHost.iqOI6xEVN5().ANditl7Kci().Direction,
-     up=engineHost.iqOI6xEVN5().ANditl7Kci().Up,
-     proj=engineHost.iqOI6xEVN5().ANditl7Kci().GetProjMatrix(),
-     fovy=engineHost.iqOI6xEVN5().ANditl7Kci().FieldOfView,
-     aspect=engineHost.iqOI6xEVN5().ANditl7Kci().AspectRatio};
+     {eye=engineHost.iqOI6xEVN5().GetView().Position,
+     dir=engineHost.iqOI6xEVN5().GetView().Direction,
+     up=engineHost.iqOI6xEVN5().GetView().Up,
+     proj=engineHost.iqOI6xEVN5().GetView().GetProjMatrix(),
+     fovy=engineHost.iqOI6xEVN5().GetView().FieldOfView,
+     aspect=engineHost.iqOI6xEVN5().GetView().AspectRatio};
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void ShowLobbyPanel(bool visible,Microsoft.Xna.Framework.Point position,int first,int second,System.Guid[] ids)
@@ -90,16 +90,16 @@ namespace Gameplay
    {
      // Win/lose music is stopped on two sound objects, both before and after the scene change is
      // queued.
-     NhRD8AD6dW().UIStopWinLoseMusic();
+     GetUiSound().UIStopWinLoseMusic();
      startState=com.talrerex.HurricaneXOL.Protocols.GameStartState.Continue;
-     ChangeScene(0.25f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,cBvdR5ABGG,saveFileName);
+     ChangeScene(0.25f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,OnLevelSelected,saveFileName);
      uiSound.UIStopWinLoseMusic();
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void OnNewGameSelected(GUIEngine.Control control,object data,int index)
    {
      startState=com.talrerex.HurricaneXOL.Protocols.GameStartState.Normal;
-     ChangeScene(0.25f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,cBvdR5ABGG,levelLoader.ehvWMMBePp().xBMQgkwpc1);
+     ChangeScene(0.25f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,OnLevelSelected,levelLoader.ehvWMMBePp().xBMQgkwpc1);
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public bool TryStartLevel(string level)
@@ -107,7 +107,7 @@ namespace Gameplay
      if(currentPhase==GameStates.GamePhase.LevelSelect)
      {
        ApplyPlayerMode(false);
-       O5SK5wb7PU(null);
+       LoadStoryProgress(null);
        // The level-select preconditions above are applied even when the level fails to load and
        // false is returned.
        if(levelLoader.ShjRVRR045(level))
@@ -196,16 +196,16 @@ namespace Gameplay
          highlight.Visible=selected==item;
          // Phases advance by elapsed*2π, so a full swing from 0 to PiOver2 takes a quarter second;
          // e.g. at 60 fps each frame moves about 0.105 radians.
-         L7AKKqYQwV(ref blocks[item].Param3,blocks[item].Param4,step);
+         Approach(ref blocks[item].Param3,blocks[item].Param4,step);
          float slide=Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param3);
          // Param3 advances toward Param4 by one step per frame; its sine (0 to 1 across
          // 0..PiOver2) is the slide weight for position, background region and highlight alpha.
          label.Left=(int)EmwKDPsiUu(Enemies[menu.TagInt].d6SeoJ3yWVt,Enemies[menu.TagInt].NhKeoU0ARUR,slide);
-         L7AKKqYQwV(ref blocks[item].Param1,blocks[item].Param2,step);
+         Approach(ref blocks[item].Param1,blocks[item].Param2,step);
          label.FontSize=(int)EmwKDPsiUu(Enemies[menu.TagInt].qgCeolZ1Was,Enemies[menu.TagInt].JEEeoVGH2Hu,Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param1));
          // The background colour phase moves at a third of the base rate, so one swing takes about
          // three quarters of a second.
-         L7AKKqYQwV(ref blocks[item].Param7,blocks[item].Param8,step/3f);
+         Approach(ref blocks[item].Param7,blocks[item].Param8,step/3f);
          GUIEngine.AdvancedImage background=label.Parent.GetChild(0)as GUIEngine.AdvancedImage;
          background.Color=new Microsoft.Xna.Framework.Color(Enemies[menu.TagInt].mAeeoYhjYId*(1f-Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7))+Enemies[menu.TagInt].BAteosB6pmo*Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7));
          if(item==selected)
@@ -230,7 +230,7 @@ namespace Gameplay
              }
            }
          }
-         L7AKKqYQwV(ref blocks[item].Param9,blocks[item].Param10,step);
+         Approach(ref blocks[item].Param9,blocks[item].Param10,step);
          Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param9);
          Microsoft.Xna.Framework.Vector4 region=Enemies[menu.TagInt].esseoERY4kU*(1f-slide)+Enemies[menu.TagInt].rBFeoiseQ2Q*slide;
          Microsoft.Xna.Framework.Vector2 offset=Microsoft.Xna.Framework.Vector2.Zero;
@@ -238,7 +238,7 @@ namespace Gameplay
          // Highlight alpha runs from 120 when unselected to 250 when fully slid in, so it stays
          // within the byte range.
          highlight.Alpha=(byte)(120f+130f*slide);
-         L7AKKqYQwV(ref blocks[item].Param5,blocks[item].Param6,step/3f);
+         Approach(ref blocks[item].Param5,blocks[item].Param6,step/3f);
          // Param5/Param6 drive the label colour pulse; like the background, it oscillates only on
          // the selected item.
          if(item==selected)
@@ -324,7 +324,7 @@ namespace Gameplay
            label.Left=(int)EmwKDPsiUu(Enemies[menu.TagInt].d6SeoJ3yWVt,Enemies[menu.TagInt].NhKeoU0ARUR,slide);
            label.FontSize=(int)EmwKDPsiUu(Enemies[menu.TagInt].qgCeolZ1Was,Enemies[menu.TagInt].JEEeoVGH2Hu,slide);
            // Size and position change instantly here, so the text region is recomputed at once.
-           label.UpdateTextRegion(AppHost.GameContext.C7do6H8i9w().UqOBjL38IT());
+           label.UpdateTextRegion(AppHost.GameContext.GetInstance().GetDisplay());
            background.Color=new Microsoft.Xna.Framework.Color(Enemies[menu.TagInt].mAeeoYhjYId*(1f-Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7))+Enemies[menu.TagInt].BAteosB6pmo*Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7));
            label.ColorSet=LerpColorSet(Enemies[menu.TagInt].Y2Xeo9JZfi5,Enemies[menu.TagInt].comeor6Mj0Z,slide);
            Microsoft.Xna.Framework.Vector4 region=Enemies[menu.TagInt].esseoERY4kU*(1f-slide)+Enemies[menu.TagInt].rBFeoiseQ2Q*slide;
@@ -373,14 +373,14 @@ namespace Gameplay
      fadeOutTimer=slideTimer;
      gameMode=com.talrerex.HurricaneXOL.Protocols.GameMode.Story;
      arena.SetPlayerMode(false);
-     ChangeScene(0.25f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,cBvdR5ABGG,FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6526));
+     ChangeScene(0.25f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,OnLevelSelected,FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6526));
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void OnConfirmReset(bool confirmed)
    {
      if(confirmed)
      {
-           NrifrCNp0N.KCPGsZR7u7();
+           victoryScreen.KCPGsZR7u7();
        inventoryGrid.WgT5qH51ZO();
      }
    }
@@ -423,19 +423,19 @@ namespace Gameplay
                ChangeScene(0.25f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,new Callbacks.ActionHandler(FinishCredits),null);
                return;
              }
-             AppHost.GameContext.C7do6H8i9w().Music.XxM1EvG35m();
-             AppHost.GameContext.C7do6H8i9w().Ew0oM0bceB();
-             AppHost.GameContext.C7do6H8i9w().Music.Fpy1U31cvj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6538));
+             AppHost.GameContext.GetInstance().Music.StopTrack();
+             AppHost.GameContext.GetInstance().StopAll();
+             AppHost.GameContext.GetInstance().Music.CrossfadeTo(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6538));
              ChangeState(GameStates.GamePhase.Victory);
              com.talrerex.HurricaneXOL.Protocols.Input.VirtualGamePadManager.Instance.ClearState();
-             NrifrCNp0N.SVJGY79VI9(0,false,true);
+             victoryScreen.SVJGY79VI9(0,false,true);
              isFading=true;
            }
          }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void OnLevelLost()
    {
-     AppHost.GameContext.C7do6H8i9w().CnsoloFbLe();
+     AppHost.GameContext.GetInstance().CnsoloFbLe();
      uiSound.UIPlayLoseMusic();
      ChangeState(GameStates.GamePhase.Defeat);
      achievementTracker.aqtehjTjUG(0,false,true);
@@ -454,7 +454,7 @@ namespace Gameplay
    {
      if(playSound)
      {
-       uiSound.Ir97lUw20O(null,GameConstant.UISoundConfirm,0);
+       uiSound.PlaySound(null,GameConstant.UISoundConfirm,0);
      }
      ChangeScene(0.25f,1f,false,Microsoft.Xna.Framework.Vector3.Zero,activePlayerState,null);
      // The loading indicator is set to 100, its full value, once play resumes.
@@ -465,7 +465,7 @@ namespace Gameplay
    {
      // When cutscenes are turned off in the save data, the callback runs at once, so callers
      // always move on.
-     if(!AppHost.GameContext.C7do6H8i9w().GameSaveData.CutScene)
+     if(!AppHost.GameContext.GetInstance().GameSaveData.CutScene)
      {
        onFinished(null);
        return;
@@ -474,7 +474,7 @@ namespace Gameplay
      // The flag selects which player draws and updates the cutscene: false for the scene
      // transition, true for the audio mixer.
      l2wdvjIfuc=false;
-     M4xDtF3xBN(false);
+     SetLoading(false);
      sceneTransition.OQhqkjP4rt(onFinished);
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
@@ -493,21 +493,21 @@ namespace Gameplay
    {
      // A scripted cutscene takes precedence; when the level names neither kind, onFinished is not
      // called.
-     if(!string.IsNullOrEmpty(j1kD9kEbRL().FvaQntLch8))
+     if(!string.IsNullOrEmpty(GetCurrentLevelInfo().FvaQntLch8))
      {
        // If the scripted cutscene fails, the standard one is tried; with none, onFinished runs
        // at once.
-       if(TryPlayScriptedCutscene(j1kD9kEbRL().FvaQntLch8,onFinished))
+       if(TryPlayScriptedCutscene(GetCurrentLevelInfo().FvaQntLch8,onFinished))
        return;
-       if(string.IsNullOrEmpty(j1kD9kEbRL().NJGQGdZcey))
+       if(string.IsNullOrEmpty(GetCurrentLevelInfo().NJGQGdZcey))
        {
          onFinished(null);
          return;
        }
      }
-     if(!string.IsNullOrEmpty(j1kD9kEbRL().NJGQGdZcey))
+     if(!string.IsNullOrEmpty(GetCurrentLevelInfo().NJGQGdZcey))
      {
-       PlayStandardCutscene(j1kD9kEbRL().NJGQGdZcey,onFinished);
+       PlayStandardCutscene(GetCurrentLevelInfo().NJGQGdZcey,onFinished);
      }
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
@@ -517,12 +517,12 @@ namespace Gameplay
      {
             if(cameraView.BO3QI81W5p)
        {
-              AppHost.GameContext.C7do6H8i9w().GameSaveData._iscomplete=true;
+              AppHost.GameContext.GetInstance().GameSaveData._iscomplete=true;
          // Once the level is complete and the timer condition holds, play goes to the ending;
          // otherwise Versus goes to its result screen and other modes return to the current phase.
          if(fadeOutTimer.BOSedvGBjlt())
          {
-           M94xreiFBx();
+           StopWinLoseMusic();
            LeaderboardClient.fWQeqXuSod(true);
            PlayFadeIn(0.25f,false,Microsoft.Xna.Framework.Vector3.Zero);QueueTransition(null,GameStates.GamePhase.Ending);
          }

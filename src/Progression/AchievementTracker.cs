@@ -30,7 +30,7 @@ namespace Progression
         {
             if (!this.records[index])
             {
-                AppHost.GameContext.GetInstance().wIuoiol2cY().ShowAchievementPopup(true, PopupPosition);
+                AppHost.GameContext.GetInstance().GetGame().ShowAchievementPopup(true, PopupPosition);
             }
             this.records[index] = true;
         }

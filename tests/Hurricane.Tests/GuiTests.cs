@@ -211,7 +211,7 @@ namespace Hurricane.Tests
             context.SetGameScreen(hud);
             try
             {
-                IGameTip tip = context.lOxowkwZs1();
+                IGameTip tip = context.GetTutorialTip();
                 context.GameSaveData.storyRecrod.tutorialModeOn = false;
                 Assert.True(tip.ChangeTo("ComboTip"));
                 Assert.False(comboTip.Visible);

@@ -94,7 +94,7 @@ namespace Hurricane.Tests
                 }
                 ScreenBase result = Field<ScreenBase>(g, "fadeOutTimer");
                 text = result.IsActive() ? PageText(result) : null;
-                panel = Field<ScreenBase>(g, "NrifrCNp0N").IsActive();
+                panel = Field<ScreenBase>(g, "victoryScreen").IsActive();
                 return true;
             });
             Assert.True(panel);

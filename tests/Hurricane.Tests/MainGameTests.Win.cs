@@ -29,7 +29,7 @@ namespace Hurricane.Tests
             });
             LeaveScene(game);
             Assert.Equal(GameStates.GamePhase.Victory, Phase(game));
-            Assert.True(Field<ScreenBase>(game, "NrifrCNp0N").IsActive());
+            Assert.True(Field<ScreenBase>(game, "victoryScreen").IsActive());
             Assert.Equal(zuWrxsF828mxxj9XFfC.Camera.Outcome.Won, outcome);
         }
     }

@@ -161,7 +161,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 							IFwwrH87bj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40800), ref supply.mxIMoqlbaW, 2f, true, true);
 							break;
 						}
-						body.QOEe50S1djZ.TpFecB9A2Un(body.Position);
+						body.QOEe50S1djZ.PlayInnerRing(body.Position);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.ExtraAttackRange:
 						if ((battle.IL9ejNabEQF.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {

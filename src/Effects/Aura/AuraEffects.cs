@@ -138,11 +138,6 @@ namespace Effects.Aura
                 FeatureSwitches.FeatureFlags.HsrxRflV6Dj(58566), true);
         }
 
-        public void TpFecB9A2Un(Vector3 vPosition)
-        {
-            this.PlayInnerRing(vPosition);
-        }
-
         public void mphecboBlpC(Vector3 vPosition)
         {
             this.PlayMiddleRing(vPosition);

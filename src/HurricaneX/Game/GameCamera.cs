@@ -35,7 +35,7 @@ namespace HurricaneX.Game
         /// <summary>
         /// The camera's view, as the frame reads it.
         /// </summary>
-        public CameraView ANditl7Kci()
+        public CameraView GetView()
         {
             return this.view;
         }

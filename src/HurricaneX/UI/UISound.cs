@@ -27,11 +27,6 @@ namespace HurricaneX.UI
             GameContext.GetInstance().PlayCue(cueName);
         }
 
-        public void Ir97lUw20O(Control sender, string cueName, int value)
-        {
-            this.PlaySound(sender, cueName, value);
-        }
-
         public void PlaySoundEffect(Control sender, string cueName, int value)
         {
             this.PlaySound(sender, cueName, value);
