@@ -42,7 +42,7 @@ namespace Characters
             /// <summary>
             /// An army is equipped.
             /// </summary>
-            public bool cWJeTWL6tfn()
+            public bool HasArmy()
             {
                 return this.progress.equipArmy >= 0;
             }
@@ -50,7 +50,7 @@ namespace Characters
             /// <summary>
             /// No army yet: the first one comes with its tutorial.
             /// </summary>
-            public bool UZ6eTQZrScH()
+            public bool HasNoArmy()
             {
                 return this.progress.equipArmy < 0;
             }
@@ -72,25 +72,25 @@ namespace Characters
         public readonly LohData combatProp;
         public readonly ArmyCall tuRemcKRnYA;
         /// <summary>
-        /// The energy gauge; each time it fills, a tank (kQ4emblAkP5) fills up to energyTank.
+        /// The energy gauge; each time it fills, a tank (EnergyTanks) fills up to energyTank.
         /// </summary>
-        public readonly CombatAi.HealthGauge S0oemyE2NEY = new CombatAi.HealthGauge();
+        public readonly CombatAi.HealthGauge EnergyGauge = new CombatAi.HealthGauge();
         public readonly TrainingLevels Training;
         public float InputDirection;
-        public int tKdeTP16NEb = -1;
-        public int meKemS352yP;
-        public ItemDB.CarryItemType aqPemt92xTh;
-        public int pNmemoDf5Yv;
+        public int BodyId = -1;
+        public int ArmyCalls;
+        public ItemDB.CarryItemType CarriedItem;
+        public int AttractCooldown;
         public int YeBemOoK3FI;
-        public int kQ4emblAkP5;
-        public float IS1emWdjRQS;
+        public int EnergyTanks;
+        public float LastHurtFacing;
 
         public CharacterState(LohData progress)
         {
             this.combatProp = progress;
             this.Training = new TrainingLevels(progress);
             this.tuRemcKRnYA = new ArmyCall(progress);
-            this.S0oemyE2NEY.Init(0f, 100f, 0f);
+            this.EnergyGauge.Init(0f, 100f, 0f);
         }
 
         public LohData qEHemedssbX
@@ -103,7 +103,7 @@ namespace Characters
         /// </summary>
         public int KMVeTrOVmGL
         {
-            get { return this.tKdeTP16NEb; }
+            get { return this.BodyId; }
         }
 
         public void ClearInput()
@@ -122,7 +122,7 @@ namespace Characters
         /// <summary>
         /// Adds money to the player's gold (negative to pay).
         /// </summary>
-        public void HrseT7nEqOi(int amount)
+        public void AddGold(int amount)
         {
             this.combatProp.gold += amount;
         }
@@ -130,13 +130,13 @@ namespace Characters
         /// <summary>
         /// Adds energy; a full gauge fills a tank and starts again while tanks are left to fill.
         /// </summary>
-        public void o7MeTHxmQKc(float amount)
+        public void AddEnergy(float amount)
         {
-            this.S0oemyE2NEY.Change(amount);
-            if (this.S0oemyE2NEY.IsFull && this.kQ4emblAkP5 < this.combatProp.energyTank)
+            this.EnergyGauge.Change(amount);
+            if (this.EnergyGauge.IsFull && this.EnergyTanks < this.combatProp.energyTank)
             {
-                this.kQ4emblAkP5++;
-                this.S0oemyE2NEY.Current = 0f;
+                this.EnergyTanks++;
+                this.EnergyGauge.Current = 0f;
             }
         }
 
@@ -145,7 +145,7 @@ namespace Characters
         /// </summary>
         public void Refresh(float rate)
         {
-            this.o7MeTHxmQKc(rate * 10f);
+            this.AddEnergy(rate * 10f);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace CombatAi
         /// <summary>
         /// The unit that called this one in (-1: none).
         /// </summary>
-        public int ULNe3kYJpnx = -1;
+        public int OwnerId = -1;
 
         public readonly Game.TargetTracking.TargetTracker Threats = new Game.TargetTracking.TargetTracker(4);
 
@@ -23,12 +23,12 @@ namespace CombatAi
         /// </summary>
         public bool CanCounter()
         {
-            return this.Follower != null && this.Follower.kQ4emblAkP5 > 0 && !this.life.IsEmpty;
+            return this.Follower != null && this.Follower.EnergyTanks > 0 && !this.life.IsEmpty;
         }
 
         public void ConsumeCounter()
         {
-            this.Follower.kQ4emblAkP5--;
+            this.Follower.EnergyTanks--;
         }
 
         /// <summary>
@@ -145,20 +145,10 @@ namespace CombatAi
             this.eventHandler.TriggerEffect("block_spark").SetState(ref position, this.GetFacing());
         }
 
-        public Vector3 ktMekOO23Rm()
-        {
-            return this.GetLockOnPosition();
-        }
-
-        public float nRteXKkrV2Q()
-        {
-            return this.GetFacing();
-        }
-
         /// <summary>
         /// The underlings this unit has in the battle.
         /// </summary>
-        public int hh4ek0UHPFd()
+        public int GetUnderlingCount()
         {
             return this.Sight.arbJlNHHRu;
         }

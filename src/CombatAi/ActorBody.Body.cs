@@ -292,19 +292,19 @@ namespace CombatAi
         public int spawnIndex = -1;
         public int cash;
         public int group;
-        public int Erme5YX066F;
-        public int utie5slOZKk;
+        public int BreakInCooldown;
+        public int DuplicateCount;
         public int hitTimer;
         public int p8We521WYPP = -1;
         public int LocalTime;
-        public int Ef2e33TcOiB = -1;
+        public int CloneSourceId = -1;
 
         public bool isMirrored;
         public bool prevStatic;
         public bool prevBlocking;
         public bool targetLocked;
         public bool isControlled;
-        public bool onbe51xEf1C;
+        public bool ShowSpawnEffect;
 
         public BodyState bodyState;
         public UnitDB.Order OrderState;
@@ -327,7 +327,7 @@ namespace CombatAi
         public IGameEffect combatAura;
         public IGameEffect SkillEffect;
         public IGameEffect ActorEffect;
-        public IGameEffect fEWekPOnU89;
+        public IGameEffect LockMarkerEffect;
         public readonly IGameEffect[] skillEffects = new IGameEffect[4];
         public readonly SkillEffectData[] skillEffectData = new SkillEffectData[4];
         public IGameEffect[] bodyEffects = new IGameEffect[0];
@@ -389,17 +389,12 @@ namespace CombatAi
             get { return this.moveSpeed; }
         }
 
-        public BodyState hdpe3raSYnq
+        public BodyState CurrentBodyState
         {
             get { return this.bodyState; }
         }
 
         public bool IsFlipped
-        {
-            get { return this.isMirrored; }
-        }
-
-        public bool kake38JfWqM
         {
             get { return this.isMirrored; }
         }
@@ -434,13 +429,13 @@ namespace CombatAi
             get { return this.comboHits; }
         }
 
-        public int EuNe3QlIXxc
+        public int SpawnTaskIndex
         {
             get { return this.spawnIndex; }
             set { this.spawnIndex = value; }
         }
 
-        public int rOLe3X8DBeB
+        public int SideGroup
         {
             get { return this.group; }
         }
@@ -450,7 +445,7 @@ namespace CombatAi
             get { return this.Position.Z > (this.Floor == null ? 0f : this.Floor.baseHeight) + 0.01f; }
         }
 
-        public AuraEffects QOEe50S1djZ
+        public AuraEffects AuraRings
         {
             get { return this.buffs.Aura; }
         }
@@ -581,26 +576,6 @@ namespace CombatAi
             }
         }
 
-        public void xopeWU9XYic(Skill skill, int frame, float direction, bool reverse = false, float dashSpeed = 0f, ComboSet.MotionTransferSet transfer = null, bool keepFrame = false)
-        {
-            this.UseSkill(skill, frame, direction, reverse, dashSpeed, transfer, keepFrame);
-        }
-
-        public void yf4eRde2GsS(Skill skill, int frame, float direction, bool reverse = false, float dashSpeed = 0f, ComboSet.MotionTransferSet transfer = null, bool keepFrame = false)
-        {
-            this.UseSkill(skill, frame, direction, reverse, dashSpeed, transfer, keepFrame);
-        }
-
-        public void nV7eRfnONsK(Skill skill, int frame, float direction, bool reverse = false, float dashSpeed = 0f, ComboSet.MotionTransferSet transfer = null, bool keepFrame = false)
-        {
-            this.UseSkill(skill, frame, direction, reverse, dashSpeed, transfer, keepFrame);
-        }
-
-        public void XSNeWigBF75(Skill skill, int frame, float direction, bool reverse = false, float dashSpeed = 0f, ComboSet.MotionTransferSet transfer = null, bool keepFrame = false)
-        {
-            this.UseSkill(skill, frame, direction, reverse, dashSpeed, transfer, keepFrame);
-        }
-
         /// <summary>
         /// A right-hand variant without its own entry plays the left one reversed.
         /// </summary>
@@ -708,7 +683,7 @@ namespace CombatAi
             }
             this.SkillEffect ??= this.eventHandler.CreateEffect(SkillEffectName);
             this.combatAura ??= this.eventHandler.CreateEffect(CombatAuraName);
-            this.fEWekPOnU89 ??= this.eventHandler.CreateEffect(LockMarkerName);
+            this.LockMarkerEffect ??= this.eventHandler.CreateEffect(LockMarkerName);
             this.chiFightEffects = this.CreateBodyEffects(this.UnitData.bodyPartEffects_ChiFight, this.chiFightEffects);
             this.selfBurnEffects = this.CreateBodyEffects(this.UnitData.bodyPartEffects_SelfBurn, this.selfBurnEffects);
             this.strongLife = this.UnitInstance.baseProp == null ? 0f : this.UnitInstance.baseProp.StrongLife;
@@ -787,11 +762,6 @@ namespace CombatAi
             this.SetSpecialMaterial(type, factor);
         }
 
-        public void cO0eXj2Q10o(SpecialMaterialType type, float factor)
-        {
-            this.SetSpecialMaterial(type, factor);
-        }
-
         /// <summary>
         /// Voice.Max means no voice.
         /// </summary>
@@ -848,19 +818,9 @@ namespace CombatAi
             this.recoverTimer = ms;
         }
 
-        public void sTBeRvaaT9d(BodyState state, int ms)
-        {
-            this.ChangeState(state, ms);
-        }
-
         public float GetFacing()
         {
             return this.Facing.currentDirect;
-        }
-
-        public float RDleQKYooJ6()
-        {
-            return this.GetFacing();
         }
 
         public float GetDirection()
@@ -878,29 +838,14 @@ namespace CombatAi
             this.SetFaceDirection(direction);
         }
 
-        public void mmdeRQ5m6mt(float direction)
-        {
-            this.SetFaceDirection(direction);
-        }
-
         public float GetTargetDirection()
         {
             return this.targetDirection;
         }
 
-        public float a3LeQfJ1OKa()
-        {
-            return this.GetTargetDirection();
-        }
-
         public void SetTargetDirection(float direction)
         {
             this.targetDirection = direction;
-        }
-
-        public void j65eQdEQb9O(float direction)
-        {
-            this.SetTargetDirection(direction);
         }
 
         /// <summary>
@@ -916,12 +861,7 @@ namespace CombatAi
             return this.IsAirborne ? MoveStateData.InAir : MoveStateData.None;
         }
 
-        public MoveStateData JiBeQPYQRP9()
-        {
-            return this.GetMoveState();
-        }
-
-        private bool Lk5ecPwjDny(MoveStateData state)
+        private bool IsInMoveState(MoveStateData state)
         {
             return this.GetMoveState() == state;
         }
@@ -943,11 +883,6 @@ namespace CombatAi
         }
 
         public bool IsInFightState(FightState state)
-        {
-            return this.HasFightState(state);
-        }
-
-        private bool hRQecrKgj0w(FightState state)
         {
             return this.HasFightState(state);
         }
@@ -981,11 +916,6 @@ namespace CombatAi
             return resource != null && resource.radius > 0f ? resource.radius * this.scale : this.UnitData.Radius(TopLevel) * this.Size;
         }
 
-        public float eyVek8mTHWl()
-        {
-            return this.GetRadius();
-        }
-
         /// <summary>
         /// A tenth of the guard level.
         /// </summary>
@@ -999,11 +929,6 @@ namespace CombatAi
             return this.life;
         }
 
-        public HealthGauge D6FeQmwYhvP()
-        {
-            return this.life;
-        }
-
         public HealthGauge GetHitArea()
         {
             return this.life;
@@ -1012,17 +937,17 @@ namespace CombatAi
         /// <summary>
         /// Takes over another body's life.
         /// </summary>
-        public void vcoeQo7BxSD(HealthGauge gauge)
+        public void CopyLife(HealthGauge gauge)
         {
             this.life.Init(gauge.Min, gauge.Max, gauge.Current);
         }
 
-        public UnitDB.Order qx7eQXHrDeX()
+        public UnitDB.Order GetOrder()
         {
             return this.OrderState;
         }
 
-        public void g0teQQmjAtd(UnitDB.Order order)
+        public void SetOrder(UnitDB.Order order)
         {
             this.OrderState = order;
         }
@@ -1030,12 +955,7 @@ namespace CombatAi
         /// <summary>
         /// Alive: still worth remembering as a target.
         /// </summary>
-        public bool xcvek5GSc9D()
-        {
-            return !this.life.IsEmpty;
-        }
-
-        private bool H8oeR1b3a4D()
+        public bool IsLiving()
         {
             return !this.life.IsEmpty;
         }
@@ -1043,7 +963,7 @@ namespace CombatAi
         /// <summary>
         /// Has a target to break in on.
         /// </summary>
-        private bool y3ieRlk3OGT()
+        private bool HasTarget()
         {
             return this.targetAgent != null;
         }
@@ -1059,7 +979,7 @@ namespace CombatAi
         /// <summary>
         /// Hurt since the last hurt attack.
         /// </summary>
-        private bool NS2ekGV9gyG()
+        private bool WasHurt()
         {
             return this.hurtCount > 0;
         }
@@ -1067,27 +987,19 @@ namespace CombatAi
         /// <summary>
         /// The strong life left: at zero the unit answers with its hurt attack.
         /// </summary>
-        public int nAMeRpDEI9A()
+        public int GetStrongLife()
         {
             return (int)this.strongLife;
         }
 
-        private void u8AeWo08Xey()
+        private void ClearHurtCount()
         {
             this.hurtCount = 0;
         }
 
-        private void hZ9eWbWH8w9()
+        private void RestoreStrongLife()
         {
             this.strongLife = this.UnitInstance.baseProp == null ? 0f : this.UnitInstance.baseProp.StrongLife;
-        }
-
-        /// <summary>
-        /// A plan started: the next attack waits the unit's aim delay.
-        /// </summary>
-        private void aEWeWBrvD1B()
-        {
-            this.ApplyFightProps();
         }
 
         private void dxSeXdcfZin()
@@ -1098,7 +1010,7 @@ namespace CombatAi
         /// <summary>
         /// Held by a hit stop of more than ticks frames.
         /// </summary>
-        private bool XuYeWLEx0mF(int ticks)
+        private bool IsHaltedLongerThan(int ticks)
         {
             return this.haltTicks > ticks;
         }
@@ -1106,7 +1018,7 @@ namespace CombatAi
         /// <summary>
         /// Whether a blow can move the body at all.
         /// </summary>
-        private bool kdheREwSf4h(float flyAccel)
+        private bool CanBePushed(float flyAccel)
         {
             return !this.UnitData.staticPos;
         }
@@ -1114,11 +1026,6 @@ namespace CombatAi
         public bool IsSuperArmor()
         {
             return this.bodyState == BodyState.KingKong || this.bodyState == BodyState.Rage;
-        }
-
-        private bool j7beQzF21vh()
-        {
-            return this.IsSuperArmor();
         }
 
         /// <summary>
@@ -1129,7 +1036,7 @@ namespace CombatAi
             this.recoverTimer = add ? this.recoverTimer + ms : ms;
         }
 
-        private void tPReWmV7tME(int ms)
+        private void StunFor(int ms)
         {
             this.Stun(ms);
         }
@@ -1140,11 +1047,6 @@ namespace CombatAi
         public void Launch(float speedZ, bool set)
         {
             this.Velocity.Z = set ? speedZ : this.Velocity.Z + speedZ;
-        }
-
-        private void ElveWrjY50F(float speedZ, bool set)
-        {
-            this.Launch(speedZ, set);
         }
 
         public bool IsGrounded()
@@ -1168,7 +1070,7 @@ namespace CombatAi
         /// <summary>
         /// The height the current attacking frame strikes at.
         /// </summary>
-        private float GAgeW1WX9Fn()
+        private float GetAttackHeight()
         {
             return this.Position.Z + this.attackForce.forceHeight;
         }
@@ -1177,7 +1079,7 @@ namespace CombatAi
         /// The push this attacker's hit gives a body of the type at victimPosition: the bump's
         /// speed (plus extra) away from the attacker and its upward speed.
         /// </summary>
-        private void ScWeWImTl8A(ref Vector3 push, Vector3 victimPosition, int extra, HurricanePhysics.BodyType bodyType)
+        private void ComputeBumpPush(ref Vector3 push, Vector3 victimPosition, int extra, HurricanePhysics.BodyType bodyType)
         {
             HurricanePhysics.BumpProp bump = null;
             float speedXY = extra;

@@ -55,7 +55,7 @@ namespace CombatAi
 			else if (attacker != null)
 			{
 				angle = Engine.Base.FastFunctions.FastAtan2(attacker.Position.Y - Position.Y, attacker.Position.X - Position.X);
-				heightRatio = (attacker.GAgeW1WX9Fn() - Position.Z - Frame.minHeight) / (Frame.maxHeight - Frame.minHeight);
+				heightRatio = (attacker.GetAttackHeight() - Position.Z - Frame.minHeight) / (Frame.maxHeight - Frame.minHeight);
 				if (attacker.HitData != null) damage = attacker.HitData.damage;
 			}
 			else return false;
@@ -65,7 +65,7 @@ namespace CombatAi
 			switch (kind)
 			{
 				case ReactionKind.FriendKnock:
-					if (hdpe3raSYnq != BodyState.StrongHold) uBreRIDDWbi(BodyState.StrongHold);
+					if (CurrentBodyState != BodyState.StrongHold) uBreRIDDWbi(BodyState.StrongHold);
 					// The StrongHold state is set before this check, so an airborne fighter still
 					// enters it but gets no knock or skill and the call returns false.
 					if (IsAirborne) return false;
@@ -80,11 +80,11 @@ namespace CombatAi
 					else
 					{
 						attacker.ApplyHitPhysics();
-						attacker.ScWeWImTl8A(ref push, Position, 0, UnitInstance.baseProp.bodyType);
+						attacker.ComputeBumpPush(ref push, Position, 0, UnitInstance.baseProp.bodyType);
 						Velocity.X = push.X;
 						Velocity.Y = push.Y;
 					}
-					xopeWU9XYic(Skill.StrongHold, 0, angle);
+					UseSkill(Skill.StrongHold, 0, angle);
 					// Only blows of 15 damage or more start the 0.5 hit timer. Lighter knocks skip
 					// it.
 					if (damage < 15) break;
@@ -92,20 +92,20 @@ namespace CombatAi
 					break;
 				case ReactionKind.GoThroughShadow_Hit:
 					{
-						if (D6FeQmwYhvP().IsEmpty) return false;
-						if (hdpe3raSYnq != BodyState.Shadow) uBreRIDDWbi(BodyState.Shadow);
+						if (GetHealth().IsEmpty) return false;
+						if (CurrentBodyState != BodyState.Shadow) uBreRIDDWbi(BodyState.Shadow);
 						// Shadow state is still entered for a missile, but only a melee attacker
 						// becomes the target for a shadow counter.
 						if (missile != null) return false;
 						targetAgent = attacker;
 						// The plan is checked with the target's direction taken relative to this
-						// fighter's own heading from RDleQKYooJ6.
+						// fighter's own heading from GetFacing.
 						if (ActivePlan.Decide(UnitInstance.fightProp.index_ShadowAttack, IsAirborne, Movement.targetDistXY,
-							Movement.targetRadius, Movement.targetDistZ, Movement.targetDirectXY - RDleQKYooJ6()))
+							Movement.targetRadius, Movement.targetDistZ, Movement.targetDirectXY - GetFacing()))
 						{
 							if (StartActPlan())
 							{
-								aEWeWBrvD1B();
+								ApplyFightProps();
 								return true;
 							}
 							return false;
@@ -114,13 +114,13 @@ namespace CombatAi
 					}
 				case ReactionKind.GoThroughBrave_Hit:
 					{
-						if (D6FeQmwYhvP().IsEmpty) return false;
+						if (GetHealth().IsEmpty) return false;
 						if (ActivePlan.Decide(UnitInstance.fightProp.index_BraveAttack, IsAirborne, Movement.targetDistXY,
-							Movement.targetRadius, Movement.targetDistZ, Movement.targetDirectXY - RDleQKYooJ6()))
+							Movement.targetRadius, Movement.targetDistZ, Movement.targetDirectXY - GetFacing()))
 						{
 							if (StartActPlan())
 							{
-								aEWeWBrvD1B();
+								ApplyFightProps();
 								return true;
 							}
 							return false;
@@ -131,7 +131,7 @@ namespace CombatAi
 					// This case reads attacker.Position with no null check, so HitDodge needs a
 					// melee attacker. The angle points away from the attacker.
 					angle = Engine.Base.FastFunctions.FastAtan2(Position.Y - attacker.Position.Y, Position.X - attacker.Position.X);
-					xopeWU9XYic(Skill.BackDodge, 0, angle);
+					UseSkill(Skill.BackDodge, 0, angle);
 					com.talrerex.HurricaneXOL.Protocols.Common.GetSpeed(ref Velocity, angle, 0, 8, true, false);
 					// After the back dodge, the angle turns by one, two or three times 45 degrees
 					// (pi/4), randomly left or right. push then holds a point 3 units from the
@@ -144,15 +144,15 @@ namespace CombatAi
 					break;
 				case ReactionKind.Guard:
 					{
-						if (hdpe3raSYnq != BodyState.Guard) uBreRIDDWbi(BodyState.Guard);
+						if (CurrentBodyState != BodyState.Guard) uBreRIDDWbi(BodyState.Guard);
 						// When the attacker's hit pushes the guarder, its own vertical speed is
 						// applied if it is airborne or rising. Otherwise a quake or missile only
 						// stops horizontal motion.
-						if (attacker != null && attacker.hFVeWukMFiF(ref Facing.currentDirect, ref Velocity, Position, IsAirborne, eyVek8mTHWl(), Floor.Gravity, BodyType.Guarder))
+						if (attacker != null && attacker.hFVeWukMFiF(ref Facing.currentDirect, ref Velocity, Position, IsAirborne, GetRadius(), Floor.Gravity, BodyType.Guarder))
 						{
 							attacker.ApplyHitPhysics();
 							if (IsAirborne || Velocity.Z > 0)
-								ElveWrjY50F(Velocity.Z, true);
+								Launch(Velocity.Z, true);
 						}
 						else if (quake != null)
 						{
@@ -169,7 +169,7 @@ namespace CombatAi
 							// This adds the height gap between the bodies divided by 0.5. For
 							// example, an attacker 1 unit higher adds 2 to the rise speed.
 							guardRise += (attacker.Position.Z - Position.Z) / 0.5f;
-							ElveWrjY50F(guardRise, true);
+							Launch(guardRise, true);
 							Velocity.X = attacker.Velocity.X;
 							Velocity.Y = attacker.Velocity.Y;
 						}
@@ -178,30 +178,30 @@ namespace CombatAi
 						{
 							if (heightRatio >= 0.7f)
 							{
-								xopeWU9XYic(Skill.AirUpperGuard, 0, angle, guardFlag);
+								UseSkill(Skill.AirUpperGuard, 0, angle, guardFlag);
 							}
 							else if (heightRatio >= 0.3f)
 							{
-								xopeWU9XYic(Skill.AirMidGuard, 0, angle, guardFlag);
+								UseSkill(Skill.AirMidGuard, 0, angle, guardFlag);
 							}
 							else
 							{
-								xopeWU9XYic(Skill.AirLowerGuard, 0, angle, guardFlag);
+								UseSkill(Skill.AirLowerGuard, 0, angle, guardFlag);
 							}
 						}
 						else
 						{
 							if (heightRatio >= 0.7f)
 							{
-								xopeWU9XYic(Skill.UpperGuard, 0, angle, guardFlag);
+								UseSkill(Skill.UpperGuard, 0, angle, guardFlag);
 							}
 							else if (heightRatio >= 0.3f)
 							{
-								xopeWU9XYic(Skill.MidGuard, 0, angle, guardFlag);
+								UseSkill(Skill.MidGuard, 0, angle, guardFlag);
 							}
 							else
 							{
-								xopeWU9XYic(Skill.LowerGuard, 0, angle, guardFlag);
+								UseSkill(Skill.LowerGuard, 0, angle, guardFlag);
 							}
 						}
 						// The threat level is only taken over when an attacker is set.
@@ -210,12 +210,12 @@ namespace CombatAi
 					}
 				case ReactionKind.BlindGuard:
 					{
-						if (hdpe3raSYnq != BodyState.BlindGuard) uBreRIDDWbi(BodyState.BlindGuard);
-						if (attacker != null && attacker.hFVeWukMFiF(ref Facing.currentDirect, ref Velocity, Position, IsAirborne, eyVek8mTHWl(), Floor.Gravity, BodyType.BlindGuarder))
+						if (CurrentBodyState != BodyState.BlindGuard) uBreRIDDWbi(BodyState.BlindGuard);
+						if (attacker != null && attacker.hFVeWukMFiF(ref Facing.currentDirect, ref Velocity, Position, IsAirborne, GetRadius(), Floor.Gravity, BodyType.BlindGuarder))
 						{
 							attacker.ApplyHitPhysics();
 							if (IsAirborne || Velocity.Z > 0)
-								ElveWrjY50F(Velocity.Z, true);
+								Launch(Velocity.Z, true);
 						}
 						else if (quake != null)
 						{
@@ -230,17 +230,17 @@ namespace CombatAi
 							attacker.ApplyHitPhysics();
 							blindRise = attacker.Velocity.Z;
 							blindRise += (attacker.Position.Z - Position.Z) / 0.5f;
-							ElveWrjY50F(blindRise, true);
+							Launch(blindRise, true);
 							Velocity.X = attacker.Velocity.X;
 							Velocity.Y = attacker.Velocity.Y;
 						}
 						if (IsAirborne)
 						{
-							xopeWU9XYic(Skill.AirBlindGuard, 0, angle);
+							UseSkill(Skill.AirBlindGuard, 0, angle);
 						}
 						else
 						{
-							xopeWU9XYic(Skill.BlindGuard, 0, angle);
+							UseSkill(Skill.BlindGuard, 0, angle);
 						}
 						// Heavy blows of 15 damage or more also halve the action speed while the
 						// 0.5 hit timer runs.
@@ -259,7 +259,7 @@ namespace CombatAi
 					if (missile == null && attacker.HitData != null)
 					{
 						attacker.HitData.GetBumpProp(UnitInstance.baseProp.bodyType, ref bump);
-						attacker.ScWeWImTl8A(ref push, Position, 3, BodyType.Default);
+						attacker.ComputeBumpPush(ref push, Position, 3, BodyType.Default);
 						// push now holds the attacker's knock vector, and the fighter faces the
 						// opposite way (pi added).
 						angle = (float)Math.PI + Engine.Base.FastFunctions.FastAtan2(push.Y, push.X);
@@ -271,32 +271,32 @@ namespace CombatAi
 					if (bump != null && bump.speedXY < 0) backSpeed = bump.speedXY;
 					// Breaking out of StrongHold gives a longer stun (2000) than a normal break
 					// (500).
-					if (hdpe3raSYnq == BodyState.StrongHold)
+					if (CurrentBodyState == BodyState.StrongHold)
 					{
-						tPReWmV7tME(2000);
+						StunFor(2000);
 						uBreRIDDWbi(BodyState.Stun, false);
 					}
 					else
 					{
-						tPReWmV7tME(500);
+						StunFor(500);
 						uBreRIDDWbi(BodyState.Stun, false);
 					}
 					if (IsAirborne)//判断落地或非落地
 					{
-						xopeWU9XYic(Skill.LightAirHurt, 0, angle, false, backSpeed);
+						UseSkill(Skill.LightAirHurt, 0, angle, false, backSpeed);
 						if (push.Z != 0)
-							ElveWrjY50F(push.Z, true);
+							Launch(push.Z, true);
 					}
 					else
 					{
-						xopeWU9XYic(Skill.Break, 0, angle, false, backSpeed);
+						UseSkill(Skill.Break, 0, angle, false, backSpeed);
 					}
 					break;
 				case ReactionKind.DodgeFailed:
 					if (IsAirborne)
-						xopeWU9XYic(Skill.AirBlockSuccess, 0, angle, false, 0.1f);
+						UseSkill(Skill.AirBlockSuccess, 0, angle, false, 0.1f);
 					else
-						xopeWU9XYic(Skill.BlockSuccess, 0, angle, false, 0.1f);
+						UseSkill(Skill.BlockSuccess, 0, angle, false, 0.1f);
 					// A failed dodge counts as a blocked hit, and the fighter returns to the
 					// Normal state.
 					dxSeXdcfZin();
@@ -336,7 +336,7 @@ namespace CombatAi
 			{
 				if (IsTargetValid())
 				{
-					Movement.SnapTarget(targetAgent.Position - Position, targetAgent.eyVek8mTHWl());
+					Movement.SnapTarget(targetAgent.Position - Position, targetAgent.GetRadius());
 				}
 				else
 				{
@@ -385,7 +385,7 @@ namespace CombatAi
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool IsUnlocked()
 		{
-			if (hRQecrKgj0w(FightState.Unlock) || Lk5ecPwjDny(MoveStateData.Unlock)) return true;
+			if (HasFightState(FightState.Unlock) || IsInMoveState(MoveStateData.Unlock)) return true;
 			return false;
 		}
 		/// <summary>
@@ -398,12 +398,12 @@ namespace CombatAi
 		public bool ShouldRetreat()
 		{
 			if (OrderState == Order.OutRing) return true;
-			if (hdpe3raSYnq == BodyState.Stone) return true;
-			if (hdpe3raSYnq == BodyState.PerformRetreat) return true;
-			if (!H8oeR1b3a4D()) return true;
-			// Retreating is also triggered by a value below -1 from nAMeRpDEI9A. It is compared
+			if (CurrentBodyState == BodyState.Stone) return true;
+			if (CurrentBodyState == BodyState.PerformRetreat) return true;
+			if (!IsLiving()) return true;
+			// Retreating is also triggered by a value below -1 from GetStrongLife. It is compared
 			// the same way in TryHurtAttack (> 0) and UpdateAiming (<= 0).
-			if (nAMeRpDEI9A() < -1) return true;
+			if (GetStrongLife() < -1) return true;
 			return false;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -415,9 +415,9 @@ namespace CombatAi
 		bool IsTargetValid()
 		{
 			if (targetAgent == null || targetAgent.ID == ID) return false;
-			// A target whose D6FeQmwYhvP result is empty is dropped here, so later calls see no
+			// A target whose GetHealth result is empty is dropped here, so later calls see no
 			// target.
-			if (targetAgent.D6FeQmwYhvP().IsEmpty)
+			if (targetAgent.GetHealth().IsEmpty)
 			{
 				targetAgent = null;
 				return false;
@@ -430,7 +430,7 @@ namespace CombatAi
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		bool CanClone()
 		{
-			if (utie5slOZKk >= UnitInstance.fightProp.level_Clone) return false;
+			if (DuplicateCount >= UnitInstance.fightProp.level_Clone) return false;
 			// Cloning is only allowed within 5 units of the target in the horizontal plane, and
 			// while the clone count is below the unit's level_Clone.
 			if (Movement.targetDistXY > 5) return false;
@@ -441,7 +441,7 @@ namespace CombatAi
 		{
 			if (OrderState == Order.Retreat) return false;
 			if (!Sight.VjJJ1qZPMS()) return false;
-			if (JiBeQPYQRP9() != MoveStateData.Unlock) return false;
+			if (GetMoveState() != MoveStateData.Unlock) return false;
 			return true;
 		}
 		/// <summary>
@@ -456,7 +456,7 @@ namespace CombatAi
 				//自动打断
 				if (shadowCount < 3 && targetAgent != null)
 				{
-					if (targetAgent.nAMeRpDEI9A() <= 0 || targetAgent.hdpe3raSYnq == BodyState.Enter)
+					if (targetAgent.GetStrongLife() <= 0 || targetAgent.CurrentBodyState == BodyState.Enter)
 						hold = true;
 				}
 				if (!hold) Movement.aiming -= a;
@@ -471,17 +471,17 @@ namespace CombatAi
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		bool TryHurtAttack()
 		{
-			// The hurt attack is only considered once this fighter's nAMeRpDEI9A value is at or
+			// The hurt attack is only considered once this fighter's GetStrongLife value is at or
 			// below 0.
-			if (nAMeRpDEI9A() > 0) return false;
-			if (!NS2ekGV9gyG()) return false;
+			if (GetStrongLife() > 0) return false;
+			if (!WasHurt()) return false;
 			if (ActivePlan.Decide(UnitInstance.fightProp.index_HurtAttack, IsAirborne, Movement.targetDistXY,
-				Movement.targetRadius, Movement.targetDistZ, Movement.targetDirectXY - RDleQKYooJ6()))
+				Movement.targetRadius, Movement.targetDistZ, Movement.targetDirectXY - GetFacing()))
 			{
-				u8AeWo08Xey();
-				hZ9eWbWH8w9();
+				ClearHurtCount();
+				RestoreStrongLife();
 				StartActPlan();
-				aEWeWBrvD1B();
+				ApplyFightProps();
 				return true;
 			}
 			return false;
@@ -522,7 +522,7 @@ namespace CombatAi
 		bool IsTargetInRange()
 		{
 			return ActivePlan.flowAction.TargetInRange(IsAirborne, Movement.targetDistXY,
-				Movement.targetRadius, Movement.targetDistZ, Movement.targetDirectXY - RDleQKYooJ6());
+				Movement.targetRadius, Movement.targetDistZ, Movement.targetDirectXY - GetFacing());
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		bool IsInCautionRange()
@@ -550,22 +550,22 @@ namespace CombatAi
 		{
 			if (JSceRVxWxLX())
 			{
-				if ((JiBeQPYQRP9() != MoveStateData.Unlock && !hRQecrKgj0w(FightState.Unlock))
+				if ((GetMoveState() != MoveStateData.Unlock && !HasFightState(FightState.Unlock))
 					|| !ActivePlan.Decide(UnitInstance.fightProp.index_Attack, IsAirborne, Movement.targetDistXY,
-						Movement.targetRadius, Movement.targetDistZ, Movement.targetDirectXY - RDleQKYooJ6()))
+						Movement.targetRadius, Movement.targetDistZ, Movement.targetDirectXY - GetFacing()))
 				{
 					// A refused attack waits 500 before aiming clears again.
 					Movement.aiming = 500;
 					return false;
 				}
 				StartActPlan();
-				aEWeWBrvD1B();
+				ApplyFightProps();
 				return true;
 			}
 			else
 			{
 				ActivePlan.Decide(UnitInstance.fightProp.index_Attack);
-				aEWeWBrvD1B();
+				ApplyFightProps();
 				return false;
 			}
 		}
@@ -582,9 +582,9 @@ namespace CombatAi
 		public bool CanMove(int a)
 		{
 			if (OrderState == Order.OutRing) return false;
-			if (hdpe3raSYnq == BodyState.Stone) return false;
-			if (hdpe3raSYnq == BodyState.PerformRetreat) return false;
-			if (!H8oeR1b3a4D()) return false;
+			if (CurrentBodyState == BodyState.Stone) return false;
+			if (CurrentBodyState == BodyState.PerformRetreat) return false;
+			if (!IsLiving()) return false;
 			if (UnitData.staticPos) return false;//对位用的，不能换状态
 			if (!Movement.TickingOver(a)) return false;//时间计数上不满足
 			if (ActivePlan.performing)
@@ -604,17 +604,17 @@ namespace CombatAi
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool TickCooldown(int a)
 		{
-			if (hdpe3raSYnq == BodyState.Stone) return false;
-			if (!y3ieRlk3OGT()) return false;
-			if (!H8oeR1b3a4D()) return false;
+			if (CurrentBodyState == BodyState.Stone) return false;
+			if (!HasTarget()) return false;
+			if (!IsLiving()) return false;
 			// This counts the cooldown down by the elapsed time. When it runs out, it returns true
 			// once and restarts at 10000.
-			if (Erme5YX066F > a)
+			if (BreakInCooldown > a)
 			{
-				Erme5YX066F -= a;
+				BreakInCooldown -= a;
 				return false;
 			}
-			Erme5YX066F = 10000;
+			BreakInCooldown = 10000;
 			return true;
 		}
 	}

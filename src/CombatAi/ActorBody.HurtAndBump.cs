@@ -19,7 +19,7 @@ namespace CombatAi
 			// Anything else clears its stickers as well.
 			if(UnitData.race!=Race.Human||
 				comboCount>0||
-				hdpe3raSYnq!=BodyState.Normal)
+				CurrentBodyState!=BodyState.Normal)
 			{
 				BattleMark.wantJoin=false;
 				Stickers.Clear();
@@ -34,8 +34,8 @@ namespace CombatAi
 
 		public bool ApplyHurtReaction()
 		{
-			u8AeWo08Xey();
-			if(!H8oeR1b3a4D())
+			ClearHurtCount();
+			if(!IsLiving())
 			{
 				return false;
 			}
@@ -51,10 +51,10 @@ namespace CombatAi
 					{
 						if(UnitInstance.baseProp.wakeUpInAir)
 						{
-							xopeWU9XYic(
+							UseSkill(
 								Skill.AirBreak,
 								0,
-								RDleQKYooJ6(),
+								GetFacing(),
 								false,
 								-3.0f);
 							return true;
@@ -67,25 +67,25 @@ namespace CombatAi
 					else
 					if(CurrentSkill.skill==Skill.AirUpperHurt||CurrentSkill.skill==Skill.AirMidHurt)
 					{
-						nV7eRfnONsK(
+						UseSkill(
 							Skill.LieGetUp,
 							0,
-							RDleQKYooJ6());
+							GetFacing());
 					}
 					else
 					if(CurrentSkill.skill==Skill.WallCrash||CurrentSkill.skill==Skill.BackFall)
 					{
-						nV7eRfnONsK(
+						UseSkill(
 							Skill.LieGetUp,
 							0,
-							RDleQKYooJ6());
+							GetFacing());
 					}
 					else
 					{
-						nV7eRfnONsK(
+						UseSkill(
 							Skill.CrawlGetUp,
 							0,
-							RDleQKYooJ6());
+							GetFacing());
 					}
 					// Getting up from the ground starts at rest. The air-recovery branches above
 					// do not clear Velocity.
@@ -94,10 +94,10 @@ namespace CombatAi
 				else
 				if(CurrentSkill.type==SkillClass.LightHurt&&IsAirborne)
 				{
-					xopeWU9XYic(
+					UseSkill(
 						Skill.AirBreak,
 						0,
-						RDleQKYooJ6(),
+						GetFacing(),
 						false,
 						-3.0f);
 				}
@@ -119,32 +119,32 @@ namespace CombatAi
 			bool	changed=false;							
 			// An empty resource always wins and gives Die. Otherwise the body state picks the
 			// move, and Stand is the fallback.
-			if(D6FeQmwYhvP().IsEmpty)
+			if(GetHealth().IsEmpty)
 			{
 				skill=Skill.Die;
 			}
 			else
-			if(hdpe3raSYnq==BodyState.Stone)
+			if(CurrentBodyState==BodyState.Stone)
 			{
 				skill=Skill.Wait;
 			}
 			else
-			if(hdpe3raSYnq==BodyState.BlindGuard)
+			if(CurrentBodyState==BodyState.BlindGuard)
 			{
 				skill=Skill.BlindGuard;
 			}
 			else
-			if(hdpe3raSYnq==BodyState.CheerUp)
+			if(CurrentBodyState==BodyState.CheerUp)
 			{
 				skill=Skill.CheerUp;
 			}
 			else
-			if(hdpe3raSYnq==BodyState.BadlyStun)
+			if(CurrentBodyState==BodyState.BadlyStun)
 			{
 				skill=Skill.Stun;
 			}
 			else
-			if(hdpe3raSYnq==BodyState.Freeze)
+			if(CurrentBodyState==BodyState.Freeze)
 			{
 				skill=Skill.FreezeHurt;
 			}
@@ -152,15 +152,15 @@ namespace CombatAi
 			// changed since it was last recorded.
 			if(UnitData.belongVersion<2)
 			{
-				if(prevBlocking!=kake38JfWqM)
+				if(prevBlocking!=IsFlipped)
 				{
 					changed=true;
 				}
 			}
-			xopeWU9XYic(
+			UseSkill(
 				skill,
 				0,
-				a3LeQfJ1OKa(),
+				GetTargetDirection(),
 				changed);
 		}
 
@@ -178,14 +178,14 @@ namespace CombatAi
 			if(UnitData.staticPos)
 			{
 				bool	changed=false;		
-				if(prevStatic!=kake38JfWqM)
+				if(prevStatic!=IsFlipped)
 				{																
 					changed=true;
 				}
-				xopeWU9XYic(
+				UseSkill(
 					Skill.Die,
 					0,
-					RDleQKYooJ6(),
+					GetFacing(),
 					changed);
 				return true;
 			}
@@ -214,31 +214,31 @@ namespace CombatAi
 			// Dying on the ground from a light hit gets a death move with a push of 3. A back hurt
 			// falls along the facing angle, and any other hit falls along the facing plus pi, that
 			// is, backwards.
-			if(D6FeQmwYhvP().IsEmpty&&!IsAirborne&&CurrentSkill.type==SkillClass.LightHurt)
+			if(GetHealth().IsEmpty&&!IsAirborne&&CurrentSkill.type==SkillClass.LightHurt)
 			{
 				if(
 					CurrentSkill.skill==Skill.BackHurt||
 					CurrentSkill.skill==Skill.LightBackHurt)
 				{
-					xopeWU9XYic(
+					UseSkill(
 						Skill.DieBackHurt,//死亡后仰
 						0,
-						RDleQKYooJ6());
+						GetFacing());
 					Common.GetSpeed(
 						ref Velocity,
-						RDleQKYooJ6(),
+						GetFacing(),
 						0.0f,
 						3.0f);
 				}
 				else
 				{
-					xopeWU9XYic(
+					UseSkill(
 						Skill.Die,//死亡
 						0,
-						RDleQKYooJ6());
+						GetFacing());
 					Common.GetSpeed(
 						ref Velocity,
-						RDleQKYooJ6()+3.1415927f,
+						GetFacing()+3.1415927f,
 						0.0f,
 						3.0f);
 				}
@@ -246,59 +246,59 @@ namespace CombatAi
 			}
 			if(CurrentSkill.skill==Skill.Break)
 			{
-				if(D6FeQmwYhvP().IsEmpty)
+				if(GetHealth().IsEmpty)
 				{
-					xopeWU9XYic(
+					UseSkill(
 						Skill.Die,//死亡
 						0,
-						RDleQKYooJ6());
+						GetFacing());
 				}
 				else
 				{
-					xopeWU9XYic(
+					UseSkill(
 						Skill.AirBreak,
 						0,
-						RDleQKYooJ6());
+						GetFacing());
 				}
 			}
 			else
 			if(CurrentSkill.skill==Skill.MidHurt||CurrentSkill.skill==Skill.LightMidHurt)
 			{
-				xopeWU9XYic(
+				UseSkill(
 					Skill.AirMidHurt,
 					0,
-					RDleQKYooJ6());
+					GetFacing());
 			}
 			else
 			if(CurrentSkill.skill==Skill.UpperHurt||CurrentSkill.skill==Skill.LightUpperHurt)
 			{
-				xopeWU9XYic(
+				UseSkill(
 					Skill.AirUpperHurt,
 					0,
-					RDleQKYooJ6());
+					GetFacing());
 			}
 			else
 			if(CurrentSkill.skill==Skill.LowerHurt||CurrentSkill.skill==Skill.LightLowerHurt)
 			{
-				xopeWU9XYic(
+				UseSkill(
 					Skill.AirLowerHurt,
 					0,
-					RDleQKYooJ6());
+					GetFacing());
 			}
 			else
 			if(CurrentSkill.skill==Skill.LightRotateHurt)
 			{
-				xopeWU9XYic(
+				UseSkill(
 					Skill.RotateHurt,
 					0,
-					RDleQKYooJ6());
+					GetFacing());
 			}
 			else
 			{
-				xopeWU9XYic(
+				UseSkill(
 					Skill.AirUpperHurt,
 					0,
-					RDleQKYooJ6());
+					GetFacing());
 			}
 			Velocity=savedVelocity;//恢复速度
 			return true;
@@ -311,28 +311,28 @@ namespace CombatAi
 		{
 			if(CurrentSkill.skill==Skill.UpperGuard)
 			{
-				xopeWU9XYic(
+				UseSkill(
 					Skill.AirUpperGuard,
 					0,
-					a3LeQfJ1OKa());
+					GetTargetDirection());
 				return;
 			}
 			else
 			if(CurrentSkill.skill==Skill.MidGuard)
 			{
-				xopeWU9XYic(
+				UseSkill(
 					Skill.AirMidGuard,
 					0,
-					a3LeQfJ1OKa());
+					GetTargetDirection());
 				return;
 			}
 			else
 			if(CurrentSkill.skill==Skill.LowerGuard)
 			{
-				xopeWU9XYic(
+				UseSkill(
 					Skill.AirLowerGuard,
 					0,
-					a3LeQfJ1OKa());
+					GetTargetDirection());
 				return;
 			}
 		}
@@ -352,9 +352,9 @@ namespace CombatAi
 			{
 				// A hit with any impact frees a frozen body first. This runs before the version
 				// split, so both bump paths see a Normal state.
-				if(bumpProp.impactLevel>0 &&hdpe3raSYnq==BodyState.Freeze)
+				if(bumpProp.impactLevel>0 &&CurrentBodyState==BodyState.Freeze)
 				{
-					sTBeRvaaT9d(BodyState.Normal,1);
+					ChangeState(BodyState.Normal,1);
 				}
 			}
 			// Units from version 2 and up use the directional rules, and older units keep the
@@ -382,7 +382,7 @@ namespace CombatAi
 			{
 				speedZ=0;
 			}
-			if(j7beQzF21vh())
+			if(IsSuperArmor())
 			{
 				// Backing out here sets recoverTimer to 200 and skips the skill change, but the
 				// hurt voice above has already played.
@@ -465,22 +465,22 @@ namespace CombatAi
 			//角度计算
 			if(!sameDirection)
 			{
-				j65eQdEQb9O(
+				SetTargetDirection(
 					3.1415927f+hitAngle);		//受伤后角色转身
 			}
 			else
 			{
-				j65eQdEQb9O(
+				SetTargetDirection(
 					hitAngle);		//受伤后角色转身
 			}
-			yf4eRde2GsS(
+			UseSkill(
 				skill,	//技能ID
 				0,							
-				a3LeQfJ1OKa(),
+				GetTargetDirection(),
 				false);								
 			// With an empty resource, the hurt skill that was just set is replaced by TryDie,
 			// which still keeps the direction chosen above.
-			if(D6FeQmwYhvP().IsEmpty)
+			if(GetHealth().IsEmpty)
 			{
 				TryDie();
 			}
@@ -493,7 +493,7 @@ namespace CombatAi
 			p8We521WYPP=-1;
 			if(Follower!=null)
 			{
-				Follower.IS1emWdjRQS=RDleQKYooJ6();
+				Follower.LastHurtFacing=GetFacing();
 			}
 			return true;
 		}
@@ -533,11 +533,11 @@ namespace CombatAi
 			{
 				speedZ=0;
 			}
-			// Backing out through j7beQzF21vh only happens when kdheREwSf4h rejects this flyAccel.
-			// The old ApplyBump checks j7beQzF21vh on every hit.
-			if(kdheREwSf4h(flyAccel)==false)					//在不能被推动的情况下,跳过本次受击
+			// Backing out through IsSuperArmor only happens when CanBePushed rejects this flyAccel.
+			// The old ApplyBump checks IsSuperArmor on every hit.
+			if(CanBePushed(flyAccel)==false)					//在不能被推动的情况下,跳过本次受击
 			{
-				if(j7beQzF21vh())
+				if(IsSuperArmor())
 				{
 					recoverTimer=200;		
 					return false;
@@ -557,7 +557,7 @@ namespace CombatAi
 					// If the facing and the hit angle differ by less than 60 degrees, the hit came
 					// from behind. The back-hurt branches set backHit so the body keeps facing
 					// along the hit rather than turning toward it.
-					if(Common.AngleDiffToDegree(RDleQKYooJ6(),hitAngle)<60.0f)
+					if(Common.AngleDiffToDegree(GetFacing(),hitAngle)<60.0f)
 					{
 						//受击者背对攻击者,则变成背后受击.简化为 : 角色与攻击角度和攻击角度偏差小于60度静态化
 						skill=Skill.LightBackHurt;
@@ -599,17 +599,17 @@ namespace CombatAi
 						skill=Skill.AirBlowHurt;
 					}
 					else
-					if(Common.AngleDiffToDegree(RDleQKYooJ6(),hitAngle)<60)
+					if(Common.AngleDiffToDegree(GetFacing(),hitAngle)<60)
 					{
 						//空中背后受击
 						skill=Skill.AirBackHurt;
 						backHit=true;
 					}
 					else
-					if(Common.AngleDiffToDegree(RDleQKYooJ6(),hitAngle)<150)
+					if(Common.AngleDiffToDegree(GetFacing(),hitAngle)<150)
 					{
 						//空中侧翻
-						if(Common.NormalizeAngleLR(hitAngle-RDleQKYooJ6())>0)
+						if(Common.NormalizeAngleLR(hitAngle-GetFacing())>0)
 						{
 							if(facingRight)
 							{
@@ -650,17 +650,17 @@ namespace CombatAi
 				else
 				{
 					//角色不在天空中
-					if(Common.AngleDiffToDegree(RDleQKYooJ6(),hitAngle)<60)
+					if(Common.AngleDiffToDegree(GetFacing(),hitAngle)<60)
 					{
 						//受击者背对攻击者,则变成背后受击.简化为 : 角色与攻击角度和攻击角度偏差小于60度静态化
 						skill=Skill.BackHurt;
 						backHit=true;
 					}
 					else
-					if(Common.AngleDiffToDegree(RDleQKYooJ6(),hitAngle)<150)
+					if(Common.AngleDiffToDegree(GetFacing(),hitAngle)<150)
 					{
 						//侧翻
-						if(Common.NormalizeAngleLR(hitAngle-RDleQKYooJ6())>0)
+						if(Common.NormalizeAngleLR(hitAngle-GetFacing())>0)
 						{
 							if(facingRight)
 							{
@@ -712,20 +712,20 @@ namespace CombatAi
 			//角度计算
 			if(backHit)
 			{
-				j65eQdEQb9O(
+				SetTargetDirection(
 					hitAngle);		//受伤后角色转身
 			}
 			else
 			{
-				j65eQdEQb9O(
+				SetTargetDirection(
 					3.1415927f+hitAngle);		//受伤后角色转身
 			}
-			yf4eRde2GsS(
+			UseSkill(
 				skill, //技能ID
 				0,
-				a3LeQfJ1OKa(),
+				GetTargetDirection(),
 				false);
-			if(D6FeQmwYhvP().IsEmpty)
+			if(GetHealth().IsEmpty)
 			{
 				TryDie();
 			}
@@ -737,7 +737,7 @@ namespace CombatAi
 			p8We521WYPP=-1;
 			if(Follower!=null)
 			{
-				Follower.IS1emWdjRQS=RDleQKYooJ6();
+				Follower.LastHurtFacing=GetFacing();
 			}
 			return true;
 		}
@@ -765,7 +765,7 @@ namespace CombatAi
 				return false;
 			}
 			//根据价质，执行相应的特效
-			if(D6FeQmwYhvP().CurrentPercent<=0.5f)
+			if(GetHealth().CurrentPercent<=0.5f)
 			{
 				if(UnitInstance.resourceProp.effectName_OnHurt_Damaged!=null)
 				{
@@ -786,7 +786,7 @@ namespace CombatAi
 
 		public void PlayHurtVoice(int a)
 		{
-			if(D6FeQmwYhvP().IsEmpty)
+			if(GetHealth().IsEmpty)
 			{
 				return;
 			}
@@ -794,7 +794,7 @@ namespace CombatAi
 			{
 				return;
 			}
-			if(j7beQzF21vh())
+			if(IsSuperArmor())
 			{
 				return;
 			}
@@ -897,13 +897,13 @@ namespace CombatAi
 
 		public void ApplyHitPhysics()
 		{
-			if(XuYeWLEx0mF(0))
+			if(IsHaltedLongerThan(0))
 				return;
 			if(HitData==null)
 				return;
 			if(HitData.hitSpring!=0)
 			{
-				ElveWrjY50F(HitData.hitSpring,true);//角色撞击到物体后应该弹动
+				Launch(HitData.hitSpring,true);//角色撞击到物体后应该弹动
 			}
 			if(HitData.depleteSpeedXY!=0)
 			{

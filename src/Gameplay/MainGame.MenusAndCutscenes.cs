@@ -62,10 +62,10 @@ namespace Gameplay
    {
      if(visible)
      {
-       UnlockedAchievements.fMsvYWnHJ7(position);
+       UnlockedAchievements.SetPosition(position);
        return;
      }
-     UnlockedAchievements.nQ1vJ7HXix();
+     UnlockedAchievements.Hide();
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void DrawCutscene(float elapsed)

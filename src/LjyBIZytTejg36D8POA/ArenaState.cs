@@ -239,7 +239,7 @@ namespace LjyBIZytTejg36D8POA
             for (int i = 0; i < this.MTlejKsun4l; i++)
             {
                 ActorBody body;
-                if (this.objects.GetObjectByID(this.asHejDcbjok[i].tKdeTP16NEb, out body) && Vector3.Distance(body.Position, position) <= range)
+                if (this.objects.GetObjectByID(this.asHejDcbjok[i].BodyId, out body) && Vector3.Distance(body.Position, position) <= range)
                 {
                     this.Rumble(this.asHejDcbjok[i], strength, riseMs, keepMs, fadeMs);
                 }
@@ -346,9 +346,9 @@ namespace LjyBIZytTejg36D8POA
             body.Follower = follower;
             body.InitializeUnit(unit, position, follower != null, taskIndex, this, handler);
             body.group = unit.sideProp == null ? 0 : unit.sideProp.group;
-            body.ULNe3kYJpnx = -1;
-            body.Ef2e33TcOiB = -1;
-            body.utie5slOZKk = 0;
+            body.OwnerId = -1;
+            body.CloneSourceId = -1;
+            body.DuplicateCount = 0;
             body.Sight.arbJlNHHRu = 0;
             body.Threats.Clear();
             return body;
@@ -366,8 +366,8 @@ namespace LjyBIZytTejg36D8POA
                 return -1;
             }
             ActorBody body = this.AddUnit(unit, position, null, taskIndex, handler);
-            body.onbe51xEf1C = showEffect;
-            body.ULNe3kYJpnx = ownerId;
+            body.ShowSpawnEffect = showEffect;
+            body.OwnerId = ownerId;
             body.HomePort.region = taskIndex >= 0 && taskIndex < this.spawnSet.spawnTasks.Length ? this.spawnSet.spawnTasks[taskIndex].region : new Region { min = position, max = position };
             body.HomePort.belongPlatform = body.Floor;
             if (unit.fightProp != null)
@@ -394,7 +394,7 @@ namespace LjyBIZytTejg36D8POA
         public void RemoveUnit(ActorBody body)
         {
             ActorBody owner;
-            if (this.objects.GetObjectByID(body.ULNe3kYJpnx, out owner))
+            if (this.objects.GetObjectByID(body.OwnerId, out owner))
             {
                 owner.Sight.arbJlNHHRu--;
             }
@@ -406,7 +406,7 @@ namespace LjyBIZytTejg36D8POA
                     this.objects[i].targetAgent = null;
                 }
             }
-            body.QOEe50S1djZ.ReleaseEffects();
+            body.AuraRings.ReleaseEffects();
             if (body.shadowMesh != null)
             {
                 body.shadowMesh.DeAttachToScene();

@@ -79,7 +79,7 @@ namespace TargetTracking {
 				ResetLockedElement();
 				return;
 			}
-			Target.fEWekPOnU89.Activate();
+			Target.LockMarkerEffect.Activate();
 
 			// Distance and angle are refreshed each update so TryAcquire compares candidates
 			// against the current range.
@@ -90,7 +90,7 @@ namespace TargetTracking {
 			AngleDiff = Common.AngleDiff(FastFunctions.FastAtan2(
 				Target.Position.Y-Owner.Position.Y,
 				Target.Position.X-Owner.Position.X),
-				Owner.RDleQKYooJ6()
+				Owner.GetFacing()
 			);
 		}
 
@@ -99,7 +99,7 @@ namespace TargetTracking {
 			if (Target == null) {
 				return;
 			}
-			Target.fEWekPOnU89.Deactivate();
+			Target.LockMarkerEffect.Deactivate();
 			Target = null;
 		}
 
@@ -114,7 +114,7 @@ namespace TargetTracking {
 			if (ReferenceEquals(emtTarget, Owner)) {
 				return false;
 			}
-			if (emtTarget.qx7eQXHrDeX() != UnitDB.Order.OutRing) {
+			if (emtTarget.GetOrder() != UnitDB.Order.OutRing) {
 				return false;
 			}
 			if (emtTarget.UnitInstance == null) {
@@ -165,10 +165,10 @@ namespace TargetTracking {
 			AngleDiff = Common.AngleDiff(FastFunctions.FastAtan2(
 				Target.Position.Y-Owner.Position.Y,
 				Target.Position.X-Owner.Position.X),
-				Owner.RDleQKYooJ6()
+				Owner.GetFacing()
 			);
 			// Activation comes last, after all checks, so a rejected candidate is never marked.
-			Target.fEWekPOnU89.Activate();
+			Target.LockMarkerEffect.Activate();
 			return true;
 		}
 	};

@@ -355,16 +355,16 @@ namespace Hurricane.Tests
         public void AuraRingLastsFifteenSecondsThenEndsThroughItsExpiryEffect()
         {
             ActorBody body = this.Spawn(0f);
-            body.QOEe50S1djZ.PlayInnerRing(body.Position);
-            SfxEffect ring = (SfxEffect)body.QOEe50S1djZ.InnerRing.Effect;
+            body.AuraRings.PlayInnerRing(body.Position);
+            SfxEffect ring = (SfxEffect)body.AuraRings.InnerRing.Effect;
             Assert.Equal("58514", ring.Name);
 
             body.AdvanceAction(14999);
-            Assert.True(body.QOEe50S1djZ.InnerRing.IsActive());
+            Assert.True(body.AuraRings.InnerRing.IsActive());
             body.AdvanceAction(1);
-            Assert.False(body.QOEe50S1djZ.InnerRing.IsActive());
+            Assert.False(body.AuraRings.InnerRing.IsActive());
             Assert.Equal("58670", ring.Name);
-            Assert.Equal("58618", ((SfxEffect)body.QOEe50S1djZ.MiddleRing.Effect).Name);
+            Assert.Equal("58618", ((SfxEffect)body.AuraRings.MiddleRing.Effect).Name);
         }
 
         [Fact]
@@ -374,8 +374,8 @@ namespace Hurricane.Tests
             ActorBody far = this.Spawn(5f, unit => unit.kickOffProp = new UnitInside.KickOffProp());
             ActorBody near = this.Spawn(3f, unit => unit.kickOffProp = new UnitInside.KickOffProp());
             ActorBody inside = this.Spawn(1f, unit => unit.kickOffProp = new UnitInside.KickOffProp());
-            far.g0teQQmjAtd(UnitDB.Order.OutRing);
-            near.g0teQQmjAtd(UnitDB.Order.OutRing);
+            far.SetOrder(UnitDB.Order.OutRing);
+            near.SetOrder(UnitDB.Order.OutRing);
             owner.Follower = new Characters.CharacterState(new LohData());
             TargetTracking.TargetTracker tracker = new TargetTracking.TargetTracker();
             tracker.Assign(100, owner);
@@ -385,14 +385,14 @@ namespace Hurricane.Tests
             Assert.True(tracker.TryAcquire(near));
             Assert.False(tracker.TryAcquire(far));
             Assert.Same(near, tracker.Target);
-            Assert.True(near.fEWekPOnU89.IsActive);
-            Assert.False(far.fEWekPOnU89.IsActive);
+            Assert.True(near.LockMarkerEffect.IsActive);
+            Assert.False(far.LockMarkerEffect.IsActive);
 
             // A target that leaves the ring is released.
-            near.g0teQQmjAtd(UnitDB.Order.Free);
+            near.SetOrder(UnitDB.Order.Free);
             tracker.UpdateTarget();
             Assert.Null(tracker.Target);
-            Assert.False(near.fEWekPOnU89.IsActive);
+            Assert.False(near.LockMarkerEffect.IsActive);
         }
     }
 }

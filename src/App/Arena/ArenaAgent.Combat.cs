@@ -54,11 +54,6 @@ namespace App.Arena
             return this.StartComboSkill(body, skill, frame, reverse, direction, dashSpeed, transfer, isChase);
         }
 
-        private bool SCjwdhk0Fi(ActorBody body, Skill skill, int frame, bool reverse, float direction, float dashSpeed, ComboSet.MotionTransferSet transfer, bool isChase)
-        {
-            return this.StartComboSkill(body, skill, frame, reverse, direction, dashSpeed, transfer, isChase);
-        }
-
         /// <summary>
         /// Whether the player's pad gives the input: its button freshly pressed (or pressed within
         /// pressTime), or held for holdingTime, with the stick pushed or released as required.
@@ -254,7 +249,7 @@ namespace App.Arena
         /// <summary>
         /// Medicine: the body gets life back and glows.
         /// </summary>
-        private void ww6wMVqnsG(ActorBody body, ref Vector3 position, ref Vector3 velocity, float life, float glow)
+        private void ApplyMedicine(ActorBody body, ref Vector3 position, ref Vector3 velocity, float life, float glow)
         {
             body.life.Change(life);
             body.FlashMaterial(SpecialMaterialType.GreenGlow, glow * 0.1f);
@@ -263,7 +258,7 @@ namespace App.Arena
         /// <summary>
         /// A reward to the player's score at position.
         /// </summary>
-        private void ToEw0ky3xQ(float amount, CharacterState character, Vector3 position)
+        private void AwardPerformance(float amount, CharacterState character, Vector3 position)
         {
             int player = this.battle.PlayerIndex(character);
             if (player >= 0)
@@ -348,12 +343,12 @@ namespace App.Arena
         /// A pickup's effect at position. Every caller passes true for both flags, whose meaning
         /// no caller shows; they change nothing.
         /// </summary>
-        private void IFwwrH87bj(string name, ref Vector3 position, float size, bool firstFlag, bool secondFlag)
+        private void SpawnPickupEffect(string name, ref Vector3 position, float size, bool firstFlag, bool secondFlag)
         {
             this.SpawnEffect(name, ref position, 0f, size);
         }
 
-        private void lQWHCirQ4M(string name, ref Vector3 position)
+        private void SpawnMoneyPickupEffect(string name, ref Vector3 position)
         {
             this.SpawnEffect(name, ref position, 0f, 1f);
             if (this.eventHandler.UI != null)

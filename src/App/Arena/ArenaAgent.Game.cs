@@ -27,7 +27,7 @@ namespace App.Arena
 
         internal LjyBIZytTejg36D8POA.ArenaState battle;
         private IGameEventHandler2 eventHandler;
-        private IGameFacade nhm7tOspp8;
+        private IGameFacade currentGameFacade;
         internal LohData progress = new LohData();
         private LevelData level = new LevelData();
         private GameSaveData.DifficultyLevel difficulty;
@@ -44,10 +44,10 @@ namespace App.Arena
 
         public IGameFacade GameFacade
         {
-            get { return this.nhm7tOspp8; }
+            get { return this.currentGameFacade; }
             set
             {
-                this.nhm7tOspp8 = value;
+                this.currentGameFacade = value;
                 this.vibration.SetGameFacade(value);
             }
         }
@@ -155,11 +155,11 @@ namespace App.Arena
                 unit.Init(this.level.stage);
                 ActorBody body = this.battle.AddUnit(unit, start.pos, state, -1, this.eventHandler);
                 body.SetDirection(start.faceDirect);
-                state.tKdeTP16NEb = body.ID;
+                state.BodyId = body.ID;
                 state.InputDirection = start.faceDirect;
                 if (psi != null)
                 {
-                    state.kQ4emblAkP5 = psi[p].chiNum;
+                    state.EnergyTanks = psi[p].chiNum;
                 }
                 this.ringTrackers[p].Assign(int.MaxValue, body);
             }
@@ -251,14 +251,14 @@ namespace App.Arena
         {
             CharacterState state = this.battle.asHejDcbjok[p];
             ActorBody body;
-            if (!this.battle.objects.GetObjectByID(state.tKdeTP16NEb, out body) || body.life.IsEmpty)
+            if (!this.battle.objects.GetObjectByID(state.BodyId, out body) || body.life.IsEmpty)
             {
                 return;
             }
             FightInput pad = this.vibration.Pads[p + 1];
-            if (state.pNmemoDf5Yv > 0)
+            if (state.AttractCooldown > 0)
             {
-                state.pNmemoDf5Yv--;
+                state.AttractCooldown--;
             }
             if (pad.StickStrength > 0f)
             {
@@ -470,7 +470,7 @@ namespace App.Arena
             for (int p = 0; p < this.battle.MTlejKsun4l; p++)
             {
                 ActorBody body;
-                if (this.battle.objects.GetObjectByID(this.battle.asHejDcbjok[p].tKdeTP16NEb, out body) && !body.life.IsEmpty && body.GetControlMode() == 1)
+                if (this.battle.objects.GetObjectByID(this.battle.asHejDcbjok[p].BodyId, out body) && !body.life.IsEmpty && body.GetControlMode() == 1)
                 {
                     return true;
                 }
@@ -484,7 +484,7 @@ namespace App.Arena
         public Vector3 GetScreenEffectPos()
         {
             ActorBody body;
-            return this.battle.MTlejKsun4l > 0 && this.battle.objects.GetObjectByID(this.battle.asHejDcbjok[0].tKdeTP16NEb, out body) ? body.Position : Vector3.Zero;
+            return this.battle.MTlejKsun4l > 0 && this.battle.objects.GetObjectByID(this.battle.asHejDcbjok[0].BodyId, out body) ? body.Position : Vector3.Zero;
         }
 
         /// <summary>

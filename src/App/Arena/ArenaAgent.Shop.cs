@@ -50,12 +50,12 @@ namespace App.Arena
         public void DownloadPlayerData()
         {
             this.InitPlayerData();
-            this.progress.gold = this.nhm7tOspp8.GameSaveData.storyRecrod.gold;
+            this.progress.gold = this.currentGameFacade.GameSaveData.storyRecrod.gold;
         }
 
         public bool GameSave_IsEnableContinue
         {
-            get { return this.nhm7tOspp8.GameSaveData.storyRecrod.levelRecords.Count > 0; }
+            get { return this.currentGameFacade.GameSaveData.storyRecrod.levelRecords.Count > 0; }
         }
 
         public void Cheat_AddMoney(int toaddmoney)

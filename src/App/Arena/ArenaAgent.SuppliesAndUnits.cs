@@ -29,7 +29,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			// acceleration, so the supply keeps drifting in a straight line.
 			if (battle.yFEej3N14em.GetObjectByID(supply.wRjMycU6CO, ref target)) {
 				supply.XtPMmBWblf = target.Floor;
-				acceleration = (target.ktMekOO23Rm() - supply.mxIMoqlbaW);
+				acceleration = (target.GetLockOnPosition() - supply.mxIMoqlbaW);
 				acceleration.Normalize();
 				supply.GHhMBZbIDV = (acceleration * 10f);
 				acceleration = Microsoft.Xna.Framework.Vector3.Zero;
@@ -76,13 +76,13 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 		for (int i = 0; (i < battle.MTlejKsun4l); i++) {
 			Characters.CharacterState character = battle.asHejDcbjok[i];
 			// Once a player has picked up an attracting supply, that player ignores attracting
-			// supplies until pNmemoDf5Yv runs out. It is set to 10 after each pickup.
-			if (((character.pNmemoDf5Yv > 0) 
+			// supplies until AttractCooldown runs out. It is set to 10 after each pickup.
+			if (((character.AttractCooldown > 0) 
 						&& (supply.QPPM5yimco.attractRange > 0f))) {
 				continue;
 			}
 			CombatAi.ActorBody body = null;
-			if (!battle.yFEej3N14em.GetObjectByID(character.tKdeTP16NEb, ref body)) {
+			if (!battle.yFEej3N14em.GetObjectByID(character.BodyId, ref body)) {
 				continue;
 			}
 			Microsoft.Xna.Framework.Vector3 flatPosition = supply.mxIMoqlbaW;
@@ -95,34 +95,34 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Cure:
 						// A refused pickup pops the supply up with Z speed 8 and resets its age to
 						// 0. That makes it uncollectable for another 1000 and keeps it in play.
-						if (body.D6FeQmwYhvP().IsFull) {
+						if (body.GetHealth().IsFull) {
 							supply.GHhMBZbIDV.Z = 8f;
 							supply.S2BMbG4BB5 = 0L;
 							supply.k8xMNRR8UP = 1000;
 							return true;
 						}
-						body.cO0eXj2Q10o(com.talrerex.HurricaneXOL.Protocols.SpecialMaterialType.GreenGlow, 0.6f);
-						body.D6FeQmwYhvP().Change(100f);
-						IFwwrH87bj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40654), ref supply.mxIMoqlbaW, 1f, true, true);
+						body.SetSpecialMaterial(com.talrerex.HurricaneXOL.Protocols.SpecialMaterialType.GreenGlow, 0.6f);
+						body.GetHealth().Change(100f);
+						SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40654), ref supply.mxIMoqlbaW, 1f, true, true);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.GreaterCure:
-						if (body.D6FeQmwYhvP().IsFull) {
+						if (body.GetHealth().IsFull) {
 							supply.GHhMBZbIDV.Z = 8f;
 							supply.S2BMbG4BB5 = 0L;
 							supply.k8xMNRR8UP = 1000;
 							return true;
 						}
-						body.cO0eXj2Q10o(com.talrerex.HurricaneXOL.Protocols.SpecialMaterialType.GreenGlow, 1f);
-						body.D6FeQmwYhvP().Change(300f);
-						IFwwrH87bj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40678), ref supply.mxIMoqlbaW, 1f, true, true);
+						body.SetSpecialMaterial(com.talrerex.HurricaneXOL.Protocols.SpecialMaterialType.GreenGlow, 1f);
+						body.GetHealth().Change(300f);
+						SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40678), ref supply.mxIMoqlbaW, 1f, true, true);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Energy:
 						// Energy is granted only below the tank size and while the practice lock
 						// is off. Otherwise the supply is refused the same way as a cure at full
 						// life.
-						if (((character.kQ4emblAkP5 < character.qEHemedssbX.energyTank) 
+						if (((character.EnergyTanks < character.qEHemedssbX.energyTank) 
 									&& !battle.IL9ejNabEQF.practiceCounter.LockChi)) {
-							character.o7MeTHxmQKc(character.S0oemyE2NEY.Max);
+							character.AddEnergy(character.EnergyGauge.Max);
 							break;
 						}
 						supply.GHhMBZbIDV.Z = 8f;
@@ -132,52 +132,52 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Army:
 						// Only one Army pickup is held at a time. A character that already has
 						// one, or fails the check, gets a refusal.
-						if ((character.meKemS352yP > 0 || !character.tuRemcKRnYA.cWJeTWL6tfn())) {
+						if ((character.ArmyCalls > 0 || !character.tuRemcKRnYA.HasArmy())) {
 							supply.GHhMBZbIDV.Z = 8f;
 							supply.S2BMbG4BB5 = 0L;
 							supply.k8xMNRR8UP = 1000;
 							return true;
 						}
-						character.meKemS352yP++;
-						IFwwrH87bj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40702), ref supply.mxIMoqlbaW, 2f, true, true);
+						character.ArmyCalls++;
+						SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40702), ref supply.mxIMoqlbaW, 2f, true, true);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Money:
-						character.HrseT7nEqOi(4);
-						lQWHCirQ4M(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40728), ref supply.mxIMoqlbaW);
+						character.AddGold(4);
+						SpawnMoneyPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40728), ref supply.mxIMoqlbaW);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.GreaterMoney:
-						character.HrseT7nEqOi(20);
-						lQWHCirQ4M(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40752), ref supply.mxIMoqlbaW);
+						character.AddGold(20);
+						SpawnMoneyPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40752), ref supply.mxIMoqlbaW);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.SuperMoney:
-						character.HrseT7nEqOi(100);
-						lQWHCirQ4M(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40776), ref supply.mxIMoqlbaW);
+						character.AddGold(100);
+						SpawnMoneyPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40776), ref supply.mxIMoqlbaW);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.ExtraDamage:
 						// With the Clear flag set, a boost becomes a reward of 10 instead of a
 						// battle boost.
 						if ((battle.IL9ejNabEQF.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {
-							ToEw0ky3xQ(10f, body.Follower, supply.mxIMoqlbaW);
-							IFwwrH87bj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40800), ref supply.mxIMoqlbaW, 2f, true, true);
+							AwardPerformance(10f, body.Follower, supply.mxIMoqlbaW);
+							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40800), ref supply.mxIMoqlbaW, 2f, true, true);
 							break;
 						}
-						body.QOEe50S1djZ.PlayInnerRing(body.Position);
+						body.AuraRings.PlayInnerRing(body.Position);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.ExtraAttackRange:
 						if ((battle.IL9ejNabEQF.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {
-							ToEw0ky3xQ(10f, body.Follower, supply.mxIMoqlbaW);
-							IFwwrH87bj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40826), ref supply.mxIMoqlbaW, 2f, true, true);
+							AwardPerformance(10f, body.Follower, supply.mxIMoqlbaW);
+							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40826), ref supply.mxIMoqlbaW, 2f, true, true);
 							break;
 						}
-						body.QOEe50S1djZ.mphecboBlpC(body.Position);
+						body.AuraRings.mphecboBlpC(body.Position);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.ExtraSuckLife:
 						if ((battle.IL9ejNabEQF.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {
-							ToEw0ky3xQ(10f, body.Follower, supply.mxIMoqlbaW);
-							IFwwrH87bj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40852), ref supply.mxIMoqlbaW, 2f, true, true);
+							AwardPerformance(10f, body.Follower, supply.mxIMoqlbaW);
+							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40852), ref supply.mxIMoqlbaW, 2f, true, true);
 							break;
 						}
-						body.QOEe50S1djZ.cIEecyqsncQ(body.Position);
+						body.AuraRings.cIEecyqsncQ(body.Position);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Quake:
 						CombatAi.ActorBody caster = null;
@@ -197,7 +197,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 								int labelIndex = ItemSlots.ItemSlot.ItemDatabase.datas[itemIndex].props[(progress.itemsLevelUpgradeMax[itemIndex] - 1)].labelIndex;
 								PauseArena();
 								bool tutorialMode = false;
-								if (((character.tuRemcKRnYA.UZ6eTQZrScH() && (ItemSlots.ItemSlot.ItemDatabase.datas[itemIndex].itemClass == com.talrerex.HurricaneXOL.GameLogic.ItemDB.ItemClass.Army)))) {
+								if (((character.tuRemcKRnYA.HasNoArmy() && (ItemSlots.ItemSlot.ItemDatabase.datas[itemIndex].itemClass == com.talrerex.HurricaneXOL.GameLogic.ItemDB.ItemClass.Army)))) {
 									tutorialMode = true;
 								}
 								eventHandler.OnShowPauseTip(ItemSlots.ItemSlot.LabelDatabase.datas[labelIndex].unlockTip, tutorialMode);
@@ -213,14 +213,14 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 							if ((ItemSlots.ItemSlot.ItemDatabase.datas[itemIndex].props[(progress.itemsLevelUpgradeMax[itemIndex] - 1)].dropPriority > 0)) {
 								battle.D3rejrqRqU4++;
 							}
-							IFwwrH87bj(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40878), ref supply.mxIMoqlbaW, 2f, true, true);
+							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40878), ref supply.mxIMoqlbaW, 2f, true, true);
 						}
 						break;
 				}
 				// Player characters that collect an attracting supply block further attraction for
 				// them for a short time.
 				if ((supply.QPPM5yimco.attractRange > 0f)) {
-					character.pNmemoDf5Yv = 10;
+					character.AttractCooldown = 10;
 				}
 				// Collected: the caller removes the supply.
 				return false;
@@ -261,8 +261,8 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 							int unitId = SpawnUnitAt(task.startPoints[j].pos, i);
 							CombatAi.ActorBody unit = null;
 							if (battle.yFEej3N14em.GetObjectByID(unitId, ref unit)) {
-								unit.mmdeRQ5m6mt(task.startPoints[j].faceDirect);
-								unit.XSNeWigBF75(task.startPoints[j].defaultSkill, 0, task.startPoints[j].faceDirect, task.startPoints[j].reverse, 0f, null, true);
+								unit.SetFaceDirection(task.startPoints[j].faceDirect);
+								unit.UseSkill(task.startPoints[j].defaultSkill, 0, task.startPoints[j].faceDirect, task.startPoints[j].reverse, 0f, null, true);
 							}
 						}
 					}
@@ -288,8 +288,8 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 						int gridUnitId = SpawnUnitAt(position, i);
 						CombatAi.ActorBody gridUnit = null;
 						if (battle.yFEej3N14em.GetObjectByID(gridUnitId, ref gridUnit)) {
-							gridUnit.mmdeRQ5m6mt(task.defaultFaceDirect);
-							gridUnit.XSNeWigBF75(task.defaultSkill, 0, task.defaultFaceDirect, false, 0f, null, true);
+							gridUnit.SetFaceDirection(task.defaultFaceDirect);
+							gridUnit.UseSkill(task.defaultSkill, 0, task.defaultFaceDirect, false, 0f, null, true);
 						}
 						// Row advances first, so the grid fills along X and then moves to the next
 						// column.
@@ -312,7 +312,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 		kind = LjyBIZytTejg36D8POA.ArenaState.SpawnKind.Underling;
 		// A caller without a Follower gets its unit count from Sight, and nothing is charged.
 		if ((caller.Follower == null)) {
-			count = caller.Sight.x2jJpsEDKp(caller.hh4ek0UHPFd());
+			count = caller.Sight.x2jJpsEDKp(caller.GetUnderlingCount());
 			if ((count <= 0)) {
 				return false;
 			}
@@ -320,7 +320,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 		else {
 			// A follower-owned call needs a charge left and a unit cost the follower's gold
 			// covers. Refusals change nothing.
-			if ((caller.Follower.meKemS352yP == 0)) {
+			if ((caller.Follower.ArmyCalls == 0)) {
 				return false;
 			}
 			if ((caller.Follower.tuRemcKRnYA.ymJeTNmvQjN == null 
@@ -330,42 +330,42 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			if ((caller.Sight.XG7JCqjRv0() <= 0 
 						|| caller.Sight.arbJlNHHRu > 0)) {
 				for (int i = 0; (i < battle.yFEej3N14em.Count); i++) {
-					if ((battle.yFEej3N14em[i].ULNe3kYJpnx == caller.ID)) {
-						battle.yFEej3N14em[i].g0teQQmjAtd(com.talrerex.HurricaneXOL.GameLogic.UnitDB.Order.Retreat);
+					if ((battle.yFEej3N14em[i].OwnerId == caller.ID)) {
+						battle.yFEej3N14em[i].SetOrder(com.talrerex.HurricaneXOL.GameLogic.UnitDB.Order.Retreat);
 					}
 				}
 			}
-			if ((caller.Follower.meKemS352yP > 0)) {
-				caller.Follower.meKemS352yP--;
+			if ((caller.Follower.ArmyCalls > 0)) {
+				caller.Follower.ArmyCalls--;
 			}
 			caller.Sight.iaXJwLZtvF(caller.Follower.tuRemcKRnYA.gcveTTwsOsy());
 			// The cost is deducted only after all the checks above have passed.
-			caller.Follower.HrseT7nEqOi(-caller.Follower.tuRemcKRnYA.ymJeTNmvQjN.costCash);
+			caller.Follower.AddGold(-caller.Follower.tuRemcKRnYA.ymJeTNmvQjN.costCash);
 			count = caller.Sight.XG7JCqjRv0();
 			kind = LjyBIZytTejg36D8POA.ArenaState.SpawnKind.Reinforcement;
 		}
 		if ((caller.Follower == null)) {
-			SCjwdhk0Fi(caller, com.talrerex.HurricaneXOL.GameLogic.Skill.CallUnderling, 0, false, caller.nRteXKkrV2Q(), 0f, null, false);
+			StartSkillKeepDirection(caller, com.talrerex.HurricaneXOL.GameLogic.Skill.CallUnderling, 0, false, caller.GetFacing(), 0f, null, false);
 		}
 		caller.CHZeRaCjwHW(com.talrerex.HurricaneXOL.GameLogic.Voice.Call);
 		com.talrerex.HurricaneXOL.Protocols.Region spawnRegion = default(com.talrerex.HurricaneXOL.Protocols.Region);
-		// This builds a square around the caller with half-size eyVek8mTHWl() + 1.5.
-		spawnRegion.min.X = ((caller.Position.X - caller.eyVek8mTHWl()) 
+		// This builds a square around the caller with half-size GetRadius() + 1.5.
+		spawnRegion.min.X = ((caller.Position.X - caller.GetRadius()) 
 					- 1.5f);
-		spawnRegion.min.Y = ((caller.Position.Y - caller.eyVek8mTHWl()) 
+		spawnRegion.min.Y = ((caller.Position.Y - caller.GetRadius()) 
 					- 1.5f);
-		spawnRegion.max.X = ((caller.Position.X + caller.eyVek8mTHWl()) 
+		spawnRegion.max.X = ((caller.Position.X + caller.GetRadius()) 
 					+ 1.5f);
-		spawnRegion.max.Y = ((caller.Position.Y + caller.eyVek8mTHWl()) 
+		spawnRegion.max.Y = ((caller.Position.Y + caller.GetRadius()) 
 					+ 1.5f);
 		// A caller with no spawn task spawns everything exactly at its own position.
-		if ((caller.EuNe3QlIXxc < 0)) {
+		if ((caller.SpawnTaskIndex < 0)) {
 			spawnRegion.min = caller.Position;
 			spawnRegion.max = caller.Position;
 		}
 		else {
-			if ((battle.IL9ejNabEQF.spawnTasks[caller.EuNe3QlIXxc].region.Cross(ref spawnRegion.min, ref spawnRegion.max) == false)) {
-				spawnRegion = battle.IL9ejNabEQF.spawnTasks[caller.EuNe3QlIXxc].region;
+			if ((battle.IL9ejNabEQF.spawnTasks[caller.SpawnTaskIndex].region.Cross(ref spawnRegion.min, ref spawnRegion.max) == false)) {
+				spawnRegion = battle.IL9ejNabEQF.spawnTasks[caller.SpawnTaskIndex].region;
 			}
 		}
 		com.talrerex.HurricaneXOL.GameLogic.UnitInside unitInside = null;
@@ -373,10 +373,10 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			if (caller.Sight.LLZJAP3sPn(ref unitInside)) {
 				// Each unit gets a fresh SideProp so it joins the caller's group.
 				unitInside.sideProp = new com.talrerex.HurricaneXOL.GameLogic.UnitInside.SideProp();
-				unitInside.sideProp.group = caller.rOLe3X8DBeB;
-				CreateUnit(spawnRegion.Random(), -1f, unitInside, caller.EuNe3QlIXxc, caller.ID, kind, true);
+				unitInside.sideProp.group = caller.SideGroup;
+				CreateUnit(spawnRegion.Random(), -1f, unitInside, caller.SpawnTaskIndex, caller.ID, kind, true);
 				if ((unitInside.resourceProp.resourceName == com.talrerex.HurricaneXOL.Protocols.GameConstant.Achievement11_Name)) {
-					nhm7tOspp8.AchievmentSystem.Active(10);
+					currentGameFacade.AchievmentSystem.Active(10);
 				}
 			}
 		}
@@ -409,7 +409,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 		CombatAi.ActorBody clone;
 		// The clone starts at the original's position and direction with no owner, marked as
 		// Duplicate.
-		cloneId = battle.kbteDkL2etn(original.UnitInstance, original.Position, original.RDleQKYooJ6(), original.onbe51xEf1C, -1, -1, LjyBIZytTejg36D8POA.ArenaState.SpawnKind.Duplicate, eventHandler);
+		cloneId = battle.kbteDkL2etn(original.UnitInstance, original.Position, original.GetFacing(), original.ShowSpawnEffect, -1, -1, LjyBIZytTejg36D8POA.ArenaState.SpawnKind.Duplicate, eventHandler);
 		if ((cloneId < 0)) {
 			return false;
 		}
@@ -419,16 +419,16 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 		}
 		battle.lV1eKNqh1cv(ref original.Position, 3f, 0.2f, 0, 500, 800, 200, 2);
 		// The clone copies the original's life and current order.
-		clone.vcoeQo7BxSD(original.D6FeQmwYhvP());
-		clone.g0teQQmjAtd(original.qx7eQXHrDeX());
-		clone.Ef2e33TcOiB = original.ID;
+		clone.CopyLife(original.GetHealth());
+		clone.SetOrder(original.GetOrder());
+		clone.CloneSourceId = original.ID;
 		float cameraDirection = eventHandler.Camera.Direction;
 		// The two units jump apart at right angles to the camera, at plus and minus pi/2.
-		SCjwdhk0Fi(clone, com.talrerex.HurricaneXOL.GameLogic.Skill.JumpReady, 0, false, (cameraDirection + 1.5707964f), 5f, null, false);
-		SCjwdhk0Fi(original, com.talrerex.HurricaneXOL.GameLogic.Skill.JumpReady, 0, false, (cameraDirection - 1.5707964f), 5f, null, false);
-		original.utie5slOZKk++;
+		StartSkillKeepDirection(clone, com.talrerex.HurricaneXOL.GameLogic.Skill.JumpReady, 0, false, (cameraDirection + 1.5707964f), 5f, null, false);
+		StartSkillKeepDirection(original, com.talrerex.HurricaneXOL.GameLogic.Skill.JumpReady, 0, false, (cameraDirection - 1.5707964f), 5f, null, false);
+		original.DuplicateCount++;
 		// Both units share the raised duplicate count.
-		clone.utie5slOZKk = original.utie5slOZKk;
+		clone.DuplicateCount = original.DuplicateCount;
 		SGltGKQuPcKA1NL5AQ5.GameSession.WJ6NOfFAVr().wx3Nf7CUru();
 		return true;
 	}
@@ -437,7 +437,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 	private void DropLoot(CombatAi.ActorBody body) {
 		// chanceGetItem is a percentage, so 25 becomes a chance of 0.25.
 		if (battle.E3PejyO8mKj.Request((body.UnitInstance.baseProp.chanceGetItem * 0.01f), 0.5f)) {
-			Microsoft.Xna.Framework.Vector3 dropPosition = body.ktMekOO23Rm();
+			Microsoft.Xna.Framework.Vector3 dropPosition = body.GetLockOnPosition();
 			com.talrerex.HurricaneXOL.GameLogic.StageData.Platform floor = body.Floor;
 			if ((body.UnitInstance.baseProp.typeGetItem == com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.None)) {
 				DropRandomSupply(dropPosition, floor);
@@ -459,9 +459,9 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 		// Only players whose bodies exist count toward the average life. With none, nothing drops.
 		for (int i = 0; (i < battle.MTlejKsun4l); i++) {
 			CombatAi.ActorBody player = null;
-			if (battle.yFEej3N14em.GetObjectByID(battle.asHejDcbjok[i].tKdeTP16NEb, ref player)) {
+			if (battle.yFEej3N14em.GetObjectByID(battle.asHejDcbjok[i].BodyId, ref player)) {
 				playerCount++;
-				averageLife += player.D6FeQmwYhvP().Current;
+				averageLife += player.GetHealth().Current;
 			}
 		}
 		if ((playerCount <= 0)) {
@@ -533,29 +533,29 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 		if ((character == null)) {
 			return false;
 		}
-		if ((character.aqPemt92xTh == com.talrerex.HurricaneXOL.GameLogic.ItemDB.CarryItemType.None)) {
+		if ((character.CarriedItem == com.talrerex.HurricaneXOL.GameLogic.ItemDB.CarryItemType.None)) {
 			return false;
 		}
 		body = null;
 		if ((battle.yFEej3N14em.GetObjectByID(character.KMVeTrOVmGL, ref body) == false)) {
 			return false;
 		}
-		com.talrerex.HurricaneXOL.GameLogic.ItemDB.CarryItemType itemType = character.aqPemt92xTh;
+		com.talrerex.HurricaneXOL.GameLogic.ItemDB.CarryItemType itemType = character.CarriedItem;
 		if ((itemType == com.talrerex.HurricaneXOL.GameLogic.ItemDB.CarryItemType.Medicate)) {
 			// At full life the medicine is kept: a sound plays and false is returned.
-			if (body.D6FeQmwYhvP().IsFull) {
+			if (body.GetHealth().IsFull) {
 				eventHandler.PlayUISound(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40904));
 				return false;
 			}
 			character.YeBemOoK3FI = 2000;
-			position = body.ktMekOO23Rm();
+			position = body.GetLockOnPosition();
 			velocity = body.Velocity;
 			// The revive effect starts at the body's velocity plus an upward kick of 5.
 			velocity.Z = (velocity.Z + 5f);
-			ww6wMVqnsG(body, ref position, ref velocity, character.qEHemedssbX.reviveLife, 10.1f);
+			ApplyMedicine(body, ref position, ref velocity, character.qEHemedssbX.reviveLife, 10.1f);
 		}
 		// Any carried type other than Medicate is simply cleared here.
-		character.aqPemt92xTh = com.talrerex.HurricaneXOL.GameLogic.ItemDB.CarryItemType.None;
+		character.CarriedItem = com.talrerex.HurricaneXOL.GameLogic.ItemDB.CarryItemType.None;
 		eventHandler.PlayUISound(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40920));
 		return true;
 	}

@@ -85,14 +85,6 @@ namespace App.Selector
             this.TrayShow = false;
         }
 
-        public void fMsvYWnHJ7(Microsoft.Xna.Framework.Point a) {
-            this.SetPosition(a);
-        }
-
-        public void nQ1vJ7HXix() {
-            this.Hide();
-        }
-
         /// <summary>
         /// Hides the tray (as when the menus are released).
         /// </summary>

@@ -160,7 +160,7 @@ namespace Game.TargetTracking
                 {
                     isInvalid = true;
                 }
-                else if (!Targets[i].Target.xcvek5GSc9D())
+                else if (!Targets[i].Target.IsLiving())
                 {
                     isInvalid = true;
                 }
