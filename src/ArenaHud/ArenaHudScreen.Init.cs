@@ -4,8 +4,8 @@ using Engine.Base;
 using Gameplay;
 using GUIEngine;
 using HurricaneX.UI;
-using pwug8LcMm8JUcHNuKAM;
-using zuWrxsF828mxxj9XFfC;
+using PauseMessage;
+using EngineHosting;
 
 namespace ArenaHud
 {

@@ -10,8 +10,8 @@ using GUIEngine.AnimationControl;
 using HurricaneX.UI;
 using AppHost;
 using Gameplay;
-using pwug8LcMm8JUcHNuKAM;
-using zuWrxsF828mxxj9XFfC;
+using PauseMessage;
+using EngineHosting;
 
 namespace ArenaHud
 {
@@ -458,7 +458,7 @@ namespace ArenaHud
             dynamicScore.SetScoreValues(score, scoreLevel, performLevel);
 
             Microsoft.Xna.Framework.Vector2 screenPos;
-            this.camera.iqOI6xEVN5().GetScreenPosition(position, out screenPos);
+            this.camera.GetGameCamera().GetScreenPosition(position, out screenPos);
             // The camera gives a normalized screen position, scaled here to 1280x720; (0.5, 0.5)
             // becomes (640, 360).
             posX = (int)(screenPos.X * 1280f);

@@ -65,7 +65,7 @@ namespace Characters
 
             public UnderlingDB.Data ymJeTNmvQjN
             {
-                get { return this.progress.equipArmy < 0 ? null : u3bE42cHKsVtAx6OejZ.SightSensor.UnderlingDatabase.datas[this.progress.equipArmy]; }
+                get { return this.progress.equipArmy < 0 ? null : UnderlingCalls.SightSensor.UnderlingDatabase.datas[this.progress.equipArmy]; }
             }
         }
 

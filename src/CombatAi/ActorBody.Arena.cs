@@ -121,7 +121,7 @@ namespace CombatAi
         /// <summary>
         /// A missile passes through a body that cannot be hurt now.
         /// </summary>
-        public ReactionKind ReactToMissile(ActorBody body, pNrmS0Dra2TAnryLcXI.MissileInstance missile, n3ZXU3DATMrtMEbskUk.QuakeHitRecord quake)
+        public ReactionKind ReactToMissile(ActorBody body, MissileFlight.MissileInstance missile, QuakeHits.QuakeHitRecord quake)
         {
             return body.invincibleTimer.Current() > 0f ? ReactionKind.InvincibleByMissile : ReactionKind.HitByMissile;
         }

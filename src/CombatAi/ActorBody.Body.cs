@@ -3,12 +3,12 @@ using Microsoft.Xna.Framework;
 using Engine.Base;
 using Characters;
 using Effects.Aura;
-using LjyBIZytTejg36D8POA;
+using ArenaBattle;
 using com.talrerex.HurricaneXOL.Engine;
 using com.talrerex.HurricaneXOL.GameLogic;
 using com.talrerex.HurricaneXOL.GameLogic.AI;
 using com.talrerex.HurricaneXOL.Protocols;
-using u3bE42cHKsVtAx6OejZ;
+using UnderlingCalls;
 
 namespace CombatAi
 {

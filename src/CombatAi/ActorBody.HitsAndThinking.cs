@@ -17,7 +17,7 @@ namespace CombatAi
 		/// 伤害角色
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public bool ReceiveHit(ReactionKind kind, ActorBody attacker, pNrmS0Dra2TAnryLcXI.MissileInstance missile, n3ZXU3DATMrtMEbskUk.QuakeHitRecord quake)
+		public bool ReceiveHit(ReactionKind kind, ActorBody attacker, MissileFlight.MissileInstance missile, QuakeHits.QuakeHitRecord quake)
 		{
 			// A hit needs a source: with neither attacker nor missile there is nothing to react
 			// to, so the call reports false.
@@ -38,19 +38,19 @@ namespace CombatAi
 				// pick upper (>= 0.7), mid (>= 0.3) or lower guard from it. For example, with min
 				// 0 and max 2, a hit at 1.6 above the feet gives 0.8, an upper guard.
 				heightRatio = (quake.QHjehZoAdwX.Z - Position.Z - Frame.minHeight) / (Frame.maxHeight - Frame.minHeight);
-				damage = quake.aMZeh8C7P8b;
+				damage = quake.QuakeDamage;
 			}
 			else if (missile != null)
 			{
 				// A missile with no horizontal speed gives no direction of travel, so the angle
 				// points at the missile's position instead. Otherwise the angle points back along
 				// its flight.
-				if (missile.B8ZPX3Vjti.X == 0 && missile.B8ZPX3Vjti.Y == 0)
-					angle = Engine.Base.FastFunctions.FastAtan2(missile.iK7PWXmlc8.Y - Position.Y, missile.iK7PWXmlc8.X - Position.X);
+				if (missile.speed.X == 0 && missile.speed.Y == 0)
+					angle = Engine.Base.FastFunctions.FastAtan2(missile.position.Y - Position.Y, missile.position.X - Position.X);
 				else
-					angle = Engine.Base.FastFunctions.FastAtan2(-missile.B8ZPX3Vjti.Y, -missile.B8ZPX3Vjti.X);
-				heightRatio = (missile.iK7PWXmlc8.Z - Position.Z - Frame.minHeight) / (Frame.maxHeight - Frame.minHeight);
-				if (missile.zMqPOQC5ts.hitProp != null) damage = missile.zMqPOQC5ts.hitProp.damage;
+					angle = Engine.Base.FastFunctions.FastAtan2(-missile.speed.Y, -missile.speed.X);
+				heightRatio = (missile.position.Z - Position.Z - Frame.minHeight) / (Frame.maxHeight - Frame.minHeight);
+				if (missile.missileProp.hitProp != null) damage = missile.missileProp.hitProp.damage;
 			}
 			else if (attacker != null)
 			{
@@ -266,7 +266,7 @@ namespace CombatAi
 					}
 					else if (missile != null)
 					{
-						missile.zMqPOQC5ts.GetBumpProp(UnitInstance.baseProp.bodyType, ref bump);
+						missile.missileProp.GetBumpProp(UnitInstance.baseProp.bodyType, ref bump);
 					}
 					if (bump != null && bump.speedXY < 0) backSpeed = bump.speedXY;
 					// Breaking out of StrongHold gives a longer stun (2000) than a normal break
@@ -440,7 +440,7 @@ namespace CombatAi
 		bool CanSurpriseAttack()
 		{
 			if (OrderState == Order.Retreat) return false;
-			if (!Sight.VjJJ1qZPMS()) return false;
+			if (!Sight.CanCallUnderlings()) return false;
 			if (GetMoveState() != MoveStateData.Unlock) return false;
 			return true;
 		}

@@ -1,6 +1,6 @@
 using Microsoft.Xna.Framework.Graphics;
 using System.Runtime.CompilerServices;
-using LjyBIZytTejg36D8POA;
+using ArenaBattle;
 namespace CombatAi 
 { 
   internal partial class ActorBody : Engine.Base.IDObject { 

@@ -54,8 +54,8 @@ namespace Gameplay
         private MenuScreen modePicker;
         private MenuScreen extrasScreen;
         private VersusSettings versusSettings;
-        private m2YTtvyWsmp5V6MjQSP.FadeTimer versusTimer;
-        private DnL19UeeSfuZ9NTA0y.CameraRig victoryScreen;
+        private ModeResults.FadeTimer versusTimer;
+        private LevelEndPanels.CameraRig victoryScreen;
         private Callbacks.ActionHandler prepareCallback;
         /// <summary>
         /// Whether the cutscene playing is the scripted one (else the standard one).
@@ -79,8 +79,8 @@ namespace Gameplay
             this.pendingFiles = new List<string>();
             this.failedFiles = new List<string>();
             this.particles = new List<OrbitingActor>();
-            this.sceneLighting = new x9gPWiy46ugq8o9AmV7.LightingSystem();
-            this.Enemies = new CSfCyGyGieJv8Ji1Y1K.Enemy[] { CreateMenuStyle() };
+            this.sceneLighting = new LanguageFonts.LightingSystem();
+            this.Enemies = new MenuStyles.Enemy[] { CreateMenuStyle() };
             this.Exiting += this.OnFormClosed;
             GameContext.GetInstance().SetGame(this);
         }
@@ -92,9 +92,9 @@ namespace Gameplay
         protected override void Initialize()
         {
             GameContext.GetInstance().Boot(this.GraphicsDevice);
-            this.engineHost = new zuWrxsF828mxxj9XFfC.Camera(this);
+            this.engineHost = new EngineHosting.Camera(this);
             this.InitializeUI();
-            this.modelLoader = new pwug8LcMm8JUcHNuKAM.ModelCache(this);
+            this.modelLoader = new PauseMessage.ModelCache(this);
             this.engineHost.UI = new ArenaHud.ArenaHudScreen(this.engineHost, this, this.modelLoader);
             this.mainMenu = new MenuScreen(this, MainMenuPage, 0, this.OnQuit, this.OnPlayItem, this.OnStoreItem, this.OnAchievements, this.OnNewGameItem, this.OnLoadGameItem, this.OnQuit);
             this.playSelectMenu = new MenuScreen(this, PlaySelectPage, 0, this.OnBackToMainMenu, this.StartStoryMatch, this.StartSurvivalMatch, this.StartChallengeMatch, this.StartMatch, this.StartCustomMatch, this.OnTutorialOn, this.OnTutorialOff);
@@ -104,7 +104,7 @@ namespace Gameplay
             this.modePicker = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.extrasScreen = new MenuScreen(this, null, 0, this.OnBackToMainMenu);
             this.versusSettings = new VersusSettings();
-            this.victoryScreen = new DnL19UeeSfuZ9NTA0y.CameraRig(this, VictoryPage, this.OnResultConfirmed, this.OnContinueSelected, this.GetPhaseHandler(GameStates.GamePhase.MainMenu));
+            this.victoryScreen = new LevelEndPanels.CameraRig(this, VictoryPage, this.OnResultConfirmed, this.OnContinueSelected, this.GetPhaseHandler(GameStates.GamePhase.MainMenu));
             this.phaseScreens[GameStates.GamePhase.Lobby] = new MenuScreen(this, "lobby.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
             this.phaseScreens[GameStates.GamePhase.Results] = new MenuScreen(this, "results.xml", 0, this.OnBackToMainMenu, this.OnBackToMainMenu);
             this.phaseScreens[GameStates.GamePhase.Ending] = new MenuScreen(this, "ending.xml", 0, this.OnBackToMainMenu, this.OnEndingConfirmed);
@@ -134,22 +134,22 @@ namespace Gameplay
         /// The main menu's look: items slide right and grow when selected, their background
         /// brightens.
         /// </summary>
-        private static CSfCyGyGieJv8Ji1Y1K.Enemy CreateMenuStyle()
+        private static MenuStyles.Enemy CreateMenuStyle()
         {
             LabelBase.FontColorSet rest = new LabelBase.FontColorSet { color = Color.Gray, borderColor = Color.Black, shadowColor = Color.Black, highLightColor = Color.Gray };
             LabelBase.FontColorSet selected = new LabelBase.FontColorSet { color = Color.White, borderColor = Color.Black, shadowColor = Color.Black, highLightColor = Color.Yellow };
-            return new CSfCyGyGieJv8Ji1Y1K.Enemy
+            return new MenuStyles.Enemy
             {
-                d6SeoJ3yWVt = 16f,
-                NhKeoU0ARUR = 48f,
-                qgCeolZ1Was = 32f,
-                JEEeoVGH2Hu = 40f,
+                LabelLeftAtRest = 16f,
+                LabelLeftSelected = 48f,
+                FontSizeAtRest = 32f,
+                FontSizeSelected = 40f,
                 mAeeoYhjYId = new Vector4(0.1f, 0.1f, 0.2f, 0.6f),
-                BAteosB6pmo = new Vector4(0.2f, 0.2f, 0.5f, 0.9f),
-                esseoERY4kU = new Vector4(0f, 0f, 360f, 48f),
-                rBFeoiseQ2Q = new Vector4(0f, 0f, 420f, 48f),
-                Y2Xeo9JZfi5 = rest,
-                comeor6Mj0Z = selected,
+                BackgroundColorSelected = new Vector4(0.2f, 0.2f, 0.5f, 0.9f),
+                BackgroundRegionAtRest = new Vector4(0f, 0f, 360f, 48f),
+                BackgroundRegionSelected = new Vector4(0f, 0f, 420f, 48f),
+                LabelColorsAtRest = rest,
+                LabelColorsSelected = selected,
             };
         }
 
@@ -335,8 +335,8 @@ namespace Gameplay
             this.UpdateLoadingProgress(elapsed);
             if (this.IsSaveThreadFinished() && !this.animationPlayer.IsActive())
             {
-                this.loadingScreen.JapYcU7Opq(100);
-                if (this.GetCurrentLevelInfo().FvaQntLch8 == "" && this.GetCurrentLevelInfo().NJGQGdZcey == "")
+                this.loadingScreen.SetPercent(100);
+                if (this.GetCurrentLevelInfo().ScriptedCutscene == "" && this.GetCurrentLevelInfo().NJGQGdZcey == "")
                 {
                     this.QueueScreen(this.PlayerController);
                 }

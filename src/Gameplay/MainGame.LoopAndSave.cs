@@ -32,7 +32,7 @@ namespace Gameplay
 			get
 			{
 				int total = 0;
-				foreach (IehvBy6hllUd7lYhev.Camera.CameraMode record in levelLoader.GetLevelRecords().Values)
+				foreach (LevelCatalog.Camera.CameraMode record in levelLoader.GetLevelRecords().Values)
 				{
 					if (!record.IsChallenge)
 					{
@@ -48,7 +48,7 @@ namespace Gameplay
 			get
 			{
 				int total = 0;
-				foreach (IehvBy6hllUd7lYhev.Camera.CameraMode record in levelLoader.GetLevelRecords().Values)
+				foreach (LevelCatalog.Camera.CameraMode record in levelLoader.GetLevelRecords().Values)
 				{
 					if (record.IsChallenge)
 					{
@@ -130,7 +130,7 @@ namespace Gameplay
 				}
 				PerformanceProfiler.DefaultInstance.Reset();
 				int levelHash = Utility.GetStringHash(levelName);
-				IehvBy6hllUd7lYhev.Camera.CameraMode record;
+				LevelCatalog.Camera.CameraMode record;
 				// Level records are keyed by the string hash of the level name; the record found is
 				// the level played. A name with no record still reports analytics, and the three
 				// timers are not restarted.
@@ -154,7 +154,7 @@ namespace Gameplay
 				saveFileName = levelName;
 				playerName = levelFile;
 				difficulty = level;
-				profile = o5JNshcAoJZw5dxkQVR.LevelLoaderProvider.GetInstance().GetLoader(levelName);
+				profile = PreloadLookup.LevelLoaderProvider.GetInstance().GetLoader(levelName);
 				ChangeState(GameStates.GamePhase.Loading);
 				saveThread = new Thread(new ThreadStart(LoadLevelContent));
 				// The music fades in 0.1 seconds when isNetworkReady is set, and in one second
@@ -482,7 +482,7 @@ namespace Gameplay
 				// it is filled in.
 				foreach (int levelId in levelLoader.GetLevelRecords().Keys)
 				{
-					IehvBy6hllUd7lYhev.Camera.CameraMode record = levelLoader.GetLevelRecords()[levelId];
+					LevelCatalog.Camera.CameraMode record = levelLoader.GetLevelRecords()[levelId];
 					if (record.IsUnlocked())
 					{
 						GameSaveData.StoryModeRecord.LevelRecord saved;
@@ -534,7 +534,7 @@ namespace Gameplay
 						stream.Close();
 						if (overlayHandler == GameStates.GamePhase.SaveAndReturn)
 						{
-							cameraController.Show(GameConstant.INFOLEVEL_SAVINGLOADINGGAME, Language.GetText(FeatureFlags.GetString(5886)), null, new qUeogU2wyBR9VTfCDq.CameraRig.SaveCompleteHandler(OnSaveComplete), 1f);
+							cameraController.Show(GameConstant.INFOLEVEL_SAVINGLOADINGGAME, Language.GetText(FeatureFlags.GetString(5886)), null, new Notices.CameraRig.SaveCompleteHandler(OnSaveComplete), 1f);
 						}
 						else
 						{

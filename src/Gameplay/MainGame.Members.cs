@@ -75,7 +75,7 @@ namespace Gameplay
         /// <summary>
         /// The level's cutscenes: the current level's record.
         /// </summary>
-        public IehvBy6hllUd7lYhev.Camera.CameraMode GetCurrentLevelInfo()
+        public LevelCatalog.Camera.CameraMode GetCurrentLevelInfo()
         {
             return this.levelLoader.GetCurrentLevel();
         }

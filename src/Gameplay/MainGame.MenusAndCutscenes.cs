@@ -40,22 +40,22 @@ namespace Gameplay
      // Every field is read from the same camera each call, so the snapshot is consistent only if
      // the camera does not change while it is built.
      return new Engine.EngineX.CameraState()
-     {eye=engineHost.iqOI6xEVN5().GetView().Position,
-     dir=engineHost.iqOI6xEVN5().GetView().Direction,
-     up=engineHost.iqOI6xEVN5().GetView().Up,
-     proj=engineHost.iqOI6xEVN5().GetView().GetProjMatrix(),
-     fovy=engineHost.iqOI6xEVN5().GetView().FieldOfView,
-     aspect=engineHost.iqOI6xEVN5().GetView().AspectRatio};
+     {eye=engineHost.GetGameCamera().GetView().Position,
+     dir=engineHost.GetGameCamera().GetView().Direction,
+     up=engineHost.GetGameCamera().GetView().Up,
+     proj=engineHost.GetGameCamera().GetView().GetProjMatrix(),
+     fovy=engineHost.GetGameCamera().GetView().FieldOfView,
+     aspect=engineHost.GetGameCamera().GetView().AspectRatio};
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void ShowLobbyPanel(bool visible,Microsoft.Xna.Framework.Point position,int first,int second,System.Guid[] ids)
    {
      if(visible)
      {
-       ambientTrack.dPr2SjoMYC(position,first,second,ids);
+       ambientTrack.ShowLobby(position,first,second,ids);
        return;
      }
-     ambientTrack.YOp2gXYgTk();
+     ambientTrack.Deactivate();
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void ShowAchievementPopup(bool visible,Microsoft.Xna.Framework.Point position)
@@ -99,7 +99,7 @@ namespace Gameplay
    public void OnNewGameSelected(GUIEngine.Control control,object data,int index)
    {
      startState=com.talrerex.HurricaneXOL.Protocols.GameStartState.Normal;
-     ChangeScene(0.25f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,OnLevelSelected,levelLoader.ehvWMMBePp().xBMQgkwpc1);
+     ChangeScene(0.25f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,OnLevelSelected,levelLoader.ehvWMMBePp().Name);
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public bool TryStartLevel(string level)
@@ -110,7 +110,7 @@ namespace Gameplay
        LoadStoryProgress(null);
        // The level-select preconditions above are applied even when the level fails to load and
        // false is returned.
-       if(levelLoader.ShjRVRR045(level))
+       if(levelLoader.SelectLevelByName(level))
        {
          OnNewGameSelected(null,null,0);
          return true;
@@ -200,14 +200,14 @@ namespace Gameplay
          float slide=Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param3);
          // Param3 advances toward Param4 by one step per frame; its sine (0 to 1 across
          // 0..PiOver2) is the slide weight for position, background region and highlight alpha.
-         label.Left=(int)EmwKDPsiUu(Enemies[menu.TagInt].d6SeoJ3yWVt,Enemies[menu.TagInt].NhKeoU0ARUR,slide);
+         label.Left=(int)EmwKDPsiUu(Enemies[menu.TagInt].LabelLeftAtRest,Enemies[menu.TagInt].LabelLeftSelected,slide);
          Approach(ref blocks[item].Param1,blocks[item].Param2,step);
-         label.FontSize=(int)EmwKDPsiUu(Enemies[menu.TagInt].qgCeolZ1Was,Enemies[menu.TagInt].JEEeoVGH2Hu,Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param1));
+         label.FontSize=(int)EmwKDPsiUu(Enemies[menu.TagInt].FontSizeAtRest,Enemies[menu.TagInt].FontSizeSelected,Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param1));
          // The background colour phase moves at a third of the base rate, so one swing takes about
          // three quarters of a second.
          Approach(ref blocks[item].Param7,blocks[item].Param8,step/3f);
          GUIEngine.AdvancedImage background=label.Parent.GetChild(0)as GUIEngine.AdvancedImage;
-         background.Color=new Microsoft.Xna.Framework.Color(Enemies[menu.TagInt].mAeeoYhjYId*(1f-Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7))+Enemies[menu.TagInt].BAteosB6pmo*Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7));
+         background.Color=new Microsoft.Xna.Framework.Color(Enemies[menu.TagInt].mAeeoYhjYId*(1f-Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7))+Enemies[menu.TagInt].BackgroundColorSelected*Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7));
          if(item==selected)
          {
            // When the selected item's background phase reaches its target, the target flips
@@ -232,7 +232,7 @@ namespace Gameplay
          }
          Approach(ref blocks[item].Param9,blocks[item].Param10,step);
          Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param9);
-         Microsoft.Xna.Framework.Vector4 region=Enemies[menu.TagInt].esseoERY4kU*(1f-slide)+Enemies[menu.TagInt].rBFeoiseQ2Q*slide;
+         Microsoft.Xna.Framework.Vector4 region=Enemies[menu.TagInt].BackgroundRegionAtRest*(1f-slide)+Enemies[menu.TagInt].BackgroundRegionSelected*slide;
          Microsoft.Xna.Framework.Vector2 offset=Microsoft.Xna.Framework.Vector2.Zero;
          background.LocalRegion=new Microsoft.Xna.Framework.Rectangle(System.Convert.ToInt32(region.X+offset.X),System.Convert.ToInt32(region.Y+offset.Y),System.Convert.ToInt32(region.Z),System.Convert.ToInt32(region.W));
          // Highlight alpha runs from 120 when unselected to 250 when fully slid in, so it stays
@@ -262,7 +262,7 @@ namespace Gameplay
          {blocks[item].Param6=0f;
          }
          float colorBlend=Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param5);
-         label.ColorSet=LerpColorSet(Enemies[menu.TagInt].Y2Xeo9JZfi5,Enemies[menu.TagInt].comeor6Mj0Z,colorBlend);
+         label.ColorSet=LerpColorSet(Enemies[menu.TagInt].LabelColorsAtRest,Enemies[menu.TagInt].LabelColorsSelected,colorBlend);
          if(item==selected)
          {label.DrawShadow=true;
          }
@@ -321,13 +321,13 @@ namespace Gameplay
            blocks[item].Param5=blocks[item].Param6=phase;
            GUIEngine.AdvancedImage background=label.Parent.GetChild(0)as GUIEngine.AdvancedImage;
            float slide=Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param3);
-           label.Left=(int)EmwKDPsiUu(Enemies[menu.TagInt].d6SeoJ3yWVt,Enemies[menu.TagInt].NhKeoU0ARUR,slide);
-           label.FontSize=(int)EmwKDPsiUu(Enemies[menu.TagInt].qgCeolZ1Was,Enemies[menu.TagInt].JEEeoVGH2Hu,slide);
+           label.Left=(int)EmwKDPsiUu(Enemies[menu.TagInt].LabelLeftAtRest,Enemies[menu.TagInt].LabelLeftSelected,slide);
+           label.FontSize=(int)EmwKDPsiUu(Enemies[menu.TagInt].FontSizeAtRest,Enemies[menu.TagInt].FontSizeSelected,slide);
            // Size and position change instantly here, so the text region is recomputed at once.
            label.UpdateTextRegion(AppHost.GameContext.GetInstance().GetDisplay());
-           background.Color=new Microsoft.Xna.Framework.Color(Enemies[menu.TagInt].mAeeoYhjYId*(1f-Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7))+Enemies[menu.TagInt].BAteosB6pmo*Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7));
-           label.ColorSet=LerpColorSet(Enemies[menu.TagInt].Y2Xeo9JZfi5,Enemies[menu.TagInt].comeor6Mj0Z,slide);
-           Microsoft.Xna.Framework.Vector4 region=Enemies[menu.TagInt].esseoERY4kU*(1f-slide)+Enemies[menu.TagInt].rBFeoiseQ2Q*slide;
+           background.Color=new Microsoft.Xna.Framework.Color(Enemies[menu.TagInt].mAeeoYhjYId*(1f-Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7))+Enemies[menu.TagInt].BackgroundColorSelected*Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7));
+           label.ColorSet=LerpColorSet(Enemies[menu.TagInt].LabelColorsAtRest,Enemies[menu.TagInt].LabelColorsSelected,slide);
+           Microsoft.Xna.Framework.Vector4 region=Enemies[menu.TagInt].BackgroundRegionAtRest*(1f-slide)+Enemies[menu.TagInt].BackgroundRegionSelected*slide;
            background.LocalRegion=new Microsoft.Xna.Framework.Rectangle(System.Convert.ToInt32(region.X),System.Convert.ToInt32(region.Y),System.Convert.ToInt32(region.Z),System.Convert.ToInt32(region.W));
            highlight.Alpha=(byte)(120f+130f*slide);
            if(item==selected)
@@ -380,8 +380,8 @@ namespace Gameplay
    {
      if(confirmed)
      {
-           victoryScreen.KCPGsZR7u7();
-       inventoryGrid.WgT5qH51ZO();
+           victoryScreen.Deactivate();
+       inventoryGrid.ForgetGainedAchievements();
      }
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
@@ -401,7 +401,7 @@ namespace Gameplay
    public void FinishCredits(object state)
    {
      arena.EndCurrentLevel(true);
-     engineHost.DK6Idk0Exm();
+     engineHost.StopMovieMusic();
      activePlayerState(state);
    }
          [MethodImpl(MethodImplOptions.NoInlining)]
@@ -413,7 +413,7 @@ namespace Gameplay
              // or main menu through FinishCredits.
              if(startState==com.talrerex.HurricaneXOL.Protocols.GameStartState.Credits)
              {
-               if(!LeaderboardClient.AN0eg4nLZ5())
+               if(!LeaderboardClient.WasGameFinished())
                {PlayerController=GameStates.GamePhase.Title;
                }
                else
@@ -445,9 +445,9 @@ namespace Gameplay
    public void UpdateCutscene(float elapsed)
    {
      if(l2wdvjIfuc)
-     {audioMixer.r3JeByBNPTX(elapsed);
+     {audioMixer.AdvanceCutscene(elapsed);
      return;}
-     sceneTransition.FsQq5T6g1R(elapsed);
+     sceneTransition.AdvanceCutscene(elapsed);
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void ReturnToPlay(bool playSound)
@@ -458,7 +458,7 @@ namespace Gameplay
      }
      ChangeScene(0.25f,1f,false,Microsoft.Xna.Framework.Vector3.Zero,activePlayerState,null);
      // The loading indicator is set to 100, its full value, once play resumes.
-     loadingScreen.JapYcU7Opq(100);
+     loadingScreen.SetPercent(100);
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void PlayStandardCutscene(string name,Callbacks.ActionHandler onFinished)
@@ -470,22 +470,22 @@ namespace Gameplay
        onFinished(null);
        return;
      }
-     sceneTransition.KRpqQ2lDIl(name);
+     sceneTransition.LoadCutscene(name);
      // The flag selects which player draws and updates the cutscene: false for the scene
      // transition, true for the audio mixer.
      l2wdvjIfuc=false;
      SetLoading(false);
-     sceneTransition.OQhqkjP4rt(onFinished);
+     sceneTransition.StartCutscene(onFinished);
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public bool TryPlayScriptedCutscene(string name, Callbacks.ActionHandler onFinished)
    {
      // If the scripted cutscene cannot be loaded, the flag is unchanged and onFinished is never
      // called; the caller gets false.
-     if(!audioMixer.zRIeBTp1sv8(name))
+     if(!audioMixer.TryLoadScriptedCutscene(name))
      return false;
      l2wdvjIfuc=true;
-     audioMixer.L2UeBo7VKQu(onFinished);
+     audioMixer.StartCutscene(onFinished);
      return true;
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
@@ -493,11 +493,11 @@ namespace Gameplay
    {
      // A scripted cutscene takes precedence; when the level names neither kind, onFinished is not
      // called.
-     if(!string.IsNullOrEmpty(GetCurrentLevelInfo().FvaQntLch8))
+     if(!string.IsNullOrEmpty(GetCurrentLevelInfo().ScriptedCutscene))
      {
        // If the scripted cutscene fails, the standard one is tried; with none, onFinished runs
        // at once.
-       if(TryPlayScriptedCutscene(GetCurrentLevelInfo().FvaQntLch8,onFinished))
+       if(TryPlayScriptedCutscene(GetCurrentLevelInfo().ScriptedCutscene,onFinished))
        return;
        if(string.IsNullOrEmpty(GetCurrentLevelInfo().NJGQGdZcey))
        {
@@ -515,7 +515,7 @@ namespace Gameplay
    {
      if(FeatureSwitches.FeatureFlags.ebBxRjYRKEy(160))
      {
-            if(cameraView.BO3QI81W5p)
+            if(cameraView.IsFinalLevel)
        {
               AppHost.GameContext.GetInstance().GameSaveData._iscomplete=true;
          // Once the level is complete and the timer condition holds, play goes to the ending;

@@ -17,7 +17,7 @@ using System.Security.Cryptography;
 using com.talrerex.HurricaneXOL.Entity;
 
 using GamePhase = Gameplay.GameStates.GamePhase;
-using LevelData = IehvBy6hllUd7lYhev;
+using LevelData = LevelCatalog;
 using Engine.Common;
 
 namespace Gameplay

@@ -51,7 +51,7 @@ namespace Gameplay
                     }
                     else
                     {
-                        IehvBy6hllUd7lYhev.Camera.CameraMode playerInfo;
+                        LevelCatalog.Camera.CameraMode playerInfo;
                         // TryGetValue leaves playerInfo at its default when the hashed entry name
                         // is missing, so UpdateState then runs on that default. The users list and
                         // its entries are indexed directly, so an out-of-range selected user or
@@ -102,7 +102,7 @@ namespace Gameplay
                     // progress-step and pending reset below.
                     if (levelLoader.IsFirstChapter())
                     {
-                        IehvBy6hllUd7lYhev.Camera.CameraMode playerInfo1;
+                        LevelCatalog.Camera.CameraMode playerInfo1;
                         levelLoader.GetProfiles().TryGetValue(Utility.GetStringHash(levelLoader.GetUsers()[levelLoader.GetSelectedUserIndex()].Entries[levelLoader.GetModeIndex()].Name), out playerInfo1);
                         playerInfo1.UpdateState(false);
                         ChangeState(GameStates.GamePhase.Lobby);
@@ -110,7 +110,7 @@ namespace Gameplay
                     }
                     else if (GetSettings().IsSkipPrepareUI && !IsEnergyGranted())
                     {
-                        IehvBy6hllUd7lYhev.Camera.CameraMode str;
+                        LevelCatalog.Camera.CameraMode str;
                         levelLoader.GetProfiles().TryGetValue(Utility.GetStringHash(levelLoader.GetUsers()[levelLoader.GetSelectedUserIndex()].Entries[levelLoader.GetModeIndex()].Name), out str);
                         str.UpdateState(false);
                         startState = GameStartState.Normal;
@@ -118,7 +118,7 @@ namespace Gameplay
                     }
                     else
                     {
-                        IehvBy6hllUd7lYhev.Camera.CameraMode playerInfo;
+                        LevelCatalog.Camera.CameraMode playerInfo;
                         levelLoader.GetProfiles().TryGetValue(Utility.GetStringHash(levelLoader.GetUsers()[levelLoader.GetSelectedUserIndex()].Entries[levelLoader.GetModeIndex()].Name), out playerInfo);
                         playerInfo.UpdateState(false);
                         // The intro clip is queued before the outro clip, so the cutscene track
@@ -129,7 +129,7 @@ namespace Gameplay
                     }
                     // Runs for both non-first-chapter branches, clearing progress and the pending
                     // flag only after the next screen is chosen.
-                    levelLoader.SetProgressStep(IehvBy6hllUd7lYhev.Camera.ProgressStep.None);
+                    levelLoader.SetProgressStep(LevelCatalog.Camera.ProgressStep.None);
                     levelLoader.SetPending(false);
                     return;
                 }
@@ -311,12 +311,12 @@ namespace Gameplay
                 musicPlayer = new Callbacks.ActionHandler(ContinueAfterResult);
                 // Back on the world map, the story's progress is read again (as OnReturnToWorldMap does).
                 gameTimer = new Callbacks.ActionHandler(LoadStoryProgress);
-                assetCache = new OQUj2InGM3dUOoZm2D.AchievementTracker(this);
-                physicsWorld = new PnnIhky8loYRiLXWv1A.PlayerState(this);
-                animationPlayer = new dILxFlQfj89WjqS7MDc.AnimationClip(this);
-                questState = new GvkcFGc2eeyGJ60xQbI.QuestState(this);
-                PhysicsSettings = new umEOosy9y2JyFfibZFE.AudioMixer(this);
-                ambientTrack = new eR0dY0Fl8LgaLVaqFDY.AmbientSound(this);
+                assetCache = new IntroSlides.AchievementTracker(this);
+                physicsWorld = new PlayerStatus.PlayerState(this);
+                animationPlayer = new SceneFades.AnimationClip(this);
+                questState = new QuestLog.QuestState(this);
+                PhysicsSettings = new TeamSetupScreen.AudioMixer(this);
+                ambientTrack = new LobbyPanel.AmbientSound(this);
 
                 // One handler per phase; Add throws on a duplicate key, so each phase may appear
                 // only once.
@@ -340,45 +340,45 @@ namespace Gameplay
             }
             else
             {
-                messageDialog = new fJvEJCFbNwnsOWYqv3x.LocalizedText(this, "ArmyListVS.xml", "ArmyDataVs.xml", "battale.xml");
-                soundEffectState = new fJvEJCFbNwnsOWYqv3x.LocalizedText(this, "ArmyList.xml", "ArmyData.xml", "arcademode.xml");
+                messageDialog = new MessageBoxes.LocalizedText(this, "ArmyListVS.xml", "ArmyDataVs.xml", "battale.xml");
+                soundEffectState = new MessageBoxes.LocalizedText(this, "ArmyList.xml", "ArmyData.xml", "arcademode.xml");
                 // Its second argument is empty, the same as shakeTimer and versusTimer.
-                bounceTimer = new m2YTtvyWsmp5V6MjQSP.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7224), "", FeatureSwitches.FeatureFlags.GetString(7248));
+                bounceTimer = new ModeResults.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7224), "", FeatureSwitches.FeatureFlags.GetString(7248));
 
                 UnlockedAchievements = new ControllerOverlay(this);
-                cameraController = new qUeogU2wyBR9VTfCDq.CameraRig(this);
-                loadingScreen = new RLnnjbcN1HOHHN5yvUB.EnemyWave(this);
+                cameraController = new Notices.CameraRig(this);
+                loadingScreen = new LoadingProgress.EnemyWave(this);
 
                 if (AppHost.GameContext.GetInstance().IsHandheld())
                 {
                     videoMenu = new VideoMenuScreen(this);
                 }
                 // The level loader is attached to the arena once InitializeGame has created it.
-                levelLoader = new IehvBy6hllUd7lYhev.Camera(this);
-                flowController = new GIi4Z6Q0E55QwHkuv5g.FlowController(this);
-                inventoryGrid = new Snj5m4QFGQYKW1sRrJZ.AchievementList(this);
-                Localizer = new lao5Z7Qyv06jkF9FYUa.LeaderboardClient(this);
-                enemySpawner = new YqlWCfQKTaFWRNZ18qK.AchievementSync(this);
-                sceneTransition = new oNTnL7FfTLXNDNkYdUj.DialogBox(this);
-                audioMixer = new jWvhfTygvuE8ZDiaixr.MusicTrack(this);
-                challengeTracker = new y0egZSQglZnaFVmX8sA.ChallengeTracker(this);
-                cutsceneTrack = new Hj4bn9XjBYEnk1OqrC.CutsceneTrack(this);
-                achievementTracker = new DnL19UeeSfuZ9NTA0y.CameraRig(this);
-                ControllerSetup = new vDDKjjyvVZq21ryPPS6.ControllerConfig(this);
-                dialogueBox = new fVHYUmcqGckWXAcyHTH.ShopPanel(this);
-                LeaderboardClient = new ngY9AZlBfWndndI5TT.ProfileLoader(this);
-                ClickHandler = new pcHWik07hOb4mKFFsX.ButtonHandler(this);
-                inputBindings = new ODrgLAf2LKvqpSeH48.InputMapper(this);
-                controllerMapper = new rKlaWkQ21M9Y3e1ievZ.ControllerMapper(this);
-                statsTracker = new YmPmkWcspkqQlHuABal.StatsCounter(this);
-                saveDataWriter = new Fwc6i3DLsr1oH3Av0yh.BannerNotifier(this);
-                shopStock = new svRFIkcacdyCq24eTWW.DailyRewards(this);
-                weaponSlots = new fTpCt6g9pTuCvyYnJb.MatchmakingService(this);
-                slideTimer = new m2YTtvyWsmp5V6MjQSP.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7266), FeatureSwitches.FeatureFlags.GetString(7296), FeatureSwitches.FeatureFlags.GetString(7320));
-                pulseTimer = new m2YTtvyWsmp5V6MjQSP.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7346), FeatureSwitches.FeatureFlags.GetString(7390), FeatureSwitches.FeatureFlags.GetString(7430));
-                blinkTimer = new m2YTtvyWsmp5V6MjQSP.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7472), FeatureSwitches.FeatureFlags.GetString(7512), FeatureSwitches.FeatureFlags.GetString(7544));
-                shakeTimer = new m2YTtvyWsmp5V6MjQSP.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7578), "", FeatureSwitches.FeatureFlags.GetString(7624));
-                versusTimer = new m2YTtvyWsmp5V6MjQSP.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7664), "", FeatureSwitches.FeatureFlags.GetString(7706));
+                levelLoader = new LevelCatalog.Camera(this);
+                flowController = new MatchFlow.FlowController(this);
+                inventoryGrid = new AchievementListing.AchievementList(this);
+                Localizer = new LanguageSelect.LeaderboardClient(this);
+                enemySpawner = new StoreScreen.AchievementSync(this);
+                sceneTransition = new CutscenePlayback.DialogBox(this);
+                audioMixer = new ScriptedCutscenes.MusicTrack(this);
+                challengeTracker = new Challenges.ChallengeTracker(this);
+                cutsceneTrack = new CutsceneQueue.CutsceneTrack(this);
+                achievementTracker = new LevelEndPanels.CameraRig(this);
+                ControllerSetup = new ControllerSetupScreen.ControllerConfig(this);
+                dialogueBox = new StoryShop.ShopPanel(this);
+                LeaderboardClient = new ProfileScreen.ProfileLoader(this);
+                ClickHandler = new Leaderboards.ButtonHandler(this);
+                inputBindings = new InputBinding.InputMapper(this);
+                controllerMapper = new ControllerMapping.ControllerMapper(this);
+                statsTracker = new Statistics.StatsCounter(this);
+                saveDataWriter = new AchievementsPage.BannerNotifier(this);
+                shopStock = new DailyRewardsScreen.DailyRewards(this);
+                weaponSlots = new Matchmaking.MatchmakingService(this);
+                slideTimer = new ModeResults.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7266), FeatureSwitches.FeatureFlags.GetString(7296), FeatureSwitches.FeatureFlags.GetString(7320));
+                pulseTimer = new ModeResults.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7346), FeatureSwitches.FeatureFlags.GetString(7390), FeatureSwitches.FeatureFlags.GetString(7430));
+                blinkTimer = new ModeResults.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7472), FeatureSwitches.FeatureFlags.GetString(7512), FeatureSwitches.FeatureFlags.GetString(7544));
+                shakeTimer = new ModeResults.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7578), "", FeatureSwitches.FeatureFlags.GetString(7624));
+                versusTimer = new ModeResults.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7664), "", FeatureSwitches.FeatureFlags.GetString(7706));
                 // It depends on inventoryGrid, so it has to be created after inventoryGrid above.
                 dialogState = new Callbacks.ActionHandler(inventoryGrid.OnClosed);
                 IsReady = true;

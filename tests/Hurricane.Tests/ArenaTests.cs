@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework.Input;
 using Xunit;
 using App.Arena;
 using CombatAi;
-using EE4w67cEUWtJCpYLF7S;
+using SupplyDrops;
 using HurricaneX.Game;
 using PathGraphs;
 using com.talrerex.HurricaneXOL.Engine;
@@ -21,7 +21,7 @@ namespace Hurricane.Tests
     /// </summary>
     public class ArenaTests : IDisposable
     {
-        private readonly zuWrxsF828mxxj9XFfC.Camera host = new zuWrxsF828mxxj9XFfC.Camera(null);
+        private readonly EngineHosting.Camera host = new EngineHosting.Camera(null);
         private readonly IGameArena arena;
         private readonly ArenaAgent agent;
         private long tick = 1000000;
@@ -86,7 +86,7 @@ namespace Hurricane.Tests
         public void LevelStartsWithPlayerAndFirstWaveAtTheirStarts()
         {
             Assert.False(this.arena.IsPaused);
-            Assert.Equal(zuWrxsF828mxxj9XFfC.Camera.Outcome.Started, this.host.LastOutcome);
+            Assert.Equal(EngineHosting.Camera.Outcome.Started, this.host.LastOutcome);
             Assert.Equal(1, this.arena.GetPlayerCount());
             Assert.Equal(Vector3.Zero, this.Player.Position);
             Assert.Equal(new[] { new Vector3(8f, 2f, 0f), new Vector3(8f, -2f, 0f) }, this.Enemies.Select(enemy => enemy.Position));
@@ -99,7 +99,7 @@ namespace Hurricane.Tests
         {
             this.Keys(Microsoft.Xna.Framework.Input.Keys.Right);
             this.Step(16, 10);
-            float heading = this.host.iqOI6xEVN5().Direction - MathHelper.PiOver2;
+            float heading = this.host.GetGameCamera().Direction - MathHelper.PiOver2;
             Vector3 walked = this.Player.Position;
             Assert.Equal(Skill.Move, this.Player.CurrentSkill.skill);
             Assert.True(walked.Length() > 0.5f);
@@ -127,7 +127,7 @@ namespace Hurricane.Tests
             Assert.Equal(Skill.Die, enemy.CurrentSkill.skill);
             this.Step(100, 12);
             Assert.DoesNotContain(enemy, this.Enemies);
-            Assert.Equal(SupplyDB.SupplyType.Money, this.agent.battle.q1PejmIvGOh[0].QPPM5yimco.type);
+            Assert.Equal(SupplyDB.SupplyType.Money, this.agent.battle.DroppedSupplies[0].TableRow.type);
         }
 
         [Fact]
@@ -168,9 +168,9 @@ namespace Hurricane.Tests
             player.GetHealth().Change(-50f);
             this.agent.battle.TiMeDTAvQnP(new Vector3(0.3f, 0f, 0f), SupplyDB.SupplyType.Cure, null, -1, this.host);
             this.Step(16, 30);
-            Assert.Equal(1, this.agent.battle.q1PejmIvGOh.Count);
+            Assert.Equal(1, this.agent.battle.DroppedSupplies.Count);
             this.Step(16, 40);
-            Assert.Equal(0, this.agent.battle.q1PejmIvGOh.Count);
+            Assert.Equal(0, this.agent.battle.DroppedSupplies.Count);
             Assert.Equal(100f, player.GetHealth().Current);
 
             int gold = this.agent.progress.gold;
@@ -184,7 +184,7 @@ namespace Hurricane.Tests
         {
             this.arena.PauseArena();
             Assert.True(this.arena.IsPaused);
-            Assert.Equal(zuWrxsF828mxxj9XFfC.Camera.Outcome.Paused, this.host.LastOutcome);
+            Assert.Equal(EngineHosting.Camera.Outcome.Paused, this.host.LastOutcome);
             Vector3 enemy = this.Enemies[0].Position;
             Assert.Equal(0, this.Step(16, 30));
             Assert.Equal(enemy, this.Enemies[0].Position);
@@ -201,7 +201,7 @@ namespace Hurricane.Tests
                 enemy.ApplyBodyStateSkill();
             }
             this.Step(100, 15);
-            Assert.Equal(zuWrxsF828mxxj9XFfC.Camera.Outcome.Won, this.host.LastOutcome);
+            Assert.Equal(EngineHosting.Camera.Outcome.Won, this.host.LastOutcome);
             Assert.True(this.host.LastClearRecord.timeScore > 0);
             Assert.Equal(0, this.Step(16));
 
@@ -210,7 +210,7 @@ namespace Hurricane.Tests
             this.Player.GetHealth().Change(-1000f);
             this.Player.ApplyBodyStateSkill();
             this.Step(100, 15);
-            Assert.Equal(zuWrxsF828mxxj9XFfC.Camera.Outcome.Over, this.host.LastOutcome);
+            Assert.Equal(EngineHosting.Camera.Outcome.Over, this.host.LastOutcome);
         }
 
         [Fact]

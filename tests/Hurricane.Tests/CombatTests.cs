@@ -217,8 +217,8 @@ namespace Hurricane.Tests
     /// </summary>
     public class CombatBodyTests : IDisposable
     {
-        private readonly zuWrxsF828mxxj9XFfC.Camera host = new zuWrxsF828mxxj9XFfC.Camera(null);
-        private readonly LjyBIZytTejg36D8POA.ArenaState arena = new LjyBIZytTejg36D8POA.ArenaState();
+        private readonly EngineHosting.Camera host = new EngineHosting.Camera(null);
+        private readonly ArenaBattle.ArenaState arena = new ArenaBattle.ArenaState();
         private readonly System.Collections.Generic.List<ActorBody> bodies = new System.Collections.Generic.List<ActorBody>();
 
         public CombatBodyTests()

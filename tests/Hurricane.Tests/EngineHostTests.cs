@@ -22,7 +22,7 @@ namespace Hurricane.Tests
 {
     public class EngineHostTests
     {
-        private readonly zuWrxsF828mxxj9XFfC.Camera host = new zuWrxsF828mxxj9XFfC.Camera(null);
+        private readonly EngineHosting.Camera host = new EngineHosting.Camera(null);
         private readonly IActor root = GameContext.GetInstance().GetGameManager().Scene.RootActor;
 
         public EngineHostTests()
@@ -129,7 +129,7 @@ namespace Hurricane.Tests
         [Fact]
         public void CameraProjectsAheadToTheCentreAndRightToTheRightHalf()
         {
-            GameCamera camera = this.host.iqOI6xEVN5();
+            GameCamera camera = this.host.GetGameCamera();
             Vector3 at = new Vector3(0, 0, 2), angle = new Vector3(0, MathHelper.PiOver2, 0);
             camera.SetState(ref at, ref angle);
             Assert.Equal(MathHelper.PiOver2, ((IGameEventHandler2)this.host).Camera.Direction, 4);

@@ -8,7 +8,7 @@ using com.talrerex.HurricaneXOL.Engine;
 using com.talrerex.HurricaneXOL.GameLogic;
 using com.talrerex.HurricaneXOL.GameLogic.AI;
 using com.talrerex.HurricaneXOL.Protocols;
-using u3bE42cHKsVtAx6OejZ;
+using UnderlingCalls;
 
 // FileSystem is one shared instance whose root and packing mode ContentTests switches while it
 // runs, so test classes must not run side by side.

@@ -23,7 +23,7 @@ namespace Hurricane.Tests
 
         private static string[] AchievementLabels(MainGame game)
         {
-            GUIEngine.TextMenu menu = Field<Fwc6i3DLsr1oH3Av0yh.BannerNotifier>(game, "saveDataWriter").Menu;
+            GUIEngine.TextMenu menu = Field<AchievementsPage.BannerNotifier>(game, "saveDataWriter").Menu;
             return Enumerable.Range(0, menu.ItemCount).Select(i => menu.GetLabel(i).Text).ToArray();
         }
 

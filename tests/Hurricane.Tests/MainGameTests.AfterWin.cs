@@ -55,7 +55,7 @@ namespace Hurricane.Tests
         private static void Win(MainGame g)
         {
             GameSaveData.ClearRecord record = new GameSaveData.ClearRecord { totalScore = 1234, timeScore = 1300, hurtScore = -66 };
-            Field<zuWrxsF828mxxj9XFfC.Camera>(g, "engineHost").GameWin(null, null, record, new GameSaveData.ClearDetailsRecord(), new GameSaveData.ClearScoreCoop(), new GameSaveData.ClearScoreCoop(), 0, false);
+            Field<EngineHosting.Camera>(g, "engineHost").GameWin(null, null, record, new GameSaveData.ClearDetailsRecord(), new GameSaveData.ClearScoreCoop(), new GameSaveData.ClearScoreCoop(), 0, false);
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace Hurricane.Tests
         public void AWonLevelIsClearedAndOpensTheNext()
         {
             MainGame game = WinTheStory(g => Settled(g, GameStates.GamePhase.Victory));
-            IehvBy6hllUd7lYhev.Camera.CameraMode[] levels = Field<IehvBy6hllUd7lYhev.Camera>(game, "levelLoader").GetScrolls()[0].Levels;
+            LevelCatalog.Camera.CameraMode[] levels = Field<LevelCatalog.Camera>(game, "levelLoader").GetScrolls()[0].Levels;
             Assert.True(levels[0].IsCleared());
             Assert.Equal(1234, levels[0].BestTotal);
             Assert.True(levels[1].IsNew());

@@ -38,9 +38,9 @@ namespace Hurricane.Tests
             return Phase(g) == GameStates.GamePhase.Playing && Field<int>(g, "frameCount") > 0;
         }
 
-        private static IehvBy6hllUd7lYhev.Camera.CameraMode Played(MainGame game)
+        private static LevelCatalog.Camera.CameraMode Played(MainGame game)
         {
-            return Field<IehvBy6hllUd7lYhev.Camera>(game, "levelLoader").GetSelectedLevel();
+            return Field<LevelCatalog.Camera>(game, "levelLoader").GetSelectedLevel();
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace Hurricane.Tests
                 {
                     return false;
                 }
-                hud = Field<zuWrxsF828mxxj9XFfC.Camera>(g, "engineHost").UI.Visible;
+                hud = Field<EngineHosting.Camera>(g, "engineHost").UI.Visible;
                 return true;
             });
             LeaveScene(game);
@@ -82,7 +82,7 @@ namespace Hurricane.Tests
             {
                 if (map == null && Settled(g, GameStates.GamePhase.WorldMap))
                 {
-                    map = PageText(Field<IehvBy6hllUd7lYhev.Camera>(g, "levelLoader"));
+                    map = PageText(Field<LevelCatalog.Camera>(g, "levelLoader"));
                 }
                 return script(g) && Fighting(g);
             });

@@ -22,7 +22,7 @@ namespace Hurricane.Tests
             {
                 if (scripted != null && g.IsReady && Phase(g) == GameStates.GamePhase.Loading)
                 {
-                    g.GetCurrentLevelInfo().FvaQntLch8 = scripted;
+                    g.GetCurrentLevelInfo().ScriptedCutscene = scripted;
                 }
                 played |= g.IsReady && Phase(g) == GameStates.GamePhase.Loading && Field<ScreenBase>(g, player).IsActive();
                 return story(g);

@@ -80,7 +80,7 @@ namespace Hurricane.Tests
             try
             {
                 MainGame game = RunGame((g, frame) => script(g) && Settled(g, GameStates.GamePhase.WorldMap));
-                IehvBy6hllUd7lYhev.Camera.CameraMode[] levels = Field<IehvBy6hllUd7lYhev.Camera>(game, "levelLoader").GetScrolls()[0].Levels;
+                LevelCatalog.Camera.CameraMode[] levels = Field<LevelCatalog.Camera>(game, "levelLoader").GetScrolls()[0].Levels;
                 Assert.Equal(GameStates.GamePhase.WorldMap, Phase(game));
                 Assert.Equal(77, levels[0].BestTotal);
                 Assert.True(levels[1].IsCleared());

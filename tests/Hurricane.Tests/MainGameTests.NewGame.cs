@@ -35,7 +35,7 @@ namespace Hurricane.Tests
                     return newGame(g) && Settled(g, GameStates.GamePhase.WorldMap);
                 });
                 Assert.Equal(GameStates.GamePhase.WorldMap, Phase(game));
-                Assert.True(Field<IehvBy6hllUd7lYhev.Camera>(game, "levelLoader").GetSelectedLevel().IsUnlocked());
+                Assert.True(Field<LevelCatalog.Camera>(game, "levelLoader").GetSelectedLevel().IsUnlocked());
                 Assert.Empty(AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.levelRecords);
                 Assert.NotNull(GameSaveData.CurrentSaveName);
             }
@@ -64,7 +64,7 @@ namespace Hurricane.Tests
                         return false;
                     }
                     tutorialOn = AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.tutorialModeOn;
-                    Field<zuWrxsF828mxxj9XFfC.Camera>(g, "engineHost").OpenTutorial(GameTutorialType.BasicControl);
+                    Field<EngineHosting.Camera>(g, "engineHost").OpenTutorial(GameTutorialType.BasicControl);
                     return true;
                 });
                 LeaveScene(game);

@@ -17,20 +17,20 @@ namespace Hurricane.Tests
         {
             Func<MainGame, bool> story = IntoTheStory();
             int fought = 0;
-            zuWrxsF828mxxj9XFfC.Camera.Outcome outcome = zuWrxsF828mxxj9XFfC.Camera.Outcome.None;
+            EngineHosting.Camera.Outcome outcome = EngineHosting.Camera.Outcome.None;
             MainGame game = RunGame((g, frame) =>
             {
                 if (story(g) && ++fought % 12 < 6)
                 {
                     Press(Keys.A);
                 }
-                outcome = Field<zuWrxsF828mxxj9XFfC.Camera>(g, "engineHost").LastOutcome;
+                outcome = Field<EngineHosting.Camera>(g, "engineHost").LastOutcome;
                 return Phase(g) == GameStates.GamePhase.Victory || Phase(g) == GameStates.GamePhase.Defeat;
             });
             LeaveScene(game);
             Assert.Equal(GameStates.GamePhase.Victory, Phase(game));
             Assert.True(Field<ScreenBase>(game, "victoryScreen").IsActive());
-            Assert.Equal(zuWrxsF828mxxj9XFfC.Camera.Outcome.Won, outcome);
+            Assert.Equal(EngineHosting.Camera.Outcome.Won, outcome);
         }
     }
 }

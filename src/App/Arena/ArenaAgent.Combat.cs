@@ -5,7 +5,7 @@ using Characters;
 using Engine.Base;
 using FightInputs;
 using com.talrerex.HurricaneXOL.Protocols.Input;
-using pNrmS0Dra2TAnryLcXI;
+using MissileFlight;
 using com.talrerex.HurricaneXOL.GameLogic;
 using com.talrerex.HurricaneXOL.Protocols;
 
@@ -221,7 +221,7 @@ namespace App.Arena
             {
                 ActorBody foe = this.battle.objects[i];
                 Vector3 offset = foe.Position - body.Position;
-                if (LjyBIZytTejg36D8POA.ArenaState.AreFoes(body, foe) && Common.DistanceIn(range + foe.GetRadius(), offset.X, offset.Y))
+                if (ArenaBattle.ArenaState.AreFoes(body, foe) && Common.DistanceIn(range + foe.GetRadius(), offset.X, offset.Y))
                 {
                     Common.GetSpeed(ref foe.Velocity, FastFunctions.FastAtan2(offset.Y, offset.X), 0f, range * 2f, true, false);
                 }
@@ -238,7 +238,7 @@ namespace App.Arena
             for (int i = this.battle.objects.Count - 1; caster != null && i >= 0; i--)
             {
                 ActorBody foe = this.battle.objects[i];
-                if (LjyBIZytTejg36D8POA.ArenaState.AreFoes(caster, foe) && Common.DistanceIn(range, foe.Position.X - position.X, foe.Position.Y - position.Y))
+                if (ArenaBattle.ArenaState.AreFoes(caster, foe) && Common.DistanceIn(range, foe.Position.X - position.X, foe.Position.Y - position.Y))
                 {
                     this.DealDamage(caster, foe, damage, HurricaneDB.skills[5], false);
                     foe.Stun(ms);

@@ -25,7 +25,7 @@ namespace App.Arena
         /// </summary>
         private const int CorpseMs = 1000;
 
-        internal LjyBIZytTejg36D8POA.ArenaState battle;
+        internal ArenaBattle.ArenaState battle;
         private IGameEventHandler2 eventHandler;
         private IGameFacade currentGameFacade;
         internal LohData progress = new LohData();
@@ -65,7 +65,7 @@ namespace App.Arena
         public void Initialize(IGameEventHandler2 handler)
         {
             this.eventHandler = handler;
-            this.battle = new LjyBIZytTejg36D8POA.ArenaState();
+            this.battle = new ArenaBattle.ArenaState();
             this.battle.vibration = this.vibration;
             this.SetPlayerMode(this.playerCount > 1);
             PathGraph.GetInstance().SetPathNodes(this);
@@ -95,7 +95,7 @@ namespace App.Arena
 
         public int GetPlayerCount()
         {
-            return this.battle.MTlejKsun4l;
+            return this.battle.PlayerCount;
         }
 
         /// <summary>
@@ -134,10 +134,10 @@ namespace App.Arena
             this.levelOver = false;
             this.battle.paused = false;
             this.battle.time.Reset();
-            this.battle.D3rejrqRqU4 = 0;
+            this.battle.RankedPickupCount = 0;
             this.comboMeter.SetLevel(0);
             this.ClearUnits();
-            this.battle.MTlejKsun4l = this.playerCount;
+            this.battle.PlayerCount = this.playerCount;
             this.battle.asHejDcbjok = new CharacterState[this.playerCount];
             for (int p = 0; p < this.playerCount; p++)
             {
@@ -179,8 +179,8 @@ namespace App.Arena
                 return 0;
             }
             int ms = (int)this.battle.time.DeltaTicks;
-            this.vibration.UpdateInput(this.eventHandler.GetInputManager(), this.battle.MTlejKsun4l, (int)realMs);
-            for (int p = 0; p < this.battle.MTlejKsun4l; p++)
+            this.vibration.UpdateInput(this.eventHandler.GetInputManager(), this.battle.PlayerCount, (int)realMs);
+            for (int p = 0; p < this.battle.PlayerCount; p++)
             {
                 this.UpdatePlayer(p);
             }
@@ -208,11 +208,11 @@ namespace App.Arena
                     this.battle.missiles.RemoveObject(i);
                 }
             }
-            for (int i = this.battle.q1PejmIvGOh.Count - 1; i >= 0; i--)
+            for (int i = this.battle.DroppedSupplies.Count - 1; i >= 0; i--)
             {
                 if (!this.UpdateDroppedSupply(i))
                 {
-                    this.battle.q1PejmIvGOh.RemoveObject(i);
+                    this.battle.DroppedSupplies.RemoveObject(i);
                 }
             }
             for (int i = this.battle.objects.Count - 1; i >= 0; i--)
@@ -228,7 +228,7 @@ namespace App.Arena
             {
                 this.eventHandler.UI.CurrentPerformLevel = this.comboMeter.Level;
             }
-            for (int p = 0; p < this.battle.MTlejKsun4l; p++)
+            for (int p = 0; p < this.battle.PlayerCount; p++)
             {
                 this.scores[p].ElapsedTime += ms;
             }
@@ -398,7 +398,7 @@ namespace App.Arena
         private void FinishLevel(bool won)
         {
             this.levelOver = true;
-            for (int p = 0; p < this.battle.MTlejKsun4l; p++)
+            for (int p = 0; p < this.battle.PlayerCount; p++)
             {
                 this.scores[p].ComputeScores(this.level.scoreSetting);
             }
@@ -424,9 +424,9 @@ namespace App.Arena
             {
                 this.battle.missiles.RemoveObject(0);
             }
-            while (this.battle.q1PejmIvGOh.Count > 0)
+            while (this.battle.DroppedSupplies.Count > 0)
             {
-                this.battle.q1PejmIvGOh.RemoveObject(0);
+                this.battle.DroppedSupplies.RemoveObject(0);
             }
         }
 
@@ -467,7 +467,7 @@ namespace App.Arena
         /// </summary>
         public bool IsPlayerActive()
         {
-            for (int p = 0; p < this.battle.MTlejKsun4l; p++)
+            for (int p = 0; p < this.battle.PlayerCount; p++)
             {
                 ActorBody body;
                 if (this.battle.objects.GetObjectByID(this.battle.asHejDcbjok[p].BodyId, out body) && !body.life.IsEmpty && body.GetControlMode() == 1)
@@ -484,7 +484,7 @@ namespace App.Arena
         public Vector3 GetScreenEffectPos()
         {
             ActorBody body;
-            return this.battle.MTlejKsun4l > 0 && this.battle.objects.GetObjectByID(this.battle.asHejDcbjok[0].BodyId, out body) ? body.Position : Vector3.Zero;
+            return this.battle.PlayerCount > 0 && this.battle.objects.GetObjectByID(this.battle.asHejDcbjok[0].BodyId, out body) ? body.Position : Vector3.Zero;
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace App.Arena
     using Engine.Data;
     using Engine.Base;
     using CombatAi;
-    using pNrmS0Dra2TAnryLcXI;
+    using MissileFlight;
 
     using com.talrerex.HurricaneXOL;
     using com.talrerex.HurricaneXOL.GameLogic;

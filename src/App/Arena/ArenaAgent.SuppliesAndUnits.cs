@@ -12,22 +12,22 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 	
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	private bool UpdateDroppedSupply(int index) {
-		// S2BMbG4BB5 adds up the frame time, so it measures how long this supply has existed since
+		// AgeMilliseconds adds up the frame time, so it measures how long this supply has existed since
 		// its last reset. It must reach 1000 before any player can collect it (see below).
-		EE4w67cEUWtJCpYLF7S.DroppedSupply supply = battle.q1PejmIvGOh[index];
-		supply.S2BMbG4BB5 = (supply.S2BMbG4BB5 + battle.A6XeKkQ0StG());
+		SupplyDrops.DroppedSupply supply = battle.DroppedSupplies[index];
+		supply.AgeMilliseconds = (supply.AgeMilliseconds + battle.GetElapsedMilliseconds());
 		Microsoft.Xna.Framework.Vector3 acceleration = new Microsoft.Xna.Framework.Vector3(0f, 0f, -supply.XtPMmBWblf.Gravity);
 		CombatAi.ActorBody target = default(CombatAi.ActorBody);
 		Microsoft.Xna.Framework.Vector3 step;
 		Microsoft.Xna.Framework.Vector3 freeStep;
-		// A non-negative wRjMycU6CO means the supply is homing on that object. Each frame its
+		// A non-negative HomingTargetId means the supply is homing on that object. Each frame its
 		// velocity points straight at the target at speed 10, and acceleration is zeroed so
 		// gravity no longer acts. This branch does no wall collision and no floor clamp.
-		if ((supply.wRjMycU6CO >= 0)) {
+		if ((supply.HomingTargetId >= 0)) {
 			target = null;
 			// If the target can no longer be found, the last velocity is kept with zero
 			// acceleration, so the supply keeps drifting in a straight line.
-			if (battle.yFEej3N14em.GetObjectByID(supply.wRjMycU6CO, ref target)) {
+			if (battle.objects.GetObjectByID(supply.HomingTargetId, ref target)) {
 				supply.XtPMmBWblf = target.Floor;
 				acceleration = (target.GetLockOnPosition() - supply.mxIMoqlbaW);
 				acceleration.Normalize();
@@ -36,18 +36,18 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			}
 			step = Microsoft.Xna.Framework.Vector3.Zero;
 			// The frame time is scaled by 0.001, so a value of 16 becomes a 0.016 time step.
-			Common.UpdatePos(ref step, ref supply.GHhMBZbIDV, ref acceleration, 0f, (battle.A6XeKkQ0StG() * 0.001f));
+			Common.UpdatePos(ref step, ref supply.GHhMBZbIDV, ref acceleration, 0f, (battle.GetElapsedMilliseconds() * 0.001f));
 			supply.mxIMoqlbaW += step;
 		}
 		else {
 			freeStep = Microsoft.Xna.Framework.Vector3.Zero;
-			Common.UpdatePos(ref freeStep, ref supply.GHhMBZbIDV, ref acceleration, 0f, (battle.A6XeKkQ0StG() * 0.001f));
+			Common.UpdatePos(ref freeStep, ref supply.GHhMBZbIDV, ref acceleration, 0f, (battle.GetElapsedMilliseconds() * 0.001f));
 			Microsoft.Xna.Framework.Vector2 planarStep = Microsoft.Xna.Framework.Vector2.Zero;
 			planarStep.X = freeStep.X;
 			planarStep.Y = freeStep.Y;
 			// Only the horizontal part of the step is tested against the platform, using the
 			// supply's radius. Height is handled by the floor clamp below.
-			supply.XtPMmBWblf.CollisionTest(new Microsoft.Xna.Framework.Vector2(supply.mxIMoqlbaW.X, supply.mxIMoqlbaW.Y), ref planarStep, supply.QPPM5yimco.radius);
+			supply.XtPMmBWblf.CollisionTest(new Microsoft.Xna.Framework.Vector2(supply.mxIMoqlbaW.X, supply.mxIMoqlbaW.Y), ref planarStep, supply.TableRow.radius);
 			freeStep.X = planarStep.X;
 			freeStep.Y = planarStep.Y;
 			supply.mxIMoqlbaW += freeStep;
@@ -65,24 +65,24 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			}
 		}
 		// This countdown is decreased only while positive, so it can end slightly below zero.
-		if ((supply.k8xMNRR8UP > 0)) {
-			supply.k8xMNRR8UP -= ((int)(battle.A6XeKkQ0StG()));
+		if ((supply.RefusalCountdown > 0)) {
+			supply.RefusalCountdown -= ((int)(battle.GetElapsedMilliseconds()));
 		}
 		// The supply stays in the list until it is old enough. Returning true keeps it and
 		// returning false removes it.
-		if ((supply.S2BMbG4BB5 < 1000)) {
+		if ((supply.AgeMilliseconds < 1000)) {
 			return true;
 		}
-		for (int i = 0; (i < battle.MTlejKsun4l); i++) {
+		for (int i = 0; (i < battle.PlayerCount); i++) {
 			Characters.CharacterState character = battle.asHejDcbjok[i];
 			// Once a player has picked up an attracting supply, that player ignores attracting
 			// supplies until AttractCooldown runs out. It is set to 10 after each pickup.
 			if (((character.AttractCooldown > 0) 
-						&& (supply.QPPM5yimco.attractRange > 0f))) {
+						&& (supply.TableRow.attractRange > 0f))) {
 				continue;
 			}
 			CombatAi.ActorBody body = null;
-			if (!battle.yFEej3N14em.GetObjectByID(character.BodyId, ref body)) {
+			if (!battle.objects.GetObjectByID(character.BodyId, ref body)) {
 				continue;
 			}
 			Microsoft.Xna.Framework.Vector3 flatPosition = supply.mxIMoqlbaW;
@@ -91,14 +91,14 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			flatPosition.Z = body.Position.Z;
 			Microsoft.Xna.Framework.Vector3 offset = (body.Position - flatPosition);
 			if ((offset.Length() <= 1f)) {
-				switch (supply.QPPM5yimco.type) {
+				switch (supply.TableRow.type) {
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Cure:
 						// A refused pickup pops the supply up with Z speed 8 and resets its age to
 						// 0. That makes it uncollectable for another 1000 and keeps it in play.
 						if (body.GetHealth().IsFull) {
 							supply.GHhMBZbIDV.Z = 8f;
-							supply.S2BMbG4BB5 = 0L;
-							supply.k8xMNRR8UP = 1000;
+							supply.AgeMilliseconds = 0L;
+							supply.RefusalCountdown = 1000;
 							return true;
 						}
 						body.SetSpecialMaterial(com.talrerex.HurricaneXOL.Protocols.SpecialMaterialType.GreenGlow, 0.6f);
@@ -108,8 +108,8 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.GreaterCure:
 						if (body.GetHealth().IsFull) {
 							supply.GHhMBZbIDV.Z = 8f;
-							supply.S2BMbG4BB5 = 0L;
-							supply.k8xMNRR8UP = 1000;
+							supply.AgeMilliseconds = 0L;
+							supply.RefusalCountdown = 1000;
 							return true;
 						}
 						body.SetSpecialMaterial(com.talrerex.HurricaneXOL.Protocols.SpecialMaterialType.GreenGlow, 1f);
@@ -121,21 +121,21 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 						// is off. Otherwise the supply is refused the same way as a cure at full
 						// life.
 						if (((character.EnergyTanks < character.qEHemedssbX.energyTank) 
-									&& !battle.IL9ejNabEQF.practiceCounter.LockChi)) {
+									&& !battle.spawnSet.practiceCounter.LockChi)) {
 							character.AddEnergy(character.EnergyGauge.Max);
 							break;
 						}
 						supply.GHhMBZbIDV.Z = 8f;
-						supply.S2BMbG4BB5 = 0L;
-						supply.k8xMNRR8UP = 1000;
+						supply.AgeMilliseconds = 0L;
+						supply.RefusalCountdown = 1000;
 						return true;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Army:
 						// Only one Army pickup is held at a time. A character that already has
 						// one, or fails the check, gets a refusal.
 						if ((character.ArmyCalls > 0 || !character.tuRemcKRnYA.HasArmy())) {
 							supply.GHhMBZbIDV.Z = 8f;
-							supply.S2BMbG4BB5 = 0L;
-							supply.k8xMNRR8UP = 1000;
+							supply.AgeMilliseconds = 0L;
+							supply.RefusalCountdown = 1000;
 							return true;
 						}
 						character.ArmyCalls++;
@@ -156,7 +156,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.ExtraDamage:
 						// With the Clear flag set, a boost becomes a reward of 10 instead of a
 						// battle boost.
-						if ((battle.IL9ejNabEQF.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {
+						if ((battle.spawnSet.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {
 							AwardPerformance(10f, body.Follower, supply.mxIMoqlbaW);
 							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40800), ref supply.mxIMoqlbaW, 2f, true, true);
 							break;
@@ -164,7 +164,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 						body.AuraRings.PlayInnerRing(body.Position);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.ExtraAttackRange:
-						if ((battle.IL9ejNabEQF.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {
+						if ((battle.spawnSet.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {
 							AwardPerformance(10f, body.Follower, supply.mxIMoqlbaW);
 							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40826), ref supply.mxIMoqlbaW, 2f, true, true);
 							break;
@@ -172,7 +172,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 						body.AuraRings.mphecboBlpC(body.Position);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.ExtraSuckLife:
-						if ((battle.IL9ejNabEQF.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {
+						if ((battle.spawnSet.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {
 							AwardPerformance(10f, body.Follower, supply.mxIMoqlbaW);
 							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40852), ref supply.mxIMoqlbaW, 2f, true, true);
 							break;
@@ -181,7 +181,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Quake:
 						CombatAi.ActorBody caster = null;
-						battle.yFEej3N14em.GetObjectByID(character.KMVeTrOVmGL, ref caster);
+						battle.objects.GetObjectByID(character.KMVeTrOVmGL, ref caster);
 						CJcwNjAQBy(caster, 50f, 6f, 1000, supply.mxIMoqlbaW, 10f);
 						break;
 					default:
@@ -211,7 +211,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 							// This reads the props of the current cap even when the cap was not
 							// raised.
 							if ((ItemSlots.ItemSlot.ItemDatabase.datas[itemIndex].props[(progress.itemsLevelUpgradeMax[itemIndex] - 1)].dropPriority > 0)) {
-								battle.D3rejrqRqU4++;
+								battle.RankedPickupCount++;
 							}
 							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40878), ref supply.mxIMoqlbaW, 2f, true, true);
 						}
@@ -219,7 +219,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 				}
 				// Player characters that collect an attracting supply block further attraction for
 				// them for a short time.
-				if ((supply.QPPM5yimco.attractRange > 0f)) {
+				if ((supply.TableRow.attractRange > 0f)) {
 					character.AttractCooldown = 10;
 				}
 				// Collected: the caller removes the supply.
@@ -227,13 +227,13 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			}
 			else {
 				// The first body in range becomes the only target, because later checks require
-				// wRjMycU6CO to be negative. Age is set to 1000 so the supply can be collected as
+				// HomingTargetId to be negative. Age is set to 1000 so the supply can be collected as
 				// soon as it reaches the body.
-				if ((((supply.QPPM5yimco.attractRange > 0f) 
-							&& ((supply.wRjMycU6CO < 0) 
-							&& (offset.Length() <= supply.QPPM5yimco.attractRange))))) {
-					supply.wRjMycU6CO = body.ID;
-					supply.S2BMbG4BB5 = 1000L;
+				if ((((supply.TableRow.attractRange > 0f) 
+							&& ((supply.HomingTargetId < 0) 
+							&& (offset.Length() <= supply.TableRow.attractRange))))) {
+					supply.HomingTargetId = body.ID;
+					supply.AgeMilliseconds = 1000L;
 					supply.GHhMBZbIDV = Microsoft.Xna.Framework.Vector3.Zero;
 				}
 			}
@@ -243,8 +243,8 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 	
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	private void SpawnInitialUnits(int firstTask) {
-		for (int i = firstTask; (i < battle.IL9ejNabEQF.spawnTasks.Length); i++) {
-			com.talrerex.HurricaneXOL.GameLogic.SpawnTask task = battle.IL9ejNabEQF.spawnTasks[i];
+		for (int i = firstTask; (i < battle.spawnSet.spawnTasks.Length); i++) {
+			com.talrerex.HurricaneXOL.GameLogic.SpawnTask task = battle.spawnSet.spawnTasks[i];
 			if (task.appearAtStart) {
 				int unitCount = task.RemainSpawnUnits();
 				// The count is zeroed so these units are placed only here and never spawn again
@@ -260,7 +260,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 						else {
 							int unitId = SpawnUnitAt(task.startPoints[j].pos, i);
 							CombatAi.ActorBody unit = null;
-							if (battle.yFEej3N14em.GetObjectByID(unitId, ref unit)) {
+							if (battle.objects.GetObjectByID(unitId, ref unit)) {
 								unit.SetFaceDirection(task.startPoints[j].faceDirect);
 								unit.UseSkill(task.startPoints[j].defaultSkill, 0, task.startPoints[j].faceDirect, task.startPoints[j].reverse, 0f, null, true);
 							}
@@ -287,7 +287,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 						position.Y += (cellHeight * (0.5f + col));
 						int gridUnitId = SpawnUnitAt(position, i);
 						CombatAi.ActorBody gridUnit = null;
-						if (battle.yFEej3N14em.GetObjectByID(gridUnitId, ref gridUnit)) {
+						if (battle.objects.GetObjectByID(gridUnitId, ref gridUnit)) {
 							gridUnit.SetFaceDirection(task.defaultFaceDirect);
 							gridUnit.UseSkill(task.defaultSkill, 0, task.defaultFaceDirect, false, 0f, null, true);
 						}
@@ -307,12 +307,12 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	private bool CallReinforcements(CombatAi.ActorBody caller) {
 		int count;
-		LjyBIZytTejg36D8POA.ArenaState.SpawnKind kind;
+		ArenaBattle.ArenaState.SpawnKind kind;
 		count = 0;
-		kind = LjyBIZytTejg36D8POA.ArenaState.SpawnKind.Underling;
+		kind = ArenaBattle.ArenaState.SpawnKind.Underling;
 		// A caller without a Follower gets its unit count from Sight, and nothing is charged.
 		if ((caller.Follower == null)) {
-			count = caller.Sight.x2jJpsEDKp(caller.GetUnderlingCount());
+			count = caller.Sight.QueueUnderlingCalls(caller.GetUnderlingCount());
 			if ((count <= 0)) {
 				return false;
 			}
@@ -327,11 +327,11 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 						|| caller.Follower.tuRemcKRnYA.ymJeTNmvQjN.costCash > progress.gold)) {
 				return false;
 			}
-			if ((caller.Sight.XG7JCqjRv0() <= 0 
+			if ((caller.Sight.GetQueuedCallCount() <= 0 
 						|| caller.Sight.arbJlNHHRu > 0)) {
-				for (int i = 0; (i < battle.yFEej3N14em.Count); i++) {
-					if ((battle.yFEej3N14em[i].OwnerId == caller.ID)) {
-						battle.yFEej3N14em[i].SetOrder(com.talrerex.HurricaneXOL.GameLogic.UnitDB.Order.Retreat);
+				for (int i = 0; (i < battle.objects.Count); i++) {
+					if ((battle.objects[i].OwnerId == caller.ID)) {
+						battle.objects[i].SetOrder(com.talrerex.HurricaneXOL.GameLogic.UnitDB.Order.Retreat);
 					}
 				}
 			}
@@ -341,8 +341,8 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			caller.Sight.iaXJwLZtvF(caller.Follower.tuRemcKRnYA.gcveTTwsOsy());
 			// The cost is deducted only after all the checks above have passed.
 			caller.Follower.AddGold(-caller.Follower.tuRemcKRnYA.ymJeTNmvQjN.costCash);
-			count = caller.Sight.XG7JCqjRv0();
-			kind = LjyBIZytTejg36D8POA.ArenaState.SpawnKind.Reinforcement;
+			count = caller.Sight.GetQueuedCallCount();
+			kind = ArenaBattle.ArenaState.SpawnKind.Reinforcement;
 		}
 		if ((caller.Follower == null)) {
 			StartSkillKeepDirection(caller, com.talrerex.HurricaneXOL.GameLogic.Skill.CallUnderling, 0, false, caller.GetFacing(), 0f, null, false);
@@ -364,13 +364,13 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			spawnRegion.max = caller.Position;
 		}
 		else {
-			if ((battle.IL9ejNabEQF.spawnTasks[caller.SpawnTaskIndex].region.Cross(ref spawnRegion.min, ref spawnRegion.max) == false)) {
-				spawnRegion = battle.IL9ejNabEQF.spawnTasks[caller.SpawnTaskIndex].region;
+			if ((battle.spawnSet.spawnTasks[caller.SpawnTaskIndex].region.Cross(ref spawnRegion.min, ref spawnRegion.max) == false)) {
+				spawnRegion = battle.spawnSet.spawnTasks[caller.SpawnTaskIndex].region;
 			}
 		}
 		com.talrerex.HurricaneXOL.GameLogic.UnitInside unitInside = null;
 		for (int j = 0; (j < count); j++) {
-			if (caller.Sight.LLZJAP3sPn(ref unitInside)) {
+			if (caller.Sight.TakeNextCalledUnit(ref unitInside)) {
 				// Each unit gets a fresh SideProp so it joins the caller's group.
 				unitInside.sideProp = new com.talrerex.HurricaneXOL.GameLogic.UnitInside.SideProp();
 				unitInside.sideProp.group = caller.SideGroup;
@@ -385,18 +385,18 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 	
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	private int SpawnUnitAt(Microsoft.Xna.Framework.Vector3 position, int taskIndex) {
-		int formIndex = battle.IL9ejNabEQF.spawnTasks[taskIndex].spawnForm.ChooseId();
+		int formIndex = battle.spawnSet.spawnTasks[taskIndex].spawnForm.ChooseId();
 		// A negative form index means nothing was chosen. No unit is made and -1 is returned, so
 		// callers must check ids.
 		if ((formIndex < 0)) {
 			return -1;
 		}
-		return CreateUnit(position, -1f, battle.IL9ejNabEQF.spawnTasks[taskIndex].spawnForm.props[formIndex], taskIndex, -1, LjyBIZytTejg36D8POA.ArenaState.SpawnKind.Normal, true);
+		return CreateUnit(position, -1f, battle.spawnSet.spawnTasks[taskIndex].spawnForm.props[formIndex], taskIndex, -1, ArenaBattle.ArenaState.SpawnKind.Normal, true);
 	}
 	
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-	private int CreateUnit(Microsoft.Xna.Framework.Vector3 position, float direction, com.talrerex.HurricaneXOL.GameLogic.UnitInside unitInside, int taskIndex, int ownerId, LjyBIZytTejg36D8POA.ArenaState.SpawnKind kind, bool showEffect) {
-		int unitId = battle.kbteDkL2etn(unitInside, position, direction, showEffect, taskIndex, ownerId, kind, eventHandler);
+	private int CreateUnit(Microsoft.Xna.Framework.Vector3 position, float direction, com.talrerex.HurricaneXOL.GameLogic.UnitInside unitInside, int taskIndex, int ownerId, ArenaBattle.ArenaState.SpawnKind kind, bool showEffect) {
+		int unitId = battle.SpawnAiUnit(unitInside, position, direction, showEffect, taskIndex, ownerId, kind, eventHandler);
 		if ((unitId < 0)) {
 			return -1;
 		}
@@ -409,15 +409,15 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 		CombatAi.ActorBody clone;
 		// The clone starts at the original's position and direction with no owner, marked as
 		// Duplicate.
-		cloneId = battle.kbteDkL2etn(original.UnitInstance, original.Position, original.GetFacing(), original.ShowSpawnEffect, -1, -1, LjyBIZytTejg36D8POA.ArenaState.SpawnKind.Duplicate, eventHandler);
+		cloneId = battle.SpawnAiUnit(original.UnitInstance, original.Position, original.GetFacing(), original.ShowSpawnEffect, -1, -1, ArenaBattle.ArenaState.SpawnKind.Duplicate, eventHandler);
 		if ((cloneId < 0)) {
 			return false;
 		}
 		clone = null;
-		if ((battle.yFEej3N14em.GetObjectByID(cloneId, ref clone) == false)) {
+		if ((battle.objects.GetObjectByID(cloneId, ref clone) == false)) {
 			return false;
 		}
-		battle.lV1eKNqh1cv(ref original.Position, 3f, 0.2f, 0, 500, 800, 200, 2);
+		battle.StartQuake(ref original.Position, 3f, 0.2f, 0, 500, 800, 200, 2);
 		// The clone copies the original's life and current order.
 		clone.CopyLife(original.GetHealth());
 		clone.SetOrder(original.GetOrder());
@@ -429,22 +429,22 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 		original.DuplicateCount++;
 		// Both units share the raised duplicate count.
 		clone.DuplicateCount = original.DuplicateCount;
-		SGltGKQuPcKA1NL5AQ5.GameSession.WJ6NOfFAVr().wx3Nf7CUru();
+		SessionCounters.GameSession.GetRunningSession().RecordClone();
 		return true;
 	}
 	
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	private void DropLoot(CombatAi.ActorBody body) {
 		// chanceGetItem is a percentage, so 25 becomes a chance of 0.25.
-		if (battle.E3PejyO8mKj.Request((body.UnitInstance.baseProp.chanceGetItem * 0.01f), 0.5f)) {
+		if (battle.LootDropChance.Request((body.UnitInstance.baseProp.chanceGetItem * 0.01f), 0.5f)) {
 			Microsoft.Xna.Framework.Vector3 dropPosition = body.GetLockOnPosition();
 			com.talrerex.HurricaneXOL.GameLogic.StageData.Platform floor = body.Floor;
 			if ((body.UnitInstance.baseProp.typeGetItem == com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.None)) {
 				DropRandomSupply(dropPosition, floor);
 			}
 			else {
-				// A fixed drop type is created only while battle.ADGeDO9ol5c allows that type.
-				if ((battle.ADGeDO9ol5c(body.UnitInstance.baseProp.typeGetItem) > 0)) {
+				// A fixed drop type is created only while battle.CountSupplyRows allows that type.
+				if ((battle.CountSupplyRows(body.UnitInstance.baseProp.typeGetItem) > 0)) {
 					CreateSupply(dropPosition, body.UnitInstance.baseProp.typeGetItem, floor);
 				}
 			}
@@ -457,9 +457,9 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 		float averageLife = 0f;
 		int playerCount = 0;
 		// Only players whose bodies exist count toward the average life. With none, nothing drops.
-		for (int i = 0; (i < battle.MTlejKsun4l); i++) {
+		for (int i = 0; (i < battle.PlayerCount); i++) {
 			CombatAi.ActorBody player = null;
-			if (battle.yFEej3N14em.GetObjectByID(battle.asHejDcbjok[i].BodyId, ref player)) {
+			if (battle.objects.GetObjectByID(battle.asHejDcbjok[i].BodyId, ref player)) {
 				playerCount++;
 				averageLife += player.GetHealth().Current;
 			}
@@ -468,11 +468,11 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			return;
 		}
 		averageLife /= ((float)(playerCount));
-		for (int j = 0; (j < EE4w67cEUWtJCpYLF7S.DroppedSupply.C7GMk7vjTS.datas.Length); j++) {
+		for (int j = 0; (j < SupplyDrops.DroppedSupply.SupplyTable.datas.Length); j++) {
 			// Rates are recomputed from the average life on every drop and written back into the
 			// shared table.
-			EE4w67cEUWtJCpYLF7S.DroppedSupply.C7GMk7vjTS.datas[j].rate = battle.NAEeDcoy1l7(EE4w67cEUWtJCpYLF7S.DroppedSupply.C7GMk7vjTS.datas[j], averageLife);
-			totalRate = (totalRate + EE4w67cEUWtJCpYLF7S.DroppedSupply.C7GMk7vjTS.datas[j].rate);
+			SupplyDrops.DroppedSupply.SupplyTable.datas[j].rate = battle.GetSupplyDropRate(SupplyDrops.DroppedSupply.SupplyTable.datas[j], averageLife);
+			totalRate = (totalRate + SupplyDrops.DroppedSupply.SupplyTable.datas[j].rate);
 		}
 		if ((totalRate <= 0)) {
 			return;
@@ -481,8 +481,8 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 		// 1), entry 1 is skipped, and entry 2 is chosen.
 		int roll = ((int)(Common.Frand(0f, ((float)(totalRate)))));
 		int k = 0;
-		while ((roll >= EE4w67cEUWtJCpYLF7S.DroppedSupply.C7GMk7vjTS.datas[k].rate)) {
-			roll -= EE4w67cEUWtJCpYLF7S.DroppedSupply.C7GMk7vjTS.datas[k].rate;
+		while ((roll >= SupplyDrops.DroppedSupply.SupplyTable.datas[k].rate)) {
+			roll -= SupplyDrops.DroppedSupply.SupplyTable.datas[k].rate;
 			k++;
 		}
 		// The table index is cast straight to SupplyType, so the table order must match the enum.
@@ -493,8 +493,8 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 	private void LaunchSupply(ref Microsoft.Xna.Framework.Vector3 from, ref Microsoft.Xna.Framework.Vector3 to, com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType type, com.talrerex.HurricaneXOL.GameLogic.StageData.Platform floor, int maxCount) {
 		int existing = 0;
 		// No new supply is launched once maxCount supplies of this type exist.
-		for (int i = 0; (i < battle.q1PejmIvGOh.Count); i++) {
-			if ((battle.q1PejmIvGOh[i].QPPM5yimco.type == type)) {
+		for (int i = 0; (i < battle.DroppedSupplies.Count); i++) {
+			if ((battle.DroppedSupplies[i].TableRow.type == type)) {
 				existing++;
 			}
 		}
@@ -502,8 +502,8 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			return;
 		}
 		int supplyId = CreateSupply(from, type, floor);
-		EE4w67cEUWtJCpYLF7S.DroppedSupply supply = null;
-		if ((battle.q1PejmIvGOh.GetObjectByID(supplyId, ref supply) == false)) {
+		SupplyDrops.DroppedSupply supply = null;
+		if ((battle.DroppedSupplies.GetObjectByID(supplyId, ref supply) == false)) {
 			return;
 		}
 		// Flight time is the fall from the start height plus any rise and fall from the initial
@@ -517,7 +517,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 		// the target.
 		supply.GHhMBZbIDV.X = ((to.X - from.X) / flightTime);
 		supply.GHhMBZbIDV.Y = ((to.Y - from.Y) / flightTime);
-		supply.k8xMNRR8UP = 0;
+		supply.RefusalCountdown = 0;
 	}
 	
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -537,7 +537,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			return false;
 		}
 		body = null;
-		if ((battle.yFEej3N14em.GetObjectByID(character.KMVeTrOVmGL, ref body) == false)) {
+		if ((battle.objects.GetObjectByID(character.KMVeTrOVmGL, ref body) == false)) {
 			return false;
 		}
 		com.talrerex.HurricaneXOL.GameLogic.ItemDB.CarryItemType itemType = character.CarriedItem;

@@ -2,7 +2,7 @@ using Engine.Scene;
 using Microsoft.Xna.Framework;
 using AppHost;
 using System;
-using Camera = zuWrxsF828mxxj9XFfC.Camera;
+using Camera = EngineHosting.Camera;
 
 namespace App.Props
 {

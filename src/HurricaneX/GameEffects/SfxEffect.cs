@@ -6,7 +6,7 @@ using Engine.Scene;
 using Microsoft.Xna.Framework;
 using Engine.Base;
 using com.talrerex.HurricaneXOL.Protocols;
-using Camera = zuWrxsF828mxxj9XFfC.Camera;
+using Camera = EngineHosting.Camera;
 
 namespace HurricaneX.GameEffects
 {

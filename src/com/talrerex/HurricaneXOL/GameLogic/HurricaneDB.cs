@@ -9,9 +9,9 @@ using System.Windows.Forms;
 using com.talrerex.HurricaneXOL.Protocols.Server;
 using com.talrerex.HurricaneXOL.Engine;
 using com.talrerex.HurricaneXOL.UI_Part;
-using u3bE42cHKsVtAx6OejZ;
-using pNrmS0Dra2TAnryLcXI;
-using EE4w67cEUWtJCpYLF7S;
+using UnderlingCalls;
+using MissileFlight;
+using SupplyDrops;
 using CombatAi;
 using ItemSlots;
 

@@ -413,8 +413,8 @@ public class ItemDB : System.Object
 					{
 						// The underling name must resolve, because the index is used straight away
 						// to look up the underling data.
-						prop.carryArmy.index_underling = u3bE42cHKsVtAx6OejZ.SightSensor.UnderlingDatabase.GetIndex(prop.carryArmy.name_underling);
-						prop.carryArmy.underlingProp = u3bE42cHKsVtAx6OejZ.SightSensor.UnderlingDatabase.datas[prop.carryArmy.index_underling];
+						prop.carryArmy.index_underling = UnderlingCalls.SightSensor.UnderlingDatabase.GetIndex(prop.carryArmy.name_underling);
+						prop.carryArmy.underlingProp = UnderlingCalls.SightSensor.UnderlingDatabase.datas[prop.carryArmy.index_underling];
 					}
 				}
 			}

@@ -8,8 +8,8 @@ using CombatAi;
 using com.talrerex.HurricaneXOL.GameLogic.AI;
 using static com.talrerex.HurricaneXOL.GameLogic.AI.ActPlan;
 using static com.talrerex.HurricaneXOL.GameLogic.AI.Move;
-using u3bE42cHKsVtAx6OejZ;
-using pNrmS0Dra2TAnryLcXI;
+using UnderlingCalls;
+using MissileFlight;
 
 using com.talrerex.HurricaneXOL.GameLogic.AI.Activate;
 
