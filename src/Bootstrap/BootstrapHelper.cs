@@ -1,4 +1,4 @@
-namespace Bootstrap2
+namespace Bootstrap
 {
 	[System.Serializable]
 	internal class BootstrapHelper
