@@ -110,11 +110,6 @@ namespace AppHost
             return this.licensed;
         }
 
-        public void CnsoloFbLe()
-        {
-            this.StopAll();
-        }
-
         /// <summary>
         /// Back from an overlay: the paused sounds go on.
         /// </summary>

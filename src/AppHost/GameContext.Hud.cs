@@ -18,7 +18,7 @@ namespace AppHost
         /// <summary>
         /// The score's look.
         /// </summary>
-        public LabelBase fjcbvmJALa
+        public LabelBase ScoreLabelStyle
         {
             get { this.LoadScoreStyles(); return this.scoreStyle; }
         }
@@ -26,7 +26,7 @@ namespace AppHost
         /// <summary>
         /// The performance level's caption (its text and look).
         /// </summary>
-        public Label PvibLqhcYD
+        public Label LevelLabelStyle
         {
             get { this.LoadScoreStyles(); return this.levelStyle; }
         }

@@ -140,7 +140,7 @@ namespace ArenaBattle
         public readonly CameraShake camera = new CameraShake();
         public readonly DropChance LootDropChance = new DropChance();
         public SpawnSet spawnSet = new SpawnSet();
-        public CharacterState[] asHejDcbjok = new CharacterState[0];
+        public CharacterState[] PlayerStates = new CharacterState[0];
         public int PlayerCount;
         public VibrationController vibration;
         public bool paused;
@@ -187,7 +187,7 @@ namespace ArenaBattle
         /// </summary>
         public int PlayerIndex(CharacterState character)
         {
-            return character == null ? -1 : Array.IndexOf(this.asHejDcbjok, character, 0, this.PlayerCount);
+            return character == null ? -1 : Array.IndexOf(this.PlayerStates, character, 0, this.PlayerCount);
         }
 
         /// <summary>
@@ -224,9 +224,9 @@ namespace ArenaBattle
             for (int i = 0; i < this.PlayerCount; i++)
             {
                 ActorBody body;
-                if (this.objects.GetObjectByID(this.asHejDcbjok[i].BodyId, out body) && Vector3.Distance(body.Position, position) <= range)
+                if (this.objects.GetObjectByID(this.PlayerStates[i].BodyId, out body) && Vector3.Distance(body.Position, position) <= range)
                 {
-                    this.Rumble(this.asHejDcbjok[i], strength, riseMs, keepMs, fadeMs);
+                    this.Rumble(this.PlayerStates[i], strength, riseMs, keepMs, fadeMs);
                 }
             }
         }
@@ -334,7 +334,7 @@ namespace ArenaBattle
             body.OwnerId = -1;
             body.CloneSourceId = -1;
             body.DuplicateCount = 0;
-            body.Sight.arbJlNHHRu = 0;
+            body.Sight.aliveUnderlings = 0;
             body.Threats.Clear();
             return body;
         }
@@ -367,7 +367,7 @@ namespace ArenaBattle
             ActorBody owner;
             if (this.objects.GetObjectByID(ownerId, out owner))
             {
-                owner.Sight.arbJlNHHRu++;
+                owner.Sight.aliveUnderlings++;
             }
             return body.ID;
         }
@@ -381,7 +381,7 @@ namespace ArenaBattle
             ActorBody owner;
             if (this.objects.GetObjectByID(body.OwnerId, out owner))
             {
-                owner.Sight.arbJlNHHRu--;
+                owner.Sight.aliveUnderlings--;
             }
             for (int i = 0; i < this.objects.Count; i++)
             {
@@ -429,7 +429,7 @@ namespace ArenaBattle
         /// Drops a supply of the type at position on the platform, popping up; returns its id, or
         /// -1 when the supply table has no row for it.
         /// </summary>
-        public int TiMeDTAvQnP(Vector3 position, SupplyDB.SupplyType type, StageData.Platform platform, int itemIndex, IGameEventHandler2 handler)
+        public int DropSupply(Vector3 position, SupplyDB.SupplyType type, StageData.Platform platform, int itemIndex, IGameEventHandler2 handler)
         {
             int row = (int)type;
             if (row < 0 || row >= DroppedSupply.SupplyTable.datas.Length || DroppedSupply.SupplyTable.datas[row].type != type)

@@ -111,8 +111,8 @@ namespace ArenaHud
                 this.pool = pool;
                 this.activeList = activeList;
                 GameContext context = GameContext.GetInstance();
-                this.scoreLabel = new IntLabel { ColorSet = context.fjcbvmJALa.ColorSet, FontSize = context.fjcbvmJALa.FontSize };
-                this.levelLabel = new Label { Text = context.PvibLqhcYD.Text, ColorSet = context.PvibLqhcYD.ColorSet, FontSize = context.PvibLqhcYD.FontSize };
+                this.scoreLabel = new IntLabel { ColorSet = context.ScoreLabelStyle.ColorSet, FontSize = context.ScoreLabelStyle.FontSize };
+                this.levelLabel = new Label { Text = context.LevelLabelStyle.Text, ColorSet = context.LevelLabelStyle.ColorSet, FontSize = context.LevelLabelStyle.FontSize };
                 this.levelValueLabel = new IntLabel();
             }
         }

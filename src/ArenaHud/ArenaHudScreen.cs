@@ -151,7 +151,7 @@ namespace ArenaHud
             }
 
             // For Traditional Chinese the tip is always hidden, but the resets above still happen.
-            if (this.mainGame.Language.hHxeOPnUcvY() == Language.Traditional_Chinese)
+            if (this.mainGame.Language.GetTextLanguage() == Language.Traditional_Chinese)
             {
                 this.tipLabel.Visible = false;
             }
@@ -541,14 +541,14 @@ namespace ArenaHud
                 {
                     if (this.performLevel > 0)
                     {
-                        this.levelLabel.FontSize = (int)(GameContext.GetInstance().PvibLqhcYD.FontSize * value);
+                        this.levelLabel.FontSize = (int)(GameContext.GetInstance().LevelLabelStyle.FontSize * value);
                         this.levelLabel.UpdateTextRegion(GameContext.GetInstance().GetDisplay());
                         this.levelValueLabel.FontSize = (int)(GameContext.GetInstance().PerformLevelStyles[this.performLevel - 1].FontSize * value);
                         this.levelValueLabel.UpdateTextRegion(GameContext.GetInstance().GetDisplay());
                         this.levelValueLabel.Left = this.levelLabel.Width;
                         this.levelValueLabel.Top = this.levelLabel.Height - this.levelValueLabel.Height;
                     }
-                    this.scoreLabel.FontSize = (int)(GameContext.GetInstance().fjcbvmJALa.FontSize * value);
+                    this.scoreLabel.FontSize = (int)(GameContext.GetInstance().ScoreLabelStyle.FontSize * value);
                     this.UpdateLayout();
                 }
             }

@@ -63,14 +63,14 @@ namespace Characters
                 return this.progress.equipArmy;
             }
 
-            public UnderlingDB.Data ymJeTNmvQjN
+            public UnderlingDB.Data EquippedUnderling
             {
                 get { return this.progress.equipArmy < 0 ? null : UnderlingCalls.SightSensor.UnderlingDatabase.datas[this.progress.equipArmy]; }
             }
         }
 
         public readonly LohData combatProp;
-        public readonly ArmyCall tuRemcKRnYA;
+        public readonly ArmyCall EquippedArmy;
         /// <summary>
         /// The energy gauge; each time it fills, a tank (EnergyTanks) fills up to energyTank.
         /// </summary>
@@ -89,21 +89,8 @@ namespace Characters
         {
             this.combatProp = progress;
             this.Training = new TrainingLevels(progress);
-            this.tuRemcKRnYA = new ArmyCall(progress);
+            this.EquippedArmy = new ArmyCall(progress);
             this.EnergyGauge.Init(0f, 100f, 0f);
-        }
-
-        public LohData qEHemedssbX
-        {
-            get { return this.combatProp; }
-        }
-
-        /// <summary>
-        /// The id of the player's body.
-        /// </summary>
-        public int KMVeTrOVmGL
-        {
-            get { return this.BodyId; }
         }
 
         public void ClearInput()

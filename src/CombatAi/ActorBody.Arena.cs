@@ -150,7 +150,7 @@ namespace CombatAi
         /// </summary>
         public int GetUnderlingCount()
         {
-            return this.Sight.arbJlNHHRu;
+            return this.Sight.aliveUnderlings;
         }
     }
 }

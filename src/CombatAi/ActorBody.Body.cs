@@ -773,11 +773,6 @@ namespace CombatAi
             }
         }
 
-        public void CHZeRaCjwHW(Voice voice)
-        {
-            this.PlayVoice(voice);
-        }
-
         /// <summary>
         /// A special voice by index; false for none (negative).
         /// </summary>
@@ -971,7 +966,7 @@ namespace CombatAi
         /// <summary>
         /// The target's edge is within the unit's active range.
         /// </summary>
-        private bool JSceRVxWxLX()
+        private bool IsTargetInActiveRange()
         {
             return this.Movement.targetDistXY - this.Movement.targetRadius <= this.Movement.activeRange;
         }
@@ -1002,7 +997,7 @@ namespace CombatAi
             this.strongLife = this.UnitInstance.baseProp == null ? 0f : this.UnitInstance.baseProp.StrongLife;
         }
 
-        private void dxSeXdcfZin()
+        private void CountGuard()
         {
             this.damageLog.Guard();
         }
@@ -1096,7 +1091,7 @@ namespace CombatAi
         /// Pushes a body of the type at victimPosition with this attacker's bump, turning it to
         /// face the attacker; false when the hit has no bump for the type.
         /// </summary>
-        private bool hFVeWukMFiF(ref float direction, ref Vector3 velocity, Vector3 victimPosition, bool airborne, float radius, float gravity, HurricanePhysics.BodyType bodyType)
+        private bool BumpVictim(ref float direction, ref Vector3 velocity, Vector3 victimPosition, bool airborne, float radius, float gravity, HurricanePhysics.BodyType bodyType)
         {
             HurricanePhysics.BumpProp bump = null;
             if (this.HitData == null || !this.HitData.GetBumpProp(bodyType, ref bump))

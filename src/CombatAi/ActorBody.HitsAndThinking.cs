@@ -33,11 +33,11 @@ namespace CombatAi
 			damage = 0;
 			if (quake != null)
 			{
-				angle = Engine.Base.FastFunctions.FastAtan2(quake.QHjehZoAdwX.Y - Position.Y, quake.QHjehZoAdwX.X - Position.X);
+				angle = Engine.Base.FastFunctions.FastAtan2(quake.QuakePosition.Y - Position.Y, quake.QuakePosition.X - Position.X);
 				// Height ratio is 0 at the body's minHeight and 1 at maxHeight. The guard cases
 				// pick upper (>= 0.7), mid (>= 0.3) or lower guard from it. For example, with min
 				// 0 and max 2, a hit at 1.6 above the feet gives 0.8, an upper guard.
-				heightRatio = (quake.QHjehZoAdwX.Z - Position.Z - Frame.minHeight) / (Frame.maxHeight - Frame.minHeight);
+				heightRatio = (quake.QuakePosition.Z - Position.Z - Frame.minHeight) / (Frame.maxHeight - Frame.minHeight);
 				damage = quake.QuakeDamage;
 			}
 			else if (missile != null)
@@ -148,7 +148,7 @@ namespace CombatAi
 						// When the attacker's hit pushes the guarder, its own vertical speed is
 						// applied if it is airborne or rising. Otherwise a quake or missile only
 						// stops horizontal motion.
-						if (attacker != null && attacker.hFVeWukMFiF(ref Facing.currentDirect, ref Velocity, Position, IsAirborne, GetRadius(), Floor.Gravity, BodyType.Guarder))
+						if (attacker != null && attacker.BumpVictim(ref Facing.currentDirect, ref Velocity, Position, IsAirborne, GetRadius(), Floor.Gravity, BodyType.Guarder))
 						{
 							attacker.ApplyHitPhysics();
 							if (IsAirborne || Velocity.Z > 0)
@@ -211,7 +211,7 @@ namespace CombatAi
 				case ReactionKind.BlindGuard:
 					{
 						if (CurrentBodyState != BodyState.BlindGuard) uBreRIDDWbi(BodyState.BlindGuard);
-						if (attacker != null && attacker.hFVeWukMFiF(ref Facing.currentDirect, ref Velocity, Position, IsAirborne, GetRadius(), Floor.Gravity, BodyType.BlindGuarder))
+						if (attacker != null && attacker.BumpVictim(ref Facing.currentDirect, ref Velocity, Position, IsAirborne, GetRadius(), Floor.Gravity, BodyType.BlindGuarder))
 						{
 							attacker.ApplyHitPhysics();
 							if (IsAirborne || Velocity.Z > 0)
@@ -299,13 +299,13 @@ namespace CombatAi
 						UseSkill(Skill.BlockSuccess, 0, angle, false, 0.1f);
 					// A failed dodge counts as a blocked hit, and the fighter returns to the
 					// Normal state.
-					dxSeXdcfZin();
+					CountGuard();
 					uBreRIDDWbi(BodyState.Normal, true);
 					// Only ranked units use the deflect voice line.
 					if (UnitInstance.baseProp.rank > 0)
-						CHZeRaCjwHW(Voice.Deflect);
+						PlayVoice(Voice.Deflect);
 					else
-						CHZeRaCjwHW(Voice.Attack);
+						PlayVoice(Voice.Attack);
 					break;
 			}
 			return true;
@@ -548,7 +548,7 @@ namespace CombatAi
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		bool TryAttack()
 		{
-			if (JSceRVxWxLX())
+			if (IsTargetInActiveRange())
 			{
 				if ((GetMoveState() != MoveStateData.Unlock && !HasFightState(FightState.Unlock))
 					|| !ActivePlan.Decide(UnitInstance.fightProp.index_Attack, IsAirborne, Movement.targetDistXY,

@@ -806,7 +806,7 @@ namespace CombatAi
 			{
 				if(VoiceLevel==0)
 				{
-					CHZeRaCjwHW(Voice.HurtHeavy);
+					PlayVoice(Voice.HurtHeavy);
 				}
 				else
 				{
@@ -821,7 +821,7 @@ namespace CombatAi
 					}
 					if(FastFunctions.Instance.FastRandInt()%100<chance)
 					{
-						CHZeRaCjwHW(Voice.Hurt);
+						PlayVoice(Voice.Hurt);
 					}
 				}
 			}
@@ -829,7 +829,7 @@ namespace CombatAi
 			{
 				if(VoiceLevel==0)
 				{
-					CHZeRaCjwHW(Voice.Hurt);
+					PlayVoice(Voice.Hurt);
 				}
 				else
 				{
@@ -841,7 +841,7 @@ namespace CombatAi
 					}
 					if(FastFunctions.Instance.FastRandInt()%100<chance)
 					{
-						CHZeRaCjwHW(Voice.Hurt);
+						PlayVoice(Voice.Hurt);
 					}
 				}
 			}
@@ -861,7 +861,7 @@ namespace CombatAi
 				hitVictims[ID]=true;
 				if(CurrentSkill!=null)
 				{
-					CHZeRaCjwHW(CurrentSkill.voice_Hit);
+					PlayVoice(CurrentSkill.voice_Hit);
 				}
 			}
 			// A negative id only resets the timer and marks nothing.

@@ -31,11 +31,6 @@ namespace GUIEngine
             return key;
         }
 
-        public string TexeOrCTKum(string key)
-        {
-            return this.GetText(key);
-        }
-
         public string Translate(string key)
         {
             return this.GetText(key);
@@ -44,7 +39,7 @@ namespace GUIEngine
         /// <summary>
         /// The language of the texts: the one shipped, English.
         /// </summary>
-        public com.talrerex.HurricaneXOL.Protocols.Language hHxeOPnUcvY()
+        public com.talrerex.HurricaneXOL.Protocols.Language GetTextLanguage()
         {
             return com.talrerex.HurricaneXOL.Protocols.Language.English;
         }

@@ -60,7 +60,7 @@ namespace Gameplay
         /// <summary>
         /// Whether the cutscene playing is the scripted one (else the standard one).
         /// </summary>
-        private bool l2wdvjIfuc;
+        private bool isScriptedCutscene;
         private bool displayChanged;
         private bool wasActive;
 
@@ -144,7 +144,7 @@ namespace Gameplay
                 LabelLeftSelected = 48f,
                 FontSizeAtRest = 32f,
                 FontSizeSelected = 40f,
-                mAeeoYhjYId = new Vector4(0.1f, 0.1f, 0.2f, 0.6f),
+                BackgroundColorAtRest = new Vector4(0.1f, 0.1f, 0.2f, 0.6f),
                 BackgroundColorSelected = new Vector4(0.2f, 0.2f, 0.5f, 0.9f),
                 BackgroundRegionAtRest = new Vector4(0f, 0f, 360f, 48f),
                 BackgroundRegionSelected = new Vector4(0f, 0f, 420f, 48f),
@@ -336,7 +336,7 @@ namespace Gameplay
             if (this.IsSaveThreadFinished() && !this.animationPlayer.IsActive())
             {
                 this.loadingScreen.SetPercent(100);
-                if (this.GetCurrentLevelInfo().ScriptedCutscene == "" && this.GetCurrentLevelInfo().NJGQGdZcey == "")
+                if (this.GetCurrentLevelInfo().ScriptedCutscene == "" && this.GetCurrentLevelInfo().StandardCutscene == "")
                 {
                     this.QueueScreen(this.PlayerController);
                 }
@@ -461,7 +461,7 @@ namespace Gameplay
         /// </summary>
         public bool IsCutscenePlaying()
         {
-            return this.l2wdvjIfuc ? this.audioMixer.IsActive() : this.sceneTransition.IsActive();
+            return this.isScriptedCutscene ? this.audioMixer.IsActive() : this.sceneTransition.IsActive();
         }
 
         /// <summary>

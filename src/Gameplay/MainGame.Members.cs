@@ -67,11 +67,6 @@ namespace Gameplay
             return this.arena.IsPaused;
         }
 
-        public float EmwKDPsiUu(float from, float to, float amount)
-        {
-            return this.Lerp(from, to, amount);
-        }
-
         /// <summary>
         /// The level's cutscenes: the current level's record.
         /// </summary>
@@ -109,7 +104,7 @@ namespace Gameplay
         /// </summary>
         public bool IsScript()
         {
-            return this.l2wdvjIfuc;
+            return this.isScriptedCutscene;
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace Gameplay
      // While this condition holds, a message is shown and play selection is blocked.
      if(AppHost.GameContext.GetInstance().IsDemoMode())
      {
-       ShowMessage(Language.TexeOrCTKum(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6334)));
+       ShowMessage(Language.GetText(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6334)));
        return;
      }
      worldInput=GameStates.GamePhase.PlaySelect;
@@ -29,7 +29,7 @@ namespace Gameplay
    {
      if(AppHost.GameContext.GetInstance().IsDemoMode())
      {
-       ShowMessage(Language.TexeOrCTKum(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6368)));
+       ShowMessage(Language.GetText(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6368)));
        return;
      }
      QueueScreen(GameStates.GamePhase.Store);
@@ -70,7 +70,7 @@ namespace Gameplay
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void DrawCutscene(float elapsed)
    {
-     if(l2wdvjIfuc)
+     if(isScriptedCutscene)
      {
        audioMixer.Draw(elapsed);
        return;
@@ -99,7 +99,7 @@ namespace Gameplay
    public void OnNewGameSelected(GUIEngine.Control control,object data,int index)
    {
      startState=com.talrerex.HurricaneXOL.Protocols.GameStartState.Normal;
-     ChangeScene(0.25f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,OnLevelSelected,levelLoader.ehvWMMBePp().Name);
+     ChangeScene(0.25f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,OnLevelSelected,levelLoader.GetSelectedLevel().Name);
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public bool TryStartLevel(string level)
@@ -200,14 +200,14 @@ namespace Gameplay
          float slide=Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param3);
          // Param3 advances toward Param4 by one step per frame; its sine (0 to 1 across
          // 0..PiOver2) is the slide weight for position, background region and highlight alpha.
-         label.Left=(int)EmwKDPsiUu(Enemies[menu.TagInt].LabelLeftAtRest,Enemies[menu.TagInt].LabelLeftSelected,slide);
+         label.Left=(int)Lerp(Enemies[menu.TagInt].LabelLeftAtRest,Enemies[menu.TagInt].LabelLeftSelected,slide);
          Approach(ref blocks[item].Param1,blocks[item].Param2,step);
-         label.FontSize=(int)EmwKDPsiUu(Enemies[menu.TagInt].FontSizeAtRest,Enemies[menu.TagInt].FontSizeSelected,Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param1));
+         label.FontSize=(int)Lerp(Enemies[menu.TagInt].FontSizeAtRest,Enemies[menu.TagInt].FontSizeSelected,Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param1));
          // The background colour phase moves at a third of the base rate, so one swing takes about
          // three quarters of a second.
          Approach(ref blocks[item].Param7,blocks[item].Param8,step/3f);
          GUIEngine.AdvancedImage background=label.Parent.GetChild(0)as GUIEngine.AdvancedImage;
-         background.Color=new Microsoft.Xna.Framework.Color(Enemies[menu.TagInt].mAeeoYhjYId*(1f-Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7))+Enemies[menu.TagInt].BackgroundColorSelected*Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7));
+         background.Color=new Microsoft.Xna.Framework.Color(Enemies[menu.TagInt].BackgroundColorAtRest*(1f-Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7))+Enemies[menu.TagInt].BackgroundColorSelected*Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7));
          if(item==selected)
          {
            // When the selected item's background phase reaches its target, the target flips
@@ -321,11 +321,11 @@ namespace Gameplay
            blocks[item].Param5=blocks[item].Param6=phase;
            GUIEngine.AdvancedImage background=label.Parent.GetChild(0)as GUIEngine.AdvancedImage;
            float slide=Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param3);
-           label.Left=(int)EmwKDPsiUu(Enemies[menu.TagInt].LabelLeftAtRest,Enemies[menu.TagInt].LabelLeftSelected,slide);
-           label.FontSize=(int)EmwKDPsiUu(Enemies[menu.TagInt].FontSizeAtRest,Enemies[menu.TagInt].FontSizeSelected,slide);
+           label.Left=(int)Lerp(Enemies[menu.TagInt].LabelLeftAtRest,Enemies[menu.TagInt].LabelLeftSelected,slide);
+           label.FontSize=(int)Lerp(Enemies[menu.TagInt].FontSizeAtRest,Enemies[menu.TagInt].FontSizeSelected,slide);
            // Size and position change instantly here, so the text region is recomputed at once.
            label.UpdateTextRegion(AppHost.GameContext.GetInstance().GetDisplay());
-           background.Color=new Microsoft.Xna.Framework.Color(Enemies[menu.TagInt].mAeeoYhjYId*(1f-Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7))+Enemies[menu.TagInt].BackgroundColorSelected*Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7));
+           background.Color=new Microsoft.Xna.Framework.Color(Enemies[menu.TagInt].BackgroundColorAtRest*(1f-Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7))+Enemies[menu.TagInt].BackgroundColorSelected*Engine.Base.FastFunctions.Instance.FastSin(blocks[item].Param7));
            label.ColorSet=LerpColorSet(Enemies[menu.TagInt].LabelColorsAtRest,Enemies[menu.TagInt].LabelColorsSelected,slide);
            Microsoft.Xna.Framework.Vector4 region=Enemies[menu.TagInt].BackgroundRegionAtRest*(1f-slide)+Enemies[menu.TagInt].BackgroundRegionSelected*slide;
            background.LocalRegion=new Microsoft.Xna.Framework.Rectangle(System.Convert.ToInt32(region.X),System.Convert.ToInt32(region.Y),System.Convert.ToInt32(region.Z),System.Convert.ToInt32(region.W));
@@ -362,7 +362,7 @@ namespace Gameplay
          [MethodImpl(MethodImplOptions.NoInlining)]
          public void CloseDialogue()
          {
-           dialogueBox.CWEZcIRWHN();
+           dialogueBox.Deactivate();
          }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void StartCredits()
@@ -428,23 +428,23 @@ namespace Gameplay
              AppHost.GameContext.GetInstance().Music.CrossfadeTo(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6538));
              ChangeState(GameStates.GamePhase.Victory);
              com.talrerex.HurricaneXOL.Protocols.Input.VirtualGamePadManager.Instance.ClearState();
-             victoryScreen.SVJGY79VI9(0,false,true);
+             victoryScreen.ShowPanel(0,false,true);
              isFading=true;
            }
          }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void OnLevelLost()
    {
-     AppHost.GameContext.GetInstance().CnsoloFbLe();
+     AppHost.GameContext.GetInstance().StopAll();
      uiSound.UIPlayLoseMusic();
      ChangeState(GameStates.GamePhase.Defeat);
-     achievementTracker.aqtehjTjUG(0,false,true);
+     achievementTracker.ShowPanel(0,false,true);
      isFading=true;
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void UpdateCutscene(float elapsed)
    {
-     if(l2wdvjIfuc)
+     if(isScriptedCutscene)
      {audioMixer.AdvanceCutscene(elapsed);
      return;}
      sceneTransition.AdvanceCutscene(elapsed);
@@ -473,7 +473,7 @@ namespace Gameplay
      sceneTransition.LoadCutscene(name);
      // The flag selects which player draws and updates the cutscene: false for the scene
      // transition, true for the audio mixer.
-     l2wdvjIfuc=false;
+     isScriptedCutscene=false;
      SetLoading(false);
      sceneTransition.StartCutscene(onFinished);
    }
@@ -484,7 +484,7 @@ namespace Gameplay
      // called; the caller gets false.
      if(!audioMixer.TryLoadScriptedCutscene(name))
      return false;
-     l2wdvjIfuc=true;
+     isScriptedCutscene=true;
      audioMixer.StartCutscene(onFinished);
      return true;
    }
@@ -499,15 +499,15 @@ namespace Gameplay
        // at once.
        if(TryPlayScriptedCutscene(GetCurrentLevelInfo().ScriptedCutscene,onFinished))
        return;
-       if(string.IsNullOrEmpty(GetCurrentLevelInfo().NJGQGdZcey))
+       if(string.IsNullOrEmpty(GetCurrentLevelInfo().StandardCutscene))
        {
          onFinished(null);
          return;
        }
      }
-     if(!string.IsNullOrEmpty(GetCurrentLevelInfo().NJGQGdZcey))
+     if(!string.IsNullOrEmpty(GetCurrentLevelInfo().StandardCutscene))
      {
-       PlayStandardCutscene(GetCurrentLevelInfo().NJGQGdZcey,onFinished);
+       PlayStandardCutscene(GetCurrentLevelInfo().StandardCutscene,onFinished);
      }
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
@@ -520,10 +520,10 @@ namespace Gameplay
               AppHost.GameContext.GetInstance().GameSaveData._iscomplete=true;
          // Once the level is complete and the timer condition holds, play goes to the ending;
          // otherwise Versus goes to its result screen and other modes return to the current phase.
-         if(fadeOutTimer.BOSedvGBjlt())
+         if(fadeOutTimer.OpensLevelsOneByOne())
          {
            StopWinLoseMusic();
-           LeaderboardClient.fWQeqXuSod(true);
+           LeaderboardClient.SetGameFinished(true);
            PlayFadeIn(0.25f,false,Microsoft.Xna.Framework.Vector3.Zero);QueueTransition(null,GameStates.GamePhase.Ending);
          }
          else

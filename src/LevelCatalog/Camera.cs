@@ -49,7 +49,7 @@ namespace LevelCatalog
             /// The level's scripted cutscene and its standard cutscene ("" for none).
             /// </summary>
             public string ScriptedCutscene = "";
-            public string NJGQGdZcey = "";
+            public string StandardCutscene = "";
             public string Intro = "";
             public string Outro = "";
             private bool unlocked;
@@ -188,7 +188,7 @@ namespace LevelCatalog
                         secret = Utility.GetBoolAttribute(node, "secret", false),
                         IsFinalLevel = Utility.GetBoolAttribute(node, "final", false),
                         ScriptedCutscene = Utility.GetStringAttribute(node, "scripted"),
-                        NJGQGdZcey = Utility.GetStringAttribute(node, "cutscene"),
+                        StandardCutscene = Utility.GetStringAttribute(node, "cutscene"),
                         Intro = Utility.GetStringAttribute(node, "intro"),
                         Outro = Utility.GetStringAttribute(node, "outro"),
                     });
@@ -479,11 +479,6 @@ namespace LevelCatalog
         }
 
         public CameraMode GetCurrentEntry()
-        {
-            return this.GetSelectedLevel();
-        }
-
-        public CameraMode ehvWMMBePp()
         {
             return this.GetSelectedLevel();
         }

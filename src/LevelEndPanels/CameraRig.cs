@@ -26,14 +26,9 @@ namespace LevelEndPanels
         /// <summary>
         /// Shows the panel (the player and the two flags are not used by this panel).
         /// </summary>
-        public void aqtehjTjUG(int player, bool rumble, bool withSound)
+        public void ShowPanel(int player, bool rumble, bool withSound)
         {
             this.Begin();
-        }
-
-        public void SVJGY79VI9(int player, bool rumble, bool withSound)
-        {
-            this.aqtehjTjUG(player, rumble, withSound);
         }
 
         public void Begin()

@@ -24,7 +24,7 @@ namespace MenuStyles
         /// <summary>
         /// The item background's colour at rest and selected.
         /// </summary>
-        public Vector4 mAeeoYhjYId;
+        public Vector4 BackgroundColorAtRest;
         public Vector4 BackgroundColorSelected;
 
         /// <summary>

@@ -79,7 +79,7 @@ namespace ModeResults
         /// Whether the clear is one of a mode whose levels open one by one, so that clearing the
         /// last level leads to the ending.
         /// </summary>
-        public bool BOSedvGBjlt()
+        public bool OpensLevelsOneByOne()
         {
             return !this.HasOpenedAll;
         }

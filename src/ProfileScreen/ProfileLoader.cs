@@ -40,7 +40,7 @@ namespace ProfileScreen
             return this.finished;
         }
 
-        public void fWQeqXuSod(bool finished)
+        public void SetGameFinished(bool finished)
         {
             this.finished = finished;
         }

@@ -7,7 +7,7 @@ namespace QuakeHits
     /// </summary>
     public class QuakeHitRecord
     {
-        public Vector3 QHjehZoAdwX;
+        public Vector3 QuakePosition;
         public float QuakeDamage;
     }
 }

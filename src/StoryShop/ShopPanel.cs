@@ -21,13 +21,5 @@ namespace StoryShop
         {
             this.Gold = AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.gold;
         }
-
-        /// <summary>
-        /// Closes the panel.
-        /// </summary>
-        public void CWEZcIRWHN()
-        {
-            this.Deactivate();
-        }
     }
 }

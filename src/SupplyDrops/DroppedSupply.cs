@@ -40,13 +40,13 @@ namespace SupplyDrops
         /// refusal countdown, table row and the item it unlocks (-1: none).
         /// </summary>
         public long AgeMilliseconds;
-        public StageData.Platform XtPMmBWblf;
+        public StageData.Platform GroundPlatform;
         public int HomingTargetId = -1;
-        public Microsoft.Xna.Framework.Vector3 mxIMoqlbaW;
-        public Microsoft.Xna.Framework.Vector3 GHhMBZbIDV;
+        public Microsoft.Xna.Framework.Vector3 SupplyPosition;
+        public Microsoft.Xna.Framework.Vector3 SupplyVelocity;
         public int RefusalCountdown;
         public Info.Data TableRow;
-        public int cmtMTmWtSI = -1;
+        public int UnlockItemIndex = -1;
 
         /// <summary>
         /// Drops the supply of the row at position on the platform, popping up as it appears.
@@ -54,13 +54,13 @@ namespace SupplyDrops
         public void Drop(Info.Data row, Microsoft.Xna.Framework.Vector3 position, StageData.Platform platform, int itemIndex)
         {
             this.TableRow = row;
-            this.mxIMoqlbaW = position;
-            this.XtPMmBWblf = platform;
-            this.GHhMBZbIDV = new Microsoft.Xna.Framework.Vector3(0f, 0f, 8f);
+            this.SupplyPosition = position;
+            this.GroundPlatform = platform;
+            this.SupplyVelocity = new Microsoft.Xna.Framework.Vector3(0f, 0f, 8f);
             this.AgeMilliseconds = 0L;
             this.HomingTargetId = -1;
             this.RefusalCountdown = 0;
-            this.cmtMTmWtSI = itemIndex;
+            this.UnlockItemIndex = itemIndex;
         }
 
         /// <summary>

@@ -61,7 +61,7 @@ namespace UnderlingCalls
         /// <summary>
         /// Underlings this unit has in the battle now.
         /// </summary>
-        public int arbJlNHHRu;
+        public int aliveUnderlings;
         private readonly Queue<int> calls = new Queue<int>();
 
         public void SetTarget(int id)
@@ -121,7 +121,7 @@ namespace UnderlingCalls
         /// <summary>
         /// Queues a call of the underling (an army): its count of units.
         /// </summary>
-        public void iaXJwLZtvF(int index)
+        public void QueueArmyCall(int index)
         {
             this.calls.Clear();
             for (int i = 0; index >= 0 && i < UnderlingDatabase.datas[index].count; i++)

@@ -166,7 +166,7 @@ namespace Hurricane.Tests
         {
             ActorBody player = this.Player;
             player.GetHealth().Change(-50f);
-            this.agent.battle.TiMeDTAvQnP(new Vector3(0.3f, 0f, 0f), SupplyDB.SupplyType.Cure, null, -1, this.host);
+            this.agent.battle.DropSupply(new Vector3(0.3f, 0f, 0f), SupplyDB.SupplyType.Cure, null, -1, this.host);
             this.Step(16, 30);
             Assert.Equal(1, this.agent.battle.DroppedSupplies.Count);
             this.Step(16, 40);
@@ -174,7 +174,7 @@ namespace Hurricane.Tests
             Assert.Equal(100f, player.GetHealth().Current);
 
             int gold = this.agent.progress.gold;
-            this.agent.battle.TiMeDTAvQnP(new Vector3(0.3f, 0f, 0f), SupplyDB.SupplyType.Money, null, -1, this.host);
+            this.agent.battle.DropSupply(new Vector3(0.3f, 0f, 0f), SupplyDB.SupplyType.Money, null, -1, this.host);
             this.Step(16, 70);
             Assert.Equal(gold + 4, this.agent.progress.gold);
         }

@@ -201,7 +201,7 @@ namespace Hurricane.Tests
             App.Arena.ArenaAgent arena = LeaveScene(game);
             Assert.Equal(GameStates.GamePhase.Playing, Phase(game));
             Assert.Equal(1, arena.GetPlayerCount());
-            Assert.True(arena.battle.objects.GetObjectByID(arena.battle.asHejDcbjok[0].BodyId, out CombatAi.ActorBody player));
+            Assert.True(arena.battle.objects.GetObjectByID(arena.battle.PlayerStates[0].BodyId, out CombatAi.ActorBody player));
             Assert.False(player.life.IsEmpty);
         }
 

@@ -232,7 +232,7 @@ namespace App.Arena
         /// A quake from the caster at position: the camera shakes, and the caster's foes within
         /// range lose damage and are stunned for ms.
         /// </summary>
-        private void CJcwNjAQBy(ActorBody caster, float damage, float range, int ms, Vector3 position, float strength)
+        private void CastQuake(ActorBody caster, float damage, float range, int ms, Vector3 position, float strength)
         {
             this.battle.ShakeCamera(strength, 100, ms, 300, 0);
             for (int i = this.battle.objects.Count - 1; caster != null && i >= 0; i--)

@@ -138,12 +138,12 @@ namespace App.Arena
             this.comboMeter.SetLevel(0);
             this.ClearUnits();
             this.battle.PlayerCount = this.playerCount;
-            this.battle.asHejDcbjok = new CharacterState[this.playerCount];
+            this.battle.PlayerStates = new CharacterState[this.playerCount];
             for (int p = 0; p < this.playerCount; p++)
             {
                 this.scores[p].ResetAll();
                 CharacterState state = new CharacterState(this.progress);
-                this.battle.asHejDcbjok[p] = state;
+                this.battle.PlayerStates[p] = state;
                 if (psi != null && !psi[p].active)
                 {
                     continue;
@@ -249,7 +249,7 @@ namespace App.Arena
         /// </summary>
         private void UpdatePlayer(int p)
         {
-            CharacterState state = this.battle.asHejDcbjok[p];
+            CharacterState state = this.battle.PlayerStates[p];
             ActorBody body;
             if (!this.battle.objects.GetObjectByID(state.BodyId, out body) || body.life.IsEmpty)
             {
@@ -470,7 +470,7 @@ namespace App.Arena
             for (int p = 0; p < this.battle.PlayerCount; p++)
             {
                 ActorBody body;
-                if (this.battle.objects.GetObjectByID(this.battle.asHejDcbjok[p].BodyId, out body) && !body.life.IsEmpty && body.GetControlMode() == 1)
+                if (this.battle.objects.GetObjectByID(this.battle.PlayerStates[p].BodyId, out body) && !body.life.IsEmpty && body.GetControlMode() == 1)
                 {
                     return true;
                 }
@@ -484,7 +484,7 @@ namespace App.Arena
         public Vector3 GetScreenEffectPos()
         {
             ActorBody body;
-            return this.battle.PlayerCount > 0 && this.battle.objects.GetObjectByID(this.battle.asHejDcbjok[0].BodyId, out body) ? body.Position : Vector3.Zero;
+            return this.battle.PlayerCount > 0 && this.battle.objects.GetObjectByID(this.battle.PlayerStates[0].BodyId, out body) ? body.Position : Vector3.Zero;
         }
 
         /// <summary>

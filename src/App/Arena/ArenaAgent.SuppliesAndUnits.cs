@@ -16,7 +16,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 		// its last reset. It must reach 1000 before any player can collect it (see below).
 		SupplyDrops.DroppedSupply supply = battle.DroppedSupplies[index];
 		supply.AgeMilliseconds = (supply.AgeMilliseconds + battle.GetElapsedMilliseconds());
-		Microsoft.Xna.Framework.Vector3 acceleration = new Microsoft.Xna.Framework.Vector3(0f, 0f, -supply.XtPMmBWblf.Gravity);
+		Microsoft.Xna.Framework.Vector3 acceleration = new Microsoft.Xna.Framework.Vector3(0f, 0f, -supply.GroundPlatform.Gravity);
 		CombatAi.ActorBody target = default(CombatAi.ActorBody);
 		Microsoft.Xna.Framework.Vector3 step;
 		Microsoft.Xna.Framework.Vector3 freeStep;
@@ -28,39 +28,39 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			// If the target can no longer be found, the last velocity is kept with zero
 			// acceleration, so the supply keeps drifting in a straight line.
 			if (battle.objects.GetObjectByID(supply.HomingTargetId, ref target)) {
-				supply.XtPMmBWblf = target.Floor;
-				acceleration = (target.GetLockOnPosition() - supply.mxIMoqlbaW);
+				supply.GroundPlatform = target.Floor;
+				acceleration = (target.GetLockOnPosition() - supply.SupplyPosition);
 				acceleration.Normalize();
-				supply.GHhMBZbIDV = (acceleration * 10f);
+				supply.SupplyVelocity = (acceleration * 10f);
 				acceleration = Microsoft.Xna.Framework.Vector3.Zero;
 			}
 			step = Microsoft.Xna.Framework.Vector3.Zero;
 			// The frame time is scaled by 0.001, so a value of 16 becomes a 0.016 time step.
-			Common.UpdatePos(ref step, ref supply.GHhMBZbIDV, ref acceleration, 0f, (battle.GetElapsedMilliseconds() * 0.001f));
-			supply.mxIMoqlbaW += step;
+			Common.UpdatePos(ref step, ref supply.SupplyVelocity, ref acceleration, 0f, (battle.GetElapsedMilliseconds() * 0.001f));
+			supply.SupplyPosition += step;
 		}
 		else {
 			freeStep = Microsoft.Xna.Framework.Vector3.Zero;
-			Common.UpdatePos(ref freeStep, ref supply.GHhMBZbIDV, ref acceleration, 0f, (battle.GetElapsedMilliseconds() * 0.001f));
+			Common.UpdatePos(ref freeStep, ref supply.SupplyVelocity, ref acceleration, 0f, (battle.GetElapsedMilliseconds() * 0.001f));
 			Microsoft.Xna.Framework.Vector2 planarStep = Microsoft.Xna.Framework.Vector2.Zero;
 			planarStep.X = freeStep.X;
 			planarStep.Y = freeStep.Y;
 			// Only the horizontal part of the step is tested against the platform, using the
 			// supply's radius. Height is handled by the floor clamp below.
-			supply.XtPMmBWblf.CollisionTest(new Microsoft.Xna.Framework.Vector2(supply.mxIMoqlbaW.X, supply.mxIMoqlbaW.Y), ref planarStep, supply.TableRow.radius);
+			supply.GroundPlatform.CollisionTest(new Microsoft.Xna.Framework.Vector2(supply.SupplyPosition.X, supply.SupplyPosition.Y), ref planarStep, supply.TableRow.radius);
 			freeStep.X = planarStep.X;
 			freeStep.Y = planarStep.Y;
-			supply.mxIMoqlbaW += freeStep;
-			if ((supply.mxIMoqlbaW.Z < supply.XtPMmBWblf.baseHeight)) {
-				supply.mxIMoqlbaW.Z = supply.XtPMmBWblf.baseHeight;
+			supply.SupplyPosition += freeStep;
+			if ((supply.SupplyPosition.Z < supply.GroundPlatform.baseHeight)) {
+				supply.SupplyPosition.Z = supply.GroundPlatform.baseHeight;
 				// The supply bounces only while it falls faster than a quarter of gravity, and it
 				// rebounds at half speed. With gravity 20 the threshold is -5, so a Z speed of -12
 				// becomes +6. Slower landings stop all motion so the supply comes to rest.
-				if ((supply.GHhMBZbIDV.Z < (-supply.XtPMmBWblf.Gravity * 0.25f))) {
-					supply.GHhMBZbIDV.Z = (-0.5f * supply.GHhMBZbIDV.Z);
+				if ((supply.SupplyVelocity.Z < (-supply.GroundPlatform.Gravity * 0.25f))) {
+					supply.SupplyVelocity.Z = (-0.5f * supply.SupplyVelocity.Z);
 				}
 				else {
-					supply.GHhMBZbIDV = Microsoft.Xna.Framework.Vector3.Zero;
+					supply.SupplyVelocity = Microsoft.Xna.Framework.Vector3.Zero;
 				}
 			}
 		}
@@ -74,7 +74,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			return true;
 		}
 		for (int i = 0; (i < battle.PlayerCount); i++) {
-			Characters.CharacterState character = battle.asHejDcbjok[i];
+			Characters.CharacterState character = battle.PlayerStates[i];
 			// Once a player has picked up an attracting supply, that player ignores attracting
 			// supplies until AttractCooldown runs out. It is set to 10 after each pickup.
 			if (((character.AttractCooldown > 0) 
@@ -85,7 +85,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			if (!battle.objects.GetObjectByID(character.BodyId, ref body)) {
 				continue;
 			}
-			Microsoft.Xna.Framework.Vector3 flatPosition = supply.mxIMoqlbaW;
+			Microsoft.Xna.Framework.Vector3 flatPosition = supply.SupplyPosition;
 			// The body's height is copied in so that the 1-unit pickup test below measures
 			// distance in the horizontal plane only.
 			flatPosition.Z = body.Position.Z;
@@ -96,99 +96,99 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 						// A refused pickup pops the supply up with Z speed 8 and resets its age to
 						// 0. That makes it uncollectable for another 1000 and keeps it in play.
 						if (body.GetHealth().IsFull) {
-							supply.GHhMBZbIDV.Z = 8f;
+							supply.SupplyVelocity.Z = 8f;
 							supply.AgeMilliseconds = 0L;
 							supply.RefusalCountdown = 1000;
 							return true;
 						}
 						body.SetSpecialMaterial(com.talrerex.HurricaneXOL.Protocols.SpecialMaterialType.GreenGlow, 0.6f);
 						body.GetHealth().Change(100f);
-						SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40654), ref supply.mxIMoqlbaW, 1f, true, true);
+						SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40654), ref supply.SupplyPosition, 1f, true, true);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.GreaterCure:
 						if (body.GetHealth().IsFull) {
-							supply.GHhMBZbIDV.Z = 8f;
+							supply.SupplyVelocity.Z = 8f;
 							supply.AgeMilliseconds = 0L;
 							supply.RefusalCountdown = 1000;
 							return true;
 						}
 						body.SetSpecialMaterial(com.talrerex.HurricaneXOL.Protocols.SpecialMaterialType.GreenGlow, 1f);
 						body.GetHealth().Change(300f);
-						SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40678), ref supply.mxIMoqlbaW, 1f, true, true);
+						SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40678), ref supply.SupplyPosition, 1f, true, true);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Energy:
 						// Energy is granted only below the tank size and while the practice lock
 						// is off. Otherwise the supply is refused the same way as a cure at full
 						// life.
-						if (((character.EnergyTanks < character.qEHemedssbX.energyTank) 
+						if (((character.EnergyTanks < character.combatProp.energyTank) 
 									&& !battle.spawnSet.practiceCounter.LockChi)) {
 							character.AddEnergy(character.EnergyGauge.Max);
 							break;
 						}
-						supply.GHhMBZbIDV.Z = 8f;
+						supply.SupplyVelocity.Z = 8f;
 						supply.AgeMilliseconds = 0L;
 						supply.RefusalCountdown = 1000;
 						return true;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Army:
 						// Only one Army pickup is held at a time. A character that already has
 						// one, or fails the check, gets a refusal.
-						if ((character.ArmyCalls > 0 || !character.tuRemcKRnYA.HasArmy())) {
-							supply.GHhMBZbIDV.Z = 8f;
+						if ((character.ArmyCalls > 0 || !character.EquippedArmy.HasArmy())) {
+							supply.SupplyVelocity.Z = 8f;
 							supply.AgeMilliseconds = 0L;
 							supply.RefusalCountdown = 1000;
 							return true;
 						}
 						character.ArmyCalls++;
-						SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40702), ref supply.mxIMoqlbaW, 2f, true, true);
+						SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40702), ref supply.SupplyPosition, 2f, true, true);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Money:
 						character.AddGold(4);
-						SpawnMoneyPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40728), ref supply.mxIMoqlbaW);
+						SpawnMoneyPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40728), ref supply.SupplyPosition);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.GreaterMoney:
 						character.AddGold(20);
-						SpawnMoneyPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40752), ref supply.mxIMoqlbaW);
+						SpawnMoneyPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40752), ref supply.SupplyPosition);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.SuperMoney:
 						character.AddGold(100);
-						SpawnMoneyPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40776), ref supply.mxIMoqlbaW);
+						SpawnMoneyPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40776), ref supply.SupplyPosition);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.ExtraDamage:
 						// With the Clear flag set, a boost becomes a reward of 10 instead of a
 						// battle boost.
 						if ((battle.spawnSet.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {
-							AwardPerformance(10f, body.Follower, supply.mxIMoqlbaW);
-							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40800), ref supply.mxIMoqlbaW, 2f, true, true);
+							AwardPerformance(10f, body.Follower, supply.SupplyPosition);
+							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40800), ref supply.SupplyPosition, 2f, true, true);
 							break;
 						}
 						body.AuraRings.PlayInnerRing(body.Position);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.ExtraAttackRange:
 						if ((battle.spawnSet.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {
-							AwardPerformance(10f, body.Follower, supply.mxIMoqlbaW);
-							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40826), ref supply.mxIMoqlbaW, 2f, true, true);
+							AwardPerformance(10f, body.Follower, supply.SupplyPosition);
+							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40826), ref supply.SupplyPosition, 2f, true, true);
 							break;
 						}
-						body.AuraRings.mphecboBlpC(body.Position);
+						body.AuraRings.PlayMiddleRing(body.Position);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.ExtraSuckLife:
 						if ((battle.spawnSet.flag == com.talrerex.HurricaneXOL.GameLogic.LevelEvent.LevelOperation.Clear)) {
-							AwardPerformance(10f, body.Follower, supply.mxIMoqlbaW);
-							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40852), ref supply.mxIMoqlbaW, 2f, true, true);
+							AwardPerformance(10f, body.Follower, supply.SupplyPosition);
+							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40852), ref supply.SupplyPosition, 2f, true, true);
 							break;
 						}
-						body.AuraRings.cIEecyqsncQ(body.Position);
+						body.AuraRings.PlayOuterRing(body.Position);
 						break;
 					case com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType.Quake:
 						CombatAi.ActorBody caster = null;
-						battle.objects.GetObjectByID(character.KMVeTrOVmGL, ref caster);
-						CJcwNjAQBy(caster, 50f, 6f, 1000, supply.mxIMoqlbaW, 10f);
+						battle.objects.GetObjectByID(character.BodyId, ref caster);
+						CastQuake(caster, 50f, 6f, 1000, supply.SupplyPosition, 10f);
 						break;
 					default:
-						// A negative cmtMTmWtSI means no item is attached, so the supply is
+						// A negative UnlockItemIndex means no item is attached, so the supply is
 						// consumed with no effect.
-						if ((supply.cmtMTmWtSI >= 0)) {
-							int itemIndex = supply.cmtMTmWtSI;
+						if ((supply.UnlockItemIndex >= 0)) {
+							int itemIndex = supply.UnlockItemIndex;
 							// The upgrade cap rises by one only while it is below the available
 							// level, so repeated pickups stop at the available level.
 							if ((progress.itemsLevelUpgradeMax[itemIndex] < progress.itemsLevelAvailable[itemIndex])) {
@@ -197,7 +197,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 								int labelIndex = ItemSlots.ItemSlot.ItemDatabase.datas[itemIndex].props[(progress.itemsLevelUpgradeMax[itemIndex] - 1)].labelIndex;
 								PauseArena();
 								bool tutorialMode = false;
-								if (((character.tuRemcKRnYA.HasNoArmy() && (ItemSlots.ItemSlot.ItemDatabase.datas[itemIndex].itemClass == com.talrerex.HurricaneXOL.GameLogic.ItemDB.ItemClass.Army)))) {
+								if (((character.EquippedArmy.HasNoArmy() && (ItemSlots.ItemSlot.ItemDatabase.datas[itemIndex].itemClass == com.talrerex.HurricaneXOL.GameLogic.ItemDB.ItemClass.Army)))) {
 									tutorialMode = true;
 								}
 								eventHandler.OnShowPauseTip(ItemSlots.ItemSlot.LabelDatabase.datas[labelIndex].unlockTip, tutorialMode);
@@ -213,7 +213,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 							if ((ItemSlots.ItemSlot.ItemDatabase.datas[itemIndex].props[(progress.itemsLevelUpgradeMax[itemIndex] - 1)].dropPriority > 0)) {
 								battle.RankedPickupCount++;
 							}
-							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40878), ref supply.mxIMoqlbaW, 2f, true, true);
+							SpawnPickupEffect(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(40878), ref supply.SupplyPosition, 2f, true, true);
 						}
 						break;
 				}
@@ -234,7 +234,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 							&& (offset.Length() <= supply.TableRow.attractRange))))) {
 					supply.HomingTargetId = body.ID;
 					supply.AgeMilliseconds = 1000L;
-					supply.GHhMBZbIDV = Microsoft.Xna.Framework.Vector3.Zero;
+					supply.SupplyVelocity = Microsoft.Xna.Framework.Vector3.Zero;
 				}
 			}
 		}
@@ -323,12 +323,12 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			if ((caller.Follower.ArmyCalls == 0)) {
 				return false;
 			}
-			if ((caller.Follower.tuRemcKRnYA.ymJeTNmvQjN == null 
-						|| caller.Follower.tuRemcKRnYA.ymJeTNmvQjN.costCash > progress.gold)) {
+			if ((caller.Follower.EquippedArmy.EquippedUnderling == null 
+						|| caller.Follower.EquippedArmy.EquippedUnderling.costCash > progress.gold)) {
 				return false;
 			}
 			if ((caller.Sight.GetQueuedCallCount() <= 0 
-						|| caller.Sight.arbJlNHHRu > 0)) {
+						|| caller.Sight.aliveUnderlings > 0)) {
 				for (int i = 0; (i < battle.objects.Count); i++) {
 					if ((battle.objects[i].OwnerId == caller.ID)) {
 						battle.objects[i].SetOrder(com.talrerex.HurricaneXOL.GameLogic.UnitDB.Order.Retreat);
@@ -338,16 +338,16 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			if ((caller.Follower.ArmyCalls > 0)) {
 				caller.Follower.ArmyCalls--;
 			}
-			caller.Sight.iaXJwLZtvF(caller.Follower.tuRemcKRnYA.gcveTTwsOsy());
+			caller.Sight.QueueArmyCall(caller.Follower.EquippedArmy.gcveTTwsOsy());
 			// The cost is deducted only after all the checks above have passed.
-			caller.Follower.AddGold(-caller.Follower.tuRemcKRnYA.ymJeTNmvQjN.costCash);
+			caller.Follower.AddGold(-caller.Follower.EquippedArmy.EquippedUnderling.costCash);
 			count = caller.Sight.GetQueuedCallCount();
 			kind = ArenaBattle.ArenaState.SpawnKind.Reinforcement;
 		}
 		if ((caller.Follower == null)) {
 			StartSkillKeepDirection(caller, com.talrerex.HurricaneXOL.GameLogic.Skill.CallUnderling, 0, false, caller.GetFacing(), 0f, null, false);
 		}
-		caller.CHZeRaCjwHW(com.talrerex.HurricaneXOL.GameLogic.Voice.Call);
+		caller.PlayVoice(com.talrerex.HurricaneXOL.GameLogic.Voice.Call);
 		com.talrerex.HurricaneXOL.Protocols.Region spawnRegion = default(com.talrerex.HurricaneXOL.Protocols.Region);
 		// This builds a square around the caller with half-size GetRadius() + 1.5.
 		spawnRegion.min.X = ((caller.Position.X - caller.GetRadius()) 
@@ -459,7 +459,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 		// Only players whose bodies exist count toward the average life. With none, nothing drops.
 		for (int i = 0; (i < battle.PlayerCount); i++) {
 			CombatAi.ActorBody player = null;
-			if (battle.objects.GetObjectByID(battle.asHejDcbjok[i].BodyId, ref player)) {
+			if (battle.objects.GetObjectByID(battle.PlayerStates[i].BodyId, ref player)) {
 				playerCount++;
 				averageLife += player.GetHealth().Current;
 			}
@@ -510,19 +510,19 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 		// upward speed. With Z = 5 and gravity 10 the fall part is sqrt(1), which is 1.
 		float flightTime = ((float)(System.Math.Sqrt(((2f * from.Z) 
 						/ floor.Gravity))));
-		if ((supply.GHhMBZbIDV.Z > 0f)) {
-			flightTime += (2f * (supply.GHhMBZbIDV.Z / floor.Gravity));
+		if ((supply.SupplyVelocity.Z > 0f)) {
+			flightTime += (2f * (supply.SupplyVelocity.Z / floor.Gravity));
 		}
 		// The horizontal speed spreads the distance over the flight time so the supply lands near
 		// the target.
-		supply.GHhMBZbIDV.X = ((to.X - from.X) / flightTime);
-		supply.GHhMBZbIDV.Y = ((to.Y - from.Y) / flightTime);
+		supply.SupplyVelocity.X = ((to.X - from.X) / flightTime);
+		supply.SupplyVelocity.Y = ((to.Y - from.Y) / flightTime);
 		supply.RefusalCountdown = 0;
 	}
 	
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	private int CreateSupply(Microsoft.Xna.Framework.Vector3 position, com.talrerex.HurricaneXOL.GameLogic.SupplyDB.SupplyType type, com.talrerex.HurricaneXOL.GameLogic.StageData.Platform floor) {
-		return battle.TiMeDTAvQnP(position, type, floor, -1, eventHandler);
+		return battle.DropSupply(position, type, floor, -1, eventHandler);
 	}
 	
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -537,7 +537,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			return false;
 		}
 		body = null;
-		if ((battle.objects.GetObjectByID(character.KMVeTrOVmGL, ref body) == false)) {
+		if ((battle.objects.GetObjectByID(character.BodyId, ref body) == false)) {
 			return false;
 		}
 		com.talrerex.HurricaneXOL.GameLogic.ItemDB.CarryItemType itemType = character.CarriedItem;
@@ -552,7 +552,7 @@ internal partial class ArenaAgent : com.talrerex.HurricaneXOL.Protocols.IGameAre
 			velocity = body.Velocity;
 			// The revive effect starts at the body's velocity plus an upward kick of 5.
 			velocity.Z = (velocity.Z + 5f);
-			ApplyMedicine(body, ref position, ref velocity, character.qEHemedssbX.reviveLife, 10.1f);
+			ApplyMedicine(body, ref position, ref velocity, character.combatProp.reviveLife, 10.1f);
 		}
 		// Any carried type other than Medicate is simply cleared here.
 		character.CarriedItem = com.talrerex.HurricaneXOL.GameLogic.ItemDB.CarryItemType.None;

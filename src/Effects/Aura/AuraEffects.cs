@@ -138,16 +138,6 @@ namespace Effects.Aura
                 FeatureSwitches.FeatureFlags.HsrxRflV6Dj(58566), true);
         }
 
-        public void mphecboBlpC(Vector3 vPosition)
-        {
-            this.PlayMiddleRing(vPosition);
-        }
-
-        public void cIEecyqsncQ(Vector3 vPosition)
-        {
-            this.PlayOuterRing(vPosition);
-        }
-
         /// <summary>
         /// 初始化视觉效果组
         /// </summary>

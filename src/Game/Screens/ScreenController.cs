@@ -111,7 +111,7 @@ namespace Game.Screens
         {
             LabelEffect oEvent = new LabelEffect();
 
-            oEvent.m_sText = m_Game.Language.TexeOrCTKum(iNode.InnerXml);
+            oEvent.m_sText = m_Game.Language.GetText(iNode.InnerXml);
             oEvent.m_iType = 0;
             oEvent.m_oObject = m_Page.FindChild(Utility.GetStringAttribute(iNode, "Text"), true) as GUIEngine.Label;
 
