@@ -1,5 +1,5 @@
 using com.talrerex.HurricaneXOL.Protocols.Input;
-using Game.Input2;
+using Game.Input;
 
 namespace Sessions
 {

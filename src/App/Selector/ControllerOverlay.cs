@@ -2,7 +2,7 @@ using GUIEngine;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Game.Input2;
+using Game.Input;
 using AppHost;
 using Gameplay;
 using com.talrerex.HurricaneXOL.Protocols;

@@ -1,8 +1,8 @@
-using Game.Input2;
+using Game.Input;
 using com.talrerex.HurricaneXOL.Engine;
 using System.Runtime.CompilerServices;
 
-namespace Game.Input2
+namespace Game.Input
 {
     /// <summary>
     /// Packs button states into one bit mask; A=1, B=2, X=4, Y=8, right trigger=16, left
