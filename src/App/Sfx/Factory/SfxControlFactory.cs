@@ -88,7 +88,7 @@ namespace App.Sfx.Factory
                 "SequencedOffsetControl", "App.Sfx.SequencedOffset.SequencedOffsetControl",
                 "SeekTargetControl", "App.Sfx.SeekTarget.SeekTargetControl",
                 "MatrixTransformControl", "App.Sfx.MatrixTransform.MatrixTransformControl",
-                "ColorFadeModifier", "Particles.ColorFade2.ColorFadeModifier",
+                "ColorFadeModifier", "Particles.RandomColorFade.ColorFadeModifier",
                 "ColorOffsetModifier", "Particles.ColorOffset.ColorOffsetModifier",
                 "PointAttractionModifier", "Particles.PointAttraction.PointAttractionModifier",
                 "PositionOffsetModifier", "Particles.PositionOffset.PositionOffsetModifier",

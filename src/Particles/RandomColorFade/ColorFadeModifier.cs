@@ -4,7 +4,7 @@ using Engine.Scene;
 using Engine.Base;
 using App.Sfx.Core;
 
-namespace Particles.ColorFade2
+namespace Particles.RandomColorFade
 {
     /// <summary>
     /// Builds a per-particle random color between two colors, optionally fades it over time, then
