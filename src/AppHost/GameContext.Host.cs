@@ -53,16 +53,6 @@ namespace AppHost
         {
         }
 
-        public SceneHost GetGameManager()
-        {
-            return this.sceneHost;
-        }
-
-        public SceneHost GetStoryContext()
-        {
-            return this.sceneHost;
-        }
-
         public Session GetSession()
         {
             return this.session;
@@ -71,7 +61,7 @@ namespace AppHost
         /// <summary>
         /// The listener sounds are heard from.
         /// </summary>
-        public AudioListener GetCamera()
+        public AudioListener GetAudioListener()
         {
             return this.audioListener;
         }

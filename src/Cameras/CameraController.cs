@@ -21,10 +21,10 @@ namespace Cameras
 			forward.Z = -value;
 			forward.Normalize();
 			position.Z = position.Z + 2f;
-			AppHost.GameContext.GetInstance().GetCamera().Position = position;
-			AppHost.GameContext.GetInstance().GetCamera().Forward = forward;
-			AppHost.GameContext.GetInstance().GetCamera().Up = Vector3.UnitZ;
-			AppHost.GameContext.GetInstance().GetCamera().Velocity = velocity;
+			AppHost.GameContext.GetInstance().GetAudioListener().Position = position;
+			AppHost.GameContext.GetInstance().GetAudioListener().Forward = forward;
+			AppHost.GameContext.GetInstance().GetAudioListener().Up = Vector3.UnitZ;
+			AppHost.GameContext.GetInstance().GetAudioListener().Velocity = velocity;
 		}
     }
 }

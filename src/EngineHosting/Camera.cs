@@ -81,7 +81,7 @@ namespace EngineHosting
             lock (this.frameLock)
             {
                 this.camera.FillViewState(this.viewState);
-                GameContext.GetInstance().GetGameManager().Scene.Update(elapsed, this.viewState);
+                GameContext.GetInstance().GetSceneHost().Scene.Update(elapsed, this.viewState);
                 for (int i = this.triggeredEffects.Count - 1; i >= 0; i--)
                 {
                     SfxEffect effect = this.triggeredEffects.Data[i];
@@ -214,7 +214,7 @@ namespace EngineHosting
         {
             SceneCharacter character = new SceneCharacter(name, GameObjectIDSystem.GenerateNewID());
             lock (this.frameLock)
-                character.Actor.AttachTo(GameContext.GetInstance().GetGameManager().Scene.RootActor, -1);
+                character.Actor.AttachTo(GameContext.GetInstance().GetSceneHost().Scene.RootActor, -1);
             return character;
         }
 
@@ -333,7 +333,7 @@ namespace EngineHosting
 
         public IActor GetActorByName(string name)
         {
-            IScene scene = GameContext.GetInstance().GetGameManager().Scene;
+            IScene scene = GameContext.GetInstance().GetSceneHost().Scene;
             return scene.GetActorByName(name, scene.RootActor, true);
         }
 

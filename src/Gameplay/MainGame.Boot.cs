@@ -77,7 +77,7 @@ namespace Gameplay
             this.selectedIndex = -1;
             this.frameTimer = new Stopwatch();
             this.pendingFiles = new List<string>();
-            this.failedFiles = new List<string>();
+            this.levelsSinceCacheClear = new List<string>();
             this.particles = new List<OrbitingActor>();
             this.sceneLighting = new LanguageFonts.LightingSystem();
             this.Enemies = new MenuStyles.Enemy[] { CreateMenuStyle() };
@@ -177,7 +177,7 @@ namespace Gameplay
             if (this.IsReady)
             {
                 this.UpdateMenu(this.achievementTracker, GameStates.GamePhase.Defeat, elapsed, screenInput);
-                this.UpdateMenu(this.saveDataWriter, GameStates.GamePhase.Achievements, elapsed, screenInput);
+                this.UpdateMenu(this.achievementsMenu, GameStates.GamePhase.Achievements, elapsed, screenInput);
             }
             this.UpdateMenu(this.victoryScreen, GameStates.GamePhase.Victory, elapsed, screenInput);
             foreach (KeyValuePair<GameStates.GamePhase, MenuScreen> screen in this.phaseScreens)
@@ -298,15 +298,15 @@ namespace Gameplay
         /// </summary>
         private void UpdateIntro(float elapsed, IGameInput input)
         {
-            if (this.assetCache == null)
+            if (this.introSlideShow == null)
             {
                 return;
             }
-            if (this.assetCache.IsActive())
+            if (this.introSlideShow.IsActive())
             {
-                this.assetCache.Update(elapsed, input);
+                this.introSlideShow.Update(elapsed, input);
             }
-            if (this.PlayerController != GameStates.GamePhase.MainMenu && this.assetCache.IsSlideDone && !this.animationPlayer.IsActive())
+            if (this.NextPhase != GameStates.GamePhase.MainMenu && this.introSlideShow.IsSlideDone && !this.animationPlayer.IsActive())
             {
                 this.ShowNextSlide();
             }
@@ -319,7 +319,7 @@ namespace Gameplay
         /// </summary>
         private void UpdateLoadingStep(float elapsed)
         {
-            if (!this.isPaused)
+            if (!this.isStartPending)
             {
                 this.UpdateLoading(elapsed);
                 return;
@@ -333,16 +333,16 @@ namespace Gameplay
                 this.SetLoading(true);
             }
             this.UpdateLoadingProgress(elapsed);
-            if (this.IsSaveThreadFinished() && !this.animationPlayer.IsActive())
+            if (this.IsLevelLoadFinished() && !this.animationPlayer.IsActive())
             {
                 this.loadingScreen.SetPercent(100);
                 if (this.GetCurrentLevelInfo().ScriptedCutscene == "" && this.GetCurrentLevelInfo().StandardCutscene == "")
                 {
-                    this.QueueScreen(this.PlayerController);
+                    this.QueueScreen(this.NextPhase);
                 }
                 else
                 {
-                    this.PlayLevelCutscene(this.activePlayerState);
+                    this.PlayLevelCutscene(this.enterNextPhaseCallback);
                 }
             }
         }
@@ -381,9 +381,9 @@ namespace Gameplay
             {
                 case GameStates.GamePhase.Null:
                 case GameStates.GamePhase.Intro:
-                    if (this.assetCache != null && this.assetCache.IsActive())
+                    if (this.introSlideShow != null && this.introSlideShow.IsActive())
                     {
-                        this.assetCache.Draw(elapsed);
+                        this.introSlideShow.Draw(elapsed);
                     }
                     break;
                 case GameStates.GamePhase.Playing:
@@ -429,9 +429,9 @@ namespace Gameplay
             {
                 this.achievementTracker.Draw(elapsed);
             }
-            if (this.saveDataWriter.IsActive())
+            if (this.achievementsMenu.IsActive())
             {
-                this.saveDataWriter.Draw(elapsed);
+                this.achievementsMenu.Draw(elapsed);
             }
             if (this.IsCutscenePlaying())
             {
@@ -461,7 +461,7 @@ namespace Gameplay
         /// </summary>
         public bool IsCutscenePlaying()
         {
-            return this.isScriptedCutscene ? this.audioMixer.IsActive() : this.sceneTransition.IsActive();
+            return this.isScriptedCutscene ? this.scriptedCutscenePlayer.IsActive() : this.standardCutscenePlayer.IsActive();
         }
 
         /// <summary>

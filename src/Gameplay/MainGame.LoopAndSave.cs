@@ -23,8 +23,8 @@ namespace Gameplay
 
 		public bool PendingStart
 		{
-			get { return isPaused; }
-			set { isPaused = value; }
+			get { return isStartPending; }
+			set { isStartPending = value; }
 		}
 
 		public int StoryTotalScore
@@ -60,44 +60,44 @@ namespace Gameplay
 		}
 
 		/// <summary>
-		/// Records the entry in failedFiles and reports whether the batch was flushed into
-		/// pendingFiles. An entry already in failedFiles returns false at once, so duplicates never
+		/// Records the entry in levelsSinceCacheClear and reports whether the batch was flushed into
+		/// pendingFiles. An entry already in levelsSinceCacheClear returns false at once, so duplicates never
 		/// count twice.
 		/// </summary>
 		private bool AddPendingEntry(string entry)
 		{
-			if (failedFiles.Contains(entry))
+			if (levelsSinceCacheClear.Contains(entry))
 			{
 				return false;
 			}
-			failedFiles.Add(entry);
+			levelsSinceCacheClear.Add(entry);
 			// Each failed entry weighs five against one pending entry. If the entry is already
 			// pending, the batch flushes above 44. Otherwise it flushes above 41. Example: 20
 			// pending plus 5 failed gives 20 + 25 = 45, which flushes under either limit.
-			if (pendingFiles.Contains(entry) && pendingFiles.Count + failedFiles.Count * 5 > 44)
+			if (pendingFiles.Contains(entry) && pendingFiles.Count + levelsSinceCacheClear.Count * 5 > 44)
 			{
 				// Flushing copies failed entries into pendingFiles without duplicating them. It
-				// then empties failedFiles, so the weighted count starts over.
-				foreach (string file in failedFiles)
+				// then empties levelsSinceCacheClear, so the weighted count starts over.
+				foreach (string file in levelsSinceCacheClear)
 				{
 					if (!pendingFiles.Contains(file))
 					{
 						pendingFiles.Add(file);
 					}
 				}
-				failedFiles.Clear();
+				levelsSinceCacheClear.Clear();
 				return true;
 			}
-			if (pendingFiles.Count + failedFiles.Count * 5 > 41)
+			if (pendingFiles.Count + levelsSinceCacheClear.Count * 5 > 41)
 			{
-				foreach (string file in failedFiles)
+				foreach (string file in levelsSinceCacheClear)
 				{
 					if (!pendingFiles.Contains(file))
 					{
 						pendingFiles.Add(file);
 					}
 				}
-				failedFiles.Clear();
+				levelsSinceCacheClear.Clear();
 				return true;
 			}
 			return false;
@@ -107,9 +107,9 @@ namespace Gameplay
 		{
 			if (FeatureFlags.IsEnabled(68))
 			{
-				// The result of AddPendingEntry is stored in isMuted. LoadLevelContent checks it
+				// The result of AddPendingEntry is stored in clearCachesBeforeLoad. LoadLevelContent checks it
 				// to decide whether to clear the scene caches before loading.
-				isMuted = AddPendingEntry(levelName);
+				clearCachesBeforeLoad = AddPendingEntry(levelName);
 				switch (GetGameMode())
 				{
 					case GameMode.Story:
@@ -148,15 +148,15 @@ namespace Gameplay
 				}
 				// The flag is set here and cleared in Update, which starts the arena once the
 				// Playing phase is reached and no fade is busy.
-				isPaused = true;
+				isStartPending = true;
 				// These fields carry the load arguments to LoadLevelContent. They must be assigned
 				// before the thread starts.
-				saveFileName = levelName;
-				playerName = levelFile;
+				loadingLevelName = levelName;
+				loadingLevelFile = levelFile;
 				difficulty = level;
 				profile = PreloadLookup.LevelLoaderProvider.GetInstance().GetLoader(levelName);
 				ChangeState(GameStates.GamePhase.Loading);
-				saveThread = new Thread(new ThreadStart(LoadLevelContent));
+				levelLoadThread = new Thread(new ThreadStart(LoadLevelContent));
 				// The music fades in 0.1 seconds when isNetworkReady is set, and in one second
 				// otherwise.
 				if (isNetworkReady)
@@ -167,8 +167,8 @@ namespace Gameplay
 				{
 					uiSound.UIStopMusic(1f);
 				}
-				saveThread.Priority = ThreadPriority.Normal;
-				saveThread.Start();
+				levelLoadThread.Priority = ThreadPriority.Normal;
+				levelLoadThread.Start();
 			}
 		}
 
@@ -195,7 +195,7 @@ namespace Gameplay
 		}
 
 		/// <summary>
-		/// Runs on the background thread started by BeginLevel. It reads saveFileName, playerName,
+		/// Runs on the background thread started by BeginLevel. It reads loadingLevelName, loadingLevelFile,
 		/// difficulty and profile as BeginLevel left them.
 		/// </summary>
 		private void LoadLevelContent()
@@ -206,7 +206,7 @@ namespace Gameplay
 				{
 					// Any failure while clearing caches is swallowed, so the load still goes
 					// ahead.
-					if (isMuted)
+					if (clearCachesBeforeLoad)
 					{
 						ClearSceneCaches();
 					}
@@ -219,11 +219,11 @@ namespace Gameplay
 				{
 					effectThread.Join();
 				}
-				Log.Instance.Info(FeatureFlags.GetString(5474), new object[] { saveFileName, playerName, difficulty });
-				arena.PrepareArena(saveFileName, playerName, difficulty);
-				// Sets PlayerController to Playing once the arena is ready. Other content is still
+				Log.Instance.Info(FeatureFlags.GetString(5474), new object[] { loadingLevelName, loadingLevelFile, difficulty });
+				arena.PrepareArena(loadingLevelName, loadingLevelFile, difficulty);
+				// Sets NextPhase to Playing once the arena is ready. Other content is still
 				// loading at this point.
-				PlayerController = GameStates.GamePhase.Playing;
+				NextPhase = GameStates.GamePhase.Playing;
 				Log.Instance.Info(FeatureFlags.GetString(5546), new object[0]);
 				if (profile != null)
 				{
@@ -296,7 +296,7 @@ namespace Gameplay
 					if (currentPhase == GameStates.GamePhase.Playing && !fadeOutTimer.IsBusy())
 					{
 						InputRouter.GetInstance().ClearInput();
-						if (isPaused)
+						if (isStartPending)
 						{
 							uiSound.UIStopMusic(2f);
 							string scriptName = levelLoader.GetCurrentLevel().ScriptName;
@@ -331,8 +331,8 @@ namespace Gameplay
 							// Tutorial mode never applies to story replays. A cleared level always
 							// starts at checkpoint 0, and any other level starts at its saved
 							// checkpoint.
-							arena.StartGame(ticks, startState, gameMode != GameMode.StoryReplay && AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.tutorialModeOn, gameMode, levelLoader.GetCurrentLevel().IsCleared() ? 0 : levelLoader.GetCurrentLevel().StartCheckpoint, stageState, levelLoader.GetCurrentLevel().GetMissionFlags(), levelLoader.GetCurrentLevel().GetStageOptions(), scriptName, players);
-							isPaused = false;
+							arena.StartGame(ticks, startState, gameMode != GameMode.StoryReplay && AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.tutorialModeOn, gameMode, levelLoader.GetCurrentLevel().IsCleared() ? 0 : levelLoader.GetCurrentLevel().StartCheckpoint, stageState, levelLoader.GetCurrentLevel().IsFirstBonusMissionCleared(), levelLoader.GetCurrentLevel().IsSecondBonusMissionCleared(), scriptName, players);
+							isStartPending = false;
 						}
 						// The arena is not stepped during replay playback, so stepMs stays 0 for
 						// that frame.
@@ -416,8 +416,8 @@ namespace Gameplay
 
 		private void EnterTransition()
 		{
-			// The current phase is saved in PlayerController so ReapplyStage can return to it.
-			PlayerController = currentPhase;
+			// The current phase is saved in NextPhase so ReapplyStage can return to it.
+			NextPhase = currentPhase;
 			ChangeState(GameStates.GamePhase.Transitioning);
 		}
 
@@ -426,24 +426,24 @@ namespace Gameplay
 			// QueueTransition and QueueFadeTransition store the next phase and the callback, then
 			// enter the transition. WriteSaveFile later moves to that phase and calls the
 			// callback.
-			overlayHandler = next;
-			menuScreen = callback;
+			phaseAfterSave = next;
+			afterSaveCallback = callback;
 			ChangeState(GameStates.GamePhase.PanelTransition);
 			EnterTransition();
 		}
 
 		private void QueueFadeTransition(Callbacks.ActionHandler callback, GameStates.GamePhase next)
 		{
-			overlayHandler = next;
-			menuScreen = callback;
+			phaseAfterSave = next;
+			afterSaveCallback = callback;
 			ChangeState(GameStates.GamePhase.FadeTransition);
 			EnterTransition();
 		}
 
 		private void ReapplyStage()
 		{
-			ChangeState(PlayerController);
-			if (PlayerController == GameStates.GamePhase.FadeTransition)
+			ChangeState(NextPhase);
+			if (NextPhase == GameStates.GamePhase.FadeTransition)
 			{
 				ResumeFade();
 			}
@@ -451,18 +451,18 @@ namespace Gameplay
 
 		public void SaveAndQuit(object state)
 		{
-			// Outside demo mode, the save is written before leaving. isOverlayVisible makes
+			// Outside demo mode, the save is written before leaving. skipProgressCopy makes
 			// WriteSaveFile skip copying progress. In demo mode the game exits without saving.
 			if (!AppHost.GameContext.GetInstance().IsDemoMode())
 			{
-				isOverlayVisible = true;
-				overlayHandler = GameStates.GamePhase.Exit;
-				menuScreen = null;
+				skipProgressCopy = true;
+				phaseAfterSave = GameStates.GamePhase.Exit;
+				afterSaveCallback = null;
 				WriteSaveFile();
 				return;
 			}
-			overlayHandler = GameStates.GamePhase.Exit;
-			ChangeState(overlayHandler);
+			phaseAfterSave = GameStates.GamePhase.Exit;
+			ChangeState(phaseAfterSave);
 		}
 
 		public void ShowSavingMessage(object state)
@@ -526,13 +526,13 @@ namespace Gameplay
 						// FileMode.Create truncates any existing save before the new data is
 						// written.
 						FileStream stream = File.Open(path, FileMode.Create, FileAccess.Write);
-						if (!isOverlayVisible)
+						if (!skipProgressCopy)
 						{
 							CopyProgressToSave();
 						}
 						AppHost.GameContext.GetInstance().SaveGameData(stream);
 						stream.Close();
-						if (overlayHandler == GameStates.GamePhase.SaveAndReturn)
+						if (phaseAfterSave == GameStates.GamePhase.SaveAndReturn)
 						{
 							cameraController.Show(GameConstant.INFOLEVEL_SAVINGLOADINGGAME, Language.GetText(FeatureFlags.GetString(5886)), null, new Notices.CameraRig.SaveCompleteHandler(OnSaveComplete), 1f);
 						}
@@ -551,13 +551,13 @@ namespace Gameplay
 				finally
 				{
 					// The flag is always reset, so the next save copies progress again.
-					isOverlayVisible = false;
+					skipProgressCopy = false;
 				}
 				// The phase change and the callback run whether the save succeeded or failed.
-				ChangeState(overlayHandler);
-				if (menuScreen != null)
+				ChangeState(phaseAfterSave);
+				if (afterSaveCallback != null)
 				{
-					menuScreen.Invoke(null);
+					afterSaveCallback.Invoke(null);
 				}
 			}
 		}

@@ -41,7 +41,7 @@ namespace Gameplay
             return this.uiSound;
         }
 
-        public UISound GetAssetManager()
+        public UISound GetMenuSounds()
         {
             return this.uiSound;
         }
@@ -112,9 +112,9 @@ namespace Gameplay
         /// </summary>
         public void ResumeMode()
         {
-            this.sceneTransition.Deactivate();
-            this.audioMixer.Deactivate();
-            this.InvokePickupState();
+            this.standardCutscenePlayer.Deactivate();
+            this.scriptedCutscenePlayer.Deactivate();
+            this.InvokeCutsceneEndCallback();
         }
 
         /// <summary>
@@ -151,12 +151,12 @@ namespace Gameplay
         /// <summary>
         /// The pending level (by name and file) loads.
         /// </summary>
-        private void HandleTrap(object state)
+        private void BeginPendingLevel(object state)
         {
             this.BeginLevel(this.levelLoader.GetPendingName(), this.levelLoader.GetPendingFile(), this.difficulty);
         }
 
-        private void HandleHazard(object state)
+        private void HandleExitToMenu(object state)
         {
             this.ExitToMenu(state);
         }
@@ -165,7 +165,7 @@ namespace Gameplay
         /// After the tutorial choice, the story starts: its world map, unless the story queues
         /// Prepare or starts a level (their scene change takes the map's place).
         /// </summary>
-        private void HandleBoss(object state)
+        private void StartStoryAfterTutorialChoice(object state)
         {
             this.QueueScreen(GameStates.GamePhase.WorldMap);
             this.StartStoryMode(state);
@@ -208,11 +208,11 @@ namespace Gameplay
         }
 
         /// <summary>
-        /// The chosen play phase (worldInput) opens.
+        /// The chosen play phase (chosenPlayPhase) opens.
         /// </summary>
         private void OpenChosenPlayPhase(Control sender, object data, int value)
         {
-            this.QueueScreen(this.worldInput);
+            this.QueueScreen(this.chosenPlayPhase);
         }
 
         private void OnConfirmClicked(Control sender, object data, int value)
@@ -238,12 +238,12 @@ namespace Gameplay
         /// </summary>
         public void OnResetAchievements(Control sender, object data, int value)
         {
-            this.messageDialog.ShowMessage(this.Language.Translate("Reset achievements"), false, (c, d, v) => { this.OnConfirmReset(true); this.saveDataWriter.Begin(true); }, null, null, 0);
+            this.messageDialog.ShowMessage(this.Language.Translate("Reset achievements"), false, (c, d, v) => { this.OnConfirmReset(true); this.achievementsMenu.Begin(true); }, null, null, 0);
         }
 
         private void StartStoryMatch(Control sender, object data, int value)
         {
-            this.HandleBoss(null);
+            this.StartStoryAfterTutorialChoice(null);
         }
 
         /// <summary>
@@ -251,7 +251,7 @@ namespace Gameplay
         /// </summary>
         private void StartChallengeMatch(Control sender, object data, int value)
         {
-            this.HandleBoss(null);
+            this.StartStoryAfterTutorialChoice(null);
             this.gameMode = GameMode.Challenge;
         }
 
@@ -372,7 +372,7 @@ namespace Gameplay
         private void SetPlayerGold(int gold)
         {
             GameContext.GetInstance().GameSaveData.storyRecrod.gold = gold;
-            this.dialogueBox.Refresh();
+            this.storyShopPanel.Refresh();
         }
     }
 }

@@ -9,7 +9,7 @@ namespace Gameplay
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void OnPlayItem(GUIEngine.Control control,object data,int index)
    {
-     worldInput=GameStates.GamePhase.PlaySelect;
+     chosenPlayPhase=GameStates.GamePhase.PlaySelect;
      OpenChosenPlayPhase(null,null,0);
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
@@ -21,7 +21,7 @@ namespace Gameplay
        ShowMessage(Language.GetText(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6334)));
        return;
      }
-     worldInput=GameStates.GamePhase.PlaySelect;
+     chosenPlayPhase=GameStates.GamePhase.PlaySelect;
      OpenChosenPlayPhase(null,null,0);
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
@@ -72,17 +72,17 @@ namespace Gameplay
    {
      if(isScriptedCutscene)
      {
-       audioMixer.Draw(elapsed);
+       scriptedCutscenePlayer.Draw(elapsed);
        return;
      }
-     sceneTransition.Draw(elapsed);
+     standardCutscenePlayer.Draw(elapsed);
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
-   public void InvokePickupState()
+   public void InvokeCutsceneEndCallback()
    {
-     if(pickupState!=null)
+     if(cutsceneEndCallback!=null)
      {
-       pickupState(null);
+       cutsceneEndCallback(null);
      }
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
@@ -92,7 +92,7 @@ namespace Gameplay
      // queued.
      GetUiSound().UIStopWinLoseMusic();
      startState=com.talrerex.HurricaneXOL.Protocols.GameStartState.Continue;
-     ChangeScene(0.25f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,OnLevelSelected,saveFileName);
+     ChangeScene(0.25f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,OnLevelSelected,loadingLevelName);
      uiSound.UIStopWinLoseMusic();
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
@@ -131,11 +131,11 @@ namespace Gameplay
                    // report normal play.
                    if(startState!=com.talrerex.HurricaneXOL.Protocols.GameStartState.Credits)
                    {
-                          engineHost.UpdateInGamePresenceState(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6402),FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6430),saveFileName);
+                          engineHost.UpdateInGamePresenceState(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6402),FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6430),loadingLevelName);
                    }
            break;
        case com.talrerex.HurricaneXOL.Protocols.GameMode.CoopCampaign:
-           engineHost.UpdateInGamePresenceState(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6460),FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6488),saveFileName);
+           engineHost.UpdateInGamePresenceState(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6460),FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6488),loadingLevelName);
            break;
        case com.talrerex.HurricaneXOL.Protocols.GameMode.Vs:
            engineHost.UpdateInGamePresenceState(FeatureSwitches.FeatureFlags.HsrxRflV6Dj(6518),"","");
@@ -344,13 +344,13 @@ namespace Gameplay
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    [SpecialName]
-   public bool IsSaveThreadFinished()
+   public bool IsLevelLoadFinished()
    {
      // No save thread counts as finished, so callers waiting on a save never block when none was
      // started.
-     if(saveThread==null)
+     if(levelLoadThread==null)
      return true;
-     return saveThread!=null&&!saveThread.IsAlive;
+     return levelLoadThread!=null&&!levelLoadThread.IsAlive;
    }
          [MethodImpl(MethodImplOptions.NoInlining)]
          [SpecialName]
@@ -360,9 +360,9 @@ namespace Gameplay
            return effectThread!=null&&!effectThread.IsAlive;
          }
          [MethodImpl(MethodImplOptions.NoInlining)]
-         public void CloseDialogue()
+         public void CloseShopPanel()
          {
-           dialogueBox.Deactivate();
+           storyShopPanel.Deactivate();
          }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void StartCredits()
@@ -381,28 +381,28 @@ namespace Gameplay
      if(confirmed)
      {
            victoryScreen.Deactivate();
-       inventoryGrid.ForgetGainedAchievements();
+       achievementListScreen.ForgetGainedAchievements();
      }
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void ShowPauseMenu()
    {
-     ChangeScene(0.8f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,pauseMenuState,null);
+     ChangeScene(0.8f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,openLobbyCallback,null);
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void ResumeFromSave()
    {
-     ChangeScene(0.25f,1f,false,Microsoft.Xna.Framework.Vector3.Zero,activePlayerState,null);
-     // The save thread is cleared after the scene change is queued, so IsSaveThreadFinished
+     ChangeScene(0.25f,1f,false,Microsoft.Xna.Framework.Vector3.Zero,enterNextPhaseCallback,null);
+     // The save thread is cleared after the scene change is queued, so IsLevelLoadFinished
      // reports true again.
-     saveThread=null;
+     levelLoadThread=null;
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void FinishCredits(object state)
    {
      arena.EndCurrentLevel(true);
      engineHost.StopMovieMusic();
-     activePlayerState(state);
+     enterNextPhaseCallback(state);
    }
          [MethodImpl(MethodImplOptions.NoInlining)]
          public void OnLevelWon()
@@ -414,11 +414,11 @@ namespace Gameplay
              if(startState==com.talrerex.HurricaneXOL.Protocols.GameStartState.Credits)
              {
                if(!LeaderboardClient.WasGameFinished())
-               {PlayerController=GameStates.GamePhase.Title;
+               {NextPhase=GameStates.GamePhase.Title;
                }
                else
                {
-                 PlayerController=GameStates.GamePhase.MainMenu;
+                 NextPhase=GameStates.GamePhase.MainMenu;
                }
                ChangeScene(0.25f,0.25f,false,Microsoft.Xna.Framework.Vector3.Zero,new Callbacks.ActionHandler(FinishCredits),null);
                return;
@@ -445,9 +445,9 @@ namespace Gameplay
    public void UpdateCutscene(float elapsed)
    {
      if(isScriptedCutscene)
-     {audioMixer.AdvanceCutscene(elapsed);
+     {scriptedCutscenePlayer.AdvanceCutscene(elapsed);
      return;}
-     sceneTransition.AdvanceCutscene(elapsed);
+     standardCutscenePlayer.AdvanceCutscene(elapsed);
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public void ReturnToPlay(bool playSound)
@@ -456,7 +456,7 @@ namespace Gameplay
      {
        uiSound.PlaySound(null,GameConstant.UISoundConfirm,0);
      }
-     ChangeScene(0.25f,1f,false,Microsoft.Xna.Framework.Vector3.Zero,activePlayerState,null);
+     ChangeScene(0.25f,1f,false,Microsoft.Xna.Framework.Vector3.Zero,enterNextPhaseCallback,null);
      // The loading indicator is set to 100, its full value, once play resumes.
      loadingScreen.SetPercent(100);
    }
@@ -470,22 +470,22 @@ namespace Gameplay
        onFinished(null);
        return;
      }
-     sceneTransition.LoadCutscene(name);
+     standardCutscenePlayer.LoadCutscene(name);
      // The flag selects which player draws and updates the cutscene: false for the scene
      // transition, true for the audio mixer.
      isScriptedCutscene=false;
      SetLoading(false);
-     sceneTransition.StartCutscene(onFinished);
+     standardCutscenePlayer.StartCutscene(onFinished);
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
    public bool TryPlayScriptedCutscene(string name, Callbacks.ActionHandler onFinished)
    {
      // If the scripted cutscene cannot be loaded, the flag is unchanged and onFinished is never
      // called; the caller gets false.
-     if(!audioMixer.TryLoadScriptedCutscene(name))
+     if(!scriptedCutscenePlayer.TryLoadScriptedCutscene(name))
      return false;
      isScriptedCutscene=true;
-     audioMixer.StartCutscene(onFinished);
+     scriptedCutscenePlayer.StartCutscene(onFinished);
      return true;
    }
    [MethodImpl(MethodImplOptions.NoInlining)]
@@ -530,20 +530,20 @@ namespace Gameplay
              {
            if(gameMode==com.talrerex.HurricaneXOL.Protocols.GameMode.Vs)
            {
-             PlayerController=GameStates.GamePhase.VersusResult;
+             NextPhase=GameStates.GamePhase.VersusResult;
              // Zero-length fades make the switch to the Versus result screen immediate.
-             ChangeScene(0f,0f,false,Microsoft.Xna.Framework.Vector3.Zero,activePlayerState,null);
+             ChangeScene(0f,0f,false,Microsoft.Xna.Framework.Vector3.Zero,enterNextPhaseCallback,null);
              return;
-           }QueueTransition(musicPlayer,currentPhase);}
+           }QueueTransition(continueAfterResultCallback,currentPhase);}
        }
        else
        {if(gameMode==com.talrerex.HurricaneXOL.Protocols.GameMode.Vs)
          {
-           PlayerController=GameStates.GamePhase.VersusResult;
-           ChangeScene(0f,0f,false,Microsoft.Xna.Framework.Vector3.Zero,activePlayerState,null);
+           NextPhase=GameStates.GamePhase.VersusResult;
+           ChangeScene(0f,0f,false,Microsoft.Xna.Framework.Vector3.Zero,enterNextPhaseCallback,null);
            return;
          }
-         QueueTransition(musicPlayer,currentPhase);
+         QueueTransition(continueAfterResultCallback,currentPhase);
        }
      }
    }

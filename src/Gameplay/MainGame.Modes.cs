@@ -40,8 +40,8 @@ namespace Gameplay
                 {
                     return;
                 }
-                PlayerController = GamePhase.MainMenu;
-                ChangeScene(1, 1, false, Vector3.Zero, activePlayerState, null);
+                NextPhase = GamePhase.MainMenu;
+                ChangeScene(1, 1, false, Vector3.Zero, enterNextPhaseCallback, null);
                 uiSound.UIPlayMusic(10);
             }
             else
@@ -50,9 +50,9 @@ namespace Gameplay
                 // transition reaches it rather than immediately.
                 ChangeScene(1, 1, false, Vector3.Zero, (object state) =>
                 {
-                    assetCache.ShowSlide(commandLineArgs[selectedIndex]);
+                    introSlideShow.ShowSlide(commandLineArgs[selectedIndex]);
                 }, null);
-                PlayerController = GamePhase.Intro;
+                NextPhase = GamePhase.Intro;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -86,12 +86,12 @@ namespace Gameplay
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OpenLoadGameMenu()
         {
-            inventoryGrid.Close();
+            achievementListScreen.Close();
             // Only the top directory is searched, so saves in subfolders are not listed.
             string[] files = System.IO.Directory.GetFiles(FileSystem.BaseRoot + FeatureSwitches.FeatureFlags.GetString(7818), FeatureSwitches.FeatureFlags.GetString(7830), System.IO.SearchOption.TopDirectoryOnly);
             loadGameMenu.SetFiles(files);
-            PlayerController = GamePhase.LoadGame;
-            ChangeScene(0.25f, 0.5f, false, Vector3.Zero, activePlayerState, null);
+            NextPhase = GamePhase.LoadGame;
+            ChangeScene(0.25f, 0.5f, false, Vector3.Zero, enterNextPhaseCallback, null);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnFadeIn(object state)
@@ -101,8 +101,8 @@ namespace Gameplay
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ReturnToWorldMap(object state)
         {
-            inventoryGrid.Close();
-            QueueFadeTransition(gameTimer, GamePhase.WorldMap);
+            achievementListScreen.Close();
+            QueueFadeTransition(loadStoryProgressCallback, GamePhase.WorldMap);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReleaseGraphics(bool refreshMenu, GUIEngine.TextMenu menu)
@@ -154,9 +154,9 @@ namespace Gameplay
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnBackToMainMenu(GUIEngine.Control sender, object data, int value)
         {
-            inventoryGrid.SetOpen(false);
-            PlayerController = GamePhase.MainMenu;
-            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
+            achievementListScreen.SetOpen(false);
+            NextPhase = GamePhase.MainMenu;
+            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, enterNextPhaseCallback, null);
         }
         /// <summary>
         /// Moves Current toward Dest by Speed without overshooting, e.g. 0.9 toward 1.0 at 0.25
@@ -199,13 +199,13 @@ namespace Gameplay
             SetPlayerGold(0);
             levelLoader.ResetScroll();
             gameMode = GameMode.Story;
-            PlayerController = GamePhase.WorldMap;
+            NextPhase = GamePhase.WorldMap;
             // The save name is created before the save data is reset, and achievements are
             // reloaded from the freshly reset data, so no records carry over from an earlier game.
             GameSaveData.CurrentSaveName = GameSaveData.GetNewSaveName(GameSaveData.DifficultyLevel.Normal);
             AppHost.GameContext.GetInstance().GameSaveData.ResetData();
             (AppHost.GameContext.GetInstance().AchievmentSystem as Progression.AchievementTracker).LoadRecords(AppHost.GameContext.GetInstance().GameSaveData.archievements);
-            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
+            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, enterNextPhaseCallback, null);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnTutorialOn(GUIEngine.Control sender, object data, int value)
@@ -213,8 +213,8 @@ namespace Gameplay
             AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.tutorialModeOn = true;
             AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.tutorialFlags.SetAllFlag(false);
             uiSound.UIStopMusic(1);
-            PlayerController = GamePhase.WorldMap;
-            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, bossState, null);
+            NextPhase = GamePhase.WorldMap;
+            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, startStoryCallback, null);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnTutorialOff(GUIEngine.Control sender, object data, int value)
@@ -224,7 +224,7 @@ namespace Gameplay
             // fires; turning it on clears them all.
             AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.tutorialFlags.SetAllFlag(true);
             uiSound.UIStopMusic(1);
-            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, bossState, null);
+            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, startStoryCallback, null);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void LoadPendingLevel(object state)
@@ -234,12 +234,12 @@ namespace Gameplay
             if (!String.IsNullOrEmpty(levelLoader.GetPendingFile()))
             {
                 ChangeState(GamePhase.Loading);
-                LoadLevelFromFile(levelLoader.GetPendingFile(), trapState);
+                LoadLevelFromFile(levelLoader.GetPendingFile(), beginPendingLevelCallback);
             }
             else if (!String.IsNullOrEmpty(levelLoader.GetPendingName()))
             {
                 ChangeState(GamePhase.Loading);
-                LoadLevelByName(levelLoader.GetPendingName(), trapState);
+                LoadLevelByName(levelLoader.GetPendingName(), beginPendingLevelCallback);
             }
             else
             {
@@ -255,8 +255,8 @@ namespace Gameplay
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnGoToPrepare(object state)
         {
-            PlayerController = GamePhase.Prepare;
-            ChangeScene(0.25f, 0.5f, false, Vector3.Zero, activePlayerState, null);
+            NextPhase = GamePhase.Prepare;
+            ChangeScene(0.25f, 0.5f, false, Vector3.Zero, enterNextPhaseCallback, null);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnLevelSelected(object state)
@@ -430,7 +430,7 @@ namespace Gameplay
             slideTimer.Second.Reset();
             blinkTimer.First.Reset();
             blinkTimer.Second.Reset();
-            inventoryGrid.Clear();
+            achievementListScreen.Clear();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void LoadStoryProgress(object state)
@@ -483,15 +483,15 @@ namespace Gameplay
                         levelLoader.SelectLevel(AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.lastScrollIndex, AppHost.GameContext.GetInstance().GameSaveData.storyRecrod.lastLevelIndex);
                     }
                 }
-                dialogueBox.Refresh();
+                storyShopPanel.Refresh();
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnAchievements(GUIEngine.Control sender, object data, int value)
         {
             LeaderboardClient.Open(false);
-            PlayerController = GamePhase.Achievements;
-            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
+            NextPhase = GamePhase.Achievements;
+            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, enterNextPhaseCallback, null);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnQuit(GUIEngine.Control sender, object data, int value)
@@ -507,12 +507,12 @@ namespace Gameplay
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetTransitionProgress(float progress)
         {
-            sceneTransition.SetProgress(progress);
+            standardCutscenePlayer.SetProgress(progress);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FinishTransition()
         {
-            sceneTransition.Finish();
+            standardCutscenePlayer.Finish();
         }
     }
 }

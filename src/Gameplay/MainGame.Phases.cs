@@ -110,7 +110,7 @@ namespace Gameplay
 						this.achievementTracker.Deactivate();
 						break;
 					case GameStates.GamePhase.Shop:
-						this.enemySpawner.Deactivate();
+						this.shopScreen.Deactivate();
 						break;
 					}
 					switch (phase)
@@ -125,12 +125,12 @@ namespace Gameplay
 					case GameStates.GamePhase.GameLost:
 					case GameStates.GamePhase.GameWon:
 					case GameStates.GamePhase.StartSurvival:
-						this.inventoryGrid.Close();
+						this.achievementListScreen.Close();
 						this.engineHost.UpdateInGamePresenceState(FeatureSwitches.FeatureFlags.GetString(8140), "", "");
 						break;
 					case GameStates.GamePhase.Null:
-						this.assetCache = null;
-						this.physicsWorld.Activate();
+						this.introSlideShow = null;
+						this.playerStatusScreen.Activate();
 						this.isTransitioning = true;
 						this.cameraView = null;
 						this.engineHost.UpdateInGamePresenceState(FeatureSwitches.FeatureFlags.GetString(8156), "", "");
@@ -138,7 +138,7 @@ namespace Gameplay
 					case GameStates.GamePhase.MuteForGameLost:
 						GameSaveData.EndRecordPlayTime(false);
 						this.engineHost.UpdateInGamePresenceState(FeatureSwitches.FeatureFlags.GetString(8172), "", "");
-						this.inventoryGrid.Activate();
+						this.achievementListScreen.Activate();
 						break;
 					case GameStates.GamePhase.Finish:
 						this.engineHost.UpdateInGamePresenceState(FeatureSwitches.FeatureFlags.GetString(8188), "", "");
@@ -204,7 +204,7 @@ namespace Gameplay
 						break;
 					case GameStates.GamePhase.Achievement:
 						this.engineHost.UpdateInGamePresenceState(FeatureSwitches.FeatureFlags.GetString(8402), "", "");
-						this.saveDataWriter.Begin(true);
+						this.achievementsMenu.Begin(true);
 						break;
 					case GameStates.GamePhase.AchievementGained:
 						this.engineHost.UpdateInGamePresenceState(FeatureSwitches.FeatureFlags.GetString(8436), "", "");
@@ -218,7 +218,7 @@ namespace Gameplay
 						}
 						break;
 					case GameStates.GamePhase.CustomControl:
-						this.audioMixer.Activate();
+						this.scriptedCutscenePlayer.Activate();
 						break;
 					case GameStates.GamePhase.Help:
 						this.engineHost.UpdateInGamePresenceState(FeatureSwitches.FeatureFlags.GetString(8470), "", "");
@@ -231,18 +231,18 @@ namespace Gameplay
 						break;
 					case GameStates.GamePhase.Language:
 						this.engineHost.UpdateInGamePresenceState(FeatureSwitches.FeatureFlags.GetString(8518), "", "");
-						this.Localizer.Activate();
+						this.LanguageScreen.Activate();
 						break;
 					case GameStates.GamePhase.Shop:
 						this.engineHost.UpdateInGamePresenceState(FeatureSwitches.FeatureFlags.GetString(8534), "", "");
-						this.enemySpawner.Activate();
+						this.shopScreen.Activate();
 						break;
 					case GameStates.GamePhase.Extras:
 						this.engineHost.UpdateInGamePresenceState(FeatureSwitches.FeatureFlags.GetString(8568), "", "");
 						this.extrasScreen.Activate();
 						break;
 					case GameStates.GamePhase.Settings:
-						this.PhysicsSettings.Activate();
+						this.TeamSetupPanel.Activate();
 						break;
 					case GameStates.GamePhase.Prepare:
 						// The level about to be played; back returns to the phase being left.

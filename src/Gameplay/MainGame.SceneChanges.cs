@@ -21,16 +21,16 @@ namespace Gameplay
                 return;
             }
             flowController.Register(new Control.OnEvent(ClickHandler.OnClick), false);
-            PlayerController = GameStates.GamePhase.Match;
-            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
+            NextPhase = GameStates.GamePhase.Match;
+            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, enterNextPhaseCallback, null);
         }
 
         private void RetryLevel(Control a, object b, int c)
         {
             // The flow controller is closed before the dialog state scene is played, and
-            // PlayerController is left as it was.
+            // NextPhase is left as it was.
             flowController.Close();
-            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, dialogState, null);
+            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, closeAchievementListCallback, null);
         }
 
         /// <summary>
@@ -40,8 +40,8 @@ namespace Gameplay
         private void GoToPhase(Control a, object b, int c, GameStates.GamePhase d)
         {
             flowController.Close();
-            PlayerController = d;
-            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
+            NextPhase = d;
+            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, enterNextPhaseCallback, null);
         }
 
         private void OpenResults(Control a, object b, int c)
@@ -88,13 +88,13 @@ namespace Gameplay
             // results.
             if (GetGameMode() == GameMode.Vs)
             {
-                PlayerController = GameStates.GamePhase.LevelSelect;
+                NextPhase = GameStates.GamePhase.LevelSelect;
             }
             else
             {
-                PlayerController = GameStates.GamePhase.Results;
+                NextPhase = GameStates.GamePhase.Results;
             }
-            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
+            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, enterNextPhaseCallback, null);
         }
 
         internal void OnBackPressed(Control a, object b, int c)
@@ -135,15 +135,15 @@ namespace Gameplay
             else
             {
                 // Without saving, Vs games return to the Hub through the player state, and every
-                // other mode opens the pause menu state with PlayerController unchanged.
+                // other mode opens the pause menu state with NextPhase unchanged.
                 if (gameMode == GameMode.Vs)
                 {
-                    PlayerController = GameStates.GamePhase.Hub;
-                    ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
+                    NextPhase = GameStates.GamePhase.Hub;
+                    ChangeScene(0.25f, 0.25f, false, Vector3.Zero, enterNextPhaseCallback, null);
                 }
                 else
                 {
-                    ChangeScene(0.25f, 0.25f, false, Vector3.Zero, pauseMenuState, null);
+                    ChangeScene(0.25f, 0.25f, false, Vector3.Zero, openLobbyCallback, null);
                 }
             }
         }
@@ -155,20 +155,20 @@ namespace Gameplay
             // scene change.
             if (AppHost.GameContext.GetCurrent().IsSaveEnabled())
             {
-                PlayerController = GameStates.GamePhase.Hub;
+                NextPhase = GameStates.GamePhase.Hub;
                 CopyProgressToSave();
-                ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
+                ChangeScene(0.25f, 0.25f, false, Vector3.Zero, enterNextPhaseCallback, null);
             }
             else
             {
                 if (gameMode == GameMode.Vs)
                 {
-                    PlayerController = GameStates.GamePhase.Hub;
-                    ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
+                    NextPhase = GameStates.GamePhase.Hub;
+                    ChangeScene(0.25f, 0.25f, false, Vector3.Zero, enterNextPhaseCallback, null);
                 }
                 else
                 {
-                    ChangeScene(0.25f, 0.25f, false, Vector3.Zero, pauseMenuState, null);
+                    ChangeScene(0.25f, 0.25f, false, Vector3.Zero, openLobbyCallback, null);
                 }
             }
         }
@@ -181,20 +181,20 @@ namespace Gameplay
 
         private void OpenLobbyScene(object a)
         {
-            QueueTransition(activeMenuState, GameStates.GamePhase.Hub);
+            QueueTransition(fadeInCallback, GameStates.GamePhase.Hub);
         }
 
         public void RestartLevel(Control a, object b, int c)
         {
             arena.EndCurrentLevel(true);
-            PlayerController = GameStates.GamePhase.LevelSelect;
-            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
+            NextPhase = GameStates.GamePhase.LevelSelect;
+            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, enterNextPhaseCallback, null);
         }
         public void ReturnToMenu()
         {
             // The overlay flag is set before the transition to the Hub is queued.
-            isOverlayVisible = true;
-            QueueTransition(hazardState, GameStates.GamePhase.Hub);
+            skipProgressCopy = true;
+            QueueTransition(exitToMenuCallback, GameStates.GamePhase.Hub);
         }
 
         /// <summary>
@@ -227,13 +227,13 @@ namespace Gameplay
         }
         private void BeginLoading(GameStates.GamePhase a)
         {
-            // PlayerController is set to Loading before the loading screen is queued and shown.
-            PlayerController = GameStates.GamePhase.Loading;
+            // NextPhase is set to Loading before the loading screen is queued and shown.
+            NextPhase = GameStates.GamePhase.Loading;
             QueueScreen(GameStates.GamePhase.Loading);
             loadingScreen.Show(HurricaneX.Strings.MSG_LoaingChapter_Prepare, string.Empty, string.Empty);
             // The target phase is recorded last, and UpdateLoading reads it to pick which match to
             // start.
-            activeInputTarget = a;
+            pendingMatchPhase = a;
         }
         private void UpdateLoading(float a)
         {
@@ -245,7 +245,7 @@ namespace Gameplay
                 // background work was ever launched.
                 if (effectThread == null || effectThread.IsAlive == false)
                 {
-                    switch (activeInputTarget)
+                    switch (pendingMatchPhase)
                     {
                         case GameStates.GamePhase.Story:
                             StartStoryMatch(null, null, 0);
@@ -263,7 +263,7 @@ namespace Gameplay
                             StartCustomMatch(null, null, 0);
                             break;
                         // Only the five match phases are valid targets; any other value in
-                        // activeInputTarget reaches here and throws.
+                        // pendingMatchPhase reaches here and throws.
                         default:
                             throw new Exception(FeatureSwitches.FeatureFlags.GetString(8032));
                     }

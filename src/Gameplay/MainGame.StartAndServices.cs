@@ -24,13 +24,13 @@ namespace Gameplay
             else
             {
                 startState = GameStartState.Normal;
-                // Mode index 3 goes to team setup before any other check, so on a handheld device
+                // Level index 3 goes to team setup before any other check, so on a handheld device
                 // this mode also skips the save copy.
-                if (levelLoader.GetModeIndex() == 3)
+                if (levelLoader.GetLevelIndex() == 3)
                 {
                     // Marked pending before the screen is queued, so the flag is already set when
                     // the scene change completes.
-                    PhysicsSettings.IsPending = true;
+                    TeamSetupPanel.IsPending = true;
                     QueueScreen(GameStates.GamePhase.TeamSetup);
                 }
                 else if (AppHost.GameContext.GetInstance().IsHandheld())
@@ -44,10 +44,10 @@ namespace Gameplay
                 {
                     if (gameMode == GameMode.Vs)
                     {
-                        // The target phase is stored first, because the activePlayerState callback
-                        // (ReplayCurrent) reads PlayerController when the transition finishes.
-                        PlayerController = GameStates.GamePhase.Lobby;
-                        ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
+                        // The target phase is stored first, because the enterNextPhaseCallback callback
+                        // (EnterNextPhase) reads NextPhase when the transition finishes.
+                        NextPhase = GameStates.GamePhase.Lobby;
+                        ChangeScene(0.25f, 0.25f, false, Vector3.Zero, enterNextPhaseCallback, null);
                     }
                     else
                     {
@@ -56,7 +56,7 @@ namespace Gameplay
                         // is missing, so UpdateState then runs on that default. The users list and
                         // its entries are indexed directly, so an out-of-range selected user or
                         // mode index throws.
-                        levelLoader.GetProfiles().TryGetValue(Utility.GetStringHash(levelLoader.GetUsers()[levelLoader.GetSelectedUserIndex()].Entries[levelLoader.GetModeIndex()].Name), out playerInfo);
+                        levelLoader.GetLevelTable().TryGetValue(Utility.GetStringHash(levelLoader.GetScrolls()[levelLoader.GetScrollIndex()].Entries[levelLoader.GetLevelIndex()].Name), out playerInfo);
                         playerInfo.UpdateState(false);
 
                         PlayTransition(0.25f, false, Vector3.Zero, effectPlayer, null);
@@ -75,8 +75,8 @@ namespace Gameplay
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnPlayMenuSelected(GUIEngine.Control control, object arg1, int isDoubleClick)
         {
-            PlayerController = GameStates.GamePhase.Retry;
-            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
+            NextPhase = GameStates.GamePhase.Retry;
+            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, enterNextPhaseCallback, null);
         }
 
       [MethodImpl(MethodImplOptions.NoInlining)]
@@ -103,7 +103,7 @@ namespace Gameplay
                     if (levelLoader.IsFirstChapter())
                     {
                         LevelCatalog.Camera.CameraMode playerInfo1;
-                        levelLoader.GetProfiles().TryGetValue(Utility.GetStringHash(levelLoader.GetUsers()[levelLoader.GetSelectedUserIndex()].Entries[levelLoader.GetModeIndex()].Name), out playerInfo1);
+                        levelLoader.GetLevelTable().TryGetValue(Utility.GetStringHash(levelLoader.GetScrolls()[levelLoader.GetScrollIndex()].Entries[levelLoader.GetLevelIndex()].Name), out playerInfo1);
                         playerInfo1.UpdateState(false);
                         ChangeState(GameStates.GamePhase.Lobby);
                         return;
@@ -111,7 +111,7 @@ namespace Gameplay
                     else if (GetSettings().IsSkipPrepareUI && !IsEnergyGranted())
                     {
                         LevelCatalog.Camera.CameraMode str;
-                        levelLoader.GetProfiles().TryGetValue(Utility.GetStringHash(levelLoader.GetUsers()[levelLoader.GetSelectedUserIndex()].Entries[levelLoader.GetModeIndex()].Name), out str);
+                        levelLoader.GetLevelTable().TryGetValue(Utility.GetStringHash(levelLoader.GetScrolls()[levelLoader.GetScrollIndex()].Entries[levelLoader.GetLevelIndex()].Name), out str);
                         str.UpdateState(false);
                         startState = GameStartState.Normal;
                         ChangeScene(0.3f, 0.3f, false, Vector3.Zero, prepareCallback, levelLoader.GetCurrentEntry().Name);
@@ -119,7 +119,7 @@ namespace Gameplay
                     else
                     {
                         LevelCatalog.Camera.CameraMode playerInfo;
-                        levelLoader.GetProfiles().TryGetValue(Utility.GetStringHash(levelLoader.GetUsers()[levelLoader.GetSelectedUserIndex()].Entries[levelLoader.GetModeIndex()].Name), out playerInfo);
+                        levelLoader.GetLevelTable().TryGetValue(Utility.GetStringHash(levelLoader.GetScrolls()[levelLoader.GetScrollIndex()].Entries[levelLoader.GetLevelIndex()].Name), out playerInfo);
                         playerInfo.UpdateState(false);
                         // The intro clip is queued before the outro clip, so the cutscene track
                         // plays them in that order before results.
@@ -213,9 +213,9 @@ namespace Gameplay
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void QueueScreen(GameStates.GamePhase openWindow)
         {
-            // The stored phase is what ReplayCurrent switches to once the scene change finishes.
-            PlayerController = openWindow;
-            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
+            // The stored phase is what EnterNextPhase switches to once the scene change finishes.
+            NextPhase = openWindow;
+            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, enterNextPhaseCallback, null);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void LoadLocalizationXml()
@@ -294,28 +294,28 @@ namespace Gameplay
                     backBuffer = new RenderTarget2D(AppHost.GameContext.GetInstance().GetDeviceManager().GraphicsDevice, AppHost.GameContext.GetInstance().GetDeviceManager().RenderTargetManager.BackBufferWidth, AppHost.GameContext.GetInstance().GetDeviceManager().RenderTargetManager.BackBufferHeight, false, SurfaceFormat.Color, DepthFormat.None);
                 }
                 prepareCallback = new Callbacks.ActionHandler(OnPrepareFinished);
-                activePlayerState = new Callbacks.ActionHandler(ReplayCurrent);
-                trapState = new Callbacks.ActionHandler(HandleTrap);
-                hazardState = new Callbacks.ActionHandler(HandleHazard);
-                bossState = new Callbacks.ActionHandler(HandleBoss);
-                activeMenuState = new Callbacks.ActionHandler(PlayIntroEffect);
-                pauseMenuState = new Callbacks.ActionHandler(OpenLobbyScene);
+                enterNextPhaseCallback = new Callbacks.ActionHandler(EnterNextPhase);
+                beginPendingLevelCallback = new Callbacks.ActionHandler(BeginPendingLevel);
+                exitToMenuCallback = new Callbacks.ActionHandler(HandleExitToMenu);
+                startStoryCallback = new Callbacks.ActionHandler(StartStoryAfterTutorialChoice);
+                fadeInCallback = new Callbacks.ActionHandler(PlayIntroEffect);
+                openLobbyCallback = new Callbacks.ActionHandler(OpenLobbyScene);
                 onConfirm = new GUIEngine.Control.OnEvent(OnConfirmClicked);
                 onCancel = new GUIEngine.Control.OnEvent(OnCancelClicked);
                 menuPlayer = new Callbacks.ActionHandler(HandleMenu);
                 victoryPlayer = new Callbacks.ActionHandler(HandleVictory);
                 exitHandler = new GUIEngine.Control.OnEvent(OnLevelLost);
                 confirmHandler = new GUIEngine.Control.OnEvent(FinishLevel);
-                onExitHandler = new GUIEngine.Control.OnEvent(RestartLevel);
+                restartLevelHandler = new GUIEngine.Control.OnEvent(RestartLevel);
                 effectPlayer = new Callbacks.ActionHandler(HandleEffect);
-                musicPlayer = new Callbacks.ActionHandler(ContinueAfterResult);
+                continueAfterResultCallback = new Callbacks.ActionHandler(ContinueAfterResult);
                 // Back on the world map, the story's progress is read again (as OnReturnToWorldMap does).
-                gameTimer = new Callbacks.ActionHandler(LoadStoryProgress);
-                assetCache = new IntroSlides.AchievementTracker(this);
-                physicsWorld = new PlayerStatus.PlayerState(this);
+                loadStoryProgressCallback = new Callbacks.ActionHandler(LoadStoryProgress);
+                introSlideShow = new IntroSlides.AchievementTracker(this);
+                playerStatusScreen = new PlayerStatus.PlayerState(this);
                 animationPlayer = new SceneFades.AnimationClip(this);
                 questState = new QuestLog.QuestState(this);
-                PhysicsSettings = new TeamSetupScreen.AudioMixer(this);
+                TeamSetupPanel = new TeamSetupScreen.AudioMixer(this);
                 ambientTrack = new LobbyPanel.AmbientSound(this);
 
                 // One handler per phase; Add throws on a duplicate key, so each phase may appear
@@ -341,7 +341,7 @@ namespace Gameplay
             else
             {
                 messageDialog = new MessageBoxes.LocalizedText(this, "ArmyListVS.xml", "ArmyDataVs.xml", "battale.xml");
-                soundEffectState = new MessageBoxes.LocalizedText(this, "ArmyList.xml", "ArmyData.xml", "arcademode.xml");
+                arcadeMessageDialog = new MessageBoxes.LocalizedText(this, "ArmyList.xml", "ArmyData.xml", "arcademode.xml");
                 // Its second argument is empty, the same as shakeTimer and versusTimer.
                 bounceTimer = new ModeResults.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7224), "", FeatureSwitches.FeatureFlags.GetString(7248));
 
@@ -356,31 +356,31 @@ namespace Gameplay
                 // The level loader is attached to the arena once InitializeGame has created it.
                 levelLoader = new LevelCatalog.Camera(this);
                 flowController = new MatchFlow.FlowController(this);
-                inventoryGrid = new AchievementListing.AchievementList(this);
-                Localizer = new LanguageSelect.LeaderboardClient(this);
-                enemySpawner = new StoreScreen.AchievementSync(this);
-                sceneTransition = new CutscenePlayback.DialogBox(this);
-                audioMixer = new ScriptedCutscenes.MusicTrack(this);
+                achievementListScreen = new AchievementListing.AchievementList(this);
+                LanguageScreen = new LanguageSelect.LeaderboardClient(this);
+                shopScreen = new StoreScreen.AchievementSync(this);
+                standardCutscenePlayer = new CutscenePlayback.DialogBox(this);
+                scriptedCutscenePlayer = new ScriptedCutscenes.MusicTrack(this);
                 challengeTracker = new Challenges.ChallengeTracker(this);
                 cutsceneTrack = new CutsceneQueue.CutsceneTrack(this);
                 achievementTracker = new LevelEndPanels.CameraRig(this);
                 ControllerSetup = new ControllerSetupScreen.ControllerConfig(this);
-                dialogueBox = new StoryShop.ShopPanel(this);
+                storyShopPanel = new StoryShop.ShopPanel(this);
                 LeaderboardClient = new ProfileScreen.ProfileLoader(this);
                 ClickHandler = new Leaderboards.ButtonHandler(this);
                 inputBindings = new InputBinding.InputMapper(this);
                 controllerMapper = new ControllerMapping.ControllerMapper(this);
                 statsTracker = new Statistics.StatsCounter(this);
-                saveDataWriter = new AchievementsPage.BannerNotifier(this);
-                shopStock = new DailyRewardsScreen.DailyRewards(this);
-                weaponSlots = new Matchmaking.MatchmakingService(this);
+                achievementsMenu = new AchievementsPage.BannerNotifier(this);
+                dailyRewardsPanel = new DailyRewardsScreen.DailyRewards(this);
+                matchmakingScreen = new Matchmaking.MatchmakingService(this);
                 slideTimer = new ModeResults.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7266), FeatureSwitches.FeatureFlags.GetString(7296), FeatureSwitches.FeatureFlags.GetString(7320));
                 pulseTimer = new ModeResults.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7346), FeatureSwitches.FeatureFlags.GetString(7390), FeatureSwitches.FeatureFlags.GetString(7430));
                 blinkTimer = new ModeResults.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7472), FeatureSwitches.FeatureFlags.GetString(7512), FeatureSwitches.FeatureFlags.GetString(7544));
                 shakeTimer = new ModeResults.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7578), "", FeatureSwitches.FeatureFlags.GetString(7624));
                 versusTimer = new ModeResults.FadeTimer(this, FeatureSwitches.FeatureFlags.GetString(7664), "", FeatureSwitches.FeatureFlags.GetString(7706));
-                // It depends on inventoryGrid, so it has to be created after inventoryGrid above.
-                dialogState = new Callbacks.ActionHandler(inventoryGrid.OnClosed);
+                // It depends on achievementListScreen, so it has to be created after achievementListScreen above.
+                closeAchievementListCallback = new Callbacks.ActionHandler(achievementListScreen.OnClosed);
                 IsReady = true;
             }
         }
@@ -404,15 +404,15 @@ namespace Gameplay
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ReplayCurrent(object obj)
+        private void EnterNextPhase(object obj)
         {
-            ChangeState(PlayerController);
+            ChangeState(NextPhase);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void ReplayPending(object obj)
+        public void ApplyNextPhase(object obj)
         {
-            ChangeState(PlayerController);
+            ChangeState(NextPhase);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -425,19 +425,19 @@ namespace Gameplay
         {
             // The phase change comes before the player mode is switched off and the inventory is
             // reset.
-            ChangeState(PlayerController);
+            ChangeState(NextPhase);
             ApplyPlayerMode(false);
-            inventoryGrid.Reset();
+            achievementListScreen.Reset();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnCampaignSelected(GUIEngine.Control control, object arg1, int isDoubleClick)
         {
-            inventoryGrid.SetVisible(false);
-            PlayerController = GameStates.GamePhase.Campaign;
+            achievementListScreen.SetVisible(false);
+            NextPhase = GameStates.GamePhase.Campaign;
             // Campaign always uses the slide timer, no matter which timer was used before.
             fadeOutTimer = slideTimer;
-            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, activePlayerState, null);
+            ChangeScene(0.25f, 0.25f, false, Vector3.Zero, enterNextPhaseCallback, null);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -87,7 +87,7 @@ namespace LevelCatalog
             /// <summary>
             /// Whether the level's first bonus mission was already cleared.
             /// </summary>
-            public bool GetMissionFlags()
+            public bool IsFirstBonusMissionCleared()
             {
                 return this.MissionFlags.IsFlagEnabled(1);
             }
@@ -95,7 +95,7 @@ namespace LevelCatalog
             /// <summary>
             /// Whether the level's second bonus mission was already cleared.
             /// </summary>
-            public bool GetStageOptions()
+            public bool IsSecondBonusMissionCleared()
             {
                 return this.MissionFlags.IsFlagEnabled(2);
             }
@@ -422,27 +422,12 @@ namespace LevelCatalog
             return this.scrollIndex;
         }
 
-        public int GetSelectedUserIndex()
-        {
-            return this.scrollIndex;
-        }
-
         public int GetLevelIndex()
         {
             return this.levelIndex;
         }
 
-        public int GetModeIndex()
-        {
-            return this.levelIndex;
-        }
-
         public Scroll[] GetScrolls()
-        {
-            return this.scrolls;
-        }
-
-        public Scroll[] GetUsers()
         {
             return this.scrolls;
         }
@@ -456,11 +441,6 @@ namespace LevelCatalog
         }
 
         public Dictionary<int, CameraMode> GetLevelRecords()
-        {
-            return this.levelTable;
-        }
-
-        public Dictionary<int, CameraMode> GetProfiles()
         {
             return this.levelTable;
         }

@@ -23,7 +23,7 @@ namespace Hurricane.Tests
     public class EngineHostTests
     {
         private readonly EngineHosting.Camera host = new EngineHosting.Camera(null);
-        private readonly IActor root = GameContext.GetInstance().GetGameManager().Scene.RootActor;
+        private readonly IActor root = GameContext.GetInstance().GetSceneHost().Scene.RootActor;
 
         public EngineHostTests()
         {
@@ -198,7 +198,7 @@ namespace Hurricane.Tests
         {
             Vector3 position = new Vector3(1, 2, 3), forward = new Vector3(0, 4, 9), velocity = new Vector3(1, 0, 0);
             this.host.Listener.SetState(ref position, ref forward, ref velocity);
-            Microsoft.Xna.Framework.Audio.AudioListener listener = GameContext.GetInstance().GetCamera();
+            Microsoft.Xna.Framework.Audio.AudioListener listener = GameContext.GetInstance().GetAudioListener();
             Assert.Equal(new Vector3(1, 2, 5), listener.Position);
             Vector3 expected = new Vector3(0, (float)Math.Cos(MathHelper.ToRadians(30)), -(float)Math.Sin(MathHelper.ToRadians(30)));
             Assert.Equal(expected, listener.Forward, new Vector3Comparer());

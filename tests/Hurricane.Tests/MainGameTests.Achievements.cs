@@ -23,7 +23,7 @@ namespace Hurricane.Tests
 
         private static string[] AchievementLabels(MainGame game)
         {
-            GUIEngine.TextMenu menu = Field<AchievementsPage.BannerNotifier>(game, "saveDataWriter").Menu;
+            GUIEngine.TextMenu menu = Field<AchievementsPage.BannerNotifier>(game, "achievementsMenu").Menu;
             return Enumerable.Range(0, menu.ItemCount).Select(i => menu.GetLabel(i).Text).ToArray();
         }
 

@@ -39,7 +39,7 @@ namespace Hurricane.Tests
         [Fact]
         public void ALevelWithACutscenePlaysItAndItsEndStartsTheFight()
         {
-            Assert.True(PlayedBeforeTheFight("sceneTransition"));
+            Assert.True(PlayedBeforeTheFight("standardCutscenePlayer"));
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace Hurricane.Tests
         [Fact]
         public void AScriptedCutsceneThatIsNotThereFallsBackToTheStandardOne()
         {
-            Assert.True(PlayedBeforeTheFight("sceneTransition", "missing"));
+            Assert.True(PlayedBeforeTheFight("standardCutscenePlayer", "missing"));
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace Hurricane.Tests
             GameContext.GetInstance().GameSaveData.storyRecrod.lastLevelIndex = 1;
             try
             {
-                Assert.True(PlayedBeforeTheFight("audioMixer"));
+                Assert.True(PlayedBeforeTheFight("scriptedCutscenePlayer"));
             }
             finally
             {

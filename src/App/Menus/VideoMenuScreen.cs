@@ -195,14 +195,14 @@ namespace App.Menus
         {
             if (b.GetKeyPressed(Keyboard.A))
             {
-                this.Owner.GetAssetManager().PlaySoundEffect(null, GameConstant.UISoundConfirm, 0);
+                this.Owner.GetMenuSounds().PlaySoundEffect(null, GameConstant.UISoundConfirm, 0);
                 b.Clear();
                 this.Owner.ShowSystemMasterMenu(null);
                 return;
             }
             if (b.GetKeyPressed(Keyboard.S))
             {
-                this.Owner.GetAssetManager().PlaySoundEffect(null, GameConstant.UISoundConfirm, 0);
+                this.Owner.GetMenuSounds().PlaySoundEffect(null, GameConstant.UISoundConfirm, 0);
                 b.Clear();
                 this.m_ChallengeScorePage.Visible = false;
                 this.Owner.ContinueAfterResult(null);
@@ -216,14 +216,14 @@ namespace App.Menus
         {
             if (b.GetKeyPressed(Keyboard.A))
             {
-                this.Owner.GetAssetManager().PlaySoundEffect(null, GameConstant.UISoundConfirm, 0);
+                this.Owner.GetMenuSounds().PlaySoundEffect(null, GameConstant.UISoundConfirm, 0);
                 b.Clear();
                 this.Owner.ShowSystemMasterMenu(null);
                 return;
             }
             if (b.GetKeyPressed(Keyboard.S))
             {
-                this.Owner.GetAssetManager().PlaySoundEffect(null, GameConstant.UISoundBack, 0);
+                this.Owner.GetMenuSounds().PlaySoundEffect(null, GameConstant.UISoundBack, 0);
                 b.Clear();
                 this.Owner.QueueScreen(GamePhase.CommunityMenu);
                 this.m_ChallengeScorePage.Visible = false;
@@ -238,14 +238,14 @@ namespace App.Menus
         {
             if (b.GetKeyPressed(Keyboard.A))
             {
-                this.Owner.GetAssetManager().PlaySoundEffect(null, GameConstant.UISoundConfirm, 0);
+                this.Owner.GetMenuSounds().PlaySoundEffect(null, GameConstant.UISoundConfirm, 0);
                 b.Clear();
                 this.Owner.ShowSystemMasterMenu(null);
                 return;
             }
             if (b.GetKeyPressed(Keyboard.D))
             {
-                this.Owner.GetAssetManager().PlaySoundEffect(null, GameConstant.UISoundBack, 0);
+                this.Owner.GetMenuSounds().PlaySoundEffect(null, GameConstant.UISoundBack, 0);
                 b.Clear();
                 // Progress is copied to the save before the screen is queued, so it is kept
                 // whatever the next screen does.
@@ -259,7 +259,7 @@ namespace App.Menus
             }
             if (b.GetKeyPressed(Keyboard.V) || b.GetKeyPressed(Keyboard.S))
             {
-                this.Owner.GetAssetManager().PlaySoundEffect(null, GameConstant.UISoundConfirm, 0);
+                this.Owner.GetMenuSounds().PlaySoundEffect(null, GameConstant.UISoundConfirm, 0);
                 b.Clear();
                 this.Owner.ExitGame();
             }
@@ -269,14 +269,14 @@ namespace App.Menus
         {
             if (b.GetKeyPressed(Keyboard.A))
             {
-                this.Owner.GetAssetManager().PlaySoundEffect(null, GameConstant.UISoundConfirm, 0);
+                this.Owner.GetMenuSounds().PlaySoundEffect(null, GameConstant.UISoundConfirm, 0);
                 b.Clear();
                 this.Owner.ShowSystemMasterMenu(null);
                 return;
             }
             if (b.GetKeyPressed(Keyboard.S))
             {
-                this.Owner.GetAssetManager().PlaySoundEffect(null, GameConstant.UISoundBack, 0);
+                this.Owner.GetMenuSounds().PlaySoundEffect(null, GameConstant.UISoundBack, 0);
                 b.Clear();
                 this.Owner.CopyProgressToSave();
                 this.Owner.QueueScreen(GamePhase.CommunityMenu);

@@ -34,7 +34,7 @@ namespace App.Props
             this.m_Actor.Renderable.Freeze(false);
             // Attaches under the story scene's root actor; -1 is passed as the attach index. The
             // camera given to the constructor is not used for placement.
-            this.m_Actor.AttachTo(GameContext.GetInstance().GetStoryContext().Scene.RootActor, -1);
+            this.m_Actor.AttachTo(GameContext.GetInstance().GetSceneHost().Scene.RootActor, -1);
         }
 
         public void DeAttachToScene()

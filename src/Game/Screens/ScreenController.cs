@@ -385,7 +385,7 @@ namespace Game.Screens
                 m_aEvent[i].PlayedCount = 0;
             }
 
-            m_Game.pickupState = oState;
+            m_Game.cutsceneEndCallback = oState;
         }
 
         public void StopCutscene()

@@ -136,7 +136,7 @@ namespace HurricaneX.GameEffects
                     // Detaching first keeps the actor from holding two parents when moved to the
                     // root.
                     m_actor.DetachFromParent();
-                    m_actor.AttachTo(AppHost.GameContext.GetInstance().GetGameManager().Scene.RootActor, -1);
+                    m_actor.AttachTo(AppHost.GameContext.GetInstance().GetSceneHost().Scene.RootActor, -1);
                 }
             }
 
@@ -233,7 +233,7 @@ namespace HurricaneX.GameEffects
                 tmpActor.SetEnable(true);
                 // The new actor is attached before the old one is released so it can take over its
                 // local transform.
-                tmpActor.AttachTo(m_sceneCharacter == null ? AppHost.GameContext.GetInstance().GetGameManager().Scene.RootActor : m_sceneCharacter.Actor, m_sceneCharacter == null ? -1 : m_attachPointIndex);
+                tmpActor.AttachTo(m_sceneCharacter == null ? AppHost.GameContext.GetInstance().GetSceneHost().Scene.RootActor : m_sceneCharacter.Actor, m_sceneCharacter == null ? -1 : m_attachPointIndex);
 
                 if (m_actor != null)
                 {
@@ -254,7 +254,7 @@ namespace HurricaneX.GameEffects
                     // character or the root.
                     if (m_actor.GetParent() == null)
                     {
-                        m_actor.AttachTo(m_sceneCharacter == null ? AppHost.GameContext.GetInstance().GetGameManager().Scene.RootActor : m_sceneCharacter.Actor, m_sceneCharacter == null ? -1 : m_attachPointIndex);
+                        m_actor.AttachTo(m_sceneCharacter == null ? AppHost.GameContext.GetInstance().GetSceneHost().Scene.RootActor : m_sceneCharacter.Actor, m_sceneCharacter == null ? -1 : m_attachPointIndex);
                     }
 
                     m_actor.Activate();
