@@ -135,14 +135,13 @@ namespace com.talrerex.HurricaneXOL.Engine.Packing
             // decides how every entry is read.
             isPreLoad = preload;
             Stream stream = File.Open(filename, FileMode.Open, FileAccess.Read);
+            // A new DataEncrypt instance is created on every added pack and shared for all
+            // decryption, preloading included.
+            des = new DataEncrypt();
             // CheckGameDataStream fills and returns the existing dictionary, so entries from
             // earlier packs are kept.
             packDataInfo = CheckGameDataStream(stream, willbeRemove);
             packStreams.Add(stream);
-
-            // A new DataEncrypt instance is created on every added pack and shared for all
-            // decryption.
-            des = new DataEncrypt();
         }
 
         /// <summary>
@@ -154,10 +153,9 @@ namespace com.talrerex.HurricaneXOL.Engine.Packing
         public void AddDataStream(Stream datastream, bool preload, bool willbeRemove)
         {
             isPreLoad = preload;
+            des = new DataEncrypt();
             packDataInfo = CheckGameDataStream(datastream, willbeRemove);
             packStreams.Add(datastream);
-
-            des = new DataEncrypt();
         }
 
         /// <summary>
@@ -214,7 +212,6 @@ namespace com.talrerex.HurricaneXOL.Engine.Packing
             {
                 //全部加载的话，资源数据将会保存到另外一份Dictionary当中
                 Dictionary<string, GameDataPackInfo> initpackDataInfo = new Dictionary<string, GameDataPackInfo>();
-                if (des == null) des = new DataEncrypt();
 
                 //读取每个资源
                 foreach (string filename in packDataInfo.Keys)
