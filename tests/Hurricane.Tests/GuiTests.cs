@@ -167,6 +167,17 @@ namespace Hurricane.Tests
             root.Draw(null, 0.25f);
             Assert.Equal(new Rectangle(100, 50, 10, 10), moved.LocalRegion);
             Assert.Equal(new Rectangle(-10, -10, 30, 30), sized.LocalRegion);
+
+            // A size animation of another length reuses the finished control with its own times.
+            Page grown = new Page { Name = "Grown", Width = 10, Height = 10 };
+            root.AddChild(grown);
+            root.Animations.Add(new SizeAnimationHelper { Name = "Grow", Target = "Grown", TotalTime = 2, CycleTime = 2, StartSize = new Point(10, 10), TargetSize = new Point(30, 30) });
+            root.RunAnimation("Grow");
+            for (int i = 0; i < 4; i++)
+            {
+                root.Draw(null, 0.25f);
+            }
+            Assert.Equal(new Rectangle(-5, -5, 20, 20), grown.LocalRegion);
         }
 
         [Fact]

@@ -20,9 +20,9 @@ namespace GUIEngine.AnimationControl
             this.manager = manager;
         }
 
-        public float TotalTime { get; private set; }
+        public float TotalTime { get; protected set; }
 
-        public float CycleTime { get; private set; }
+        public float CycleTime { get; protected set; }
 
         public abstract void Start();
 

@@ -30,8 +30,8 @@ namespace GUIEngine.AnimationControl
 
         protected override AnimationControl CreateControlImpl(Page target, IAnimationControlManager ac)
         {
-            // A pooled control is reused, and Reset recaptures the page, sizes, centre and elapsed
-            // time.
+            // A pooled control is reused, and Reset recaptures the page, sizes, centre, times and
+            // elapsed time.
             if (s_cachecontrol.Count != 0)
             {
                 SizeAnimationControl ctrl = s_cachecontrol.Pop();
@@ -141,6 +141,8 @@ namespace GUIEngine.AnimationControl
             _endsize = endsize;
             _center = new Vector2(page._leftTemp + page._widthTemp / 2.0f, page._topTemp + page._heightTemp / 2.0f);
             _osa = osa;
+            TotalTime = totaltime;
+            CycleTime = cycletime;
             // Elapsed time must restart at zero, or a reused control would begin at its old end
             // state.
             _totaltime = 0;
