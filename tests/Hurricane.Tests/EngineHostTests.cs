@@ -156,6 +156,12 @@ namespace Hurricane.Tests
             Assert.False(input.GetKeyPressedOrPressing(3));
             input.Clear();
             Assert.False(input.GetKeyPressedOrPressing(2));
+
+            // The profile's button state keeps a pressed left trigger beside its slot.
+            pad.Update(new KeyboardState(Keys.D2), new GamePadState());
+            Game.Input.InputState state = GameContext.GetInstance().GetMC().GetProfile().GetInputState();
+            Assert.True(state.LeftTrigger);
+            Assert.Equal(0, state.GetSlot());
             pad.Clear();
         }
 

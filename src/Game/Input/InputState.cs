@@ -79,7 +79,7 @@ namespace Game.Input
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get
             {
-                return false;
+                return (flags & 32) == 32;
             }
             [MethodImpl(MethodImplOptions.NoInlining)] set
             {
@@ -88,19 +88,20 @@ namespace Game.Input
         }
 
         /// <summary>
-        /// The slot occupies mask 480 (bits 5 to 8), so it ranges from 0 to 15.
+        /// The slot occupies mask 960 (bits 6 to 9), above the left trigger, so it ranges from 0 to
+        /// 15.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetSlot()
         {
-            return (int)((flags & 480) / 32);
+            return (int)((flags & 960) / 64);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetSlot(int a)
         {
-            // Clears the slot bits before OR-ing in a*32; values above 15 spill into bits outside
+            // Clears the slot bits before OR-ing in a*64; values above 15 spill into bits outside
             // the mask.
-            flags = flags - (flags & 480) | (uint)a * 32;
+            flags = flags - (flags & 960) | (uint)a * 64;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -116,7 +117,7 @@ namespace Game.Input
             LeftTrigger = a.GetKeyPressed(38);
 
             // Runs after the button setters, so the slot write is the last change to the bits in
-            // mask 480.
+            // mask 960.
             int mutation = 0;
             SetSlot(mutation);
         }
